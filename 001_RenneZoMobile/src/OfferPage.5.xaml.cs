@@ -1,0 +1,134 @@
+using System;
+using RenneZo.Mobile.Models;
+using RenneZo.Mobile.Services;
+using RenneZo.Mobile.ViewModels.Homeowner;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace RenneZo.Mobile
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class OfferPage : CustomPage
+    {
+        void Handle_Tapped(object sender, System.EventArgs e)
+        {
+            // false closes the screen without animation.
+            Navigation.PopModalAsync(false);
+        }
+
+        void Handle_Tapped_Closing(object sender, System.EventArgs e)
+        {
+            var page = new ClosingPage();
+            // The closing screen gets this page's context, not the tapped row's item.
+            page.BindingContext = BindingContext;
+            Navigation.PushModalAsync(page);
+        }
+
+        /// <summary>
+        /// Page resources win over application resources with the same key. When neither has the
+        /// key it returns null, so callers get a null style or binding context.
+        /// </summary>
+        object FindResource(string key)
+        {
+            object value;
+            if (Resources != null && Resources.TryGetValue(key, out value))
+                return value;
+            if (Application.Current?.Resources != null && Application.Current.Resources.TryGetValue(key, out value))
+                return value;
+            return null;
+        }
+
+        DataTemplate CreatePriceTemplate()
+        {
+            // The factory runs for each cell the grid creates, so every cell gets its own controls
+            // and handler subscriptions.
+            return new DataTemplate(() =>
+            {
+                var priceLabel = new Label
+                {
+                    AutomationId = "lblPrice",
+                    FontSize = 15,
+                    HorizontalOptions = LayoutOptions.CenterAndExpand,
+                    HorizontalTextAlignment = TextAlignment.Start,
+                    VerticalOptions = LayoutOptions.CenterAndExpand,
+                    VerticalTextAlignment = TextAlignment.Center,
+                    WidthRequest = new OnIdiom<double> { Phone = 70d, Tablet = 100d }
+                };
+                priceLabel.SetBinding(Label.TextProperty, "PurchasePrice");
+                // Binding "." with an explicit source binds to the resource object itself, not to
+                // the row item.
+                priceLabel.SetBinding(Label.TextColorProperty, new Binding(".", source: AppResources.ColorResources.darkGrayText));
+
+                var layout = new StackLayout();
+                layout.Children.Add(priceLabel);
+                return layout;
+            });
+        }
+
+        DataTemplate CreateClosingTemplate()
+        {
+            return new DataTemplate(() =>
+            {
+                // Replaces the row item as the context for the button and the line, so
+                // ClosingOpacity below is read from the offerViewModel resource.
+                var layout = new StackLayout
+                {
+                    Spacing = 0d,
+                    BindingContext = FindResource("offerViewModel")
+                };
+
+                var closingBtn = new Button
+                {
+                    StyleId = "closingBtn",
+                    AutomationId = "btnClosing",
+                    ClassId = "EscrowPeriod",
+                    Style = (Style)FindResource("buttonStyle"),
+                    WidthRequest = new OnIdiom<double> { Phone = 120d, Tablet = 140d }
+                };
+                closingBtn.SetBinding(Button.TextProperty, new Binding(".", source: AppResources.LocalizationResources.escrowPeriod));
+                closingBtn.Clicked += Handle_Tapped_Closing;
+                // Keeps the localized caption in its own casing.
+                closingBtn.SetValue(Button.IsAllCapsProperty, false);
+                layout.Children.Add(closingBtn);
+
+                var closingLine = new BoxView
+                {
+                    StyleId = "closingLine",
+                    VerticalOptions = LayoutOptions.EndAndExpand,
+                    HeightRequest = 4d,
+                    Margin = new Thickness(0d, -5d, 0d, 0d)
+                };
+                closingLine.SetBinding(VisualElement.OpacityProperty, "ClosingOpacity");
+                closingLine.SetBinding(VisualElement.BackgroundColorProperty, new Binding(".", source: AppResources.ColorResources.btnYellowBg));
+                var tapGesture = new TapGestureRecognizer();
+                tapGesture.Tapped += Handle_Tapped;
+                closingLine.GestureRecognizers.Add(tapGesture);
+                layout.Children.Add(closingLine);
+
+                return layout;
+            });
+        }
+
+        DataTemplate CreateEscrowPeriodTemplate()
+        {
+            return new DataTemplate(() =>
+            {
+                var escrowLabel = new Label
+                {
+                    AutomationId = "lblEscrowPeriod",
+                    FontSize = 15,
+                    HorizontalOptions = LayoutOptions.CenterAndExpand,
+                    HorizontalTextAlignment = TextAlignment.Center,
+                    VerticalOptions = LayoutOptions.CenterAndExpand,
+                    VerticalTextAlignment = TextAlignment.Center
+                };
+                escrowLabel.SetBinding(Label.TextProperty, "EscrowPeriod");
+                escrowLabel.SetBinding(Label.TextColorProperty, new Binding(".", source: AppResources.ColorResources.grayText));
+
+                var layout = new StackLayout();
+                layout.Children.Add(escrowLabel);
+                return layout;
+            });
+        }
+    }
+}

@@ -1,0 +1,10 @@
+namespace RenneZo.Mobile
+{
+    /// <summary>
+    /// One row inside a PricingGroupModel.
+    /// </summary>
+    public class PricingListModel
+    {
+        public string Description { get; set; }
+    }
+}

@@ -1,0 +1,27 @@
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace RenneZo.Mobile
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class VendorEmailView : ContentView
+    {
+        public VendorEmailView()
+        {
+            InitializeComponent();
+        }
+
+        private void Handle_Focused(object sender, FocusEventArgs e)
+        {
+            if (Device.RuntimePlatform == "iOS")
+            {
+                // editorMsg must stay directly inside a StackLayout, or kk is null and the next
+                // line throws.
+                var kk = editorMsg.Parent as StackLayout;
+                double xy = kk.Y + editorMsg.Height;
+                // Scrolls to half the editor's bottom edge.
+                this.scrollView.ScrollToAsync(0, xy / 2, true);
+            }
+        }
+    }
+}
