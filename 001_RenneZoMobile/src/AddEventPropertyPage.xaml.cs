@@ -5,9 +5,6 @@ using System.Collections.ObjectModel;
 using Xamarin.Forms;
 using Syncfusion.SfPicker.XForms;
 using FFImageLoading.Forms;
-using Syncfusion.Data.Extensions;
-using RenneZo.Mobile.ViewModels.MasterSlide.Calendar;
-using RenneZo.Mobile.ViewModels.MasterSlide;
 using Acr.UserDialogs;
 
 namespace RenneZo.Mobile
@@ -138,7 +135,7 @@ namespace RenneZo.Mobile
             timeDialog.ClassId = (sender as Entry).ClassId;
             (sender as Entry).Unfocus();
         }
-        void Handle_OkButtonClicked(object sender, SelectionChangedEventArgs e)
+        void Handle_OkButtonClicked(object sender, Syncfusion.SfPicker.XForms.SelectionChangedEventArgs e)
         {
             if (Settings.LstEvents.Count > 0)
             {

@@ -1,6 +1,5 @@
 using System;
 using RenneZo.Mobile.AppResources;
-using RenneZo.Mobile.Helpers;
 using SlideOverKit;
 using Xamarin.Forms;
 

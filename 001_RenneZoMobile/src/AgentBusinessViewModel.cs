@@ -1,8 +1,6 @@
 using System;
 using System.Windows.Input;
 using Xamarin.Forms;
-using RenneZo.Mobile.Models.Validation_Models;
-using Syncfusion.Data.Extensions;
 using System.Linq;
 using RenneZo.Mobile.AppResources;
 using System.Collections.ObjectModel;

@@ -1,4 +1,3 @@
-using RenneZo.Mobile.Models.Response_Models;
 using System;
 using System.Collections.ObjectModel;
 using System.Linq;
@@ -39,7 +38,7 @@ namespace RenneZo.Mobile
         {
             var result = await ProspectClient.GetAgentClients(Settings.LoggedInUserId);
             // A failed status leaves the list empty with no message.
-            if (result.Status == Models.Lib_Models.ResponseStatus.Success)
+            if (result.Status == ServiceStatus.Success)
             {
                 if (result?.Result != null)
                 {

@@ -1,4 +1,3 @@
-using RenneZo.Mobile.Models.Response_Models;
 using Xamarin.Forms;
 
 namespace RenneZo.Mobile

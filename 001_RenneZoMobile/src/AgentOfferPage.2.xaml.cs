@@ -5,18 +5,11 @@ using Xamarin.Forms.Xaml;
 
 namespace RenneZo.Mobile
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class AgentOfferPage : CustomPage
     {
         private StackLayout MainContent;
         private GradientContentView headerView;
         private SfDataGrid dataGrid;
-
-        public AgentOfferPage()
-        {
-            InitializeComponent();
-            BindingContext = agentofferViewModel;
-        }
 
         private void InitializeComponent()
         {
@@ -122,14 +115,14 @@ namespace RenneZo.Mobile
             dataGrid.GridTapped += Handle_GridTapped;
             dataGrid.SetBinding(SfDataGrid.ItemsSourceProperty, new Binding("AgentOfferDataList"));
 
-            dataGrid.Columns.Add(new GridTemplateColumn { HeaderText = "", MappingName = "", HeaderTemplate = new DataTemplate(LoadColumn1HeaderTemplate), CellTemplate = new DataTemplate(LoadColumn1CellTemplate) });
-            dataGrid.Columns.Add(new GridTemplateColumn { HeaderText = "", MappingName = "", HeaderTemplate = new DataTemplate(LoadColumn2HeaderTemplate), CellTemplate = new DataTemplate(LoadColumn2CellTemplate) });
-            dataGrid.Columns.Add(new GridTemplateColumn { HeaderText = "", MappingName = "", HeaderTemplate = new DataTemplate(LoadColumn3HeaderTemplate), CellTemplate = new DataTemplate(LoadColumn3CellTemplate) });
-            dataGrid.Columns.Add(new GridTemplateColumn { HeaderText = "", MappingName = "", HeaderTemplate = new DataTemplate(LoadColumn4HeaderTemplate), CellTemplate = new DataTemplate(LoadColumn4CellTemplate) });
-            dataGrid.Columns.Add(new GridTemplateColumn { HeaderText = "", MappingName = "", HeaderTemplate = new DataTemplate(LoadColumn5HeaderTemplate), CellTemplate = new DataTemplate(LoadColumn5CellTemplate) });
-            dataGrid.Columns.Add(new GridTemplateColumn { HeaderText = "", MappingName = "", HeaderTemplate = new DataTemplate(LoadColumn6HeaderTemplate), CellTemplate = new DataTemplate(LoadColumn6CellTemplate) });
-            dataGrid.Columns.Add(new GridTemplateColumn { HeaderText = "", MappingName = "", HeaderTemplate = new DataTemplate(LoadColumn7HeaderTemplate), CellTemplate = new DataTemplate(LoadColumn7CellTemplate) });
-            dataGrid.Columns.Add(new GridTemplateColumn { HeaderText = "", MappingName = "", HeaderTemplate = new DataTemplate(LoadColumn8HeaderTemplate), CellTemplate = new DataTemplate(LoadColumn8CellTemplate) });
+            dataGrid.Columns.Add(new GridTemplateColumn { HeaderText = "", MappingName = "", HeaderTemplate = new DataTemplate(CreateProfileButtonCell), CellTemplate = new DataTemplate(CreateProfileImageCell) });
+            dataGrid.Columns.Add(new GridTemplateColumn { HeaderText = "", MappingName = "", HeaderTemplate = new DataTemplate(CreateClientButtonCell), CellTemplate = new DataTemplate(CreateUserCell) });
+            dataGrid.Columns.Add(new GridTemplateColumn { HeaderText = "", MappingName = "", HeaderTemplate = new DataTemplate(CreatePropertySelectorView), CellTemplate = new DataTemplate(CreateTitleView) });
+            dataGrid.Columns.Add(new GridTemplateColumn { HeaderText = "", MappingName = "", HeaderTemplate = CreateDateHeaderTemplate(), CellTemplate = CreateDateCellTemplate() });
+            dataGrid.Columns.Add(new GridTemplateColumn { HeaderText = "", MappingName = "", HeaderTemplate = CreateOfferHeaderTemplate(), CellTemplate = new DataTemplate(new PurchasePriceTemplate().LoadDataTemplate) });
+            dataGrid.Columns.Add(new GridTemplateColumn { HeaderText = "", MappingName = "", HeaderTemplate = new DataTemplate(new EscrowPeriodButtonTemplate { root = this }.LoadDataTemplate), CellTemplate = new DataTemplate(new EscrowPeriodTemplate { root = this }.LoadDataTemplate) });
+            dataGrid.Columns.Add(new GridTemplateColumn { HeaderText = "", MappingName = "", HeaderTemplate = new DataTemplate(new DownPaymentHeaderTemplate { parentValues = new object[] { this }, root = this }.LoadDataTemplate), CellTemplate = new DataTemplate(new DownPaymentCellTemplate { root = this }.LoadDataTemplate) });
+            dataGrid.Columns.Add(new GridTemplateColumn { HeaderText = "", MappingName = "", HeaderTemplate = new DataTemplate(new InitialDepositToEscrowHeaderTemplate { parentValues = new object[] { this }, root = this }.LoadDataTemplate), CellTemplate = CreateInitialDepositTemplate() });
             MainContent.Children.Add(dataGrid);
 
             var bottomTabView = new BottomTabView { HeightRequest = 60d };
@@ -139,58 +132,6 @@ namespace RenneZo.Mobile
             MainContent.Children.Add(bottomTabView);
 
             Content = MainContent;
-        }
-
-        async void Handle_GridTapped(object sender, Syncfusion.SfDataGrid.XForms.GridTappedEventArgs e)
-        {
-            try
-            {
-                // Row index 0 is the grid's header row, so only taps on data rows are handled.
-                if (e.RowColumnIndex.RowIndex > 0)
-                {
-                    // Tabs stay disabled while the details page is opened, so a tab tap cannot
-                    // start a second navigation.
-                    BottomTabView.Instance.TabsEnabled = false;
-
-                    var _status = Convert.ToString(((e.DataColumn.GridColumn.MappingName == "blank_element_1") ? ((RenneZo.Mobile.AgentOfferData)(e.Record)).strOfferStatus : "titleName"));
-                    // Status matching ignores case, and only these four statuses open the details
-                    // page.
-                    if (_status.ToLower() == "new" || _status.ToLower() == "pending" || _status.ToLower() == "active" || _status.ToLower() == "new (pending approval)")
-                    {
-                        var offerId = ((RenneZo.Mobile.AgentOfferData)(e.Record)).OfferID;
-                        // Offers with an ID of zero or less are never opened.
-                        if (offerId > 0)
-                        {
-                            var decryptedID = await App.agentofferViewModel.DecryptOfferID(offerId);
-
-                            // In landscape the ID is handed over through NavigationContext, and an
-                            // empty ContentPage carrying the page name is pushed in place of
-                            // calling the navigation service.
-                            if (DeviceOrientationHelper.CurrentDeviceOrientation.ToString() != "Landscape")
-                            {
-                                await App.NavigationService.NavigateAsync(PageNames.AgentOfferDetailsPage, decryptedID, true);
-                            }
-                            else
-                            {
-                                var con = new ContentPage() { Title = PageNames.AgentOfferDetailsPage };
-                                NavigationContext.navigationParams = new NavigationParams { PageName = PageNames.AgentOfferDetailsPage, Parameter = decryptedID };
-                                await App.Instance.MainPage.Navigation.PushAsync(con);
-                            }
-                        }
-                    }
-
-                    BottomTabView.Instance.TabsEnabled = true;
-                }
-
-            }
-            catch (Exception ex)
-            {
-                // The log line holds the page and handler name, then the source, message and stack
-                // trace, separated by " - ".
-                var msg = string.Concat("AgentOfferPage.xaml.cs - Handle_GridTapped ", " - ", ex.Source, " - ", ex.Message, " - ",
-                ex.StackTrace);
-                await ExceptionHandlers.WriteToLogFile(msg);
-            }
         }
     }
 }

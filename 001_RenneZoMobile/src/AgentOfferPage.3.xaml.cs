@@ -4,24 +4,6 @@ namespace RenneZo.Mobile
 {
     public partial class AgentOfferPage : CustomPage
     {
-        /// <summary>
-        /// Looks up a resource on this page first, then in the application resources, and returns
-        /// null when neither has the key.
-        /// </summary>
-        private object FindResource(string key)
-        {
-            if (Resources.TryGetValue(key, out var value))
-            {
-                return value;
-            }
-            // Application.Current can be null, so the application lookup is skipped in that case.
-            if (Application.Current != null && Application.Current.Resources.TryGetValue(key, out value))
-            {
-                return value;
-            }
-            return null;
-        }
-
         private object CreateClientButtonCell()
         {
             // The ClientOpacity binding on the bar below resolves against this view model, not
@@ -153,6 +135,77 @@ namespace RenneZo.Mobile
             roundButton.SetBinding(RoundButton.ButtonImageProperty, new Binding("Profile"));
             stackLayout.Children.Add(roundButton);
             return stackLayout;
+        }
+
+        View CreatePropertySelectorView()
+        {
+            var selectorLayout = new StackLayout { Spacing = 0 };
+            // This context supplies PropertyOpacity to the underline binding below.
+            selectorLayout.BindingContext = FindResource("agentofferViewModel");
+
+            var propertyBtn = new Button();
+            propertyBtn.SetBinding(Button.TextProperty, new Binding(".", source: AppResources.LocalizationResources.property));
+            propertyBtn.Style = (Style)FindResource("buttonStyle");
+            propertyBtn.ClassId = "Title";
+            propertyBtn.Clicked += Handle_Tapped_Property;
+            propertyBtn.SetValue(Button.IsAllCapsProperty, false);
+            // OnIdiom converts to a single width for the current device idiom at assignment.
+            propertyBtn.WidthRequest = new OnIdiom<double> { Phone = 120, Tablet = 150 };
+            selectorLayout.Children.Add(propertyBtn);
+
+            // The negative top margin pulls the 4-unit underline 5 units up, under the button.
+            var propertyLine = new BoxView
+            {
+                VerticalOptions = LayoutOptions.EndAndExpand,
+                HeightRequest = 4,
+                Margin = new Thickness(0, -5, 0, 0)
+            };
+            propertyLine.SetBinding(BoxView.OpacityProperty, "PropertyOpacity");
+            propertyLine.SetBinding(BoxView.BackgroundColorProperty, new Binding(".", source: AppResources.ColorResources.btnYellowBg));
+            var lineTap = new TapGestureRecognizer();
+            lineTap.Tapped += Handle_Tapped;
+            propertyLine.GestureRecognizers.Add(lineTap);
+            selectorLayout.Children.Add(propertyLine);
+
+            return selectorLayout;
+        }
+
+        /// <summary>
+        /// Title and SubTitle bind to whatever context this view inherits.
+        /// </summary>
+        View CreateTitleView()
+        {
+            var titleGrid = new Grid
+            {
+                RowSpacing = 1,
+                ColumnSpacing = 0,
+                VerticalOptions = LayoutOptions.Center,
+                Padding = new Thickness(5, 0),
+                WidthRequest = new OnIdiom<double> { Phone = 120, Tablet = 140 }
+            };
+
+            var textLayout = new StackLayout
+            {
+                VerticalOptions = LayoutOptions.Center,
+                Spacing = 1
+            };
+            Grid.SetRow(textLayout, 0);
+
+            var titleLabel = new Label();
+            titleLabel.SetBinding(Label.TextProperty, "Title");
+            titleLabel.FontAttributes = FontAttributes.Bold;
+            titleLabel.SetBinding(Label.TextColorProperty, new Binding(".", source: AppResources.ColorResources.darkGrayText));
+            titleLabel.FontSize = 15;
+            textLayout.Children.Add(titleLabel);
+
+            var subTitleLabel = new Label();
+            subTitleLabel.FontSize = 12;
+            subTitleLabel.SetBinding(Label.TextProperty, "SubTitle");
+            subTitleLabel.SetBinding(Label.TextColorProperty, new Binding(".", source: AppResources.ColorResources.grayText));
+            textLayout.Children.Add(subTitleLabel);
+
+            titleGrid.Children.Add(textLayout);
+            return titleGrid;
         }
     }
 }

@@ -1,14 +1,11 @@
-using Syncfusion.XForms.Picker;
 using System;
 using RenneZo.Mobile.AppResources;
-using Syncfusion.Data.Extensions;
 using Syncfusion.SfDataGrid.XForms;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
 namespace RenneZo.Mobile
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class AgentOfferPage : CustomPage
     {
         private DataTemplate CreateDateHeaderTemplate()

@@ -1,5 +1,3 @@
-using RenneZo.Mobile.ServiceConnector;
-using RenneZo.Mobile.ViewModels.AgentViewModels;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

@@ -1,4 +1,3 @@
-using RenneZo.Mobile.HomeKeeper;
 using Plugin.DeviceOrientation;
 using Plugin.DeviceOrientation.Abstractions;
 using Syncfusion.Data;

@@ -11,18 +11,20 @@ namespace RenneZo.Mobile
 		private static object FindStaticResource (IEnumerable<object> parents, string key)
 		{
 			foreach (var parent in parents) {
-				var provider = parent as IResourcesProvider;
-				if (provider != null && provider.IsResourcesCreated && provider.Resources.TryGetValue (key, out var value))
+				var provider = parent as VisualElement;
+				if (provider != null && provider.Resources.TryGetValue (key, out var value))
 					return value;
 			}
 			var application = Application.Current;
-			if (application != null && ((IResourcesProvider)application).IsResourcesCreated && application.Resources.TryGetValue (key, out var appValue))
+			if (application != null && application.Resources.TryGetValue (key, out var appValue))
 				return appValue;
 			throw new KeyNotFoundException ($"StaticResource not found for key {key}");
 		}
 
 		private sealed partial class DownPaymentHeaderTemplate
 		{
+			internal object[] parentValues;
+			internal AgentOfferPage root;
 			internal object LoadDataTemplate ()
 			{
 				StackLayout __frame;

@@ -80,6 +80,7 @@ namespace RenneZo.Mobile
                 DependencyService.Register<MockFavoritesService>();
                 DependencyService.Register<MockPropertyFilterService>();
                 DependencyService.Register<MockUserAggregateCommissionService>();
+                DependencyService.Register<MockInviteOthersService>();
                 DependencyService.Register<MockVendorRequestService>();
                 DependencyService.Register<MockPropertyCalendarService>();
                 DependencyService.Register<MockVendorInvoiceService>();

@@ -5,7 +5,6 @@ using System.Net.Http.Headers;
 using System.Text;
 using System.Threading.Tasks;
 using Acr.UserDialogs;
-using RenneZo.Mobile.Offline;
 using RenneZo.Models;
 using Newtonsoft.Json;
 using Xamarin.Forms;

@@ -42,7 +42,7 @@ namespace RenneZo.Mobile
         private async Task<CloudBlobContainer> GetContainerAsync(string containerName)
         {
             StorageCredentials _storageCredentials = new StorageCredentials(Configuration.StorageAccount, Configuration.StorageKey);
-            CloudStorageAccount storageAccount = new CloudStorageAccount(_storageCredentials, false);
+            CloudStorageAccount storageAccount = new CloudStorageAccount(_storageCredentials, new Uri(Configuration.FileStorageUrl), null, null, null);
             var blobClient = storageAccount.CreateCloudBlobClient();
             var blobContainer = blobClient.GetContainerReference(containerName);
             await blobContainer.CreateIfNotExistsAsync();
@@ -206,6 +206,8 @@ namespace RenneZo.Mobile
         public bool IsPageBlob => this.Item.GetType() == typeof(CloudPageBlob);
 
         public bool IsDirectory => this.Item.GetType() == typeof(CloudBlobDirectory);
+
+        public string BlobName => IsDirectory ? ((CloudBlobDirectory)this.Item).Prefix : ((CloudBlob)this.Item).Name;
 
         public string Folder
         {

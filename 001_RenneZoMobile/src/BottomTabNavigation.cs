@@ -84,7 +84,7 @@ namespace RenneZo.Mobile
                     {
                         tabData = new ObservableCollection<BottomTabModel>
                         {
-                                new BottomTabModel{Image="Tabs/ic_tab_search_inactive.png",SelectedImage="Tabs/ic_tab_search_active.png",Title=LocalizationResources.search,TabCommand = new Command((obj) =>{Utility.InsertPageBefore(new ForSaleMapPage(parentTab: ParentTab.None), true);})},
+                                new BottomTabModel{Image="Tabs/ic_tab_search_inactive.png",SelectedImage="Tabs/ic_tab_search_active.png",Title=LocalizationResources.search,TabCommand = new Command((obj) =>{Utility.InsertPageBefore(new ForSaleMapPage(null, parentTab: ParentTab.None), true);})},
                                 new BottomTabModel{Image="Tabs/ic_tab_favorites_inactive.png",SelectedImage="Tabs/ic_tab_favorites_active.png",Title=LocalizationResources.favourite,TabCommand = new Command((obj) =>{if (Settings.IsLoggedIn){Utility.InsertPageBefore(new FavouritePage(ParentTab.None), true);}else{Utility.NonRenneZoUserMsg();}})},
                                 new BottomTabModel{Image="Tabs/ic_tab_manageoffers_inactive.png",SelectedImage="Tabs/ic_tab_manageoffers_active.png",Title=LocalizationResources.manageoffers,TabCommand = new Command((obj) =>{if (Settings.IsLoggedIn){Utility.InsertPageBefore(new BuyerOfferPage(ParentTab.None), true);}else{Utility.NonRenneZoUserMsg();}})},
                                 new BottomTabModel{Image="Tabs/ic_tab_closing_inactive.png",SelectedImage="Tabs/ic_tab_closing_active.png",Title=LocalizationResources.closing,TabCommand = new Command((obj) =>{ Application.Current.MainPage.Navigation.PushAsync(new HomeServiceRequestPage(HomeServiceType.Professional, ParentTab.Professionals,ServiceType.Services,"findpro"), true);})},
@@ -427,7 +427,7 @@ namespace RenneZo.Mobile
         {
             return new ObservableCollection<BottomTabModel>
             {
-                new BottomTabModel{Image="Tabs/ic_tab_search_inactive.png",SelectedImage="Tabs/ic_tab_search_active.png",Title=LocalizationResources.search,TabCommand = new Command((obj) => {Utility.InsertPageBefore(new ForSaleMapPage(parentTab: ParentTab.None), true);})},
+                new BottomTabModel{Image="Tabs/ic_tab_search_inactive.png",SelectedImage="Tabs/ic_tab_search_active.png",Title=LocalizationResources.search,TabCommand = new Command((obj) => {Utility.InsertPageBefore(new ForSaleMapPage(null, parentTab: ParentTab.None), true);})},
                 new BottomTabModel{Image="Tabs/ic_tab_favorites_inactive.png",SelectedImage="Tabs/ic_tab_favorites_active.png",Title=LocalizationResources.favourite,TabCommand = new Command((obj) =>{if (Settings.IsLoggedIn){Utility.InsertPageBefore(new FavouritePage(ParentTab.None), true);}else{Utility.NonRenneZoUserMsg();}})},
                 new BottomTabModel{Image="Tabs/ic_tab_engageagent_inactive.png",SelectedImage="Tabs/ic_tab_engageagent_active.png",Title=LocalizationResources.agent,TabCommand = new Command((obj) =>{                               if (!Settings.IsLoggedIn){Utility.NonRenneZoUserMsg();return;}Application.Current.MainPage.Navigation.PushAsync(new AgentSearchPage(), true); })},
             };

@@ -2,7 +2,6 @@ using System;
 using Syncfusion.SfDataGrid.XForms;
 using Xamarin.Forms;
 using RenneZo.Models;
-using RenneZo.Helpers;
 namespace RenneZo.Mobile
 {    
     public partial class BuyerOfferPage  : CustomPage

@@ -1,5 +1,4 @@
 using RenneZo.Mobile.AppResources;
-using RenneZo.Mobile.Views.SlideMenu;
 using System;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

@@ -1,5 +1,4 @@
 using RenneZo.Models;
-using RenneZo.Models.Membership;
 using Xamarin.Forms;
 
 namespace RenneZo.Mobile

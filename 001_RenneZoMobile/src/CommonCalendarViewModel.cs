@@ -3,9 +3,6 @@ using System.Collections.ObjectModel;
 using System.Runtime.CompilerServices;
 using System.Windows.Input;
 using RenneZo.Mobile.AppResources;
-using RenneZo.Mobile.Controls;
-using RenneZo.Mobile.Resources;
-using RenneZo.Mobile.Views;
 using Xamarin.Forms;
 
 namespace RenneZo.Mobile

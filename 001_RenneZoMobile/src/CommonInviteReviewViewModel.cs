@@ -6,8 +6,7 @@ using System.Runtime.CompilerServices;
 using System.Windows.Input;
 using Acr.UserDialogs;
 using RenneZo.Mobile.AppResources;
-using RenneZo.Mobile.Controls;
-using RenneZo.Mobile.StaticData;
+using static RenneZo.Mobile.StaticData;
 using Newtonsoft.Json;
 using Xamarin.Forms;
 

@@ -6,9 +6,6 @@ using System.Threading.Tasks;
 using System.Windows.Input;
 using Acr.UserDialogs;
 using RenneZo.Mobile.AppResources;
-using RenneZo.Mobile.Helper;
-using RenneZo.Mobile.Resources;
-using RenneZo.Mobile.Views;
 using Xamarin.Forms;
 
 namespace RenneZo.Mobile

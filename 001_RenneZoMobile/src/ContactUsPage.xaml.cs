@@ -4,7 +4,6 @@ namespace RenneZo.Mobile
 	using Xamarin.Forms;
 	using Xamarin.Forms.Xaml;
 	using RenneZo.Mobile;
-	using RenneZo.Mobile.Interfaces;
 	using RenneZo.Mobile.ViewModels;
 	using RenneZo.Mobile.AppResources;
 

@@ -4,7 +4,7 @@ using System.ComponentModel;
 using System.Linq;
 using System.Windows.Input;
 using RenneZo.Mobile.AppResources;
-using RenneZo.Mobile.StaticData;
+using static RenneZo.Mobile.StaticData;
 using RenneZo.Mobile.ViewModels;
 using Plugin.Messaging;
 using Xamarin.Forms;

@@ -5,13 +5,10 @@ using Xamarin.Forms.Xaml;
 
 namespace RenneZo.Mobile
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class CounterOfferPage : CustomPage
     {
-        public CounterOfferPage()
-        {
-            InitializeComponent();
-        }
+        private BindablePicker financeTypePicker;
+        private Button btnSend;
 
         /// <summary>
         /// Row numbers passed below must match the height list: fields sit on even rows, 1-high

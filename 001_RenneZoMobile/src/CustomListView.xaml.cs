@@ -4,6 +4,15 @@ namespace RenneZo.Mobile
 {
     public class CustomListView : ListView
     {
+        public static readonly BindableProperty IsScrollDisabledProperty =
+            BindableProperty.Create(nameof(IsScrollDisabled), typeof(bool), typeof(CustomListView), false);
+
+        public bool IsScrollDisabled
+        {
+            get { return (bool)GetValue(IsScrollDisabledProperty); }
+            set { SetValue(IsScrollDisabledProperty, value); }
+        }
+
         public CustomListView()
         {
 
@@ -16,6 +25,17 @@ namespace RenneZo.Mobile
                     HeightRequest = 1,
                 };
                 Footer = footer;
+            }
+        }
+
+        /// <summary>Scrolls to the start of the group at groupIndex of the grouped ItemsSource.</summary>
+        public void ScrollToGroup(int groupIndex, int itemIndex)
+        {
+            var group = (ItemsSource as System.Collections.IList)?[groupIndex] as System.Collections.IEnumerable;
+            var enumerator = group?.GetEnumerator();
+            if (enumerator != null && enumerator.MoveNext())
+            {
+                ScrollTo(enumerator.Current, group, ScrollToPosition.Start, true);
             }
         }
     }

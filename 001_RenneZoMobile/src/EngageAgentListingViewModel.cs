@@ -3,7 +3,6 @@ using System.Linq;
 using System.Windows.Input;
 using RenneZo.Mobile.AppResources;
 using RenneZo.Models;
-using RenneZo.Models.EngageAgent;
 using Xamarin.Forms;
 using static RenneZo.Mobile.AppResources.LocalizationResources;
 

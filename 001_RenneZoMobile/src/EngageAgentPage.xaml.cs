@@ -4,7 +4,6 @@ using System.Linq;
 using RenneZo.Mobile.AppResources;
 using RenneZo.Models;
 using SlideOverKit;
-using Syncfusion.XForms.Buttons;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 namespace RenneZo.Mobile

@@ -6,14 +6,12 @@ using Plugin.Permissions.Abstractions;
 using Xamarin.Forms;
 using System.Collections.ObjectModel;
 using System.Windows.Input;
-using RenneZo.Mobile.Models;
 using RenneZo.Models;
 using Plugin.Messaging;
 using FFImageLoading.Forms;
 
 
 using Newtonsoft.Json;
-using RenneZo.Mobile.Services;
 using Acr.UserDialogs;
 
 namespace RenneZo.Mobile

@@ -2,15 +2,8 @@ using System;
 
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using RenneZo.Models.DataRequest;
 
 using RenneZo.Mobile.AppResources;
-using RenneZo.Mobile.Services.Account;
-using RenneZo.ServiceCalls.DataFactory.IDataFactory;
-using RenneZo.ServiceCalls.DataFactory.DataFactory;
-using RenneZo.ServiceCalls.IService;
-using RenneZo.Helpers.Helpers;
-using RenneZo.Shared.Enums;
 
 namespace RenneZo.Mobile
 {

@@ -4,7 +4,7 @@ using System.Linq;
 using Xamarin.Forms;
 using RenneZo.Mobile.AppResources;
 using static RenneZo.Mobile.AppResources.LocalizationResources;
-using static RenneZo.Models;
+using RenneZo.Models;
 using System;
 
 namespace RenneZo.Mobile
@@ -85,11 +85,11 @@ namespace RenneZo.Mobile
                     {
                         Id = favlist[i].Id,
                         Image = favlist[i].PhotosUrls != null && favlist[i].PhotosUrls.Count > 0 ? favlist[i].PhotosUrls[0] : "Home.png",
-                        Items = string.Format(carouselItemValue, !string.IsNullOrEmpty(favlist[i].BedRooms) ? favlist[i].BedRooms : "0", !string.IsNullOrEmpty(favlist[i].Baths) ? favlist[i].Baths : "0", !string.IsNullOrEmpty(favlist[i].FinishedSqFt) ? favlist[i].FinishedSqFt.FormatOthers() : "0"),
+                        Items = string.Format(carouselItemValue, !string.IsNullOrEmpty(favlist[i].BedRooms) ? favlist[i].BedRooms : "0", !string.IsNullOrEmpty(favlist[i].Baths) ? favlist[i].Baths : "0", !string.IsNullOrEmpty(favlist[i].FinishedSqFt) ? Utility.FormatOthers(favlist[i].FinishedSqFt) : "0"),
                         IsFavorite = favlist[i].IsFavorite,
                         Address = string.Format("{0}{4}{1},{2},{3}", favlist[i].Address?.StreetAddress, favlist[i].Address?.City, favlist[i].Address?.StateProvince, favlist[i].Address?.ZipCode5, Environment.NewLine),
                         Description = favlist[i].AdditionalInfo != null ? favlist[i].AdditionalInfo : string.Empty,
-                        Money = $"{moneyUnit}{favlist[i].Price.ToString().FormatPrice(false)}",
+                        Money = $"{moneyUnit}{Utility.FormatPrice(favlist[i].Price.ToString(), false)}",
                         UserName = favlist[i].AgentDetails != null && favlist[i].AgentDetails.Count != 0 ? favlist[i].AgentDetails[0].Name : string.Empty,
                         ListingId = favlist[i].ListingId,
                         ExternalListingId = favlist[i].ExternalListingId,

@@ -1,11 +1,9 @@
 using RenneZo.Mobile.AppResources;
-using RenneZo.Mobile.Services;
 using Microsoft.AppCenter.Analytics;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Syncfusion.DataSource.Extensions;
 using Xamarin.Forms;
 
 namespace RenneZo.Mobile

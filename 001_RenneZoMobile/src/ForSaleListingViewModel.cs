@@ -95,6 +95,17 @@ namespace RenneZo.Mobile
 			}
 		}
 
+		ForSaleListItem _currentHomeListItem;
+		public ForSaleListItem CurrentHomeListItem
+		{
+			get { return _currentHomeListItem; }
+			set
+			{
+				_currentHomeListItem = value;
+				OnPropertyChanged("CurrentHomeListItem");
+			}
+		}
+
 		string _mileRadius;
 		public string MileRadius
 		{

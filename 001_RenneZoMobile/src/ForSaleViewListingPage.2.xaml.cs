@@ -1,19 +1,25 @@
+extern alias OldCarouselView;
 using FFImageLoading.Forms;
-using RenneZo.Mobile.AppEnum;
 using RenneZo.Mobile.AppResources;
-using RenneZo.Mobile.BindingModels;
-using RenneZo.Mobile.Helpers;
-using RenneZo.Mobile.ServicesHandler;
 using Microsoft.AppCenter.Analytics;
 using Syncfusion.ListView.XForms;
-using Syncfusion.XForms.PopupLayout;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
 namespace RenneZo.Mobile
 {
+    // The old package's carousel (Position, PositionSelected), which the base file uses.
+    using CarouselView = OldCarouselView::Xamarin.Forms.CarouselView;
+
     public partial class ForSaleViewListingPage : CustomPage
     {
+        private Grid landscapeLayout;
+        private CarouselView imageCarouselLandscape;
+        private Grid layout;
+        private CarouselView imageCarousel;
+        private CustomListView listPropertyHistory;
+        private Grid gridSoldComparable;
+
         /// <summary>
         /// Builds the page in code: landscape and portrait grids share one root cell, so the
         /// later-added portrait layout draws over landscape.
@@ -41,15 +47,8 @@ namespace RenneZo.Mobile
             landscapeLayout.SetBinding(VisualElement.BackgroundColorProperty, FromSource(ColorResources.white));
 
             imageCarouselLandscape = new CarouselView { AutomationId = "crslImageList" };
-            imageCarouselLandscape.SetBinding(ItemsView.ItemsSourceProperty, "ImageList");
-            var landscapeImageTemplate = new DataTemplate();
-            var landscapeImageTemplateLoader = new ImageCarouselLandscapeTemplate
-            {
-                parentValues = new object[] { landscapeImageTemplate, imageCarouselLandscape, landscapeLayout, rootGrid, this },
-                root = this
-            };
-            ((Xamarin.Forms.Internals.IDataTemplate)landscapeImageTemplate).LoadTemplate = landscapeImageTemplateLoader.LoadDataTemplate;
-            imageCarouselLandscape.ItemTemplate = landscapeImageTemplate;
+            imageCarouselLandscape.SetBinding(CarouselView.ItemsSourceProperty, "ImageList");
+            imageCarouselLandscape.ItemTemplate = ImageTemplate;
             landscapeLayout.Children.Add(imageCarouselLandscape);
 
             var landscapeImageCountLabel = new Label
@@ -97,15 +96,8 @@ namespace RenneZo.Mobile
             Grid.SetColumnSpan(imageGrid, 2);
 
             imageCarousel = new CarouselView();
-            imageCarousel.SetBinding(ItemsView.ItemsSourceProperty, "ImageList");
-            var imageTemplate = new DataTemplate();
-            var imageTemplateLoader = new ImageCarouselTemplate
-            {
-                parentValues = new object[] { imageTemplate, imageCarousel, imageGrid, headerGrid, contentStack, scrollView, layout, rootGrid, this },
-                root = this
-            };
-            ((Xamarin.Forms.Internals.IDataTemplate)imageTemplate).LoadTemplate = imageTemplateLoader.LoadDataTemplate;
-            imageCarousel.ItemTemplate = imageTemplate;
+            imageCarousel.SetBinding(CarouselView.ItemsSourceProperty, "ImageList");
+            imageCarousel.ItemTemplate = TappableImageTemplate;
             imageGrid.Children.Add(imageCarousel);
 
             var imageCountLabel = new Label
@@ -335,14 +327,7 @@ namespace RenneZo.Mobile
             listPropertyHistory.SetBinding(VisualElement.HeightRequestProperty, "PropertyListHeight");
             listPropertyHistory.SetBinding(ItemsView<Cell>.ItemsSourceProperty, "PropertyHistoryItems");
             listPropertyHistory.SetValue(CustomListView.IsScrollDisabledProperty, true);
-            var propertyHistoryTemplate = new DataTemplate();
-            var propertyHistoryTemplateLoader = new PropertyHistoryTemplate
-            {
-                parentValues = new object[] { propertyHistoryTemplate, listPropertyHistory, propertyHistoryStack, contentStack, scrollView, layout, rootGrid, this },
-                root = this
-            };
-            ((Xamarin.Forms.Internals.IDataTemplate)propertyHistoryTemplate).LoadTemplate = propertyHistoryTemplateLoader.LoadDataTemplate;
-            listPropertyHistory.ItemTemplate = propertyHistoryTemplate;
+            listPropertyHistory.ItemTemplate = PropertyHistoryTemplate;
             propertyHistoryStack.Children.Add(listPropertyHistory);
             contentStack.Children.Add(propertyHistoryStack);
 

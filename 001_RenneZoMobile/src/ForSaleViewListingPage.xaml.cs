@@ -1,6 +1,7 @@
 using RenneZo.Models;
 using Newtonsoft.Json;
 using Plugin.DeviceOrientation;
+using Plugin.DeviceOrientation.Abstractions;
 using SlideOverKit;
 using System;
 using System.Collections.Generic;

@@ -7,16 +7,11 @@ using System.Text;
 using System.Threading.Tasks;
 using System.Windows.Input;
 using Acr.UserDialogs;
-using RenneZo.Datamodels;
 using RenneZo.Models;
 using RenneZo.Mobile.AppResources;
-using RenneZo.Mobile.Helpers;
-using RenneZo.Mobile.Views.SignUp;
-using RenneZo.Mobile.Views.Tabs;
 using Microsoft.Azure.Search;
 using Microsoft.Azure.Search.Models;
 using Plugin.FilePicker.Abstractions;
-using Syncfusion.DataSource;
 using Xamarin.Forms;
 using Xamarin.Forms.Maps;
 using Xamarin.Forms.PlatformConfiguration;
@@ -319,7 +314,7 @@ namespace RenneZo.Mobile
                 ClickedOnFilter = true;
                 if (Settings.IsLoggedIn)
                 {
-                    Utility.InsertPageBefore(new FavouritePage());
+                    Utility.InsertPageBefore(new FavouritePage(), true);
                 }
                 else
                 {
@@ -473,7 +468,7 @@ namespace RenneZo.Mobile
                 // here.
                 if(HomeListItems.Count == 0)
                 {
-                    await AzurePropertySearchLatLong(Settings.Latitude, Settings.Longitude, Utility.mileRadiusKM());
+                    await AzurePropertySearchLatLong(Settings.Latitude, Settings.Longitude, Utility.mileRadiusKM(5));
                 }
             }
             catch (Exception ex)
@@ -732,16 +727,16 @@ namespace RenneZo.Mobile
                     // filters opens the saved-filter list.
                     if (loadFilter != null && loadFilter.Count == 0)
                     {
-                        await Application.Current.MainPage.Navigation.PushAsync(new ForSaleFilterPage(this));
+                        await Application.Current.MainPage.Navigation.PushAsync(new ForSaleFilterPage(this, 0));
                     }
                     else
                     {
-                        await Application.Current.MainPage.Navigation.PushAsync(new FilterListPage(this));
+                        await Application.Current.MainPage.Navigation.PushAsync(new FilterListPage(this, 0));
                     }
             }
             else
             {
-                await Application.Current.MainPage.Navigation.PushAsync(new ForSaleFilterPage(this));
+                await Application.Current.MainPage.Navigation.PushAsync(new ForSaleFilterPage(this, 0));
             }
             UpdateAzureList?.Invoke("FilterClick");
         }
@@ -754,13 +749,13 @@ namespace RenneZo.Mobile
         {
             ClickedOnFilter = true;
             IsVisibleMapPage = true;
-            Utility.InsertPageBefore(new ForSaleMapPage(this, SelectedRole));
+            Utility.InsertPageBefore(new ForSaleMapPage(this, SelectedRole), true);
         }
         private void TapOnListButton(object obj)
         {
             ClickedOnFilter = true;
             IsVisibleMapPage = false;
-            Utility.InsertPageBefore(new ForSaleListPage(this, SelectedRole));
+            Utility.InsertPageBefore(new ForSaleListPage(this, SelectedRole), true);
         }
         async void TapOnSearchButton(object obj)
         {

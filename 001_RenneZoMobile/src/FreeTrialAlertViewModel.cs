@@ -2,7 +2,7 @@ using System.Windows.Input;
 using Xamarin.Forms;
 using RenneZo.Mobile.AppResources;
 using static RenneZo.Mobile.AppResources.LocalizationResources;
-using static RenneZo.Models;
+using RenneZo.Models;
 
 namespace RenneZo.Mobile
 {

@@ -160,7 +160,7 @@ namespace RenneZo.Mobile
                 }
                 else
                 {
-                    Application.Current.MainPage.Navigation.PushAsync(new ConfirmationPage(RenneZo.Mobile.AppResources.LocalizationResources.FailureMessage, RenneZo.Mobile.AppResources.LocalizationResources.FailureMessageDesc, false, false, null, page: this));
+                    Application.Current.MainPage.Navigation.PushAsync(new ConfirmationPage(RenneZo.Mobile.AppResources.LocalizationResources.FailureMessage, RenneZo.Mobile.AppResources.LocalizationResources.FailureMessageDesc, false, false, null, false, this));
                 }
             }
             else if (selectedItem != null && selectedItem.Item.ContentLabel.Equals(RenneZo.Mobile.AppResources.LocalizationResources.yes))

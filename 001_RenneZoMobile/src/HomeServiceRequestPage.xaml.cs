@@ -1,7 +1,4 @@
-using RenneZo.Mobile.Helpers;
-using RenneZo.Mobile.ViewModels.Homeowner;
 using RenneZo.Models;
-using Syncfusion.XForms.Buttons;
 using System;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

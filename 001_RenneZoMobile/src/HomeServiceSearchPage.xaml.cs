@@ -5,7 +5,6 @@ using Syncfusion.ListView.XForms;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using Xamarin.Forms.PlatformConfiguration;
-using RenneZo.Mobile.CustomRenderers;
 using Plugin.Media;
 using System.Collections.Generic;
 using Microsoft.AppCenter.Analytics;

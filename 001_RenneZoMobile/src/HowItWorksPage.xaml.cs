@@ -3,13 +3,9 @@ using System.Linq;
 using Xamarin.Forms;
 using SlideOverKit;
 using RenneZo.Models;
-using RenneZo.Mobile.Tools;
-using RenneZo.Core.Interfaces;
 using RenneZo.Mobile.AppResources;
 using FFImageLoading.Transformations;
 using Syncfusion.SfDataGrid.XForms;
-using Syncfusion.SfDataGrid.XForms.Renderers;
-using FFImageLoading.Cache;
 
 namespace RenneZo.Mobile
 {

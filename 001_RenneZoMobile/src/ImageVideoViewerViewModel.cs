@@ -1,4 +1,4 @@
-using static RenneZo.Models;
+using RenneZo.Models;
 
 namespace RenneZo.Mobile
 {

@@ -6,7 +6,7 @@ using System.Threading.Tasks;
 using Xamarin.Forms;
 using RenneZo.Mobile.AppResources;
 using static RenneZo.Mobile.AppResources.LocalizationResources;
-using static RenneZo.Models;
+using RenneZo.Models;
 
 namespace RenneZo.Mobile
 {
@@ -304,7 +304,7 @@ namespace RenneZo.Mobile
             {
                 List<string> emailIdList = new List<string>();
                 emailIdList.Add(invitee.InvitedContact?.Email);
-                await Application.Current.MainPage.Navigation.PushAsync(new InvitationConfirmationPage(emailIdList, path: this, true));
+                await Application.Current.MainPage.Navigation.PushAsync(new InvitationConfirmationPage(emailIdList, this, true));
             }
         }
         #region Public Methods

@@ -1,4 +1,3 @@
-using Syncfusion.Data.Extensions;
 using Syncfusion.SfDataGrid.XForms;
 using Xamarin.Forms;
 

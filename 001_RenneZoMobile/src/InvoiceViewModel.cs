@@ -5,7 +5,6 @@ using System.Threading.Tasks;
 using System.Timers;
 using System.Windows.Input;
 using RenneZo.Mobile.AppResources;
-using RenneZo.Models.HelperModels;
 using Plugin.DeviceOrientation;
 using Plugin.DeviceOrientation.Abstractions;
 using Xamarin.Forms;

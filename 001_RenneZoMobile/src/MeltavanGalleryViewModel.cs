@@ -99,7 +99,7 @@ namespace RenneZo.Mobile
                 foreach (var item in photoList)
                 {
                     // Only photo entries are listed; every other file type is skipped.
-                    if(item.FileType==PageType.PHOTO)
+                    if(item.FileType==FileType.Photo)
                     {
                         // Ids count up from zero per instance (0, 1, 2, ...) and advance only for
                         // photos, not for skipped items.

@@ -2,13 +2,12 @@ using System;
 using RenneZo.Mobile.AppResources;
 using RenneZo.Mobile.ViewModels;
 using RenneZo.Models;
-using RenneZo.Models.ViewModels;
-using Syncfusion.XForms.Picker;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
 namespace RenneZo.Mobile
 {
+    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class OfferOverViewPage : CustomPage
     {
         private OfferOverViewViewModel offerOverViewViewModel;

@@ -5,9 +5,13 @@ using Xamarin.Forms.Xaml;
 
 namespace RenneZo.Mobile
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class OfferPage : CustomPage
     {
+        private StackLayout MainContent;
+        private GradientContentView headerView;
+        private SfDataGrid dataGrid;
+        private BottomTabView bottomTab;
+
         /// <summary>
         /// Builds the offer page in code; the grid and header share one OfferViewModel resource.
         /// </summary>
@@ -24,6 +28,8 @@ namespace RenneZo.Mobile
             buttonStyle.Setters.Add(new Setter { Property = VisualElement.BackgroundColorProperty, Value = Color.Transparent });
             buttonStyle.Setters.Add(new Setter { Property = Xamarin.Forms.Button.FontSizeProperty, Value = 14d });
             Resources.Add("buttonStyle", buttonStyle);
+            // Carried over from OfferPage.xaml, like the Profile and Agent columns.
+            BackgroundColor = Color.FromHex(ColorResources.grayBg);
 
             MainContent = new StackLayout { Spacing = 0 };
             MainContent.BindingContext = Resources["offerViewModel"];
@@ -106,49 +112,49 @@ namespace RenneZo.Mobile
             dataGrid.HeaderRowHeight = 35;
             dataGrid.BindingContext = Resources["offerViewModel"];
 
-            var column1 = new GridTemplateColumn { HeaderText = "", MappingName = "" };
-            column1.HeaderTemplate = new DataTemplate(new ala { parentValues = new object[] { column1, dataGrid, MainContent, this }, root = this }.LoadDataTemplate);
-            column1.CellTemplate = new DataTemplate(new alb { parentValues = new object[] { column1, dataGrid, MainContent, this }, root = this }.LoadDataTemplate);
+            var column1 = new GridTemplateColumn { HeaderText = "", MappingName = "Profile" };
+            column1.HeaderTemplate = new DataTemplate(CreateProfileHeader);
+            column1.CellTemplate = new DataTemplate(CreateProfileCell);
             dataGrid.Columns.Add(column1);
 
-            var column2 = new GridTemplateColumn { HeaderText = "", MappingName = "" };
-            column2.HeaderTemplate = new DataTemplate(new alc { parentValues = new object[] { column2, dataGrid, MainContent, this }, root = this }.LoadDataTemplate);
-            column2.CellTemplate = new DataTemplate(new ald { parentValues = new object[] { column2, dataGrid, MainContent, this }, root = this }.LoadDataTemplate);
+            var column2 = new GridTemplateColumn { HeaderText = "", MappingName = "Title" };
+            column2.HeaderTemplate = CreateHeaderTemplate("agentBtn", "btnAgent", "Title", LocalizationResources.agentBuyer, Handle_Tapped_Agent, 100d, 120d, "agentLine", "AgentOpacity");
+            column2.CellTemplate = new DataTemplate(CreateAgentCell);
             dataGrid.Columns.Add(column2);
 
             var column3 = new GridTemplateColumn { HeaderText = "", MappingName = "" };
-            column3.HeaderTemplate = new DataTemplate(new ale { parentValues = new object[] { column3, dataGrid, MainContent, this }, root = this }.LoadDataTemplate);
-            column3.CellTemplate = new DataTemplate(new alf { parentValues = new object[] { column3, dataGrid, MainContent, this }, root = this }.LoadDataTemplate);
+            column3.HeaderTemplate = CreateDateHeaderTemplate();
+            column3.CellTemplate = CreateDateCellTemplate();
             dataGrid.Columns.Add(column3);
 
             var column4 = new GridTemplateColumn { HeaderText = "", MappingName = "" };
-            column4.HeaderTemplate = new DataTemplate(new alg { parentValues = new object[] { column4, dataGrid, MainContent, this }, root = this }.LoadDataTemplate);
-            column4.CellTemplate = new DataTemplate(new alh { parentValues = new object[] { column4, dataGrid, MainContent, this }, root = this }.LoadDataTemplate);
+            column4.HeaderTemplate = CreatePriceHeaderTemplate();
+            column4.CellTemplate = CreatePriceTemplate();
             dataGrid.Columns.Add(column4);
 
             var column5 = new GridTemplateColumn { HeaderText = "", MappingName = "" };
-            column5.HeaderTemplate = new DataTemplate(new ali { parentValues = new object[] { column5, dataGrid, MainContent, this }, root = this }.LoadDataTemplate);
-            column5.CellTemplate = new DataTemplate(new alj { parentValues = new object[] { column5, dataGrid, MainContent, this }, root = this }.LoadDataTemplate);
+            column5.HeaderTemplate = CreateClosingTemplate();
+            column5.CellTemplate = CreateEscrowPeriodTemplate();
             dataGrid.Columns.Add(column5);
 
             var column6 = new GridTemplateColumn { HeaderText = "", MappingName = "" };
-            column6.HeaderTemplate = new DataTemplate(new alk { parentValues = new object[] { column6, dataGrid, MainContent, this }, root = this }.LoadDataTemplate);
-            column6.CellTemplate = new DataTemplate(new alm { parentValues = new object[] { column6, dataGrid, MainContent, this }, root = this }.LoadDataTemplate);
+            column6.HeaderTemplate = CreateHeaderTemplate("downBtn", "btnDown", "Down", LocalizationResources.downPayment, Handle_Tapped_Down, 120d, 140d, "downLine", "DownOpacity");
+            column6.CellTemplate = new DataTemplate(LoadDownLabelTemplate);
             dataGrid.Columns.Add(column6);
 
             var column7 = new GridTemplateColumn { HeaderText = "", MappingName = "" };
-            column7.HeaderTemplate = new DataTemplate(new aln { parentValues = new object[] { column7, dataGrid, MainContent, this }, root = this }.LoadDataTemplate);
-            column7.CellTemplate = new DataTemplate(new alo { parentValues = new object[] { column7, dataGrid, MainContent, this }, root = this }.LoadDataTemplate);
+            column7.HeaderTemplate = CreateHeaderTemplate("preapproveBtn", "btnPreApprove", "PreApproveLetter", LocalizationResources.preapproveLetter, Handle_Tapped_PreApprovedLetter, 130d, 150d, "preapproveLine", "PreApprovedOpacity");
+            column7.CellTemplate = CreatePreApproveLetterTemplate();
             dataGrid.Columns.Add(column7);
 
             var column8 = new GridTemplateColumn { HeaderText = "", MappingName = "" };
-            column8.HeaderTemplate = new DataTemplate(new alp { parentValues = new object[] { column8, dataGrid, MainContent, this }, root = this }.LoadDataTemplate);
-            column8.CellTemplate = new DataTemplate(new alq { parentValues = new object[] { column8, dataGrid, MainContent, this }, root = this }.LoadDataTemplate);
+            column8.HeaderTemplate = CreateBuyersButtonTemplate();
+            column8.CellTemplate = CreateBuyerLetterTemplate();
             dataGrid.Columns.Add(column8);
 
             var column9 = new GridTemplateColumn { HeaderText = "", MappingName = "" };
-            column9.HeaderTemplate = new DataTemplate(new alr { parentValues = new object[] { column9, dataGrid, MainContent, this }, root = this }.LoadDataTemplate);
-            column9.CellTemplate = new DataTemplate(new als { parentValues = new object[] { column9, dataGrid, MainContent, this }, root = this }.LoadDataTemplate);
+            column9.HeaderTemplate = new DataTemplate(CreateInitialDepositTemplate);
+            column9.CellTemplate = new DataTemplate(CreateInitialDepositAmountTemplate);
             dataGrid.Columns.Add(column9);
 
             MainContent.Children.Add(dataGrid);
@@ -160,6 +166,37 @@ namespace RenneZo.Mobile
             MainContent.Children.Add(bottomTab);
 
             Content = MainContent;
+        }
+
+        // The Profile and Agent columns, carried over from OfferPage.xaml.
+        private object CreateProfileHeader()
+        {
+            var layout = new StackLayout { Spacing = 0 };
+            layout.Children.Add(new Button { StyleId = "profile", AutomationId = "btnProfile", HeightRequest = 30, BackgroundColor = Color.Transparent, WidthRequest = new OnIdiom<double> { Phone = 80 } });
+            return layout;
+        }
+
+        private object CreateProfileCell()
+        {
+            var profileButton = new RoundButton { AutomationId = "rndBtnProfile", VerticalOptions = LayoutOptions.CenterAndExpand, IsTapEnabled = false, ButtonCornerRadius = 25, WidthRequest = 70, ButtonSize = 60, ButtonBackground = Color.Transparent, IsEnabled = false };
+            profileButton.SetBinding(RoundButton.ButtonImageProperty, "Profile");
+            return new StackLayout { Children = { profileButton } };
+        }
+
+        private object CreateAgentCell()
+        {
+            var grid = new Grid { Padding = new Thickness(5, 0, 5, 0), VerticalOptions = LayoutOptions.Center, ColumnSpacing = 0, RowSpacing = 1, WidthRequest = new OnIdiom<double> { Phone = 100, Tablet = 120 } };
+            var textLayout = new StackLayout { VerticalOptions = LayoutOptions.Center, Spacing = 1 };
+            var titleLabel = new Label { AutomationId = "lblTitle", FontSize = 15, FontAttributes = FontAttributes.Bold };
+            titleLabel.SetBinding(Label.TextProperty, "Title");
+            titleLabel.SetBinding(Label.TextColorProperty, new Binding(".", source: ColorResources.darkGrayText));
+            textLayout.Children.Add(titleLabel);
+            var subTitleLabel = new Label { AutomationId = "lblSubTitle", FontSize = 12 };
+            subTitleLabel.SetBinding(Label.TextProperty, "SubTitle");
+            subTitleLabel.SetBinding(Label.TextColorProperty, new Binding(".", source: ColorResources.grayText));
+            textLayout.Children.Add(subTitleLabel);
+            grid.Children.Add(textLayout);
+            return grid;
         }
     }
 }

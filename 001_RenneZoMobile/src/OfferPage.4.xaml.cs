@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 using RenneZo.Mobile;
 using RenneZo.Models;
-using RenneZo.Utils;
-using Syncfusion.DataSource.Extensions;
 using Syncfusion.ListView.XForms;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
@@ -38,7 +36,7 @@ namespace RenneZo.Mobile
 				var layout = new StackLayout { Spacing = 0d };
 				// Each inflated header gets its own name scope, because registering the same name
 				// twice in one scope throws.
-				var nameScope = new NameScope();
+				INameScope nameScope = new NameScope();
 				NameScope.SetNameScope(layout, nameScope);
 				// The layout's binding context is the page's view model rather than the list item,
 				// so the opacity path below resolves to a view model property.

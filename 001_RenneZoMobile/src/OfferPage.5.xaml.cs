@@ -1,43 +1,11 @@
 using System;
-using RenneZo.Mobile.Models;
-using RenneZo.Mobile.Services;
-using RenneZo.Mobile.ViewModels.Homeowner;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
 namespace RenneZo.Mobile
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class OfferPage : CustomPage
     {
-        void Handle_Tapped(object sender, System.EventArgs e)
-        {
-            // false closes the screen without animation.
-            Navigation.PopModalAsync(false);
-        }
-
-        void Handle_Tapped_Closing(object sender, System.EventArgs e)
-        {
-            var page = new ClosingPage();
-            // The closing screen gets this page's context, not the tapped row's item.
-            page.BindingContext = BindingContext;
-            Navigation.PushModalAsync(page);
-        }
-
-        /// <summary>
-        /// Page resources win over application resources with the same key. When neither has the
-        /// key it returns null, so callers get a null style or binding context.
-        /// </summary>
-        object FindResource(string key)
-        {
-            object value;
-            if (Resources != null && Resources.TryGetValue(key, out value))
-                return value;
-            if (Application.Current?.Resources != null && Application.Current.Resources.TryGetValue(key, out value))
-                return value;
-            return null;
-        }
-
         DataTemplate CreatePriceTemplate()
         {
             // The factory runs for each cell the grid creates, so every cell gets its own controls

@@ -7,8 +7,6 @@ using System.Runtime.CompilerServices;
 using RenneZo.Mobile.Helpers; 
 using Xamarin.Forms.Maps;
 using SlideOverKit;
-using Syncfusion.XForms.Picker;
-using Syncfusion.Data.Extensions;
 using Plugin.Connectivity;
 using CarouselView.FormsPlugin.Abstractions;
 using RenneZo.Mobile.Resx;
@@ -75,29 +73,6 @@ namespace RenneZo.Mobile
             lineTap.Tapped += Handle_Tapped;
             downLine.GestureRecognizers.Add(lineTap);
             layout.Children.Add(downLine);
-
-            return layout;
-        }
-
-        private object LoadDownLabelTemplate()
-        {
-            var layout = new StackLayout();
-
-            var lblDown = new Label
-            {
-                AutomationId = "lblDown",
-                FontSize = 15d,
-                HorizontalOptions = LayoutOptions.CenterAndExpand,
-                HorizontalTextAlignment = TextAlignment.Start,
-                VerticalOptions = LayoutOptions.CenterAndExpand,
-                VerticalTextAlignment = TextAlignment.Center
-            };
-            // The Down value renders with the current culture's numeric format plus a trailing
-            // percent sign, so 20 shows as "20.00 %" in en-US; it binds to the page's own
-            // BindingContext because this layout sets none.
-            lblDown.SetBinding(Label.TextProperty, new Binding("Down", stringFormat: "{0:N} %"));
-            lblDown.SetBinding(Label.TextColorProperty, new Binding(".", source: ColorResources.grayText));
-            layout.Children.Add(lblDown);
 
             return layout;
         }

@@ -5,8 +5,6 @@ using FFImageLoading.Transformations;
 using Microsoft.Azure.Search;
 using Microsoft.Azure.Search.Models;
 using Microsoft.WindowsAzure.Storage;
-using RenneZo.Mobile.AzureModels;
-using RenneZo.Mobile.Helpers;
 #endregion
 using Xamarin.Forms.Xaml;
 using RenneZo.Mobile.AppResources;
@@ -98,6 +96,29 @@ namespace RenneZo.Mobile
 
                 return layout;
             });
+        }
+
+        private object LoadDownLabelTemplate()
+        {
+            var layout = new StackLayout();
+
+            var lblDown = new Label
+            {
+                AutomationId = "lblDown",
+                FontSize = 15d,
+                HorizontalOptions = LayoutOptions.CenterAndExpand,
+                HorizontalTextAlignment = TextAlignment.Start,
+                VerticalOptions = LayoutOptions.CenterAndExpand,
+                VerticalTextAlignment = TextAlignment.Center
+            };
+            // The Down value renders with the current culture's numeric format plus a trailing
+            // percent sign, so 20 shows as "20.00 %" in en-US; it binds to the page's own
+            // BindingContext because this layout sets none.
+            lblDown.SetBinding(Label.TextProperty, new Binding("Down", stringFormat: "{0:N} %"));
+            lblDown.SetBinding(Label.TextColorProperty, new Binding(".", source: ColorResources.grayText));
+            layout.Children.Add(lblDown);
+
+            return layout;
         }
 
         /// <summary>

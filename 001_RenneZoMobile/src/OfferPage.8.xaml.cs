@@ -11,42 +11,18 @@ using Plugin.Messaging;
 using System.Net.Http;
 using Plugin.Permissions;
 using Plugin.Permissions.Abstractions;
-using Syncfusion.Data.Extensions;
 using FFImageLoading.Forms;
-using Syncfusion.SfListView.XForms;
 
 namespace RenneZo.Mobile
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class OfferPage : CustomPage
     {
-
-        public OfferPage()
-        {
-            InitializeComponent();
-
-            // The view model is taken from the application resources, so this page and the
-            // templates built below share one instance and see the same offer state.
-            stackLayout.BindingContext = Application.Current.Resources["offerViewModel"];
-
-            try
-            {
-                // Assigning the custom style can throw if a theme key it reads at runtime is
-                // missing; any exception is swallowed so the page still opens, keeping the grid's
-                // built-in style.
-                AttachmentGrid.GridStyle = new DefaultStyle();
-            }
-            catch(Exception ex){
-
-            }
-        }
-
         private View CreateInitialDepositTemplate()
         {
             var layout = new StackLayout
             {
                 Spacing = 0,
-                BindingContext = Application.Current.Resources["offerViewModel"]
+                BindingContext = FindResource("offerViewModel")
             };
 
             var initialDepositBtn = new Button
@@ -54,7 +30,7 @@ namespace RenneZo.Mobile
                 AutomationId = "btnInitialDeposit",
                 ClassId = "InitialDepositToEscrow",
                 IsVisible = true,
-                Style = (Style)Application.Current.Resources["buttonStyle"],
+                Style = (Style)FindResource("buttonStyle"),
                 IsAllCaps = false
             };
             // The binding's Source is the localized string itself with no Path, so the button

@@ -1,5 +1,3 @@
-using RenneZo.Mobile.CustomRenderes;
-using RenneZo.Models.Properties;
 using Plugin.DeviceOrientation;
 using Plugin.DeviceOrientation.Abstractions;
 using Syncfusion.SfDataGrid.XForms;

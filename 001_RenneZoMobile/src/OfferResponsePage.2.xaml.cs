@@ -7,6 +7,8 @@ namespace RenneZo.Mobile
 {
 	public partial class OfferResponsePage : CustomPage
 	{
+		private Button btnSend;
+
 		/// <summary>
 		/// Builds the whole page in code. The detail grid's row indices must match its row
 		/// definitions: even rows up to 14 hold a 40-high caption and value, odd rows up to 23 hold

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Net.Http;
 using System.Threading.Tasks;
 using Acr.UserDialogs;
-using RenneZo.Mobile.Dto;
 using Newtonsoft.Json;
 using Xamarin.Forms;
 

@@ -1,6 +1,5 @@
 using System;
 using RenneZo.Mobile.AppResources;
-using RenneZo.Mobile.Views.Templates;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

@@ -4,7 +4,6 @@ namespace RenneZo.Mobile
     using System.Collections.ObjectModel;
     using System.Linq;
     using AppResources;
-    using RenneZo.Mobile.Architecture;
     using SlideOverKit;
     using Syncfusion.SfSchedule.XForms;
     using Xamarin.Forms;

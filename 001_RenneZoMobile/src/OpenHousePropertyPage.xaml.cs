@@ -120,7 +120,7 @@ namespace RenneZo.Mobile
             (sender as Entry).Unfocus();
         }
 
-        void Handle_OkButtonClicked(object sender, SelectionChangedEventArgs e)
+        void Handle_OkButtonClicked(object sender, Syncfusion.SfPicker.XForms.SelectionChangedEventArgs e)
         {
             try
             {

@@ -1,6 +1,4 @@
-using RenneZo.DataObjects;
 using RenneZo.Mobile.AppResources;
-using PCLHelper;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

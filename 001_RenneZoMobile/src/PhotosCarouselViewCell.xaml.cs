@@ -29,7 +29,7 @@ namespace RenneZo.Mobile
             }
         }
 
-        void Handle_ItemTapped(object sender, Syncfusion.ListView.XForms.ItemTappedEventArgs e)
+        void Handle_ItemTapped(object sender, EventArgs e)
         {
             try
             {
@@ -135,7 +135,7 @@ namespace RenneZo.Mobile
                     {
                         // Matches image entries by thumbnail URL, not by reference, and removes
                         // only the first match. No match (-1) leaves the list unchanged.
-                        index = Settings.DeletedPhotoVideoModel.FindIndex(x => x.FileType == MediaType.IMAGE && x.ThumbnailUrl.Equals(selectedItem.ThumbnailUrl));
+                        index = Settings.DeletedPhotoVideoModel.FindIndex(x => x.FileType == FileType.Photo && x.ThumbnailUrl.Equals(selectedItem.ThumbnailUrl));
                         if (index > -1)
                         {
                             Settings.DeletedPhotoVideoModel.RemoveAt(index);
@@ -143,7 +143,7 @@ namespace RenneZo.Mobile
                     }
                     else
                     {
-                        index = Settings.SelectedPhotoVideoModel.FindIndex(x => x.FileType == MediaType.IMAGE && x.ThumbnailUrl.Equals(selectedItem.ThumbnailUrl));
+                        index = Settings.SelectedPhotoVideoModel.FindIndex(x => x.FileType == FileType.Photo && x.ThumbnailUrl.Equals(selectedItem.ThumbnailUrl));
                         if (index > -1)
                         {
                             Settings.SelectedPhotoVideoModel.RemoveAt(index);
@@ -154,7 +154,7 @@ namespace RenneZo.Mobile
                 {
                     if (forDelete)
                     {
-                        index = Settings.VendorDeletedPhotoVideoModel.FindIndex(x => x.FileType == MediaType.IMAGE && x.ThumbnailUrl.Equals(selectedItem.ThumbnailUrl));
+                        index = Settings.VendorDeletedPhotoVideoModel.FindIndex(x => x.FileType == FileType.Photo && x.ThumbnailUrl.Equals(selectedItem.ThumbnailUrl));
                         if (index > -1)
                         {
                             Settings.VendorDeletedPhotoVideoModel.RemoveAt(index);
@@ -162,7 +162,7 @@ namespace RenneZo.Mobile
                     }
                     else
                     {
-                        index = Settings.VendorSelectedPhotoVideoModel.FindIndex(x => x.FileType == MediaType.IMAGE && x.ThumbnailUrl.Equals(selectedItem.ThumbnailUrl));
+                        index = Settings.VendorSelectedPhotoVideoModel.FindIndex(x => x.FileType == FileType.Photo && x.ThumbnailUrl.Equals(selectedItem.ThumbnailUrl));
                         if (index > -1)
                         {
                             Settings.VendorSelectedPhotoVideoModel.RemoveAt(index);

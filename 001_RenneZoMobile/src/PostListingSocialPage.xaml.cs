@@ -1,9 +1,7 @@
 using Acr.UserDialogs;
 using CarouselView.FormsPlugin.Abstractions;
 using RenneZo.Models;
-using RenneZo.Models.PreListingModels;
 using RenneZo.Mobile.AppResources;
-using RenneZo.Models.PostListingModels;
 using SlideOverKit;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

@@ -361,11 +361,11 @@ namespace RenneZo.Mobile
 
                         if (await PreListingServices.SaveHomeServices(_homeImprovementRequest))
                         {
-                            App.Current.MainPage.Navigation.PushAsync(new ConfirmationPage(LocalizationResources.requestSent, LocalizationResources.requestSentDesc, true, false, errorImageName: null, isBack: false, homeownerLocationVM: this));
+                            App.Current.MainPage.Navigation.PushAsync(new ConfirmationPage(LocalizationResources.requestSent, LocalizationResources.requestSentDesc, true, false, null, false, this));
                         }
                         else
                         {
-                            App.Current.MainPage.Navigation.PushAsync(new ConfirmationPage(LocalizationResources.FailureMessage, LocalizationResources.FailureMessageDesc, false, false, errorImageName: null, isBack: false, homeownerLocationVM: this));
+                            App.Current.MainPage.Navigation.PushAsync(new ConfirmationPage(LocalizationResources.FailureMessage, LocalizationResources.FailureMessageDesc, false, false, null, false, this));
                         }
                     }
                 }

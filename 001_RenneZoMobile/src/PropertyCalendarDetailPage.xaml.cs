@@ -1,6 +1,5 @@
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using RenneZo.Mobile.Views;
 using RenneZo.Mobile.AppResources;
 using Syncfusion.SfCalendar.XForms;
 

@@ -101,7 +101,7 @@ namespace RenneZo.Mobile
 			}
 			else {
 				// On failure the detail page stays open underneath the failure page.
-				await Application.Current.MainPage.Navigation.PushAsync(new ConfirmationPage(LocalizationResources.FailureMessage, LocalizationResources.FailureMessageDesc));
+				await Application.Current.MainPage.Navigation.PushAsync(new ConfirmationPage(LocalizationResources.FailureMessage, LocalizationResources.FailureMessageDesc, false));
 			}
         }
 

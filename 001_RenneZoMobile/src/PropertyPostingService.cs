@@ -4,7 +4,6 @@ using System.Threading.Tasks;
  using Newtonsoft.Json;
  using System.Net.Http;
  using System.Net.Http.Headers;
- using RenneZo.Mobile.RestServices;
  using Acr.UserDialogs;
 
 namespace RenneZo.Mobile

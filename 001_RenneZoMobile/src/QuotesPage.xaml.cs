@@ -2,7 +2,6 @@ using System;
 using SlideOverKit;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using RenneZo.Controls;
 using RenneZo.Mobile.AppResources;
 using Syncfusion.Data;
 using Syncfusion.SfDataGrid.XForms;
@@ -56,7 +55,7 @@ namespace RenneZo.Mobile
         {
             // RowData must be a RequestsList, because "as" yields null otherwise and the fields
             // read below would throw.
-            var selectedItem = ((Syncfusion.SfDataGrid.XForms.GridTappedEventsArgs)e).RowData as RequestsList;
+            var selectedItem = ((Syncfusion.SfDataGrid.XForms.GridTappedEventArgs)e).RowData as RequestsList;
             if (_pageTitle.Equals(LocalizationResources.quotes))
             {
                 Application.Current.MainPage.Navigation.PushAsync(new VendorRequestsDetailPage(selectedItem,LocalizationResources.print));

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using RenneZo.Mobile.DTO;
 using FFImageLoading.Transformations;
 
 namespace RenneZo.Mobile

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using FFImageLoading.Transformations;
 using FFImageLoading.Work;
 using RenneZo.Mobile.AppResources;
-using RenneZo.Mobile.Models;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

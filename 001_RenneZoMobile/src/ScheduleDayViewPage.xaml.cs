@@ -1,6 +1,5 @@
 using System;
 using RenneZo.Mobile.AppResources;
-using RenneZo.Mobile.Interfaces;
 using SlideOverKit;
 using Syncfusion.SfSchedule.XForms;
 using Xamarin.Forms;

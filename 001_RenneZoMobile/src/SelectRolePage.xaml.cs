@@ -1,10 +1,7 @@
-using RenneZo.Mobile.Models;
-using RenneZo.Mobile.Services;
 using Newtonsoft.Json;
 using SlideOverKit;
 using Xamarin.Forms;
 using Xamarin.Forms.PlatformConfiguration;
-using Xamarin.Forms.PlatformConfiguration.iOSSpecific;
 using Xamarin.Forms.Xaml;
 
 namespace RenneZo.Mobile

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Input;
-using CloudSearch;
 using RenneZo.Mobile.AppResources;
 using RenneZo.Models;
 using Plugin.Permissions;

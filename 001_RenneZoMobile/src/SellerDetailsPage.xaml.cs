@@ -1,6 +1,5 @@
 using System;
 using RenneZo.Models;
-using RenneZo.Models.Responses;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

@@ -1,7 +1,6 @@
 using System;
 using System.Runtime.CompilerServices;
 using RenneZo.Mobile.AppResources;
-using RenneZo.Mobile.ViewModels.Common;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

@@ -325,7 +325,7 @@ namespace RenneZo.Mobile
                     var lastPage = Application.Current.MainPage.Navigation.NavigationStack.AsEnumerable().LastOrDefault();
                     if (lastPage is PreRegistrationPage)
                     {
-                        await Application.Current.MainPage.Navigation.PushAsync(new ForSaleMapPage());
+                        await Application.Current.MainPage.Navigation.PushAsync(new ForSaleMapPage(null));
                     }
                     else if (lastPage != null && lastPage is ForSaleMapPage && !isClickHome)
                     {
@@ -339,7 +339,7 @@ namespace RenneZo.Mobile
                     else
                     {
                         HideWithoutAnimations();
-                        await Utility.InsertPageBefore(new ForSaleMapPage(), true);
+                        await Utility.InsertPageBefore(new ForSaleMapPage(null), true);
                     }
                 }
                 else if (Settings.SelectedRole == Roles.SELLER)
@@ -601,7 +601,7 @@ namespace RenneZo.Mobile
                     var lastPage = Application.Current.MainPage.Navigation.NavigationStack.AsEnumerable().LastOrDefault();
                     if (lastPage is PreRegistrationPage)
                     {
-                        await Application.Current.MainPage.Navigation.PushAsync(new ForSaleMapPage());
+                        await Application.Current.MainPage.Navigation.PushAsync(new ForSaleMapPage(null));
                     }
                     else if (lastPage != null && lastPage is ForSaleMapPage && !isClickHome)
                     {
@@ -615,7 +615,7 @@ namespace RenneZo.Mobile
                     else
                     {
                         HideWithoutAnimations();
-                        await Utility.InsertPageBefore(new ForSaleMapPage(), true);
+                        await Utility.InsertPageBefore(new ForSaleMapPage(null), true);
                     }
                 }
                 else if (classId.Equals(AppResources.LocalizationResources.findProf))
@@ -732,7 +732,7 @@ namespace RenneZo.Mobile
                 else
                 {
                     HideWithoutAnimations();
-                    await Application.Current.MainPage.Navigation.PushAsync(new ActivitiesLogPage());
+                    await Application.Current.MainPage.Navigation.PushAsync(new ActivitiesLogPage(true));
                 }
             }
 

@@ -1,4 +1,3 @@
-using RenneZo.Data;
 using RenneZo.Models;
 
 namespace RenneZo.Mobile

@@ -6,15 +6,9 @@ using System.Runtime.InteropServices.ComTypes;
 using System.Windows.Input;
 using Acr.UserDialogs;
 using RenneZo.Mobile.AppResources;
-using RenneZo.Mobile.Models;
-using RenneZo.Mobile.Models.AuthModel;
-using RenneZo.Mobile.Models.DashBoardModel;
-using RenneZo.Mobile.Parser;
 using RenneZo.Mobile.ViewModels;
-using RenneZo.Mobile.ViewModels.ProfileModel;
 using Microsoft.AppCenter.Crashes;
 using Syncfusion.ListView.XForms;
-using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Maps;
 using Xamarin.Forms.Xaml;
@@ -23,17 +17,6 @@ namespace RenneZo.Mobile
 {
     public partial class UpdatePaymentPage : CustomPage
     {
-        #region Constructor
-
-        public UpdatePaymentPage(UpdatePaymentViewModel updatePaymentViewModel)
-        {
-            InitializeComponent();
-            BindingContext = updatePaymentViewModel;
-
-        }
-
-        #endregion
-
         #region Layout
 
         private BindablePicker cardTypePicker;
@@ -340,125 +323,5 @@ namespace RenneZo.Mobile
         }
 
         #endregion
-
-        #region Operational Methods
-
-        #region -------------- Validate Zipcode --------------
-
-        /// <summary>
-        /// Fill in state and city from the zip code when the zip code entry loses focus
-        /// </summary>
-        /// <param name="sender"></param>
-        /// <param name="e"></param>
-        private async void Handle_Unfocused(object sender, FocusEventArgs e)
-        {
-            // The handler assumes the page is bound to an UpdatePaymentViewModel; any other
-            // BindingContext makes this cast throw.
-            var viewModel = (UpdatePaymentViewModel)BindingContext;
-            var zipCodeEntry = sender as Entry;
-
-            // A null Text skips both branches, so state and city stay as they are; only an
-            // explicitly emptied zip clears them.
-            if (zipCodeEntry.Text != null && zipCodeEntry.Text.Equals(""))
-            {
-                viewModel.SelectedState = null;
-                viewModel.City = null;
-            }
-            else if (zipCodeEntry.Text != null)
-            {
-                try
-                {
-                    // Geocoding needs a network lookup, so it is only attempted when the view
-                    // model reports a connection.
-                    if (viewModel.IsInternetConnected)
-                    {
-                        var location = await Geocoding.GetLocationsAsync(zipCodeEntry.Text);
-                        if (location?.FirstOrDefault() != null)
-                        {
-                            Location currentPosition = location.FirstOrDefault();
-                            IEnumerable<Placemark> placemarks = await Geocoding.GetPlacemarksAsync(currentPosition.Latitude, currentPosition.Longitude);
-                            if (placemarks?.FirstOrDefault() != null)
-                            {
-                                Placemark currentLocationPlacemarks = placemarks.FirstOrDefault();
-                                // State and city are set first from the placemark so the lookup
-                                // below can read the long state name from the view model.
-                                viewModel.SelectedState = currentLocationPlacemarks.AdminArea;
-                                viewModel.City = currentLocationPlacemarks.Locality;
-
-                                // The placemark's AdminArea is a full state name, while the form
-                                // holds a state code, so the name is matched against
-                                // UseStatesList; with no match the code ends up null.
-                                string selectedState = viewModel.UseStatesList.Where(s => s.StateLongName.Equals(viewModel.SelectedState)).Select(s => s.StateCode).FirstOrDefault();
-
-                                viewModel.ZipCode = zipCodeEntry.Text;
-                                // This overwrites the long name set above with the matching state
-                                // code.
-                                viewModel.SelectedState = selectedState;
-                                viewModel.City = viewModel.City;
-                            }
-                            else
-                            {
-                                // When the zip resolves to no placemark, the entry and the derived
-                                // fields are cleared so a stale city or state is never left beside
-                                // an unknown zip.
-                                zipCodeEntry.Text = "";
-                                viewModel.SelectedState = null;
-                                viewModel.City = null;
-                                viewModel.StatusMessage = AppMessages.NoCityAndStateMessage;
-                                viewModel.StatusMessageTextColor = "#e71236";
-                                viewModel.StatusMessageVisible = true;
-                            }
-                        }
-                        else
-                        {
-                            // Same clearing as above, for a zip the geocoder returns no location
-                            // for.
-                            zipCodeEntry.Text = "";
-                            viewModel.SelectedState = null;
-                            viewModel.City = null;
-                            viewModel.StatusMessage = AppMessages.NoCityAndStateMessage;
-                            viewModel.StatusMessageTextColor = "#e71236";
-                            viewModel.StatusMessageVisible = true;
-                        }
-                    }
-                    else
-                    {
-                        // Offline, no lookup is tried; the suspense log popup is opened instead
-                        // and state and city keep their old values.
-                        viewModel.StatusMessageVisible = true;
-                        viewModel.StatusMessageVisible = true;
-                        viewModel.OpenSuspenseLogPopup();
-                    }
-                }
-                catch (FeatureNotSupportedException fnsEx)
-                {
-                    ///Suspense Log Tracker
-                    viewModel.isLoading = false;
-                    Debug.WriteLine(fnsEx.StackTrace);
-                    viewModel.ListOfPossibleException.Add(fnsEx);
-                    await viewModel.WriteSuspensedLogs(viewModel.ListOfPossibleException);
-                }
-                catch (FeatureNotEnabledException fneEx)
-                {
-                    ///Suspense Log Tracker
-                    viewModel.isLoading = false;
-                    Debug.WriteLine(fneEx.StackTrace);
-                    viewModel.ListOfPossibleException.Add(fneEx);
-                    await viewModel.WriteSuspensedLogs(viewModel.ListOfPossibleException);
-                }
-                catch (Exception ex)
-                {
-                    ///Suspense Log Tracker
-                    viewModel.isLoading = false;
-                    Debug.WriteLine(ex.StackTrace);
-                    viewModel.ListOfPossibleException.Add(ex);
-                    await viewModel.WriteSuspensedLogs(viewModel.ListOfPossibleException);
-                }
-            }
-        }
-        #endregion
-
-        #endregion
-
     }
 }

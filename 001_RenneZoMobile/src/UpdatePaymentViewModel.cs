@@ -396,7 +396,7 @@ namespace RenneZo.Mobile
                     cardDetails_DTO.Email = Settings.LoggedInUserDetails?.Contact?.Email;
 
                     var result = await DirectSalesService.SaveCreditCardDetails(paymentDTO);
-                    if (result?.Status == Enums.ServiceStatus.OK && result?.Result != null)
+                    if (result?.Status == ServiceStatus.Success && result?.Result != null)
                     {
                         // The saved record is reloaded from the service before the callback runs,
                         // so subscribers receive the server's copy rather than the locally edited
@@ -544,7 +544,7 @@ namespace RenneZo.Mobile
                     paymentDTO.BankAccountDetails_DTO = bankAccountDetails_DTO;
 
                     var result = await DirectSalesService.SaveACHDetails(paymentDTO);
-                    if (result?.Status == Enums.ServiceStatus.OK && result?.Result != null)
+                    if (result?.Status == ServiceStatus.Success && result?.Result != null)
                     {
                         // As with cards, the record is reloaded first so the callback and the
                         // screen both show what the service stored.

@@ -1,7 +1,6 @@
 using System;
 using System.Threading.Tasks;
 using Acr.UserDialogs;
-using RenneZo.Mobile.Dto;
 using Newtonsoft.Json;
 
 namespace RenneZo.Mobile

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using Acr.UserDialogs;
-using RenneZo.Mobile.Dto;
 using Xamarin.Forms;
 
 namespace RenneZo.Mobile

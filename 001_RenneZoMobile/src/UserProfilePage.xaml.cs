@@ -1,5 +1,4 @@
 using RenneZo.Mobile.AppResources;
-using RenneZo.Mobile.Data;
 using RenneZo.Mobile.ViewModels;
 using System;
 using System.Collections.Generic;

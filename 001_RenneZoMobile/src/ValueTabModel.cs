@@ -5,7 +5,6 @@ using System.Linq;
 using System.Threading.Tasks;
 using System.Windows.Input;
 using RenneZo.Models;
-using RenneZo.Maps;
 using RenneZo.Mobile.AppResources;
 using Acr.UserDialogs;
 using Xamarin.Forms;
@@ -16,7 +15,6 @@ using System.Text;
 using Newtonsoft.Json;
 using System.Net.Http.Headers;
 using System.Net.Http;
-using Microsoft.Spatial;
 using Newtonsoft.Json.Linq;
 
 namespace RenneZo.Mobile

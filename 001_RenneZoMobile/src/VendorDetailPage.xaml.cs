@@ -1,4 +1,3 @@
-using RenneZo.Mobile.Classes.Helpers;
 using RenneZo.Mobile.ViewModels;
 using SlideOverKit;
 using Xamarin.Forms;

@@ -42,7 +42,7 @@ namespace RenneZo.Mobile
         {
             // This reads the locally stored profile. Without a user or VendorDetail nothing
             // changes and the defaults remain.
-            var user = SQLClient<Models.UserProfileRequest>.Instance.Get();
+            var user = SQLClient<UserProfileRequest>.Instance.Get();
             if (user != null && user.VendorDetail != null)
             {
                 var profess = user.VendorDetail;

@@ -4,7 +4,6 @@ using System.Linq;
 using System.Net.Http;
 using System.Threading.Tasks;
 using Acr.UserDialogs;
-using RenneZo.Services.Azure;
 using Newtonsoft.Json;
 using Xamarin.Forms;
 

@@ -253,12 +253,12 @@ namespace RenneZo.Mobile
                 // Any non-null result counts as saved.
                 if (await PreListingServices.SaveHomeInspectionWithOwnVendor(objWithOwnVendor) != null)
                 {
-                    Application.Current.MainPage.Navigation.PushAsync(new ConfirmationPage(LocalizationResources.homeInspectionYesConfirmMsg, "", true, doNeedToShowContinueButton: false, null, false, controller: _classType));
+                    Application.Current.MainPage.Navigation.PushAsync(new ConfirmationPage(LocalizationResources.homeInspectionYesConfirmMsg, "", true, false, null, false, _classType));
                 }
                 else
                 {
-                    Application.Current.MainPage.Navigation.PushAsync(new ConfirmationPage(message: LocalizationResources.FailureMessage,
-                        description: LocalizationResources.FailureMessageDesc, hasFailed: false, doNeedToShowContinueButton: false, null, false, controller: _classType));
+                    Application.Current.MainPage.Navigation.PushAsync(new ConfirmationPage(LocalizationResources.FailureMessage,
+                        LocalizationResources.FailureMessageDesc, false, false, null, false, _classType));
                 }
             }
             else if (_classType is HomeServiceRequestViewModel)
@@ -280,12 +280,12 @@ namespace RenneZo.Mobile
                 // Any non-empty returned string counts as saved.
                 if (!string.IsNullOrEmpty(await VendorService.SaveOwnVendor(objWithOwnVendor)))
                 {
-                    Application.Current.MainPage.Navigation.PushAsync(new ConfirmationPage(LocalizationResources.homeInspectionYesConfirmMsg, "", true, doNeedToShowContinueButton: false, null, false, controller: _classType));
+                    Application.Current.MainPage.Navigation.PushAsync(new ConfirmationPage(LocalizationResources.homeInspectionYesConfirmMsg, "", true, false, null, false, _classType));
                 }
                 else
                 {
-                    Application.Current.MainPage.Navigation.PushAsync(new ConfirmationPage(message: LocalizationResources.FailureMessage,
-                        description: LocalizationResources.FailureMessageDesc, hasFailed: false, doNeedToShowContinueButton: false, null, false, controller: _classType));
+                    Application.Current.MainPage.Navigation.PushAsync(new ConfirmationPage(LocalizationResources.FailureMessage,
+                        LocalizationResources.FailureMessageDesc, false, false, null, false, _classType));
                 }
             }
         }

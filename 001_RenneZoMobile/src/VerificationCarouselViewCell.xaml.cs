@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using RenneZo.Helpers;
 using RenneZo.Mobile.AppResources;
 using RenneZo.Models;
 using Xamarin.Forms;

@@ -1,5 +1,3 @@
-using RenneZo.Mobile.CommonSource;
-using RenneZo.Mobile.Helpers;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
  

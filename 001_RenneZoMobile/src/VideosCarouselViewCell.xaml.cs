@@ -34,7 +34,7 @@ namespace RenneZo.Mobile
 
 
 
-        void Handle_ItemTapped(object sender, Syncfusion.ListView.XForms.ItemTappedEventArgs e)
+        void Handle_ItemTapped(object sender, EventArgs e)
         {
             var grid = sender as Grid;
 

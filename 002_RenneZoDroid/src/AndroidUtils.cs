@@ -31,6 +31,7 @@ using Android.App;
 using Acr.UserDialogs;
 using Plugin.CurrentActivity;
 
+[assembly: Dependency(typeof(RenneZo.Droid.AndroidUtils))]
 namespace RenneZo.Droid
 {
     /// <summary>

@@ -5,6 +5,7 @@ using System;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 
+[assembly: ExportRenderer(typeof(RenneZo.Mobile.Button), typeof(RenneZo.Droid.ButtonRenderer))]
 namespace RenneZo.Droid
 {
     public class ButtonRenderer : Xamarin.Forms.Platform.Android.ButtonRenderer
@@ -25,7 +26,7 @@ namespace RenneZo.Droid
             // with no density conversion.
             if (element.FillText)
             {
-                Control.SetPadding(element.Padding.Left, element.Padding.Top, element.Padding.Right, element.Padding.Bottom);
+                Control.SetPadding((int)element.Padding.Left, (int)element.Padding.Top, (int)element.Padding.Right, (int)element.Padding.Bottom);
             }
             if (element is Mobile.Button)
             {

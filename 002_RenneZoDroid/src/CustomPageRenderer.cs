@@ -5,6 +5,7 @@ using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 using CustomPage = RenneZo.Mobile.CustomPage;
 
+[assembly: ExportRenderer(typeof(RenneZo.Mobile.CustomPage), typeof(RenneZo.Droid.CustomPageRenderer))]
 namespace RenneZo.Droid
 {
     public class CustomPageRenderer : MenuContainerPageDroidRenderer

@@ -2,6 +2,7 @@ using Android.Content;
 using Android.Views;
 using Android.Util;
 using Android.Widget;
+using RenneZo.Mobile;
 
 namespace RenneZo.Droid
 {

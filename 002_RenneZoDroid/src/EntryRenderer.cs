@@ -8,6 +8,7 @@ using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 using static Android.Graphics.Drawables.GradientDrawable;
 
+[assembly: ExportRenderer(typeof(RenneZo.Mobile.Entry), typeof(RenneZo.Droid.EntryRenderer))]
 namespace RenneZo.Droid
 {
     public class EntryRenderer : Xamarin.Forms.Platform.Android.EntryRenderer

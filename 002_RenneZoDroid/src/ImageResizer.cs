@@ -3,6 +3,7 @@ using Android.Graphics;
 using System.Threading.Tasks;
 using Android.Media;
 
+[assembly: Xamarin.Forms.Dependency(typeof(RenneZo.Droid.ImageResizer))]
 namespace RenneZo.Droid
 {
     /// <summary>

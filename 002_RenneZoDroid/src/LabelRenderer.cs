@@ -9,7 +9,7 @@ using Android.Text.Style;
 using Android.Text;
 using Android.Widget;
 
-[assembly: ExportRenderer(typeof(RenneZo.Mobile.Label), typeof(LabelRenderer))]
+[assembly: ExportRenderer(typeof(RenneZo.Mobile.Label), typeof(RenneZo.Droid.LabelRenderer))]
 namespace RenneZo.Droid
 {
     /// <summary>

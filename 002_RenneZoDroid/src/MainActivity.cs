@@ -118,7 +118,7 @@ namespace RenneZo.Droid
             Forms.Init(this, bundle);
             CachedImageRenderer.Init(false);
             ImageCropperDependency.Init();
-            var config = new Configuration()
+            var config = new FFImageLoading.Config.Configuration()
             {
                 VerboseLogging = false,
                 VerbosePerformanceLogging = false,

@@ -14,6 +14,7 @@ using System;
 using System.Diagnostics;
 using Android.Net;
 
+[assembly: Xamarin.Forms.Dependency(typeof(RenneZo.Droid.MediaFiles))]
 namespace RenneZo.Droid
 {
     /// <summary>
@@ -22,7 +23,7 @@ namespace RenneZo.Droid
     /// </summary>
     public class MediaFiles : IMediaFiles
     {
-        Activity activity = CrossCurrentActivity.Current.Activity;
+        Android.App.Activity activity = CrossCurrentActivity.Current.Activity;
         string[] mediaColumns = { MediaStore.MediaColumns.Id };
         
         /// <summary>

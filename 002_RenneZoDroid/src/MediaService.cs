@@ -14,6 +14,7 @@ using Plugin.Permissions;
 using Plugin.Permissions.Abstractions;
 using Uri = Android.Net.Uri;
 
+[assembly: Xamarin.Forms.Dependency(typeof(RenneZo.Droid.MediaService))]
 namespace RenneZo.Droid
 {
     /// <summary>

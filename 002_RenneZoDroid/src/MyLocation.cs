@@ -8,6 +8,7 @@ using RenneZo.Mobile;
 using System;
 using Xamarin.Forms;
 
+[assembly: Dependency(typeof(RenneZo.Droid.MyLocations))]
 namespace RenneZo.Droid
 {
     public class LocationEventArgs : EventArgs, ILocationEventArgs

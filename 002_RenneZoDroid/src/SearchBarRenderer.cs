@@ -9,7 +9,7 @@ using RenneZo.Mobile;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 
-[assembly: ExportRenderer(typeof(RenneZo.Mobile.SearchBar), typeof(SearchBarRenderer))]
+[assembly: ExportRenderer(typeof(RenneZo.Mobile.SearchBar), typeof(RenneZo.Droid.SearchBarRenderer))]
 
 namespace RenneZo.Droid
 {

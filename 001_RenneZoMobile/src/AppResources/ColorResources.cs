@@ -734,5 +734,17 @@ namespace RenneZo.Mobile.AppResources {
                 return ResourceManager.GetString("contactRoundBg", resourceCulture);
             }
         }
+        
+        public static string grayBg {
+            get {
+                return ResourceManager.GetString("grayBg", resourceCulture);
+            }
+        }
+        
+        public static string normalText {
+            get {
+                return ResourceManager.GetString("normalText", resourceCulture);
+            }
+        }
     }
 }

@@ -1,0 +1,8 @@
+namespace RenneZo.Mobile
+{
+    public class GeoLocation
+    {
+        public double lat { get; set; }
+        public double lng { get; set; }
+    }
+}

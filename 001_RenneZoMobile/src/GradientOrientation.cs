@@ -1,0 +1,7 @@
+namespace RenneZo.Mobile
+{
+    public enum GradientOrientation
+    {
+        Vertical
+    }
+}

@@ -1,0 +1,7 @@
+namespace RenneZo.Mobile
+{
+    public class HomeDetailsRequest
+    {
+        public PropertyListingDetail PropertyListingDetail { get; set; }
+    }
+}

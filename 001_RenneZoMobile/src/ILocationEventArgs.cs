@@ -1,0 +1,9 @@
+namespace RenneZo.Mobile
+{
+    public interface ILocationEventArgs
+    {
+        double lat { get; }
+
+        double lng { get; }
+    }
+}

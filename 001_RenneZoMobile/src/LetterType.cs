@@ -1,0 +1,10 @@
+namespace RenneZo.Mobile
+{
+    public enum LetterType
+    {
+        None,
+        BUYER,
+        Offer,
+        PreApproval
+    }
+}

@@ -1,0 +1,7 @@
+namespace RenneZo.Mobile
+{
+    public class LocalBuyer
+    {
+        public string BuyerId { get; set; }
+    }
+}

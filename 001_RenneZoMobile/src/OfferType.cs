@@ -1,0 +1,8 @@
+namespace RenneZo.Mobile
+{
+    public enum OfferType
+    {
+        Accept,
+        Reject
+    }
+}

@@ -1,0 +1,9 @@
+namespace RenneZo.Mobile
+{
+    public enum PageTemplate
+    {
+        Video,
+        Money,
+        IndustryTrends
+    }
+}

@@ -1,0 +1,9 @@
+namespace RenneZo.Mobile
+{
+    public enum PaymentRoles
+    {
+        AgentSignUp,
+        VendorSignUp,
+        DirectSalesSignUp
+    }
+}

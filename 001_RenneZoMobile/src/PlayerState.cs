@@ -1,0 +1,13 @@
+namespace RenneZo.Mobile
+{
+    public enum PlayerState
+    {
+        Idle,
+        Initialized,
+        Loading,
+        Playing,
+        Paused,
+        Completed,
+        Error
+    }
+}

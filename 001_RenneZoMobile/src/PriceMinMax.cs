@@ -1,0 +1,8 @@
+namespace RenneZo.Mobile
+{
+    public class PriceMinMax
+    {
+        public double Min { get; set; }
+        public double Max { get; set; }
+    }
+}

@@ -1,0 +1,10 @@
+namespace RenneZo.Models
+{
+    public enum AboutType
+    {
+        None,
+        AboutUs,
+        Company,
+        Management
+    }
+}

@@ -1,0 +1,9 @@
+namespace RenneZo.Models
+{
+    public enum FileType
+    {
+        Photo,
+        Video,
+        Thumbnail
+    }
+}

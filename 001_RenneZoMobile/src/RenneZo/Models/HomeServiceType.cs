@@ -1,0 +1,8 @@
+namespace RenneZo.Models
+{
+    public enum HomeServiceType
+    {
+        HomeImprovement,
+        Professional
+    }
+}

@@ -1,0 +1,11 @@
+namespace RenneZo.Models
+{
+    public class ItemDetails
+    {
+        public string Title { get; set; }
+        public string SubTitle { get; set; }
+        public string Description { get; set; }
+        public string VideoImage { get; set; }
+        public string VideoUrl { get; set; }
+    }
+}

@@ -1,0 +1,8 @@
+namespace RenneZo.Mobile
+{
+    public enum ServiceStatus
+    {
+        Success,
+        Failure
+    }
+}

@@ -1,0 +1,12 @@
+namespace RenneZo.Mobile
+{
+    public enum ServiceType
+    {
+        Services,
+        Agent,
+        Closing,
+        Finance,
+        Moving,
+        RealEstate
+    }
+}

@@ -1,0 +1,9 @@
+namespace RenneZo.Mobile
+{
+    /// <summary>
+    /// Reply of MockUserService.GetSellerAgentsToEngage; nothing reads a member of it.
+    /// </summary>
+    public class userProfileSellerAgents
+    {
+    }
+}

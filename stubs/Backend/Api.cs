@@ -1,0 +1,312 @@
+// Stand-in for the app's backend API: the routes the app's services call, under /api/, over the document store.
+using System.Security.Cryptography;
+using System.Text.Encodings.Web;
+using System.Text.Json;
+using System.Text.Json.Nodes;
+using System.Text.RegularExpressions;
+
+namespace RenneZo.Backend
+{
+    public partial class Api
+    {
+        public const string ListingIndex = "listings";
+        public const string ProfileIndex = "userprofiles";
+        readonly Store S;
+        readonly JsonNode content;
+        readonly TimeSpan tokenLife;
+
+        public Api(Store store, JsonNode content, TimeSpan tokenLife)
+        {
+            S = store;
+            this.content = content;
+            this.tokenLife = tokenLife;
+        }
+
+        // ---- request and reply helpers
+
+        static readonly JsonSerializerOptions Relaxed = new JsonSerializerOptions { Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping };
+
+        public static async Task<JsonObject> Body(HttpContext c)
+        {
+            return Store.Parse(await new StreamReader(c.Request.Body).ReadToEndAsync()) as JsonObject ?? new JsonObject(Store.Options);
+        }
+
+        public static IResult Doc(JsonNode node)
+        {
+            return Results.Text(node?.ToJsonString(Relaxed) ?? "null", "application/json");
+        }
+
+        /// <summary>
+        /// A JSON string literal, for the services that deserialize a string.
+        /// </summary>
+        static IResult Str(string s)
+        {
+            return Doc(JsonValue.Create(s));
+        }
+
+        static IResult Array(IEnumerable<JsonNode> nodes)
+        {
+            return Doc(new JsonArray(nodes.Where(n => n != null).Select(n => n.Parent == null ? n : n.Copy()).ToArray()));
+        }
+
+        static string Q(HttpContext c, string name)
+        {
+            return c.Request.Query[name].ToString();
+        }
+
+        static string Me(HttpContext c)
+        {
+            return c.Items["user"] as string;
+        }
+
+        static JsonObject New(params (string name, JsonNode value)[] members)
+        {
+            var o = new JsonObject(Store.Options);
+            foreach (var (name, value) in members)
+            {
+                o[name] = value?.Parent == null ? value : value.Copy();
+            }
+            return o;
+        }
+
+        static string Now()
+        {
+            return DateTime.UtcNow.ToString("o");
+        }
+
+        IEnumerable<JsonObject> Live(string collection)
+        {
+            return S.All(collection).Where(d => !d.Bool("IsDeleted"));
+        }
+
+        /// <summary>
+        /// map: "param" or "param=Field" (a path; "Field[]" for an array that contains the value). Empty params match all.
+        /// </summary>
+        static bool Match(JsonObject doc, HttpContext c, string map)
+        {
+            foreach (var part in map.Split(',', StringSplitOptions.RemoveEmptyEntries))
+            {
+                var pair = part.Split('=');
+                var value = Q(c, pair[0]);
+                var field = pair.Length > 1 ? pair[1] : pair[0];
+                if (value != "" && !(field.EndsWith("[]") ? doc.Strs(field[..^2]).Any(v => Json.Same(v, value)) : Json.Same(doc.Str(field), value)))
+                {
+                    return false;
+                }
+            }
+            return true;
+        }
+
+        IEnumerable<JsonObject> Find(HttpContext c, string collection, string map)
+        {
+            return Live(collection).Where(d => Match(d, c, map));
+        }
+
+        /// <summary>
+        /// Stores a document; one that names who did it (ActivityById) also goes into the activity log under its route's action name.
+        /// </summary>
+        JsonObject Put(string route, string collection, JsonObject doc, params string[] key)
+        {
+            S.Put(collection, doc, key);
+            if (doc.Str("ActivityById") != "")
+            {
+                var service = route[(route.LastIndexOf('/') + 1)..].ToLowerInvariant();
+                var mapping = (content["activitylogmapping"] as JsonArray)?.FirstOrDefault(m => Json.Same(m.Str("Service"), service));
+                S.Put("activityLog", New(("UserId", doc.Str("ActivityById")), ("ActivityByRole", doc.Str("ActivityByRole")),
+                    ("ActivityDate", doc.Str("ActivityDate") != "" ? doc.Str("ActivityDate") : Now()), ("OwnerId", doc.Str("OwnerId")),
+                    ("PropertyId", doc.Str("PropertyId")), ("ListingId", doc.Str("ListingId")), ("PartitionKey", doc.Str("PartitionKey")),
+                    ("Service", service), ("Category", mapping?.Str("Category")), ("ActivityName", mapping?.Str("ActivityName")),
+                    ("DocumentId", doc.Str("Id"))));
+            }
+            return doc;
+        }
+
+        void Mail(string to, string subject, string body, string kind)
+        {
+            S.Put("outbox", New(("To", to), ("Subject", subject), ("Body", body), ("Kind", kind), ("Date", Now())));
+        }
+
+        /// <summary>
+        /// A multipart form as a document (repeated fields become arrays); each file is kept and its URL listed.
+        /// </summary>
+        async Task<(JsonObject form, List<string> urls)> Form(HttpContext c)
+        {
+            var form = await c.Request.ReadFormAsync();
+            var doc = new JsonObject(Store.Options);
+            foreach (var f in form)
+            {
+                doc[f.Key] = f.Value.Count > 1 ? new JsonArray(f.Value.Select(v => (JsonNode)v).ToArray()) : f.Value.ToString();
+            }
+            var urls = new List<string>();
+            foreach (var file in form.Files)
+            {
+                using var data = new MemoryStream();
+                await file.CopyToAsync(data);
+                var stored = S.Put("files", New(("Name", file.FileName), ("ContentType", file.ContentType), ("Data", Convert.ToBase64String(data.ToArray()))));
+                urls.Add($"{c.Request.Scheme}://{c.Request.Host}/files/{stored.Str("Id")}/{Uri.EscapeDataString(file.FileName)}");
+            }
+            return (doc, urls);
+        }
+
+        JsonObject Profile(string id)
+        {
+            return id == "" ? null : S.All("profiles").LastOrDefault(p => Json.Same(p.Str("Id"), id));
+        }
+
+        JsonObject Property(string propertyId)
+        {
+            return propertyId == "" ? null : S.All("properties").LastOrDefault(p => Json.Same(p.Str("PropertyId"), propertyId));
+        }
+
+        JsonObject ProspectClient(string userId, JsonNode from)
+        {
+            var p = Profile(userId);
+            return p == null ? null : New(("UserId", userId), ("FirstName", p.Str("FirstName")), ("LastName", p.Str("LastName")),
+                ("Contact", p.Get("Contact")), ("Address", p.Get("Address")), ("PhotoUrl", p.Str("ProfilePicUrl")),
+                ("PropertyId", from?.Str("PropertyId")), ("ListingId", from?.Str("ListingId")),
+                ("UserRole", from?.Str("UserRole") is string r && r != "" ? r : p.Strs("Roles").FirstOrDefault()));
+        }
+
+        JsonArray AgentDetails(JsonObject property)
+        {
+            var a = Profile(property.Str("AgentId"));
+            return a == null ? new JsonArray() : new JsonArray(New(("ProfilePicUrl", a.Str("ProfilePicUrl")),
+                ("Name", a.Str("DisplayName") != "" ? a.Str("DisplayName") : $"{a.Str("FirstName")} {a.Str("LastName")}"),
+                ("Email", a.Str("Contact.Email")), ("BrokerName", a.Str("AgentDetail.BrokerageFirm")), ("OfficePhone", a.Str("Contact.Phone"))));
+        }
+
+        JsonNode Photos(JsonObject property)
+        {
+            var own = property.Get("PhotosUrls") as JsonArray;
+            var media = S.All("photosVideos").LastOrDefault(m => Json.Same(m.Str("PropertyId"), property.Str("PropertyId")));
+            return own?.Count > 0 ? own : media?.Get("PhotoUrls") as JsonArray ?? new JsonArray();
+        }
+
+        static double[] Point(JsonNode doc, string latitude, string longitude)
+        {
+            var lat = doc?.Num(latitude);
+            var lng = doc?.Num(longitude);
+            return lat is double y && lng is double x && (x != 0 || y != 0) ? new[] { x, y } : null;
+        }
+
+        static bool Near(JsonNode doc, double[] center, double miles)
+        {
+            var p = Point(doc, "Address.Latitude", "Address.Longitude");
+            return center == null || p != null && Search.Km(p, center) <= miles * 1.609344;
+        }
+
+        /// <summary>
+        /// A vendor's service request for each vendor the owner selected.
+        /// </summary>
+        void ServiceRequests(JsonObject doc, string type, string title, string description)
+        {
+            foreach (var vendorId in doc.Strs("SelectedVendorIds"))
+            {
+                S.Put("serviceRequests", New(("ServiceDocId", doc.Str("Id")), ("VendorId", vendorId), ("ProspectId", doc.Str("OwnerId")),
+                    ("PropertyId", doc.Str("PropertyId")), ("ListingId", doc.Str("ListingId")), ("PartitionKey", doc.Str("PropertyId")),
+                    ("ServiceType", type), ("ServiceTitle", title), ("ServiceDescription", description), ("Photos", doc.Get("Photos")),
+                    ("requestDate", Now()), ("IsDeleted", false)), "ServiceDocId", "VendorId");
+            }
+        }
+
+        // ---- identity
+
+        static string Hash(string password, string salt)
+        {
+            return Convert.ToBase64String(Rfc2898DeriveBytes.Pbkdf2(password, Convert.FromBase64String(salt), 10000, HashAlgorithmName.SHA256, 32));
+        }
+
+        JsonObject User(string email)
+        {
+            return email == "" ? null : S.All("users").FirstOrDefault(u => Json.Same(u.Str("email"), email) || Json.Same(u.Str("userName"), email));
+        }
+
+        JsonObject Token(JsonObject user)
+        {
+            var token = Convert.ToBase64String(RandomNumberGenerator.GetBytes(32)).TrimEnd('=').Replace('+', '-').Replace('/', '_');
+            S.Put("tokens", New(("Token", token), ("UserId", user.Str("uId")), ("Expires", DateTimeOffset.UtcNow.Add(tokenLife).ToString("o"))));
+            return New(("auth_token", token), ("id", user.Str("uId")), ("expires_in", (int)tokenLife.TotalSeconds));
+        }
+
+        void SetPassword(JsonObject user, string password)
+        {
+            var salt = Convert.ToBase64String(RandomNumberGenerator.GetBytes(16));
+            user["Salt"] = salt;
+            user["PasswordHash"] = Hash(password, salt);
+        }
+
+        /// <summary>
+        /// 401 for a missing, unknown or expired Bearer token; otherwise the token's user id goes into Items["user"].
+        /// </summary>
+        async ValueTask<object> Authorize(EndpointFilterInvocationContext context, EndpointFilterDelegate next)
+        {
+            var header = context.HttpContext.Request.Headers.Authorization.ToString();
+            var token = header.StartsWith("Bearer ") ? header[7..].Trim() : "";
+            var found = S.All("tokens").FirstOrDefault(t => token != "" && t.Str("Token") == token);
+            if (found == null || DateTimeOffset.Parse(found.Str("Expires")) < DateTimeOffset.UtcNow)
+            {
+                return Results.StatusCode(401);
+            }
+            context.HttpContext.Items["user"] = found.Str("UserId");
+            return await next(context);
+        }
+
+        // ---- search and geocoder sources
+
+        /// <summary>
+        /// The documents of a search index: stored properties as listings, stored profiles as user profiles.
+        /// </summary>
+        public IEnumerable<JsonObject> IndexDocs(string index)
+        {
+            if (index == ProfileIndex)
+            {
+                return S.All("profiles").Select(p => New(("id", p.Str("Id")), ("emailId", p.Str("Contact.Email").ToLowerInvariant()),
+                    ("firstName", p.Str("FirstName")), ("lastName", p.Str("LastName")), ("displayName", p.Str("DisplayName")),
+                    ("roles", p.Get("Roles")), ("profilePicUrl", p.Str("ProfilePicUrl"))));
+            }
+            if (index != ListingIndex)
+            {
+                return null;
+            }
+            JsonNode Number(JsonNode d, string path) => d.Num(path) is double n ? n : null;
+            return S.All("properties").Select(p =>
+            {
+                var point = Point(p, "Address.Latitude", "Address.Longitude");
+                var photos = Photos(p);
+                return New(("id", p.Str("PropertyId")), ("propertyId", p.Str("PropertyId")), ("listingId", p.Str("ListingId")),
+                    ("externalListingId", p.Get("ExternalListingId")), ("addressLine", p.Str("Address.StreetAddress").ToUpperInvariant()),
+                    ("apt", p.Str("Address.Apt")), ("city", p.Str("Address.City").ToUpperInvariant()), ("stateProvince", p.Str("Address.StateProvince")),
+                    ("zipCode5", p.Str("Address.ZipCode5")), ("price", Number(p, "House.Price")), ("bedRooms", Number(p, "House.BedRooms")),
+                    ("baths", Number(p, "House.Baths")), ("finishedSqFt", Number(p, "House.FinishedSqFt")), ("lotSizeSqFt", Number(p, "House.LotSize")),
+                    ("yearBuilt", Number(p, "House.YearBuilt")), ("homeType", p.Get("House.HomeType")), ("monthlyHoaDues", Number(p, "House.MonthlyHoaDues")),
+                    ("listDate", p.Get("ListDate")), ("propertyListingStatus", p.Get("PropertyListingStatus")), ("isRental", false),
+                    ("sourceChangeIndicator", "A"), ("parking", p.Get("Building.Parking")), ("view", p.Get("Building.View")),
+                    ("outdoorAmenities", p.Get("Building.OutdoorAmenities")), ("photoUrls", photos),
+                    ("mainPicUrl", p.Str("MainPicUrl") != "" ? p.Str("MainPicUrl") : photos.AsArray().FirstOrDefault()?.GetValue<string>()),
+                    ("location", point == null ? null : New(("type", "Point"), ("coordinates", new JsonArray(point[0], point[1])))));
+            });
+        }
+
+        /// <summary>
+        /// Google-format geocoding over the stored addresses that carry coordinates (addresses, properties, profiles).
+        /// </summary>
+        public JsonObject Geocode(string address)
+        {
+            static List<string> Words(string s) => Regex.Matches(s.ToLowerInvariant(), @"[\p{L}\p{N}]+").Select(m => m.Value).ToList();
+            var q = Words(address);
+            var zipOnly = q.Count == 1 && Regex.IsMatch(q[0], @"^\d{5}$");
+            var results = S.All("addresses").Concat(S.All("properties").Concat(S.All("profiles")).Select(d => d.Get("Address") as JsonObject))
+                .Where(a => a != null && Point(a, "Latitude", "Longitude") != null)
+                .Where(a => zipOnly ? a.Str("ZipCode5") == q[0] : Words(a.Str("StreetAddress")) is var street && street.Count > 0
+                    && street.All(q.Contains) && (q.Contains(a.Str("ZipCode5")) || Words(a.Str("City")) is var city && city.Count > 0 && city.All(q.Contains)))
+                .GroupBy(a => zipOnly ? a.Str("ZipCode5") : a.Str("Latitude") + "," + a.Str("Longitude")).Select(g => g.First())
+                .Select(a => (JsonNode)New(("formatted_address", $"{a.Str("StreetAddress")}, {a.Str("City")}, {a.Str("StateProvince")} {a.Str("ZipCode5")}"),
+                    ("geometry", New(("location", New(("lat", a.Num("Latitude")), ("lng", a.Num("Longitude")))))),
+                    ("address_components", new JsonArray(
+                        New(("long_name", a.Str("City")), ("short_name", a.Str("City")), ("types", new JsonArray("locality", "political"))),
+                        New(("long_name", a.Str("StateProvince")), ("short_name", a.Str("StateProvince")), ("types", new JsonArray("administrative_area_level_1", "political"))),
+                        New(("long_name", a.Str("ZipCode5")), ("short_name", a.Str("ZipCode5")), ("types", new JsonArray("postal_code"))))))).ToArray();
+            return New(("results", new JsonArray(results)), ("status", results.Length > 0 ? "OK" : "ZERO_RESULTS"));
+        }
+    }
+}
