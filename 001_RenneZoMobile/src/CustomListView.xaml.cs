@@ -13,6 +13,16 @@ namespace RenneZo.Mobile
             set { SetValue(IsScrollDisabledProperty, value); }
         }
 
+        // A platform-side option (rows keep no highlight); selection events are unchanged.
+        public static readonly BindableProperty DisableSelectionProperty =
+            BindableProperty.Create(nameof(DisableSelection), typeof(bool), typeof(CustomListView), false);
+
+        public bool DisableSelection
+        {
+            get { return (bool)GetValue(DisableSelectionProperty); }
+            set { SetValue(DisableSelectionProperty, value); }
+        }
+
         public CustomListView()
         {
 

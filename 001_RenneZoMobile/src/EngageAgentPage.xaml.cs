@@ -33,7 +33,7 @@ namespace RenneZo.Mobile
             {
                 // Without a role the buyer tab is highlighted; a seller keeps the default position
                 // of -1.
-                if (Settings.SelectedRole == Roles.NONE)
+                if (Settings.SelectedRole == Roles.None)
                 {
                     bottomView.SelectedPosition = 2;
                 }

@@ -49,7 +49,7 @@ namespace RenneZo.Mobile
         {
             if (StartColor == Color.Default && EndColor == Color.Default)
             {
-                Background = null;
+                ClearValue(BackgroundProperty);
                 return;
             }
             // Vertical runs from top to bottom, the only orientation the app uses.

@@ -95,9 +95,9 @@ namespace RenneZo.Mobile
 
         public NavigationView()
         {
-            leftButton = CreateButton(0, nameof(ShowLeftButton), "ic_back.png");
-            mapButton = CreateButton(2, nameof(ShowMapButton), null);
-            rightButton = CreateButton(3, nameof(ShowRightButton), RightImage);
+            leftButton = CreateButton(nameof(ShowLeftButton), "ic_back.png");
+            mapButton = CreateButton(nameof(ShowMapButton), null);
+            rightButton = CreateButton(nameof(ShowRightButton), RightImage);
 
             leftButton.Clicked += (s, e) =>
             {
@@ -157,7 +157,7 @@ namespace RenneZo.Mobile
             Content = grid;
         }
 
-        Button CreateButton(int column, string visibleProperty, string image)
+        Button CreateButton(string visibleProperty, string image)
         {
             var button = new Button
             {

@@ -101,7 +101,6 @@ namespace RenneZo.Mobile
                 Margin = new Thickness(0, 0, 0, 0),
                 AllowSorting = true
             };
-            dataGrid.SetValue(Grid.ColumnSpacingProperty, 10d);
             dataGrid.GridTapped += Handle_GridTapped;
             dataGrid.AutoGenerateColumns = false;
             dataGrid.GridStyle = new DefaultStyle();

@@ -327,7 +327,7 @@ namespace RenneZo.Mobile
                     await Utility.GoToPage(typeof(ForSaleMapPage));
                 }
             }
-            else if(Settings.SelectedRole == Roles.NONE)
+            else if(Settings.SelectedRole == Roles.None)
             {
                 ActivityByRoleModel activityByRoleModel = new ActivityByRoleModel()
                 {

@@ -7,7 +7,6 @@ using Plugin.CurrentActivity;
 using RenneZo.Mobile;
 using RenneZo.Models;
 using Android.Graphics;
-using RenneZo.Mobile.CustomControl;
 using Java.IO;
 using Android.Media;
 using System;
