@@ -35,7 +35,7 @@ namespace RenneZo.Start
                 "--skipApiVersionCheck", "--silent");
             var port = FreePort();
             BackendUrl = $"http://127.0.0.1:{port}";
-            backend = Run("dotnet", Path.Combine(root, "stubs", "Backend", "bin", Metadata("Configuration"), "net10.0", "RenneZo.Backend.dll"),
+            backend = Run("dotnet", Metadata("Backend"),
                 port.ToString(), "--data", Path.Combine(Folder, "backend.json"), "--blob", BlobUrl);
             WaitFor(ConfigSettingsUrl);
             WaitFor($"http://127.0.0.1:{blobPort}/");
