@@ -20,5 +20,7 @@ namespace RenneZo.Mobile
         public string Zip { get; set; }
         public string eFlyerUrl { get; set; }
         public string eFlyerPdfUrl { get; set; }
+        public string ListingId { get; set; }
+        public string PropertyId { get; set; }
     }
 }

@@ -72,8 +72,12 @@ namespace RenneZo.Mobile
                 {
                     EFlyerId = Guid.NewGuid().ToString();
                 }
+                // Stored under the listing it is read back for (an agent's client's listing, as in BottomTabNavigation).
+                var agent = Settings.ActivityByRoleModel?.ActivityByRole == Models.Roles.AGENT ? Settings.ActivityByRoleModel : null;
                 var request = new EFlyerRequest
                 {
+                    ListingId = agent?.ListingId ?? Configuration.ListingId,
+                    PropertyId = agent?.PropertyId ?? Configuration.PropertyId,
                     EFlyerId = EFlyerId,
                     Headline = Headline,
                     Description = Note,

@@ -126,7 +126,7 @@ namespace RenneZo.Mobile
                 // before results arrive.
                 if (string.IsNullOrEmpty(_searchText))
                 {
-                    UpdateAzureList.Invoke(string.Empty);
+                    UpdateAzureList?.Invoke(string.Empty);
                 }
                 else if (string.IsNullOrEmpty(AzureItemSeletectedText) || !(AzureItemSeletectedText.Equals(value)))
                 {

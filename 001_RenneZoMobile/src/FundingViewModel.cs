@@ -33,7 +33,7 @@ namespace RenneZo.Mobile
         {
             try
             {
-                string role = Settings.ActivityByRoleModel.ActivityByRole.ToString();
+                string role = Settings.ActivityByRoleModel?.ActivityByRole.ToString();
                 var card = await DirectSalesService.GetCreditCardDetails(Settings.LoggedInUserId, role);
                 var ach = await DirectSalesService.GetACHDetails(Settings.LoggedInUserId, role);
                 PaymentData = new ObservableCollection<PaymentModel>

@@ -166,7 +166,7 @@ namespace RenneZo.Mobile
             else if (selectedItem != null && selectedItem.Item.ContentLabel.Equals(RenneZo.Mobile.AppResources.LocalizationResources.yes))
             {
                 // The vendor page receives this view model.
-                Application.Current.MainPage.Navigation.PushAsync(new VendorRenneZoPage(null, this));
+                Application.Current.MainPage.Navigation.PushAsync(new VendorRenneZoPage(new HomeServiceRequest { Type = "Home Inspector", FromPage = "sell" }, this));
             }
         }
 

@@ -125,6 +125,7 @@ namespace RenneZo.Mobile
                             ServiceCost = response[i].VendorInvoice.ServiceCost,
                             Tax = response[i].VendorInvoice.Tax,
                             ActivityById = response[i].VendorInvoice.ActivityById,
+                            InvoiceDetails = response[i].VendorInvoice.InvoiceDetails,
                             isDeleted = response[i].VendorInvoice.isDeleted
                         });
                     }

@@ -2,7 +2,7 @@ namespace RenneZo.Mobile
 {
     public class MinMaxFilter
     {
-        public int Min { get; set; }
-        public int Max { get; set; }
+        public int? Min { get; set; }
+        public int? Max { get; set; }
     }
 }

@@ -322,7 +322,7 @@ namespace RenneZo.Mobile
             {
                 StreetAddress = AddressLine1 + " " + AddressLine2,
                 City = City,
-                State = (Utility.StateList().FirstOrDefault(x => x.Value == SelectedState)).Key,
+                State = (Utility.StateList().FirstOrDefault(x => x.Key == SelectedState)).Key,
                 ZipCode = ZipCode
             };
             paymentrequest.BillingAddress = billingAddress;

@@ -2,7 +2,7 @@ namespace RenneZo.Mobile
 {
     public class PriceMinMax
     {
-        public double Min { get; set; }
-        public double Max { get; set; }
+        public double? Min { get; set; }
+        public double? Max { get; set; }
     }
 }

@@ -149,7 +149,7 @@ namespace RenneZo.Mobile
 			get
 			{
 				var property = PropertyDetail;
-				if (ActivityByRoleModel.ActivityByRole == Roles.AGENT)
+				if (ActivityByRoleModel?.ActivityByRole == Roles.AGENT)
 					property = PropertyDetail_Agent;
 				if (property != null)
 					return $"{property.Address?.StreetAddress},{property.Address?.City} {property.Address?.StateProvince} {property.Address?.ZipCode5}";

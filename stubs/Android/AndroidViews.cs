@@ -423,6 +423,11 @@ namespace Android.Widget
             set
             {
                 text = value ?? "";
+                // Setting the text puts an edit field's cursor at the start, before the watchers run.
+                if (this is EditText edit)
+                {
+                    edit.SelectionStart = 0;
+                }
                 AfterTextChanged?.Invoke(this, new AfterTextChangedEventArgs());
             }
         }
@@ -493,7 +498,7 @@ namespace Android.Widget
         {
         }
 
-        public int SelectionStart { get; private set; }
+        public int SelectionStart { get; internal set; }
 
         public void SetSelection(int index)
         {

@@ -325,7 +325,7 @@ namespace RenneZo.Backend
                         ("ComparableSoldDate", p.Get("SoldDate")), ("ComparableLatitude", p.Get("Address.Latitude")), ("ComparableLongitude", p.Get("Address.Longitude")),
                         ("ComparableDistance", Miles(p)))).ToArray())),
                     ("ActiveListings", new JsonArray(active.Select(p => (JsonNode)New(("PropertyId", p.Str("PropertyId")), ("ListingId", p.Str("ListingId")),
-                        ("ListingAddress", p.Get("Address")), ("ListingArea", p.Get("House.FinishedSqFt")), ("ListingDate", p.Get("ListDate")),
+                        ("ListingAddress", $"{p.Str("Address.StreetAddress")}, {p.Str("Address.City")}, {p.Str("Address.StateProvince")} {p.Str("Address.ZipCode5")}"), ("ListingArea", p.Get("House.FinishedSqFt")), ("ListingDate", p.Get("ListDate")),
                         ("ListingPrice", p.Get("House.Price")))).ToArray()))));
             });
             Multipart(g, "homevalue/savehomevalueprice", "homeValuePrices", "Url");
@@ -718,7 +718,12 @@ namespace RenneZo.Backend
                     .Set("prospectContact", p?.Get("Contact")?.Copy()).Set("profilePicUrl", p?.Str("ProfilePicUrl"))
                     .Set("displayName", p?.Str("DisplayName")).Set("roles", p?.Get("Roles")?.Copy());
             })));
-            List(g, "vendor/getquotesbyproperty", "quotes", "listingId,propertyId,homeServiceId");
+            g.MapGet("vendor/getquotesbyproperty", (HttpContext c) => Array(Find(c, "quotes", "listingId,propertyId,homeServiceId").Select(q =>
+            {
+                var v = Profile(q.Str("vendorId"));
+                return q.Copy().AsObject().Set("quoteSubmittedDate", q.Str("quoteDate")).Set("displayName", v?.Str("DisplayName"))
+                    .Set("profilePicUrl", v?.Str("ProfilePicUrl")).Set("contact", v?.Get("Contact")?.Copy());
+            })));
             One(g, "vendor/getvendorphotosvideos", "vendorMedia", "vendorId", () => New(("photoUrls", new JsonArray()), ("videoUrls", new JsonArray())));
             Save(g, "vendor/savevendorphotosvideos", "vendorMedia", id, "vendorId");
             Func<string, Func<HttpContext, IResult>> invoices = map => c => Array(Find(c, "invoices", map)
