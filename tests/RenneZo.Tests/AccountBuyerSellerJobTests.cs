@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Threading;
 using Acr.UserDialogs;
@@ -16,7 +17,7 @@ using Label = Xamarin.Forms.Label;
 namespace RenneZo.Tests
 {
     // The device around the user: awaits resume on the main queue, page alerts show, the top page appears; shared job steps.
-    internal static class Ui
+    internal static class JobSteps
     {
         static readonly List<string> alerts = new List<string>();
         static Page shown;
@@ -39,7 +40,7 @@ namespace RenneZo.Tests
             }
         }
 
-        static Ui()
+        static JobSteps()
         {
             MessagingCenter.Subscribe<Page, AlertArguments>(alerts, Page.AlertSignalName, (p, a) =>
             {
@@ -158,7 +159,7 @@ namespace RenneZo.Tests
         }
 
         public static string Address(string street, string city, string state, string zip, double lat, double lng) =>
-            $"{{\"StreetAddress\":\"{street}\",\"City\":\"{city}\",\"StateProvince\":\"{state}\",\"ZipCode5\":\"{zip}\",\"Latitude\":{lat},\"Longitude\":{lng}}}";
+            $"{{\"StreetAddress\":\"{street}\",\"City\":\"{city}\",\"StateProvince\":\"{state}\",\"ZipCode5\":\"{zip}\",\"Latitude\":{lat.ToString(CultureInfo.InvariantCulture)},\"Longitude\":{lng.ToString(CultureInfo.InvariantCulture)}}}";
 
         public static string SellerWithHome(AppFixture app, string word, string zip = "78701", string email = null)
         {
@@ -242,20 +243,20 @@ namespace RenneZo.Tests
         {
             try
             {
-                var id = AppFixture.SignUp(Ui.Email("agent"));
-                app.Put("addresses", Ui.Address("9 Broker Row", "Austin", "TX", "78701", 30.26, -97.75));
-                var page = Ui.Push(new AgentRegistrationPage());
+                var id = AppFixture.SignUp(JobSteps.Email("agent"));
+                app.Put("addresses", JobSteps.Address("9 Broker Row", "Austin", "TX", "78701", 30.26, -97.75));
+                var page = JobSteps.Push(new AgentRegistrationPage());
                 var vm = (AgentRegistrationViewModel)page.BindingContext;
-                Ui.Do(() => vm.SaveCommand.Execute(null));
-                Assert.Contains(LocalizationResources.license, Ui.Alerts());
+                JobSteps.Do(() => vm.SaveCommand.Execute(null));
+                Assert.Contains(LocalizationResources.license, JobSteps.Alerts());
                 (vm.LicenseNumber, vm.BrokerageFirm, vm.BrokerageLicenseNumber) = ("LIC-77", "Row Realty", "BR-1");
                 (vm.CompanyAddress, vm.City, vm.ZipCode, vm.UniqueSellingProposition, vm.BusinessWithYou) = ("9 Broker Row", "Austin", "78701", "Local", "Fast");
                 page.FindByName<Picker>("licencePciker").SelectedIndex = Utility.StateList().ToList().FindIndex(s => s.Key == "TX");
                 page.FindByName<Picker>("yearInBusinessPicker").SelectedIndex = 1;
                 page.FindByName<Picker>("marketingArealist").SelectedIndex = 0;
                 AppFixture.Pump(1000);
-                Ui.Do(() => vm.SaveCommand.Execute(null));
-                Ui.Top<RegistrationCompletedPage>();
+                JobSteps.Do(() => vm.SaveCommand.Execute(null));
+                JobSteps.Top<RegistrationCompletedPage>();
                 var saved = AppFixture.Run(DependencyService.Get<IUserService>().GetUserProfile(id));
                 Assert.Contains("AGENT", saved.Roles);
                 Assert.Equal(("LIC-77", "TX", "Row Realty"), (saved.AgentDetail.LicenseNumber, saved.AgentDetail.State, saved.AgentDetail.BrokerageFirm));
@@ -263,7 +264,7 @@ namespace RenneZo.Tests
             }
             finally
             {
-                Ui.Reset();
+                JobSteps.Reset();
             }
         }
 
@@ -273,23 +274,23 @@ namespace RenneZo.Tests
         {
             try
             {
-                AppFixture.SignUp(Ui.Email("out"));
-                var start = Ui.Settle();
+                AppFixture.SignUp(JobSteps.Email("out"));
+                var start = JobSteps.Settle();
                 var label = start.FindByName<Label>("btnLogin");
                 Assert.Equal(LocalizationResources.logout, label.Text);
-                Ui.Accept = false;
-                Ui.Tap(label);
-                Assert.Contains("Are you sure you want to logout?", Ui.Alerts());
+                JobSteps.Accept = false;
+                JobSteps.Tap(label);
+                Assert.Contains("Are you sure you want to logout?", JobSteps.Alerts());
                 Assert.True(Settings.IsLoggedIn);
-                Ui.Accept = true;
-                Ui.Tap(label);
+                JobSteps.Accept = true;
+                JobSteps.Tap(label);
                 Assert.False(Settings.IsLoggedIn);
-                Assert.Equal(LocalizationResources.clickHereLogin, Ui.Settle().FindByName<Label>("btnLogin").Text);
+                Assert.Equal(LocalizationResources.clickHereLogin, JobSteps.Settle().FindByName<Label>("btnLogin").Text);
                 Assert.NotSame(start, AppFixture.Navigation.RootPage);
             }
             finally
             {
-                Ui.Reset();
+                JobSteps.Reset();
             }
         }
 
@@ -299,33 +300,33 @@ namespace RenneZo.Tests
         {
             try
             {
-                var id = AppFixture.SignUp(Ui.Email("trial"));
-                Ui.Settle();
-                var role = Ui.Do(() => Ui.Start().ProfessionalsCommand.Execute(null));
-                Assert.Contains(string.Format(LocalizationResources.notInRole, LocalizationResources.professional), Ui.Alerts());
+                var id = AppFixture.SignUp(JobSteps.Email("trial"));
+                JobSteps.Settle();
+                var role = JobSteps.Do(() => JobSteps.Start().ProfessionalsCommand.Execute(null));
+                Assert.Contains(string.Format(LocalizationResources.notInRole, LocalizationResources.professional), JobSteps.Alerts());
                 Assert.IsType<HowitWorksRolePage>(role);
-                Ui.Click(role.FindByName<Button>("btnStartTrail"));
-                Ui.Top<NewUserPage>();
+                JobSteps.Click(role.FindByName<Button>("btnStartTrail"));
+                JobSteps.Top<NewUserPage>();
                 var profile = SQLClient<UserProfileRequest>.Instance.Get();
                 profile.Roles.Add("VENDOR");
                 profile.VendorDetail = new VendorDetail { TrialExpiryDate = DateTime.UtcNow.Date.AddDays(-1) };
                 Assert.NotNull(AppFixture.Run(DependencyService.Get<IUserService>().SaveUserProfile(profile)));
                 AppFixture.Run(AppFixture.Navigation.PopToRootAsync());
-                Ui.Do(() => Ui.Start().ProfessionalsCommand.Execute(null));
-                Ui.Top<VendorProfessionPage>();
-                var invoices = Ui.Push(new VendorInvoicesPage());
-                var create = ((VendorInvoiceViewModel)Ui.Find<Element>(invoices, e => e.BindingContext is VendorInvoiceViewModel).BindingContext).CreateNewInvoiceCommand;
-                Ui.Do(() => create.Execute(null));
-                Assert.Contains("Please complete the payment processing", Ui.Alerts());
+                JobSteps.Do(() => JobSteps.Start().ProfessionalsCommand.Execute(null));
+                JobSteps.Top<VendorProfessionPage>();
+                var invoices = JobSteps.Push(new VendorInvoicesPage());
+                var create = ((VendorInvoiceViewModel)JobSteps.Find<Element>(invoices, e => e.BindingContext is VendorInvoiceViewModel).BindingContext).CreateNewInvoiceCommand;
+                JobSteps.Do(() => create.Execute(null));
+                Assert.Contains("Please complete the payment processing", JobSteps.Alerts());
                 Assert.IsType<VendorInvoicesPage>(AppFixture.CurrentPage);
                 Assert.Contains(Xamarin.Forms.Platform.Android.AndroidPlatformServices.OpenedUris, u => u.ToString().Contains("existinguser?userId=" + id + "&roleId=" + (int)Roles.VENDOR));
                 app.Put("payments", $"{{\"UserId\":\"{id}\",\"TxnType\":\"VendorSignUp\"}}");
-                Ui.Do(() => create.Execute(null));
-                Ui.Top<CreateInvoicePage>();
+                JobSteps.Do(() => create.Execute(null));
+                JobSteps.Top<CreateInvoicePage>();
             }
             finally
             {
-                Ui.Reset();
+                JobSteps.Reset();
             }
         }
 
@@ -335,24 +336,24 @@ namespace RenneZo.Tests
         {
             try
             {
-                var id = AppFixture.SignUp(Ui.Email("prof"));
-                Ui.Settle();
-                var page = (UserProfilePage)Ui.Do(() => Ui.Start().UserCommand.Execute(null));
+                var id = AppFixture.SignUp(JobSteps.Email("prof"));
+                JobSteps.Settle();
+                var page = (UserProfilePage)JobSteps.Do(() => JobSteps.Start().UserCommand.Execute(null));
                 var form = ((UserProfileViewModel)page.BindingContext).editProfile;
                 Assert.True(form._isInEditMode);
                 form.FirstName = "Renamed";
                 form.Phone = "512-555-0199";
-                Ui.Do(() => form.NextCommand.Execute(null));
-                Assert.Contains(LocalizationResources.saveSuccessMsg, Ui.Alerts());
+                JobSteps.Do(() => form.NextCommand.Execute(null));
+                Assert.Contains(LocalizationResources.saveSuccessMsg, JobSteps.Alerts());
                 var saved = AppFixture.Run(DependencyService.Get<IUserService>().GetUserProfile(id));
                 Assert.Equal(("Renamed", "5125550199"), (saved.FirstName, saved.Contact.Phone));
                 form.FirstName = "";
-                Ui.Do(() => form.NextCommand.Execute(null));
-                Assert.Contains(string.Format(LocalizationResources.validateField, LocalizationResources.firstname.ToLower()), Ui.Alerts());
+                JobSteps.Do(() => form.NextCommand.Execute(null));
+                Assert.Contains(string.Format(LocalizationResources.validateField, LocalizationResources.firstname.ToLower()), JobSteps.Alerts());
             }
             finally
             {
-                Ui.Reset();
+                JobSteps.Reset();
             }
         }
     }

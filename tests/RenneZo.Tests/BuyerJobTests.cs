@@ -28,20 +28,20 @@ namespace RenneZo.Tests
         {
             try
             {
-                Ui.Listing(app, "Wrenfield", "78711");
-                var vm = Ui.Map();
+                JobSteps.Listing(app, "Wrenfield", "78711");
+                var vm = JobSteps.Map();
                 vm.SearchText = "wrenfield";
-                Ui.Wait(() => vm.AzureListings.FirstOrDefault(l => l.SearchResult == "7 WRENFIELD LANE, AUSTIN, 78711, TX"));
-                Ui.Do(() => vm.SearchCommand.Execute(null));
-                var home = Ui.Wait(() => vm.HomeListItems.SingleOrDefault());
+                JobSteps.Wait(() => vm.AzureListings.FirstOrDefault(l => l.SearchResult == "7 WRENFIELD LANE, AUSTIN, 78711, TX"));
+                JobSteps.Do(() => vm.SearchCommand.Execute(null));
+                var home = JobSteps.Wait(() => vm.HomeListItems.SingleOrDefault());
                 Assert.Equal((30.27, -97.74), (Math.Round(home.MapPin.Position.Latitude, 2), Math.Round(home.MapPin.Position.Longitude, 2)));
                 Assert.Contains("450", home.Money);
-                var list = Ui.Do(() => vm.ListCommand.Execute(null)).FindByName<ListView>("listHome");
-                Assert.Contains("7 WRENFIELD LANE", Ui.Find<Label>(list, l => l.Text?.Contains("WRENFIELD") == true).Text);
+                var list = JobSteps.Do(() => vm.ListCommand.Execute(null)).FindByName<ListView>("listHome");
+                Assert.Contains("7 WRENFIELD LANE", JobSteps.Find<Label>(list, l => l.Text?.Contains("WRENFIELD") == true).Text);
             }
             finally
             {
-                Ui.Reset();
+                JobSteps.Reset();
             }
         }
 
@@ -51,30 +51,30 @@ namespace RenneZo.Tests
         {
             try
             {
-                Ui.Listing(app, "Larkmoor", "78712");
-                var vm = Ui.FindHome("larkmoor");
-                var filter = (ForSaleFilterViewModel)Ui.Do(() => vm.FilterCommand.Execute(null)).BindingContext;
+                JobSteps.Listing(app, "Larkmoor", "78712");
+                var vm = JobSteps.FindHome("larkmoor");
+                var filter = (ForSaleFilterViewModel)JobSteps.Do(() => vm.FilterCommand.Execute(null)).BindingContext;
                 (filter.FilterName, filter.ZipCode, filter.City, filter.SelectedState, filter.MinSelectedBeds) = ("3bd", "78712", "Austin", "TX", "4");
-                Ui.Do(() => filter.SearchCommand.Execute(null));
-                Assert.Contains(LocalizationResources.filtersearchnotfound, Ui.Alerts());
+                JobSteps.Do(() => filter.SearchCommand.Execute(null));
+                Assert.Contains(LocalizationResources.filtersearchnotfound, JobSteps.Alerts());
                 filter.MinSelectedBeds = "3";
-                Ui.Do(() => filter.SearchCommand.Execute(null));
-                Ui.Top<ForSaleMapPage>();
+                JobSteps.Do(() => filter.SearchCommand.Execute(null));
+                JobSteps.Top<ForSaleMapPage>();
                 Assert.Equal("7 LARKMOOR LANE", vm.HomeListItems.Single().Address.Split('\n')[0].Trim());
                 Assert.True(vm.IsVisbleSave);
-                Ui.Do(() => vm.SaveCommand.Execute(null));
-                Assert.Contains(LocalizationResources.saveSuccessMsg, Ui.Alerts());
-                var list = Ui.Do(() => vm.FilterCommand.Execute(null));
+                JobSteps.Do(() => vm.SaveCommand.Execute(null));
+                Assert.Contains(LocalizationResources.saveSuccessMsg, JobSteps.Alerts());
+                var list = JobSteps.Do(() => vm.FilterCommand.Execute(null));
                 Assert.IsType<FilterListPage>(list);
-                var saved = Ui.Wait(() => ((ForSaleFilterViewModel)list.BindingContext).PropertyFilters?.SingleOrDefault(f => f.FilterName == "3bd"));
+                var saved = JobSteps.Wait(() => ((ForSaleFilterViewModel)list.BindingContext).PropertyFilters?.SingleOrDefault(f => f.FilterName == "3bd"));
                 Assert.Equal((3, "78712"), (saved.BedRooms.Min, saved.Address.ZipCode5));
-                Ui.Click(Ui.Find<Button>(list, b => b.AutomationId == "btnRightSwipe" && b.BindingContext == saved));
+                JobSteps.Click(JobSteps.Find<Button>(list, b => b.AutomationId == "btnRightSwipe" && b.BindingContext == saved));
                 Assert.Empty(((ForSaleFilterViewModel)list.BindingContext).PropertyFilters);
                 Assert.Empty(AppFixture.Run(DependencyService.Get<IPropertyFilterService>().GetFilters(Settings.LoggedInUserId, "", false)));
             }
             finally
             {
-                Ui.Reset();
+                JobSteps.Reset();
             }
         }
 
@@ -84,9 +84,9 @@ namespace RenneZo.Tests
         {
             try
             {
-                Ui.Listing(app, "Thistlebrook", "78713");
-                var listing = (ForSaleListingViewModel)Ui.OpenListing(Ui.FindHome("thistlebrook")).BindingContext;
-                Ui.Wait(() => listing.PageTitle);
+                JobSteps.Listing(app, "Thistlebrook", "78713");
+                var listing = (ForSaleListingViewModel)JobSteps.OpenListing(JobSteps.FindHome("thistlebrook")).BindingContext;
+                JobSteps.Wait(() => listing.PageTitle);
                 Assert.Equal(("7 THISTLEBROOK LANE", "01/01"), (listing.PageTitle.ToUpper(), listing.ImageCount));
                 Assert.Contains("450,000", listing.Money);
                 Assert.Equal(string.Format(LocalizationResources.carouselItemValue, 3, 2, "1,800"), listing.Items);
@@ -94,7 +94,7 @@ namespace RenneZo.Tests
             }
             finally
             {
-                Ui.Reset();
+                JobSteps.Reset();
             }
         }
 
@@ -104,26 +104,26 @@ namespace RenneZo.Tests
         {
             try
             {
-                Ui.Listing(app, "Marrowdale", "78714");
-                var vm = Ui.FindHome("marrowdale");
-                var list = Ui.Do(() => vm.ListCommand.Execute(null));
-                Ui.Tap(Ui.Find<View>(list.FindByName<ListView>("listHome"), i => i.AutomationId == "imgFavoriteStatus"));
+                JobSteps.Listing(app, "Marrowdale", "78714");
+                var vm = JobSteps.FindHome("marrowdale");
+                var list = JobSteps.Do(() => vm.ListCommand.Execute(null));
+                JobSteps.Tap(JobSteps.Find<View>(list.FindByName<ListView>("listHome"), i => i.AutomationId == "imgFavoriteStatus"));
                 Assert.True(vm.HomeListItems.Single().IsFavorite);
-                var favourites = Ui.Do(() => vm.FavouriteCommand.Execute(null));
+                var favourites = JobSteps.Do(() => vm.FavouriteCommand.Execute(null));
                 Assert.IsType<FavouritePage>(favourites);
-                var fav = Ui.Wait(() => ((FavouriteViewModel)favourites.BindingContext).FavouriteListItem?.SingleOrDefault());
+                var fav = JobSteps.Wait(() => ((FavouriteViewModel)favourites.BindingContext).FavouriteListItem?.SingleOrDefault());
                 Assert.Contains("7 MARROWDALE LANE", fav.Address.ToUpper());
-                var heart = Ui.Find<StackLayout>(favourites.FindByName<ListView>("listfavourite"), l => l.ClassId == fav.Id && l.GestureRecognizers.Count > 0);
-                Ui.Tap(heart);
+                var heart = JobSteps.Find<StackLayout>(favourites.FindByName<ListView>("listfavourite"), l => l.ClassId == fav.Id && l.GestureRecognizers.Count > 0);
+                JobSteps.Tap(heart);
                 Assert.Empty(((FavouriteViewModel)favourites.BindingContext).FavouriteListItem);
                 Assert.Empty(AppFixture.Run(DependencyService.Get<IFavoritesService>().GetFavourites(Settings.LoggedInUserId)));
                 AppFixture.LogOut();
-                Ui.Tap(heart);
-                Assert.Contains("Please login first", Ui.Alerts());
+                JobSteps.Tap(heart);
+                Assert.Contains("Please login first", JobSteps.Alerts());
             }
             finally
             {
-                Ui.Reset();
+                JobSteps.Reset();
             }
         }
 
@@ -133,21 +133,23 @@ namespace RenneZo.Tests
         {
             try
             {
-                Ui.SellerWithHome(app, "Fennimore", "78715");
+                JobSteps.SellerWithHome(app, "Fennimore", "78715");
                 var home = Settings.PropertyDetail;
                 var start = DateTime.Today.AddDays(1).AddHours(10);
-                AppFixture.Run(DependencyService.Get<IPropertyCalendar>().SavePropertyCalendar(new PropertyCalendar { ListingId = home.ListingId, PropertyId = home.PropertyId, PartitionKey = home.PropertyId,
-                    OwnerId = home.OwnerId, EventDate = start.Date, StartTime = start, EndTime = start.AddHours(1), Status = LocalizationResources.availability }, false));
-                AppFixture.Run(DependencyService.Get<IPropertyPosting>().PostProperty(new PropertyPostingRequest { PostingType = Configuration.POSTINGTYPE_RENNEZO, PropertyId = home.PropertyId, ListingId = home.ListingId, IsActive = true }));
-                Ui.Reset();
-                var listing = (ForSaleListingViewModel)Ui.OpenListing(Ui.FindHome("fennimore")).BindingContext;
-                var calendar = Ui.Do(() => listing.RequestShowingCommand.Execute(null));
-                var slots = Ui.Wait(() => calendar.FindByName<SfSchedule>("schedule").DataSource?.Cast<EventSchedule>().ToList());
+                AppFixture.Run(DependencyService.Get<IPropertyCalendar>().SavePropertyCalendar(new PropertyCalendar { ListingId = home.ListingId,
+                    PropertyId = home.PropertyId, PartitionKey = home.PropertyId, OwnerId = home.OwnerId, EventDate = start.Date, StartTime = start,
+                    EndTime = start.AddHours(1), Status = LocalizationResources.availability }, false));
+                AppFixture.Run(DependencyService.Get<IPropertyPosting>().PostProperty(new PropertyPostingRequest { PostingType = Configuration.POSTINGTYPE_RENNEZO,
+                    PropertyId = home.PropertyId, ListingId = home.ListingId, IsActive = true }));
+                JobSteps.Reset();
+                var listing = (ForSaleListingViewModel)JobSteps.OpenListing(JobSteps.FindHome("fennimore")).BindingContext;
+                var calendar = JobSteps.Do(() => listing.RequestShowingCommand.Execute(null));
+                var slots = JobSteps.Wait(() => calendar.FindByName<SfSchedule>("schedule").DataSource?.Cast<EventSchedule>().ToList());
                 Assert.Equal(("Request Showing", start), (slots.Single().Subject, slots.Single().StartTime));
             }
             finally
             {
-                Ui.Reset();
+                JobSteps.Reset();
             }
         }
 
@@ -157,25 +159,25 @@ namespace RenneZo.Tests
         {
             try
             {
-                var home = Ui.Listing(app, "Oakhurst", "78716");
-                var listing = (ForSaleListingViewModel)Ui.OpenListing(Ui.FindHome("oakhurst")).BindingContext;
-                var services = Ui.Do(() => listing.MakeOfferCommand.Execute(null));
-                var form = (SubmitOfferViewModel)Ui.Do(() => ((OfferServicesViewModel)services.BindingContext).OfferDetailsCommand.Execute(null)).BindingContext;
+                var home = JobSteps.Listing(app, "Oakhurst", "78716");
+                var listing = (ForSaleListingViewModel)JobSteps.OpenListing(JobSteps.FindHome("oakhurst")).BindingContext;
+                var services = JobSteps.Do(() => listing.MakeOfferCommand.Execute(null));
+                var form = (SubmitOfferViewModel)JobSteps.Do(() => ((OfferServicesViewModel)services.BindingContext).OfferDetailsCommand.Execute(null)).BindingContext;
                 (form.PurchasePrice, form.DownPayment, form.EscrowPeriod, form.InitialDepositToEscrow) = ("440000", "88000", "30", "5000");
                 (form.FirstLoanAmount, form.BalanceDueAtClosing, form.AdditionalFinancingTerms, form.OtherTerms) = ("352000", "83000", "None", "As is");
-                Ui.Do(() => form.SignSubmitOfferCommand.Execute(null));
-                Assert.Contains(LocalizationResources.initialDepositeValidate, Ui.Alerts());
+                JobSteps.Do(() => form.SignSubmitOfferCommand.Execute(null));
+                Assert.Contains(LocalizationResources.initialDepositeValidate, JobSteps.Alerts());
                 (form.SelectedInitialDeposit, form.SelectedFinancing) = (form.InitialDepositList[0], form.FinancingList[0]);
-                Ui.Do(() => form.SignSubmitOfferCommand.Execute(null));
-                Assert.Contains(LocalizationResources.offerSubmittedSuccessfully, Ui.Alerts());
+                JobSteps.Do(() => form.SignSubmitOfferCommand.Execute(null));
+                Assert.Contains(LocalizationResources.offerSubmittedSuccessfully, JobSteps.Alerts());
                 var offer = AppFixture.Run(DependencyService.Get<IOffersService>().GetOffers(home.ListingId, home.PropertyId, Settings.LoggedInUserId, "BUYER")).Single();
                 Assert.Equal((440000d, "OriginalOffer", home.OwnerId), (offer.OfferPrice, offer.OfferType, offer.SellerId));
-                Ui.Do(() => listing.MakeOfferCommand.Execute(null));
-                Assert.Contains("You already have an active offer for this property", Ui.Alerts());
+                JobSteps.Do(() => listing.MakeOfferCommand.Execute(null));
+                Assert.Contains("You already have an active offer for this property", JobSteps.Alerts());
             }
             finally
             {
-                Ui.Reset();
+                JobSteps.Reset();
             }
         }
 
@@ -185,19 +187,20 @@ namespace RenneZo.Tests
         {
             try
             {
-                var home = Ui.Listing(app, "Pinegrove", "78717");
-                Ui.FindHome("pinegrove");
-                AppFixture.Run(DependencyService.Get<IOffersService>().SaveOffer(new OfferDetailsRequest { ListingId = home.ListingId, PropertyId = home.PropertyId, BuyerId = Settings.LoggedInUserId,
-                    SellerId = home.OwnerId, OfferBy = "Buyer", OfferType = "OriginalOffer", OfferPrice = 431000, EscrowPeriodDays = 21, DownPayment = 50000, InitialDepositToEscrow = "$5000", OfferDateTime = DateTime.UtcNow }));
-                var page = Ui.Push(new BuyerOfferPage());
-                var row = Ui.Wait(() => ((BuyerOfferViewModel)Ui.Find<Element>(page, e => e.BindingContext is BuyerOfferViewModel).BindingContext).BuyerOfferDataList.SingleOrDefault());
+                var home = JobSteps.Listing(app, "Pinegrove", "78717");
+                JobSteps.FindHome("pinegrove");
+                AppFixture.Run(DependencyService.Get<IOffersService>().SaveOffer(new OfferDetailsRequest { ListingId = home.ListingId, PropertyId = home.PropertyId,
+                    BuyerId = Settings.LoggedInUserId, SellerId = home.OwnerId, OfferBy = "Buyer", OfferType = "OriginalOffer", OfferPrice = 431000,
+                    EscrowPeriodDays = 21, DownPayment = 50000, InitialDepositToEscrow = "$5000", OfferDateTime = DateTime.UtcNow }));
+                var offers = (BuyerOfferViewModel)JobSteps.Find<Element>(JobSteps.Push(new BuyerOfferPage()), e => e.BindingContext is BuyerOfferViewModel).BindingContext;
+                var row = JobSteps.Wait(() => offers.BuyerOfferDataList.SingleOrDefault());
                 Assert.Equal(("21", "No"), (row.EscrowPeriod, row.PreApproveLetter));
                 Assert.Contains("431,000", row.PurchasePrice);
                 Assert.Contains("431,000", AppFixture.Screen());
             }
             finally
             {
-                Ui.Reset();
+                JobSteps.Reset();
             }
         }
 
@@ -207,32 +210,32 @@ namespace RenneZo.Tests
         {
             try
             {
-                var email = Ui.Email("nearagent");
+                var email = JobSteps.Email("nearagent");
                 AppFixture.SignUp(email, "AGENT");
                 var agent = SQLClient<UserProfileRequest>.Instance.Get();
                 agent.Contact.Phone = "5125550100";
                 agent.Address = new Address { StreetAddress = "3 Gable Way", City = "Austin", StateProvince = "TX", ZipCode5 = "78718", Latitude = 30.30f, Longitude = -97.70f };
                 agent.AgentDetail = new AgentDetail { LicenseNumber = "TX-9" };
                 AppFixture.Run(DependencyService.Get<IUserService>().SaveUserProfile(agent));
-                Ui.Reset();
-                app.Put("addresses", Ui.Address("40 Buyer Street", "Austin", "TX", "78718", 30.31, -97.71));
-                var map = Ui.Map();
-                var search = (AgentSearchViewModel)Ui.Do(() => map.AgentCommand.Execute(null)).BindingContext;
+                JobSteps.Reset();
+                app.Put("addresses", JobSteps.Address("40 Buyer Street", "Austin", "TX", "78718", 30.31, -97.71));
+                var map = JobSteps.Map();
+                var search = (AgentSearchViewModel)JobSteps.Do(() => map.AgentCommand.Execute(null)).BindingContext;
                 search.City = "";
-                Ui.Do(() => search.SearchCommand.Execute(null));
-                Assert.Contains(string.Format(LocalizationResources.validateField, LocalizationResources.city), Ui.Alerts());
+                JobSteps.Do(() => search.SearchCommand.Execute(null));
+                Assert.Contains(string.Format(LocalizationResources.validateField, LocalizationResources.city), JobSteps.Alerts());
                 (search.Address, search.City, search.SelectedState, search.Zip) = ("40 Buyer Street", "Austin", "TX", "78718");
                 AppFixture.Pump(2000);
-                var results = Ui.Do(() => search.SearchCommand.Execute(null));
-                var found = Ui.Wait(() => ((AgentSearchListViewModel)results.BindingContext).VendorList.FirstOrDefault(v => v.Email == email));
+                var results = JobSteps.Do(() => search.SearchCommand.Execute(null));
+                var found = JobSteps.Wait(() => ((AgentSearchListViewModel)results.BindingContext).VendorList.FirstOrDefault(v => v.Email == email));
                 Assert.Equal("TX-9", found.LicenseNumber);
                 var list = results.FindByName<ListView>("listVendor");
-                var detail = Ui.Do(() => list.NotifyRowTapped(((AgentSearchListViewModel)results.BindingContext).VendorList.IndexOf(found)));
+                var detail = JobSteps.Do(() => list.NotifyRowTapped(((AgentSearchListViewModel)results.BindingContext).VendorList.IndexOf(found)));
                 Assert.Equal((email, "512-555-0100"), (((VendorDetailViewModel)detail.BindingContext).Email, ((VendorDetailViewModel)detail.BindingContext).Contact));
             }
             finally
             {
-                Ui.Reset();
+                JobSteps.Reset();
             }
         }
     }

@@ -30,20 +30,20 @@ namespace RenneZo.Tests
         {
             try
             {
-                var propertyId = Ui.SellerWithHome(app, "Quillfeather");
+                var propertyId = JobSteps.SellerWithHome(app, "Quillfeather");
                 Assert.Contains(LocalizationResources.propertySaveMessage, AppFixture.Screen());
                 Assert.Equal((propertyId, Settings.PropertyDetail.ListingId), (Configuration.PropertyId, Configuration.ListingId));
                 var saved = AppFixture.Run(DependencyService.Get<IPropertyService>().GetPropertyByUserId(Settings.LoggedInUserId, propertyId));
                 Assert.Equal((Settings.LoggedInUserId, "7 QUILLFEATHER LANE", 30.27), (saved.OwnerId, saved.Address.StreetAddress.ToUpper(), Math.Round((double)saved.Address.Latitude, 2)));
                 AppFixture.Run(AppFixture.Navigation.PopAsync());
-                var page = (MyPropertyPage)Ui.Settle();
+                var page = (MyPropertyPage)JobSteps.Settle();
                 page.FindByName<Entry>("edtCity").Text = "";
-                Ui.Do(() => ((MyPropertyViewModel)page.BindingContext).SaveCommand.Execute(null));
-                Assert.Contains(string.Format(LocalizationResources.validateField, LocalizationResources.city), Ui.Alerts());
+                JobSteps.Do(() => ((MyPropertyViewModel)page.BindingContext).SaveCommand.Execute(null));
+                Assert.Contains(string.Format(LocalizationResources.validateField, LocalizationResources.city), JobSteps.Alerts());
             }
             finally
             {
-                Ui.Reset();
+                JobSteps.Reset();
             }
         }
 
@@ -53,20 +53,20 @@ namespace RenneZo.Tests
         {
             try
             {
-                var propertyId = Ui.SellerWithHome(app, "Bramblecote", "78720");
-                var page = Ui.Push(new HomeDetailPage());
+                var propertyId = JobSteps.SellerWithHome(app, "Bramblecote", "78720");
+                var page = JobSteps.Push(new HomeDetailPage());
                 var house = ((HomeDetailViewModel)page.BindingContext)._house;
                 Assert.Equal(("3", "1800"), (house.BedRooms, house.FinishSquareFeet));
                 (house.BedRooms, house.HomeType) = ("4", "Townhouse");
-                Ui.Do(() => house.SaveCommand.Execute(null));
-                Assert.Contains(LocalizationResources.saveSuccessMsg, Ui.Alerts());
-                Ui.Top<HomeValuePage>();
+                JobSteps.Do(() => house.SaveCommand.Execute(null));
+                Assert.Contains(LocalizationResources.saveSuccessMsg, JobSteps.Alerts());
+                JobSteps.Top<HomeValuePage>();
                 var saved = AppFixture.Run(DependencyService.Get<IPropertyService>().GetPropertyByUserId(Settings.LoggedInUserId, propertyId));
                 Assert.Equal((4, "Townhouse", 1800), (saved.House.BedRooms, saved.House.HomeType, saved.House.FinishedSqFt));
             }
             finally
             {
-                Ui.Reset();
+                JobSteps.Reset();
             }
         }
 
@@ -77,24 +77,25 @@ namespace RenneZo.Tests
             try
             {
                 var propertyId = Guid.NewGuid().ToString();
-                app.Put("soldProperties", $"{{\"PropertyId\":\"{propertyId}\",\"Address\":{Ui.Address("9 Comp Court", "AUSTIN", "TX", "78721", 30.275, -97.745)},\"House\":{{\"BedRooms\":3,\"Baths\":2,\"FinishedSqFt\":1750}},\"SoldPrice\":430000,\"SoldDate\":\"{DateTime.UtcNow.AddMonths(-1):o}\"}}");
-                var home = Ui.SellerWithHome(app, "Hollowmere", "78721");
+                app.Put("soldProperties", $"{{\"PropertyId\":\"{propertyId}\",\"Address\":{JobSteps.Address("9 Comp Court", "AUSTIN", "TX", "78721", 30.275, -97.745)},"
+                    + $"\"House\":{{\"BedRooms\":3,\"Baths\":2,\"FinishedSqFt\":1750}},\"SoldPrice\":430000,\"SoldDate\":\"{DateTime.UtcNow.AddMonths(-1):o}\"}}");
+                var home = JobSteps.SellerWithHome(app, "Hollowmere", "78721");
                 app.Put("favm", $"{{\"ExternalPropertyId\":\"X{home}\",\"HighValue\":480000,\"CurrentAvm\":460000,\"LowValue\":440000}}");
-                var value = ((HomeValueViewModel)Ui.Push(new HomeValuePage()).BindingContext).ValueTab;
-                Ui.Wait(() => value.AVMItems.FirstOrDefault(i => i.Money.Contains("480,000")));
+                var value = ((HomeValueViewModel)JobSteps.Push(new HomeValuePage()).BindingContext).ValueTab;
+                JobSteps.Wait(() => value.AVMItems.FirstOrDefault(i => i.Money.Contains("480,000")));
                 Assert.Contains("460,000", value.AVMItems[1].Money);
                 value.MileRadius = "12";
-                Ui.Do(() => value.SearchCommand.Execute(null));
-                Assert.Contains(LocalizationResources.mileRadiusLmt, Ui.Alerts());
+                JobSteps.Do(() => value.SearchCommand.Execute(null));
+                Assert.Contains(LocalizationResources.mileRadiusLmt, JobSteps.Alerts());
                 (value.MileRadius, value.NumberOfBedrooms, value.NumberOfBaths) = ("5", "3", "2");
-                Ui.Do(() => value.SearchCommand.Execute(null));
-                Ui.Wait(() => value.SoldPropertyNumber == "1" ? value : null);
+                JobSteps.Do(() => value.SearchCommand.Execute(null));
+                JobSteps.Wait(() => value.SoldPropertyNumber == "1" ? value : null);
                 Assert.Contains("430,000", value.MapPins.Single().Price);
-                Assert.IsType<HomeValueMapViewPage>(Ui.Do(() => value.SoldPropertyCommand.Execute(null)));
+                Assert.IsType<HomeValueMapViewPage>(JobSteps.Do(() => value.SoldPropertyCommand.Execute(null)));
             }
             finally
             {
-                Ui.Reset();
+                JobSteps.Reset();
             }
         }
 
@@ -104,18 +105,18 @@ namespace RenneZo.Tests
         {
             try
             {
-                var propertyId = Ui.SellerWithHome(app, "Lanternfold", "78722");
+                var propertyId = JobSteps.SellerWithHome(app, "Lanternfold", "78722");
                 var photo = Configuration.FileStorageUrl + "photos-videos/photos/front.jpg";
-                AppFixture.Run(DependencyService.Get<IPreListingServices>().SavePhotosVideos(new PhotosAndVideos { OwnerId = Settings.LoggedInUserId, PropertyId = propertyId, ListingId = Settings.PropertyDetail.ListingId,
-                    PhotoUrls = new List<string> { photo }, VideoUrls = new List<VideoDetails> { new VideoDetails { VideoUrl = photo + ".mp4", ThumbnailUrl = photo } } }));
-                var tabs = ((UploadPhotosVideosViewModel)Ui.Push(new PhotosVideoSelectionPage(ParentTab.MyHome)).BindingContext).PhotosVideoCarouselData;
-                Ui.Wait(() => tabs[0].AllTabViewModel.PhotosVideosSelectionData.Count == 2 ? tabs : null);
+                AppFixture.Run(DependencyService.Get<IPreListingServices>().SavePhotosVideos(new PhotosAndVideos { OwnerId = Settings.LoggedInUserId, PropertyId = propertyId,
+                    ListingId = Settings.PropertyDetail.ListingId, PhotoUrls = new List<string> { photo }, VideoUrls = new List<VideoDetails> { new VideoDetails { VideoUrl = photo + ".mp4", ThumbnailUrl = photo } } }));
+                var tabs = ((UploadPhotosVideosViewModel)JobSteps.Push(new PhotosVideoSelectionPage(ParentTab.MyHome)).BindingContext).PhotosVideoCarouselData;
+                JobSteps.Wait(() => tabs[0].AllTabViewModel.PhotosVideosSelectionData.Count == 2 ? tabs : null);
                 Assert.Equal(photo, tabs[1].PhotosTabViewModel.PhotosSelectionData.Single().ThumbnailUrl);
                 Assert.Equal(photo + ".mp4", tabs[2].VideosTabViewModel.VideosSelectionData.Single().VideoUrl);
             }
             finally
             {
-                Ui.Reset();
+                JobSteps.Reset();
             }
         }
 
@@ -126,20 +127,20 @@ namespace RenneZo.Tests
         {
             try
             {
-                var propertyId = Ui.SellerWithHome(app, "Cindervale", "78723");
-                var page = Ui.Push(new PhotosVideoPage());
+                var propertyId = JobSteps.SellerWithHome(app, "Cindervale", "78723");
+                var page = JobSteps.Push(new PhotosVideoPage());
                 var vm = (PhotosVideoViewModel)page.BindingContext;
-                Ui.Do(() => vm.NextCommand.Execute(null));
+                JobSteps.Do(() => vm.NextCommand.Execute(null));
                 Assert.Contains(LocalizationResources.photographerRequestMsg, AppFixture.Screen());
                 Assert.Contains(propertyId, app.Get("photographer"));
                 AppFixture.Run(AppFixture.Navigation.PopAsync());
                 page.FindByName<ListView>("listPhotosVideo").SelectedItem = vm.PhotosVideoData[1];
-                Ui.Do(() => vm.NextCommand.Execute(null));
-                Ui.Top<PhotosVideoSelectionPage>();
+                JobSteps.Do(() => vm.NextCommand.Execute(null));
+                JobSteps.Top<PhotosVideoSelectionPage>();
             }
             finally
             {
-                Ui.Reset();
+                JobSteps.Reset();
             }
         }
 
@@ -151,23 +152,23 @@ namespace RenneZo.Tests
             {
                 var agents = new[] { 30.28, 30.29 }.Select(lat =>
                 {
-                    var id = AppFixture.SignUp(Ui.Email("listagent"), "AGENT");
+                    var id = AppFixture.SignUp(JobSteps.Email("listagent"), "AGENT");
                     var profile = SQLClient<UserProfileRequest>.Instance.Get();
                     profile.Address = new Address { StreetAddress = "1 Agent Alley", City = "Austin", StateProvince = "TX", ZipCode5 = "78724", Latitude = (float)lat, Longitude = -97.74f };
                     AppFixture.Run(DependencyService.Get<IUserService>().SaveUserProfile(profile));
-                    Ui.Reset();
+                    JobSteps.Reset();
                     return id;
                 }).ToList();
-                Ui.SellerWithHome(app, "Kestrelholm", "78724");
-                var page = Ui.Push(new EngageAgentPage(EngageAgentType.SELLER));
+                JobSteps.SellerWithHome(app, "Kestrelholm", "78724");
+                var page = JobSteps.Push(new EngageAgentPage(EngageAgentType.SELLER));
                 var vm = (EngageAgentViewModel)page.BindingContext;
-                Ui.Wait(() => agents.All(a => vm.AgentList.Any(x => x.Id == a)) ? vm : null);
-                Button Of(string name, string id) => Ui.Find<Button>(page.FindByName<ListView>("listVerification"), b => b.AutomationId == name && b.ClassId == id);
-                agents.ForEach(a => Ui.Click(Of("btnSelect", a)));
-                Ui.Click(Of("btnAssign", agents[0]));
-                Ui.Click(Of("btnAssign", agents[1]));
-                Assert.Contains(LocalizationResources.agentsalready, Ui.Alerts());
-                Ui.Do(() => vm.SubmitCommand.Execute(null));
+                JobSteps.Wait(() => agents.All(a => vm.AgentList.Any(x => x.Id == a)) ? vm : null);
+                Button Of(string name, string id) => JobSteps.Find<Button>(page.FindByName<ListView>("listVerification"), b => b.AutomationId == name && b.ClassId == id);
+                agents.ForEach(a => JobSteps.Click(Of("btnSelect", a)));
+                JobSteps.Click(Of("btnAssign", agents[0]));
+                JobSteps.Click(Of("btnAssign", agents[1]));
+                Assert.Contains(LocalizationResources.agentsalready, JobSteps.Alerts());
+                JobSteps.Do(() => vm.SubmitCommand.Execute(null));
                 Assert.Contains(LocalizationResources.agentAssignMsg, AppFixture.Screen());
                 Assert.Equal(agents[0], Settings.PropertyDetail.AgentId);
                 var stored = app.Get("userAgents");
@@ -176,7 +177,7 @@ namespace RenneZo.Tests
             }
             finally
             {
-                Ui.Reset();
+                JobSteps.Reset();
             }
         }
 
@@ -186,21 +187,21 @@ namespace RenneZo.Tests
         {
             try
             {
-                Ui.SellerWithHome(app, "Gorseway", "78725");
-                var vm = (EngageAgentListingViewModel)Ui.Push(new EngageAgentListingPage(EngageAgentType.SELLER)).BindingContext;
-                Assert.IsType<EngageAgentInfomationPage>(Ui.Do(() => vm.NextCommand.Execute(null)));
+                JobSteps.SellerWithHome(app, "Gorseway", "78725");
+                var vm = (EngageAgentListingViewModel)JobSteps.Push(new EngageAgentListingPage(EngageAgentType.SELLER)).BindingContext;
+                Assert.IsType<EngageAgentInfomationPage>(JobSteps.Do(() => vm.NextCommand.Execute(null)));
                 (vm.Name, vm.EmailAddress, vm.Phone) = ("Own Agent", "own-agent", "512-555-0123");
-                Ui.Do(() => vm.OwnAgentNextCommand.Execute(null));
-                Assert.Contains(LocalizationResources.emailValidation, Ui.Alerts());
-                var email = Ui.Email("own");
+                JobSteps.Do(() => vm.OwnAgentNextCommand.Execute(null));
+                Assert.Contains(LocalizationResources.emailValidation, JobSteps.Alerts());
+                var email = JobSteps.Email("own");
                 vm.EmailAddress = email;
-                Ui.Do(() => vm.OwnAgentNextCommand.Execute(null));
+                JobSteps.Do(() => vm.OwnAgentNextCommand.Execute(null));
                 Assert.Contains(LocalizationResources.agentsuccessfullynotified, AppFixture.Screen());
                 Assert.Contains("\"To\":\"" + email.ToUpper(), app.Get("outbox"));
             }
             finally
             {
-                Ui.Reset();
+                JobSteps.Reset();
             }
         }
 
@@ -210,31 +211,32 @@ namespace RenneZo.Tests
         {
             try
             {
-                var seller = Ui.Email("seller");
-                var home = Ui.Listing(app, "Saltmarsh", "78727", seller);
-                Ui.FindHome("saltmarsh");
-                var offerId = AppFixture.Run(DependencyService.Get<IOffersService>().SaveOffer(new OfferDetailsRequest { ListingId = home.ListingId, PropertyId = home.PropertyId, BuyerId = Settings.LoggedInUserId,
-                    SellerId = home.OwnerId, OfferBy = "Buyer", OfferType = "OriginalOffer", OfferPrice = 431000, EscrowPeriodDays = 21, InitialDepositToEscrow = "$5000", DownPayment = 86000,
-                    FirstLoanAmount = 345000, BalanceDueAtClosing = 81000, Financing = "Cash", OtherTerms = "As is", OfferDateTime = DateTime.UtcNow }));
-                Ui.Reset();
-                Ui.LogIn(seller);
-                Ui.SaveHome("Saltmarsh", "78727");
-                var grid = Ui.Find<SfDataGrid>(Ui.Push(new OfferPage()));
-                var row = Ui.Wait(() => (grid.Content as StackLayout)?.Children.Skip(1).Cast<StackLayout>().FirstOrDefault(r => ((OfferDetailsModel)r.BindingContext).Id == offerId));
-                var overview = (OfferOverViewViewModel)Ui.Do(() => Ui.Tap(row.Children[0])).BindingContext;
-                Ui.Wait(() => overview.PurchasePrice);
+                var seller = JobSteps.Email("seller");
+                var home = JobSteps.Listing(app, "Saltmarsh", "78727", seller);
+                JobSteps.FindHome("saltmarsh");
+                var offerId = AppFixture.Run(DependencyService.Get<IOffersService>().SaveOffer(new OfferDetailsRequest { ListingId = home.ListingId,
+                    PropertyId = home.PropertyId, BuyerId = Settings.LoggedInUserId, SellerId = home.OwnerId, OfferBy = "Buyer", OfferType = "OriginalOffer",
+                    OfferPrice = 431000, EscrowPeriodDays = 21, InitialDepositToEscrow = "$5000", DownPayment = 86000, FirstLoanAmount = 345000,
+                    BalanceDueAtClosing = 81000, Financing = "Cash", OtherTerms = "As is", OfferDateTime = DateTime.UtcNow }));
+                JobSteps.Reset();
+                JobSteps.LogIn(seller);
+                JobSteps.SaveHome("Saltmarsh", "78727");
+                var grid = JobSteps.Find<SfDataGrid>(JobSteps.Push(new OfferPage()));
+                var row = JobSteps.Wait(() => (grid.Content as StackLayout)?.Children.Skip(1).Cast<StackLayout>().FirstOrDefault(r => ((OfferDetailsModel)r.BindingContext).Id == offerId));
+                var overview = (OfferOverViewViewModel)JobSteps.Do(() => JobSteps.Tap(row.Children[0])).BindingContext;
+                JobSteps.Wait(() => overview.PurchasePrice);
                 Assert.Contains("431,000", overview.PurchasePrice);
-                Assert.IsType<CounterOfferPage>(Ui.Do(() => overview.CounterOfferCommand.Execute(null)));
+                Assert.IsType<CounterOfferPage>(JobSteps.Do(() => overview.CounterOfferCommand.Execute(null)));
                 overview.PurchasePrice = "$445,000";
-                Ui.Do(() => overview.SendCounterOfferCommand.Execute(null));
-                Assert.Contains(LocalizationResources.offerSaveMsg, Ui.Alerts());
+                JobSteps.Do(() => overview.SendCounterOfferCommand.Execute(null));
+                Assert.Contains(LocalizationResources.offerSaveMsg, JobSteps.Alerts());
                 Assert.IsType<OfferOverViewPage>(AppFixture.CurrentPage);
                 var thread = AppFixture.Run(DependencyService.Get<IOffersService>().GetOffers(home.ListingId, home.PropertyId, Settings.LoggedInUserId, "SELLER"));
                 Assert.Contains(thread, o => o.OfferType == "CounterOffer" && o.OfferPrice == 445000 && o.OriginalOfferId == offerId && o.OfferBy == "SELLER");
             }
             finally
             {
-                Ui.Reset();
+                JobSteps.Reset();
             }
         }
 
@@ -244,20 +246,20 @@ namespace RenneZo.Tests
         {
             try
             {
-                Ui.SellerWithHome(app, "Ravenscar", "78728");
+                JobSteps.SellerWithHome(app, "Ravenscar", "78728");
                 AppFixture.Run(AppFixture.Navigation.PopToRootAsync());
-                Ui.Do(() => Ui.Start().HomeOwnerCommand.Execute(null));
-                var document = (BuyerOfferDetailViewModel)Ui.Push(new BuyerOfferDetailPage()).BindingContext;
+                JobSteps.Do(() => JobSteps.Start().HomeOwnerCommand.Execute(null));
+                var document = (BuyerOfferDetailViewModel)JobSteps.Push(new BuyerOfferDetailPage()).BindingContext;
                 Assert.True(document.IsSignInVisible);
-                var sign = (ESignatureViewModel)Ui.Do(() => document.SignCommand.Execute(null)).BindingContext;
-                Ui.Do(() => sign.SubmitCommand.Execute(null));
+                var sign = (ESignatureViewModel)JobSteps.Do(() => document.SignCommand.Execute(null)).BindingContext;
+                JobSteps.Do(() => sign.SubmitCommand.Execute(null));
                 Assert.Contains("Thank you for using Meltavan.", AppFixture.Screen());
-                var again = (BuyerOfferDetailViewModel)Ui.Push(new BuyerOfferDetailPage()).BindingContext;
-                Ui.Wait(() => again.IsSignInVisible ? null : again);
+                var again = (BuyerOfferDetailViewModel)JobSteps.Push(new BuyerOfferDetailPage()).BindingContext;
+                JobSteps.Wait(() => again.IsSignInVisible ? null : again);
             }
             finally
             {
-                Ui.Reset();
+                JobSteps.Reset();
             }
         }
 
@@ -267,17 +269,17 @@ namespace RenneZo.Tests
         {
             try
             {
-                Ui.SellerWithHome(app, "Wyvernlea", "78729");
+                JobSteps.SellerWithHome(app, "Wyvernlea", "78729");
                 AppFixture.Run(AppFixture.Navigation.PopToRootAsync());
-                var start = Ui.Settle();
-                Ui.Tap(Ui.Find<StackLayout>((Element)((CustomPage)start).SlideMenu, r => r.ClassId == LocalizationResources.activity && r.GestureRecognizers.Count > 0));
-                var log = (ActivitiesLogViewModel)Ui.Find<Element>(Ui.Top<ActivitiesLogPage>(), e => e.BindingContext is ActivitiesLogViewModel).BindingContext;
-                var row = Ui.Wait(() => log.ActivityLogList.FirstOrDefault());
+                var start = JobSteps.Settle();
+                JobSteps.Tap(JobSteps.Find<StackLayout>((Element)((CustomPage)start).SlideMenu, r => r.ClassId == LocalizationResources.activity && r.GestureRecognizers.Count > 0));
+                var log = (ActivitiesLogViewModel)JobSteps.Find<Element>(JobSteps.Top<ActivitiesLogPage>(), e => e.BindingContext is ActivitiesLogViewModel).BindingContext;
+                var row = JobSteps.Wait(() => log.ActivityLogList.FirstOrDefault());
                 Assert.Equal(("Added or updated a property", "SELLER"), (row.Activity, row.MyRole));
             }
             finally
             {
-                Ui.Reset();
+                JobSteps.Reset();
             }
         }
     }
