@@ -167,6 +167,20 @@ namespace RenneZo.Backend
                 ("UserRole", from?.Str("UserRole") is string r && r != "" ? r : p.Strs("Roles").FirstOrDefault()));
         }
 
+        /// <summary>
+        /// A vendor as the seller's pages show it (in the ProspectClient shape), with the place it works from as Address.
+        /// </summary>
+        JsonObject VendorClient(string vendorId, JsonNode from)
+        {
+            var v = Profile(vendorId);
+            return ProspectClient(vendorId, from)?.Set("Address", v.Get(Place(v))?.Copy());
+        }
+
+        static string Line(JsonNode address)
+        {
+            return $"{address.Str("StreetAddress")}, {address.Str("City")}, {address.Str("StateProvince")} {address.Str("ZipCode5")}";
+        }
+
         JsonArray AgentDetails(JsonObject property)
         {
             var a = Profile(property.Str("AgentId"));
@@ -189,10 +203,18 @@ namespace RenneZo.Backend
             return lat is double y && lng is double x && (x != 0 || y != 0) ? new[] { x, y } : null;
         }
 
-        static bool Near(JsonNode doc, double[] center, double miles)
+        static bool Near(JsonNode doc, double[] center, double miles, string at = "Address")
         {
-            var p = Point(doc, "Address.Latitude", "Address.Longitude");
+            var p = Point(doc, at + ".Latitude", at + ".Longitude");
             return center == null || p != null && Search.Km(p, center) <= miles * 1.609344;
+        }
+
+        /// <summary>
+        /// Where a vendor works from: the billing address its profile page saves, else the profile's address.
+        /// </summary>
+        static string Place(JsonNode vendor)
+        {
+            return vendor?.Get("VendorDetail.BillingAddress") is JsonObject ? "VendorDetail.BillingAddress" : "Address";
         }
 
         /// <summary>
@@ -208,6 +230,58 @@ namespace RenneZo.Backend
                     ("requestDate", Now()), ("IsDeleted", false)), "ServiceDocId", "VendorId");
             }
         }
+
+        /// <summary>
+        /// An event's day (EventDate) at a time of day the app sends as text ("hh:mm tt"), in the event's time zone
+        /// (a zone id or standard name; UTC when unknown), with its offset; null when the text doesn't parse.
+        /// </summary>
+        static JsonNode At(JsonObject e, string time)
+        {
+            var culture = System.Globalization.CultureInfo.InvariantCulture;
+            if (!DateTime.TryParse(e.Str("EventDate"), culture, System.Globalization.DateTimeStyles.None, out var day)
+                || !DateTime.TryParseExact(e.Str(time).Trim(), new[] { "hh:mm tt", "h:mm tt", "HH:mm" }, culture, System.Globalization.DateTimeStyles.None, out var t))
+            {
+                return null;
+            }
+            var local = DateTime.SpecifyKind(day.Date + t.TimeOfDay, DateTimeKind.Unspecified);
+            var zone = TimeZoneInfo.GetSystemTimeZones().FirstOrDefault(z => z.Id == e.Str("TimeZone") || z.StandardName == e.Str("TimeZone")) ?? TimeZoneInfo.Utc;
+            return new DateTimeOffset(local, zone.GetUtcOffset(local)).ToString("yyyy-MM-dd'T'HH:mm:sszzz", culture);
+        }
+
+        /// <summary>
+        /// A plain one-page PDF that shows one line of text (ASCII; other characters become '?').
+        /// </summary>
+        static byte[] Pdf(string line)
+        {
+            var text = new string(line.Select(ch => ch is >= ' ' and <= '~' ? ch : '?').ToArray()).Replace("\\", "\\\\").Replace("(", "\\(").Replace(")", "\\)");
+            var content = $"BT /F1 24 Tf 72 700 Td ({text}) Tj ET";
+            var objects = new[] { "<< /Type /Catalog /Pages 2 0 R >>", "<< /Type /Pages /Kids [3 0 R] /Count 1 >>",
+                "<< /Type /Page /Parent 2 0 R /MediaBox [0 0 612 792] /Resources << /Font << /F1 4 0 R >> >> /Contents 5 0 R >>",
+                "<< /Type /Font /Subtype /Type1 /BaseFont /Helvetica >>", $"<< /Length {content.Length} >>\nstream\n{content}\nendstream" };
+            var pdf = new System.Text.StringBuilder("%PDF-1.4\n");
+            var offsets = new List<int>();
+            for (var i = 0; i < objects.Length; i++)
+            {
+                offsets.Add(pdf.Length);
+                pdf.Append($"{i + 1} 0 obj\n{objects[i]}\nendobj\n");
+            }
+            var xref = pdf.Length;
+            pdf.Append($"xref\n0 {objects.Length + 1}\n0000000000 65535 f \n");
+            offsets.ForEach(o => pdf.Append($"{o:D10} 00000 n \n"));
+            pdf.Append($"trailer\n<< /Size {objects.Length + 1} /Root 1 0 R >>\nstartxref\n{xref}\n%%EOF\n");
+            return System.Text.Encoding.ASCII.GetBytes(pdf.ToString());
+        }
+
+        /// <summary>
+        /// The length of the free trial a registration starts; fixed (the README states it).
+        /// </summary>
+        public static readonly TimeSpan TrialLength = TimeSpan.FromDays(30);
+
+        /// <summary>
+        /// Per trial role: the profile's role name, its detail and the registration's membership detail.
+        /// </summary>
+        static readonly (string role, string detail, string membership)[] Trials =
+            { ("VENDOR", "VendorDetail", "VendorMembershipDetail"), ("AGENT", "AgentDetail", "AgentMembershipDetail"), ("MLM", "MLMDetails", "MLMMembershipDetail") };
 
         // ---- identity
 
@@ -236,18 +310,26 @@ namespace RenneZo.Backend
         }
 
         /// <summary>
+        /// The user id of the request's Bearer token; null for a missing, unknown or expired token.
+        /// </summary>
+        string Bearer(HttpContext c)
+        {
+            var header = c.Request.Headers.Authorization.ToString();
+            var token = header.StartsWith("Bearer ") ? header[7..].Trim() : "";
+            var found = S.All("tokens").FirstOrDefault(t => token != "" && t.Str("Token") == token);
+            return found == null || DateTimeOffset.Parse(found.Str("Expires")) < DateTimeOffset.UtcNow ? null : found.Str("UserId");
+        }
+
+        /// <summary>
         /// 401 for a missing, unknown or expired Bearer token; otherwise the token's user id goes into Items["user"].
         /// </summary>
         async ValueTask<object> Authorize(EndpointFilterInvocationContext context, EndpointFilterDelegate next)
         {
-            var header = context.HttpContext.Request.Headers.Authorization.ToString();
-            var token = header.StartsWith("Bearer ") ? header[7..].Trim() : "";
-            var found = S.All("tokens").FirstOrDefault(t => token != "" && t.Str("Token") == token);
-            if (found == null || DateTimeOffset.Parse(found.Str("Expires")) < DateTimeOffset.UtcNow)
+            if (Bearer(context.HttpContext) is not string user)
             {
                 return Results.StatusCode(401);
             }
-            context.HttpContext.Items["user"] = found.Str("UserId");
+            context.HttpContext.Items["user"] = user;
             return await next(context);
         }
 

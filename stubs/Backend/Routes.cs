@@ -57,6 +57,10 @@ namespace RenneZo.Backend
                 ? Results.File(Convert.FromBase64String(f.Str("Data")), f.Str("ContentType") != "" ? f.Str("ContentType") : "application/octet-stream")
                 : Results.NotFound());
 
+            // The CDN's documents: a plain one-page placeholder PDF named after the file asked for.
+            app.MapGet("/cdn/{**path}", (string path) => path.EndsWith(".pdf", StringComparison.OrdinalIgnoreCase)
+                ? Results.File(Pdf(Path.GetFileNameWithoutExtension(path) + " (placeholder)"), "application/pdf") : Results.NotFound());
+
             // Static content, from the data file beside the server.
             open.MapGet("content/{name}", (string name) => content[name] is JsonNode n ? Doc(n) : Results.NotFound());
 
@@ -129,10 +133,45 @@ namespace RenneZo.Backend
 
             // Profiles, registration, payments.
             g.MapGet("user/getuser/{userId?}", (HttpContext c, string userId) => Doc(Profile(userId ?? Q(c, "userId"))?.Copy()));
-            Save(open, "user/createuser", "profiles", self);
+            open.MapPost("user/createuser", async (HttpContext c) =>
+            {
+                var d = await Body(c);
+                var old = Profile(d.Str("Id"));
+                foreach (var (_, detail, _) in Trials)
+                {
+                    // A trial's expiry date is the server's: a save keeps the stored one.
+                    if (old?.Get(detail + ".TrialExpiryDate") is JsonNode date)
+                    {
+                        var part = d.Get(detail) as JsonObject ?? New();
+                        d[detail] = part.Set("TrialExpiryDate", date.Copy());
+                    }
+                }
+                return self(Put("createuser", "profiles", d));
+            });
             List(g, "user/getusers", "profiles", "userRole=Roles[]");
             List(g, "user/getmeltavangallery", "photosVideos", "userId=OwnerId,propertyId,listingId");
-            Save(g, "user/saveregistrationdetail", "registrationDetails", id, "UserId");
+            g.MapPost("user/saveregistrationdetail", async (HttpContext c) =>
+            {
+                var d = await Body(c);
+                var profile = Profile(d.Str("UserId"));
+                foreach (var (role, detail, membership) in Trials.Where(t => profile != null && d.Bool($"MembershipDetail.{t.membership}.IsTrial")))
+                {
+                    // A trial membership gives the role until the trial's expiry date; a trial already started keeps its date.
+                    if (!profile.Strs("Roles").Any(r => Json.Same(r, role)))
+                    {
+                        profile["Roles"] = new JsonArray(profile.Strs("Roles").Append(role).Select(r => (JsonNode)r).ToArray());
+                    }
+                    var part = profile.Get(detail) as JsonObject ?? New();
+                    if (part.Str("TrialExpiryDate") == "")
+                    {
+                        part["TrialExpiryDate"] = DateTime.UtcNow.Date.Add(TrialLength).ToString("yyyy-MM-dd'T'HH:mm:ss'Z'");
+                    }
+                    profile[detail] = part;
+                    d.Get("MembershipDetail." + membership).AsObject()["MembershipExpDate"] = part.Str("TrialExpiryDate");
+                    S.Save();
+                }
+                return id(Put("saveregistrationdetail", "registrationDetails", d, "UserId"));
+            });
             g.MapGet("user/downloadprofile", async (HttpContext c) =>
             {
                 var name = Q(c, "fileName");
@@ -155,8 +194,16 @@ namespace RenneZo.Backend
                 Doc(S.All("paymentDetails").LastOrDefault(p => p.Str("UserId") == userId)?.Copy()));
             One(g, "directsales/getachdetails", "payoutAccounts", "userId");
             One(g, "directsales/getcreditcarddetails", "payoutAccounts", "userId");
-            Save(g, "directsales/saveachdetails", "payoutAccounts", id, "UserId");
-            Save(g, "directsales/saveccdetails", "payoutAccounts", id, "UserId");
+            foreach (var (path, part) in new[] { ("directsales/saveachdetails", "BankAccountDetails_DTO"), ("directsales/saveccdetails", "CardDetails_DTO") })
+            {
+                // Each updates its own part of the user's payout document.
+                g.MapPost(path, async (HttpContext c) =>
+                {
+                    var b = await Body(c);
+                    var d = Live("payoutAccounts").LastOrDefault(p => Json.Same(p.Str("UserId"), b.Str("UserId"))) ?? New(("UserId", b.Str("UserId")));
+                    return id(Put(path, "payoutAccounts", d.Set(part, b.Get(part)?.Copy()), "UserId"));
+                });
+            }
 
             // E-sign (the app asks with documentId "Contract" while it saves docType "Document", so the document is not compared).
             Save(g, "esign/saveesign", "esign", id, "OwnerId", "PropertyId");
@@ -176,8 +223,13 @@ namespace RenneZo.Backend
             });
             g.MapPost("prelisting/savehomeinspectionownvendor", async (HttpContext c) =>
             {
-                var d = Put("savehomeinspectionownvendor", "ownVendors", await Body(c));
-                Mail(d.Str("UserOwnVendor.Contact.Email"), "Home inspection request", d.Str("HomeService.Description"), "savehomeinspectionownvendor");
+                var b = await Body(c);
+                var d = Put("savehomeinspectionownvendor", "homeInspections", b.Get("HomeInspection")?.Copy().AsObject() ?? New(), "PropertyId", "ListingId");
+                ServiceRequests(d, "Home Inspector", "Home Inspection", "");
+                var vendor = Put("savehomeinspectionownvendor", "ownVendors", (b.Get("UserOwnVendor")?.Copy().AsObject() ?? New()).Set("serviceDocId", d.Str("Id")));
+                var owner = Profile(d.Str("OwnerId"));
+                Mail(vendor.Str("contact.Email"), "Home inspection request", $"{vendor.Str("vendorName")}, {owner?.Str("FirstName")} {owner?.Str("LastName")} asks you for a home inspection of "
+                    + $"{Line(Property(d.Str("PropertyId"))?.Get("Address"))}. Reply to {owner?.Str("Contact.Email")}.", "savehomeinspectionownvendor");
                 return Str(d.Str("Id"));
             });
             Save(g, "prelisting/savesignage", "signage", id, "PropertyId", "ListingId");
@@ -227,7 +279,9 @@ namespace RenneZo.Backend
             g.MapPost("property/savesearchproperty", saveProperty("searchProperties"));
             One(g, "property/getpropertybyownerid", "properties", "ownerId,propertyId");
             One(g, "property/getpropertybyid", "properties", "Id,propertyId");
-            List(g, "property/getuserproperties", "properties", "userId=OwnerId");
+            // The user's properties and those searched through Find a Professional, each with its address as SearchResult (the pickers' text).
+            g.MapGet("property/getuserproperties", (HttpContext c) => Array(Find(c, "properties", "userId=OwnerId").Concat(Find(c, "searchProperties", "userId=OwnerId"))
+                .Select(p => p.Copy().AsObject().Set("SearchResult", p.Str("SearchResult") != "" ? p.Str("SearchResult") : Line(p.Get("Address"))))));
             g.MapPost("property/getpropertybyaddress", async (HttpContext c) =>
             {
                 var a = await Body(c);
@@ -244,14 +298,14 @@ namespace RenneZo.Backend
                 S.Save();
                 return Str("Unlisted");
             });
-            g.MapGet("property/getpropertydetails", (HttpContext c) =>
+            open.MapGet("property/getpropertydetails", (HttpContext c) =>
             {
                 var p = Q(c, "propertyId") + Q(c, "listingId") == "" ? null : Find(c, "properties", "listingId,propertyId").LastOrDefault();
                 if (p == null)
                 {
                     return Doc(null);
                 }
-                var favorite = Live("favorites").Any(f => f.Str("UserId") == Me(c) && f.Str("PropertyId") == p.Str("PropertyId"));
+                var favorite = Live("favorites").Any(f => f.Str("UserId") == Bearer(c) && f.Str("PropertyId") == p.Str("PropertyId"));
                 return Doc(New(("PropertyId", p.Str("PropertyId")), ("ListingId", p.Str("ListingId")), ("ExternalListingId", p.Get("ExternalListingId")),
                     ("Address", p.Get("Address")), ("Price", p.Get("House.Price")), ("BedRooms", p.Get("House.BedRooms")), ("Baths", p.Get("House.Baths")),
                     ("FinishedSqFt", p.Get("House.FinishedSqFt")), ("Photos", Photos(p)), ("IsFavorite", favorite), ("AgentDetails", AgentDetails(p)),
@@ -333,18 +387,19 @@ namespace RenneZo.Backend
             One(g, "homevalue/getfavmvalues", "favm", "externalPropertyId");
 
             // Offers: each answer in a thread is a new document under the thread's OriginalOfferId.
-            g.MapGet("offer/getoffers", (HttpContext c) => Array(Find(c, "offers", "listingId,propertyId").Where(o => o.Str("OfferStatus") != "pending"
-                && (!Json.Same(Q(c, "userRole"), "BUYER") || Q(c, "userId") == ""
-                    || new[] { "BuyerId", "BuyerAgentId", "SellerId", "SellerAgentId" }.Any(f => o.Str(f) == Q(c, "userId"))))));
-            g.MapGet("offer/getofferdetails", (HttpContext c) =>
+            JsonObject WithAddress(JsonObject offer)
             {
-                var offer = Live("offers").LastOrDefault(o => o.Str("Id") == Q(c, "offerId"))?.Copy().AsObject();
                 if (offer != null && offer.Get("PropertyAddress") == null && Property(offer.Str("PropertyId")) is JsonObject p)
                 {
-                    offer["PropertyAddress"] = p.Get("Address").Copy();
+                    offer["PropertyAddress"] = p.Get("Address")?.Copy();
                 }
-                return Doc(offer);
-            });
+                return offer;
+            }
+            g.MapGet("offer/getoffers", (HttpContext c) => Array(Find(c, "offers", "listingId,propertyId").Where(o => o.Str("OfferStatus") != "pending"
+                && (!Json.Same(Q(c, "userRole"), "BUYER") || Q(c, "userId") == ""
+                    || new[] { "BuyerId", "BuyerAgentId", "SellerId", "SellerAgentId" }.Any(f => o.Str(f) == Q(c, "userId"))))
+                .Select(o => WithAddress(o.Copy().AsObject()))));
+            g.MapGet("offer/getofferdetails", (HttpContext c) => Doc(WithAddress(Live("offers").LastOrDefault(o => o.Str("Id") == Q(c, "offerId"))?.Copy().AsObject())));
             One(g, "offer/getmakeofferdetails", "offers", "listingId,propertyId,buyerId", () => new JsonObject());
             g.MapPost("offer/saveoffer", async (HttpContext c) =>
             {
@@ -356,6 +411,8 @@ namespace RenneZo.Backend
                     d.Remove("Id");
                 }
                 d["OfferStatus"] = "submitted";
+                // The category the offer lists show is the offer's type in words ("CounterOffer" → "Counter Offer").
+                d["OfferCategory"] = System.Text.RegularExpressions.Regex.Replace(d.Str("OfferType"), "(?<=[a-z])(?=[A-Z])", " ");
                 Put("saveoffer", "offers", d);
                 if (d.Str("OriginalOfferId") == "")
                 {
@@ -483,7 +540,16 @@ namespace RenneZo.Backend
             }
             g.MapPost("event/saveevent", async (HttpContext c) =>
             {
-                var d = Put("saveevent", "events", await Body(c));
+                var d = await Body(c);
+                // The app sends the day, the times as text and its time zone; the calendars read StartTime and EndTime.
+                foreach (var (time, text) in new[] { ("StartTime", "EventStartTime"), ("EndTime", "EventEndTime") })
+                {
+                    if (At(d, text) is JsonNode at)
+                    {
+                        d[time] = at;
+                    }
+                }
+                Put("saveevent", "events", d);
                 foreach (var to in d.Strs("MailRecipients"))
                 {
                     Mail(to, d.Str("Subject"), d.Str("Description"), "saveevent");
@@ -529,6 +595,7 @@ namespace RenneZo.Backend
                 }
                 e["BookedUserId"] = b.Str("BookingUserId");
                 e["BookedByRole"] = b.Str("BookedByRole");
+                e["Type"] = "Booked";
                 S.Save();
                 return Str("Booked");
             });
@@ -682,6 +749,7 @@ namespace RenneZo.Backend
                 var vendor = b.Get("userOwnVendor")?.Copy().AsObject() ?? New();
                 vendor["serviceDocId"] = service.Str("Id");
                 Put("saveownvendor", "ownVendors", vendor);
+                ServiceRequests(service, service.Str("Type"), service.Str("Title"), service.Str("Description"));
                 Mail(vendor.Str("contact.Email"), $"Service request: {service.Str("Title")}", service.Str("Description"), "saveownvendor");
                 return Str(service.Str("Id"));
             });
@@ -708,7 +776,7 @@ namespace RenneZo.Backend
                 var center = Point(New(("lat", Q(c, "latitude")), ("lng", Q(c, "longitude"))), "lat", "lng");
                 return Array(Live("profiles").Where(p => p.Strs("Roles").Any(r => Json.Same(r, agent ? "AGENT" : "VENDOR"))
                     && (agent || p.Strs("VendorDetail.Services").Any(s => Json.Same(s, Q(c, "serviceName"))))
-                    && Near(p, center, double.TryParse(Q(c, "mileRadius"), out var m) ? m : 5)));
+                    && Near(p, center, double.TryParse(Q(c, "mileRadius"), out var m) ? m : 5, agent ? "Address" : Place(p))));
             });
             Save(g, "vendor/createvendorquote", "quotes", id);
             g.MapGet("vendor/getvendorquotes", (HttpContext c) => Array(Find(c, "quotes", "vendorId").Select(q =>
@@ -722,16 +790,17 @@ namespace RenneZo.Backend
             {
                 var v = Profile(q.Str("vendorId"));
                 return q.Copy().AsObject().Set("quoteSubmittedDate", q.Str("quoteDate")).Set("displayName", v?.Str("DisplayName"))
-                    .Set("profilePicUrl", v?.Str("ProfilePicUrl")).Set("contact", v?.Get("Contact")?.Copy());
+                    .Set("profilePicUrl", v?.Str("ProfilePicUrl")).Set("contact", v?.Get("Contact")?.Copy()).Set("Address", v?.Get(Place(v))?.Copy());
             })));
             One(g, "vendor/getvendorphotosvideos", "vendorMedia", "vendorId", () => New(("photoUrls", new JsonArray()), ("videoUrls", new JsonArray())));
             Save(g, "vendor/savevendorphotosvideos", "vendorMedia", id, "vendorId");
-            Func<string, Func<HttpContext, IResult>> invoices = map => c => Array(Find(c, "invoices", map)
-                .Select(i => New(("VendorInvoice", i), ("ProspectClient", ProspectClient(i.Str("clientId"), i)))));
-            g.MapGet("vendor/getvendorinvoices", invoices("vendorId"));
-            g.MapGet("invoice/getinvoicesbyvendor", invoices("vendorId"));
-            g.MapGet("invoice/getinvoicesbyseller", invoices("propertyId,listingId"));
-            g.MapGet("invoice/getinvoicesbyproperty", invoices("listingId,propertyId,homeServiceId"));
+            // A vendor's invoices carry its client; the seller's carry the vendor (the seller's pages show it as ProspectClient).
+            Func<string, bool, Func<HttpContext, IResult>> invoices = (map, seller) => c => Array(Find(c, "invoices", map)
+                .Select(i => New(("VendorInvoice", i), ("ProspectClient", seller ? VendorClient(i.Str("vendorId"), i) : ProspectClient(i.Str("clientId"), i)))));
+            g.MapGet("vendor/getvendorinvoices", invoices("vendorId", false));
+            g.MapGet("invoice/getinvoicesbyvendor", invoices("vendorId", false));
+            g.MapGet("invoice/getinvoicesbyseller", invoices("propertyId,listingId", true));
+            g.MapGet("invoice/getinvoicesbyproperty", invoices("listingId,propertyId,homeServiceId", true));
             Save(g, "invoice/createvendorinvoice", "invoices", text);
             g.MapGet("invoice/createinvoicenumber", (HttpContext c) =>
             {
