@@ -244,7 +244,8 @@ namespace RenneZo.Backend
                 return null;
             }
             var local = DateTime.SpecifyKind(day.Date + t.TimeOfDay, DateTimeKind.Unspecified);
-            var zone = TimeZoneInfo.GetSystemTimeZones().FirstOrDefault(z => z.Id == e.Str("TimeZone") || z.StandardName == e.Str("TimeZone")) ?? TimeZoneInfo.Utc;
+            var zone = TimeZoneInfo.TryFindSystemTimeZoneById(e.Str("TimeZone"), out var byId) ? byId
+                : TimeZoneInfo.GetSystemTimeZones().FirstOrDefault(z => z.StandardName == e.Str("TimeZone")) ?? TimeZoneInfo.Utc;
             return new DateTimeOffset(local, zone.GetUtcOffset(local)).ToString("yyyy-MM-dd'T'HH:mm:sszzz", culture);
         }
 

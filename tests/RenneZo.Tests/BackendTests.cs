@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Net.Http;
 using System.Text.RegularExpressions;
@@ -214,6 +216,242 @@ namespace RenneZo.Tests
             finally
             {
                 Done();
+            }
+        }
+
+        // Issue 16: the routes the jobs stopped at.
+
+        /// <summary>A vendor offering a service from a located billing address (as VendorProfileViewModel saves it), logged out.</summary>
+        private static string NearVendor(string service)
+        {
+            var id = Steps.SignUp(Steps.Email("vendor"), "VENDOR", u => u.VendorDetail = new VendorDetail { BusinessName = "Box Co", Services = new List<string> { service },
+                BillingAddress = new Address { StreetAddress = "5 Dock Rd", City = "AUSTIN", StateProvince = "TX", ZipCode5 = "78702", Latitude = 30.26f, Longitude = -97.71f } });
+            Steps.Reset();
+            return id;
+        }
+
+        // Item 1 (J31, J46): vendors are found near the seller's home by their billing address, and not far away.
+        [Fact]
+        public void AVendorIsFoundNearItsBillingAddress()
+        {
+            Steps.Begin();
+            try
+            {
+                var service = "Gutters" + Guid.NewGuid().ToString("N").Substring(0, 6);
+                var vendorId = NearVendor(service);
+                var vendors = Service<IVendorService>();
+                Assert.Equal(vendorId, Assert.Single(AppFixture.Run(vendors.GetVendors(30.27, -97.72, 5, service))).Id);
+                Assert.Empty(AppFixture.Run(vendors.GetVendors(40.7, -74.0, 5, service)));
+            }
+            finally
+            {
+                Steps.End();
+            }
+        }
+
+        // Item 2 (J10): logged out, a PropertyDetail link opens the listing.
+        [Fact]
+        public void ALoggedOutPropertyLinkOpensTheListing()
+        {
+            Steps.Begin();
+            try
+            {
+                var owner = Steps.SignUp(Steps.Email("seller"), "SELLER");
+                var propertyId = AppFixture.Run(Service<IPropertyService>().SaveProperty(new PropertyListingDetail { OwnerId = owner, Address = new Address { StreetAddress = "4 Elm St", City = "AUSTIN", StateProvince = "TX", ZipCode5 = "78701" },
+                    House = new SaveHouseRequest { Price = 300000 }, PhotosUrls = new List<string> { "https://photos.example/4.jpg" } })).PropertyId;
+                Steps.Reset();
+                Steps.Do(() => ((App)Application.Current).HandleDeepLink("https://public.example/?name=PropertyDetail&param1=&param2=" + propertyId));
+                Assert.Equal(propertyId, Steps.Vm<ForSaleListingViewModel>(Steps.Top<ForSaleViewListingPage>())._listItem.PropertyId);
+            }
+            finally
+            {
+                Steps.End();
+            }
+        }
+
+        // Item 3 (J53): an event saved with its day, "hh:mm tt" times and time zone comes back at those times.
+        [Fact]
+        public void ASavedEventComesBackAtItsTimes()
+        {
+            Steps.Begin();
+            try
+            {
+                var id = Steps.SignUp(Steps.Email("day"), "SELLER");
+                var day = DateTime.Today.AddDays(2);
+                var events = Service<IUserActivitiesService>();
+                Assert.NotEmpty(AppFixture.Run(events.SaveEvent(new Events { UserId = id, Type = "Showing", EventDate = day, EventStartTime = "02:30 PM", EventEndTime = "03:15 PM",
+                    TimeZone = Service<ICommonUtils>().CurrentTimeZone(), MailRecipients = new List<string>() })));
+                var saved = Assert.Single(AppFixture.Run(events.GetUserEventsByUser(id, false))).Event;
+                Assert.Equal((day.AddHours(14.5), day.AddHours(15.25)), (saved.StartTime, saved.EndTime));
+            }
+            finally
+            {
+                Steps.End();
+            }
+        }
+
+        // Item 4 (J56, D08): the Agreements page gets a one-page PDF from the CDN.
+        [Fact]
+        public void TheAgreementsPageGetsAPdf()
+        {
+            Steps.Begin();
+            try
+            {
+                var viewer = Steps.Push(new AgreementsPrivacyPage(null, Configuration.AgreementsContentUrl, "Agreement")).FindByName<Syncfusion.SfPdfViewer.XForms.SfPdfViewer>("pdfViewerControl");
+                var pdf = new StreamReader(Steps.Wait(() => viewer.SaveDocument())).ReadToEnd();
+                Assert.StartsWith("%PDF-", pdf);
+                Assert.Contains("/Count 1", pdf);
+            }
+            finally
+            {
+                Steps.End();
+            }
+        }
+
+        // Item 5 (J17): the buyer's offers carry the property's address, and a counter-offer its category.
+        [Fact]
+        public void TheBuyersOffersCarryTheAddressAndCategory()
+        {
+            Steps.Begin();
+            try
+            {
+                var seller = Steps.SellerWithHome(Steps.Email("seller"), out var propertyId);
+                var listingId = Configuration.ListingId;
+                var buyer = Steps.SignUp(Steps.Email("buyer"), "BUYER");
+                var offers = Service<IOffersService>();
+                var offer = new OfferDetailsRequest { ListingId = listingId, PropertyId = propertyId, BuyerId = buyer, SellerId = seller, OfferBy = "BUYER", OfferType = "OriginalOffer", OfferPrice = 400000, OfferDateTime = DateTime.UtcNow };
+                offer.Id = AppFixture.Run(offers.SaveOffer(offer));
+                offer.OfferType = "CounterOffer";
+                AppFixture.Run(offers.SaveOffer(offer));
+                var seen = AppFixture.Run(offers.GetOffers(listingId, propertyId, buyer, "BUYER"));
+                Assert.Equal(new[] { "9 Elm St", "9 Elm St" }, seen.Select(o => o.PropertyAddress?.StreetAddress));
+                Assert.Equal(new[] { "Original Offer", "Counter Offer" }, seen.Select(o => o.OfferCategory));
+            }
+            finally
+            {
+                Steps.End();
+            }
+        }
+
+        // Item 6 (J31 → J34, J35): a Find-a-Professional request is under Current Project; its invoices and quotes show the vendor.
+        [Fact]
+        public void AFindAProfessionalRequestShowsWithTheVendorsInvoicesAndQuotes()
+        {
+            Steps.Begin();
+            try
+            {
+                var vendorId = NearVendor("Roofing");
+                var seller = Steps.SignUp(Steps.Email("seller"), "SELLER");
+                var home = AppFixture.Run(Service<IPropertyService>().SaveSearchProperty(new PropertyListingDetail { OwnerId = seller, Address = new Address { StreetAddress = "3 Oak St", City = "AUSTIN", StateProvince = "TX", ZipCode5 = "78701" } }));
+                Assert.True(AppFixture.Run(Service<IPreListingServices>().SaveHomeServices(new HomeServiceRequest { ByteFiles = new List<byte[]>(), Type = "Roofing", Title = "Leak", OwnerId = seller, PropertyId = home.PropertyId, ListingId = home.ListingId, SelectedVendorIds = new List<string> { vendorId } })));
+                var vm = new SellerRequestViewModel("findpro");
+                Assert.Equal("3 Oak St, AUSTIN, TX 78701", Steps.Wait(() => vm.PropertyPickerList.FirstOrDefault()));
+                var request = Assert.Single(AppFixture.Run(Service<IHomeService>().GetHomeServiceRequests(home.PropertyId, home.ListingId)));
+                var ids = $"\"vendorId\":\"{vendorId}\",\"clientId\":\"{seller}\",\"propertyId\":\"{home.PropertyId}\",\"listingId\":\"{home.ListingId}\",\"homeServiceId\":\"{request.HomeServiceId}\"";
+                app.Put("invoices", "{" + ids + ",\"serviceTitle\":\"Leak\",\"totalAmount\":120}");
+                app.Put("quotes", "{" + ids + ",\"serviceTitle\":\"Leak\",\"amount\":100}");
+                var invoice = Assert.Single(AppFixture.Run(Service<IVendorInvoiceService>().GetInvoicesBySeller(home.PropertyId, home.ListingId))).ProspectClient;
+                Assert.Equal((vendorId, "5 Dock Rd"), (invoice.UserId, invoice.Address.StreetAddress));
+                var quote = Assert.Single(AppFixture.Run(Service<IHomeService>().GetQuotesByListingId(home.ListingId, home.PropertyId, request.HomeServiceId)));
+                Assert.Equal("5 Dock Rd", quote.Address.StreetAddress);
+            }
+            finally
+            {
+                Steps.End();
+            }
+        }
+
+        // Item 6 (J32, J33): a request or inspection sent to an own vendor also reaches the app vendors ticked beside it.
+        [Fact]
+        public void AnOwnVendorsRequestAlsoReachesTheTickedVendors()
+        {
+            Steps.Begin();
+            try
+            {
+                var vendorId = NearVendor("Home Inspector");
+                var seller = Steps.SellerWithHome(Steps.Email("seller"), out var propertyId);
+                var own = Steps.Email("own");
+                var ticked = new List<string> { vendorId };
+                AppFixture.Run(Service<IVendorService>().SaveOwnVendor(new HomeServiceWithOwnVendor { HomeService = new HomeServiceRequest { ByteFiles = new List<byte[]>(), Type = "Home Inspector", Title = "Attic", OwnerId = seller, PropertyId = propertyId, SelectedVendorIds = ticked }, UserOwnVendor = new UserOwnVendor { UserId = seller, Contact = new Contact { Email = own } } }));
+                AppFixture.Run(Service<IPreListingServices>().SaveHomeInspectionWithOwnVendor(new HomeInspectionWithOwnVendor { HomeInspection = new HomeInspection { IsOrdered = true, OwnerId = seller, PropertyId = propertyId, SelectedVendorIds = ticked }, UserOwnVendor = new UserOwnVendor { UserId = seller, VendorName = "Ann", Contact = new Contact { Email = own } } }));
+                var reached = AppFixture.Run(Service<IVendorService>().GetVendorServiceRequests(vendorId)).Select(r => r.ServiceRequest.ServiceTitle);
+                Assert.Equal(new[] { "Attic", "Home Inspection" }, reached);
+                Assert.Equal("True", Steps.Stored(app, "homeInspections", h => h.S("PropertyId") == propertyId).S("IsOrdered"));
+                Assert.Contains("home inspection of 9 Elm St", Steps.Stored(app, "outbox", m => m.S("To") == own).S("Body"));
+            }
+            finally
+            {
+                Steps.End();
+            }
+        }
+
+        // Item 6 (J36): a booked slot comes back booked.
+        [Fact]
+        public void ABookedSlotComesBackBooked()
+        {
+            Steps.Begin();
+            try
+            {
+                var vendorId = NearVendor("Storage");
+                var slot = Guid.NewGuid().ToString();
+                app.Put("events", $"{{\"Id\":\"{slot}\",\"EventId\":\"{slot}\",\"UserId\":\"{vendorId}\",\"Type\":\"Available\"}}");
+                var seller = Steps.SignUp(Steps.Email("seller"), "SELLER");
+                var events = Service<IEventsService>();
+                Assert.NotEmpty(AppFixture.Run(events.BookUserSlot(new UserCalendarSlotEditParams { EventId = slot, EventUserId = vendorId, BookingUserId = seller })));
+                Assert.Equal("Booked", Assert.Single(AppFixture.Run(events.GetAvailableSlotsByUser(vendorId))).Event.Type);
+            }
+            finally
+            {
+                Steps.End();
+            }
+        }
+
+        // Item 7 (J51): saving a bank account keeps the stored card.
+        [Fact]
+        public void SavingABankAccountKeepsTheCard()
+        {
+            Steps.Begin();
+            try
+            {
+                var id = Steps.SignUp(Steps.Email("payout"), "MLM");
+                var sales = Service<IDirectSales>();
+                AppFixture.Run(sales.SaveCreditCardDetails(new Payment_DTO { UserId = id, CardDetails_DTO = new CardDetails_DTO { ExpDate = "0331" } }));
+                AppFixture.Run(sales.SaveACHDetails(new Payment_DTO { UserId = id, BankAccountDetails_DTO = new BankAccountDetails_DTO { BankAccountNumber = "12345678" } }));
+                var stored = AppFixture.Run(sales.GetCreditCardDetails(id, "MLM"));
+                Assert.Equal(("0331", "12345678"), (stored.CardDetails_DTO?.ExpDate, stored.BankAccountDetails_DTO?.BankAccountNumber));
+            }
+            finally
+            {
+                Steps.End();
+            }
+        }
+
+        // Item 8 (J08, L03): a trial registration gives the role until the fixed trial date; an expired unpaid trial stays stopped after a profile save.
+        [Fact]
+        public void ATrialRegistrationGivesTheRoleUntilItsDate()
+        {
+            Steps.Begin();
+            try
+            {
+                var id = Steps.SignUp(Steps.Email("trial"), "SELLER");
+                var users = Service<IUserService>();
+                AppFixture.Run(users.SaveUserRegistration(new RegistrationDetail { UserId = id, MembershipDetail = new MembershipDetail { VendorMembershipDetail = new RoleMembershipDetail { IsTrial = true } } }));
+                var profile = AppFixture.Run(users.GetUserProfile(id));
+                Assert.Contains("VENDOR", profile.Roles);
+                Assert.Equal(DateTime.UtcNow.Date.AddDays(30), profile.VendorDetail.TrialExpiryDate?.ToUniversalTime());
+                Assert.True(AppFixture.Run(Utility.IsVendorPaymentDone()));
+
+                var stored = Steps.Stored(app, "profiles", p => p.S("Id") == id);
+                stored["VendorDetail"]["TrialExpiryDate"] = DateTime.UtcNow.Date.AddDays(-1).ToString("yyyy-MM-dd'T'HH:mm:ss'Z'");
+                app.Put("profiles", stored.ToString());
+                profile.VendorDetail = new VendorDetail { BusinessName = "Box Co" };
+                AppFixture.Run(users.SaveUserProfile(profile));
+                AppFixture.Run(users.GetUserProfile(id));
+                Assert.False(AppFixture.Run(Utility.IsVendorPaymentDone()));
+            }
+            finally
+            {
+                Steps.End();
             }
         }
     }
