@@ -284,6 +284,14 @@ namespace RenneZo.Backend
         static readonly (string role, string detail, string membership)[] Trials =
             { ("VENDOR", "VendorDetail", "VendorMembershipDetail"), ("AGENT", "AgentDetail", "AgentMembershipDetail"), ("MLM", "MLMDetails", "MLMMembershipDetail") };
 
+        static void AddRole(JsonObject profile, string role)
+        {
+            if (!profile.Strs("Roles").Any(r => Json.Same(r, role)))
+            {
+                profile["Roles"] = new JsonArray(profile.Strs("Roles").Append(role).Select(r => (JsonNode)r).ToArray());
+            }
+        }
+
         // ---- identity
 
         static string Hash(string password, string salt)

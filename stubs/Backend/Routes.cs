@@ -137,13 +137,17 @@ namespace RenneZo.Backend
             {
                 var d = await Body(c);
                 var old = Profile(d.Str("Id"));
-                foreach (var (_, detail, _) in Trials)
+                foreach (var (role, detail, _) in Trials)
                 {
-                    // A trial's expiry date is the server's: a save keeps the stored one.
+                    // A trial's expiry date is the server's: a save keeps the stored one, and the role it was given with.
                     if (old?.Get(detail + ".TrialExpiryDate") is JsonNode date)
                     {
                         var part = d.Get(detail) as JsonObject ?? New();
                         d[detail] = part.Set("TrialExpiryDate", date.Copy());
+                        if (old.Strs("Roles").Any(r => Json.Same(r, role)))
+                        {
+                            AddRole(d, role);
+                        }
                     }
                 }
                 return self(Put("createuser", "profiles", d));
@@ -157,10 +161,7 @@ namespace RenneZo.Backend
                 foreach (var (role, detail, membership) in Trials.Where(t => profile != null && d.Bool($"MembershipDetail.{t.membership}.IsTrial")))
                 {
                     // A trial membership gives the role until the trial's expiry date; a trial already started keeps its date.
-                    if (!profile.Strs("Roles").Any(r => Json.Same(r, role)))
-                    {
-                        profile["Roles"] = new JsonArray(profile.Strs("Roles").Append(role).Select(r => (JsonNode)r).ToArray());
-                    }
+                    AddRole(profile, role);
                     var part = profile.Get(detail) as JsonObject ?? New();
                     if (part.Str("TrialExpiryDate") == "")
                     {

@@ -444,9 +444,9 @@ namespace RenneZo.Tests
                 var stored = Steps.Stored(app, "profiles", p => p.S("Id") == id);
                 stored["VendorDetail"]["TrialExpiryDate"] = DateTime.UtcNow.Date.AddDays(-1).ToString("yyyy-MM-dd'T'HH:mm:ss'Z'");
                 app.Put("profiles", stored.ToString());
-                profile.VendorDetail = new VendorDetail { BusinessName = "Box Co" };
+                (profile.Roles, profile.VendorDetail) = (new List<string> { "SELLER" }, new VendorDetail { BusinessName = "Box Co" });
                 AppFixture.Run(users.SaveUserProfile(profile));
-                AppFixture.Run(users.GetUserProfile(id));
+                Assert.Contains("VENDOR", AppFixture.Run(users.GetUserProfile(id)).Roles);
                 Assert.False(AppFixture.Run(Utility.IsVendorPaymentDone()));
             }
             finally
