@@ -63,7 +63,7 @@ namespace RenneZo.Mobile
             var selectedItem = allTabViewModel.PhotosVideosSelectionData.FirstOrDefault(x => x.Id.Equals(checkImage.ClassId));
             // Each role keeps its own selection and delete lists. Any other role only flips
             // IsSelected.
-            if (Settings.SelectedRole == Roles.HOMEOWNER)
+            if (Settings.SelectedRole == Roles.SELLER)
             {
                 if (selectedItem.IsSelected)
                 {
@@ -131,7 +131,7 @@ namespace RenneZo.Mobile
         void RemoveData(PhotoVideoModel selectedItem, bool forDelete = false)
         {
             var data = -1;
-            if (Settings.SelectedRole == Roles.HOMEOWNER)
+            if (Settings.SelectedRole == Roles.SELLER)
             {
                 if (forDelete)
                 {

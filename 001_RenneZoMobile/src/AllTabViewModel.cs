@@ -10,7 +10,7 @@ namespace RenneZo.Mobile
     {
         #region --Constructor--
         /// <summary>
-        /// The upload command is created only for the INSIGHT and VENDOR roles. For any other role
+        /// The upload command is created only for the SELLER and VENDOR roles. For any other role
         /// UploadSelectedCommand stays null. The role is read once, so a role change needs a new
         /// instance.
         /// </summary>
@@ -20,7 +20,7 @@ namespace RenneZo.Mobile
 
             CameraCammand = new Command(TapOnCameraBtn);
             GalleryCommand = new Command(TapOnGalleryBtn);
-            if (Settings.SelectedRole == Models.Roles.INSIGHT)
+            if (Settings.SelectedRole == Models.Roles.SELLER)
             {
                 UploadSelectedCommand = new Command(Utility.TapOnUploadSelectedBtn);
             }

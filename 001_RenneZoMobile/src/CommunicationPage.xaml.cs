@@ -47,7 +47,7 @@ namespace RenneZo.Mobile
         {            
             // The Delete button lives in the right-swipe template, so its binding context is the
             // MessageList of the swiped row, not the page's view model.
-            MessageList messageList = (sender as Button).BindingContext as MessageList;
+            MessageList messageList = (sender as Xamarin.Forms.Button).BindingContext as MessageList;
 
             await communicationViewModel.DeleteConversationItems(messageList);
         }

@@ -45,9 +45,9 @@ namespace RenneZo.Mobile
                     UserAcceptanceRequest userAcceptanceRequest = new UserAcceptanceRequest
                     {
                         docType = "Document", 
-                        PropertyId = Settings.ActivityByRoleModel?.PropertyId,
+                        PropertyId = Configuration.PropertyId,
                         OwnerId = Settings.ActivityByRoleModel?.OwnerId,
-                        ListingId = Settings.ActivityByRoleModel?.ListingId,
+                        ListingId = Configuration.ListingId,
                         ActivityById = Settings.ActivityByRoleModel?.ActivityById,
                         ActivityByRole = Settings.ActivityByRoleModel?.ActivityByRole.ToString(),
                         ActivityDate = DateTime.UtcNow,

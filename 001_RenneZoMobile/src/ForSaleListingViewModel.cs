@@ -568,6 +568,11 @@ namespace RenneZo.Mobile
 			try
 			{
 				await GetPropertyDetails();
+				// A listing from the search carries no ExternalPropertyId; the stored property does.
+				var property = await DependencyService.Get<IPropertyService>().GetPropertyById(null, PropertyId);
+				_listItem.ExternalPropertyId = property?.ExternalPropertyId;
+				await GetPropertyHistoryAPI();
+				BindHomeValueData(await HomeValueService.GetHomeValue(new HomeValueParams { Address = property?.Address, ExternalPropertyId = _listItem.ExternalPropertyId, MileRadius = 3, NoOfMonths = 3 }));
 			}
 			catch (Exception e)
 			{

@@ -9,6 +9,7 @@ namespace RenneZo.Mobile
     public partial class FundingPage : CustomPage
     {
         private FundingViewModel fundingViewModel;
+        IDirectSales DirectSalesService = DependencyService.Get<IDirectSales>();
 
         public FundingPage()
         {
@@ -21,18 +22,21 @@ namespace RenneZo.Mobile
             SlideMenu = new SellerSlidingPanel();
         }
 
-        void Handle_ItemTapped(object sender, ItemTappedEventArgs e)
+        async void Handle_ItemTapped(object sender, ItemTappedEventArgs e)
         {
-            var catTemplate = e.Item;
+            var data = e.Item as PaymentModel;
             // Row selection is cleared right after the guard, so a tap only navigates while
             // SelectedItem is set; clearing also lets the same row be tapped again.
             if (listView.SelectedItem == null)
                 return;
             listView.SelectedItem = null;
-            // The payment screen always opens with null and an empty string, whatever row was
-            // tapped.
-            Xamarin.Forms.Application.Current.MainPage.Navigation.PushAsync(new UpdatePaymentPage(null,
-                        string.Empty));
+            // The tapped row's record opens its list when one is saved, else the form for its type.
+            var role = Settings.ActivityByRoleModel.ActivityByRole.ToString();
+            var modelData = data.NameOnCard.Equals(LocalizationResources.creditCard) ? await DirectSalesService.GetCreditCardDetails(Settings.LoggedInUserId, role) : await DirectSalesService.GetACHDetails(Settings.LoggedInUserId, role);
+            if ((data.NameOnCard.Equals(LocalizationResources.creditCard) && modelData?.CardDetails_DTO != null) || (data.NameOnCard.Equals(LocalizationResources.ach) && modelData?.BankAccountDetails_DTO?.BankAccountNumber != null))
+                await Xamarin.Forms.Application.Current.MainPage.Navigation.PushAsync(new PaymentCreditCardListPage(modelData, data.NameOnCard));
+            else
+                await Xamarin.Forms.Application.Current.MainPage.Navigation.PushAsync(new UpdatePaymentPage(modelData, data.NameOnCard));
         }
     }
 }

@@ -77,7 +77,7 @@ namespace RenneZo.Mobile
                     CompanyName = String.IsNullOrEmpty(_offerDetailsRequest?.AgentCompanyName) ? String.Empty : _offerDetailsRequest?.AgentCompanyName;
                     Licence = String.IsNullOrEmpty(_offerDetailsRequest?.AgentLicenseNbr) ? String.Empty : _offerDetailsRequest?.AgentLicenseNbr;
                     State = String.IsNullOrEmpty(_offerDetailsRequest?.AgentState) ? String.Empty : _offerDetailsRequest?.AgentState;
-                    BalanceDueAtClosing = AppResources.LocalizationResources.moneyUnit + String.Format("{0:#,###}", _offerDetailsRequest.BalanceDueAtClosing);
+                    BalanceDueAtClosing = AppResources.LocalizationResources.moneyUnit + String.Format("{0:#,##0}", _offerDetailsRequest.BalanceDueAtClosing);
                     AdditionalFinancingTerms = _offerDetailsRequest.AdditionalFinancingTerms;
                     Profile = _offerDetailsRequest.ProfilePicUrl != null ? _offerDetailsRequest.ProfilePicUrl : "no_profile_gray.png";
                     // A deposit that already starts with "$" or "%" is shown as stored. Otherwise
@@ -87,7 +87,7 @@ namespace RenneZo.Mobile
                     // the CanNotOffer notification.
                     EscrowDeposit = _offerDetailsRequest.InitialDepositToEscrow.StartsWith("$") || _offerDetailsRequest.InitialDepositToEscrow.StartsWith("%") ? _offerDetailsRequest.InitialDepositToEscrow : AppResources.LocalizationResources.moneyUnit + String.Format("{0:#,###}", Convert.ToDouble(_offerDetailsRequest.InitialDepositToEscrow));
                     Financing = _offerDetailsRequest.Financing;
-                    FirstLoanAmount = AppResources.LocalizationResources.moneyUnit + Utility.FormatPrice(Convert.ToString(_offerDetailsRequest.FirstLoanAmount),false);
+                    FirstLoanAmount = AppResources.LocalizationResources.moneyUnit + String.Format("{0:#,##0}", _offerDetailsRequest.FirstLoanAmount);
                     OfferLetter = String.IsNullOrEmpty(_offerDetailsRequest.DetailedOfferLetterUrl) ? AppResources.LocalizationResources.notAvailable : _offerDetailsRequest.DetailedOfferLetterUrl;
                     OtherTerms = _offerDetailsRequest.OtherTerms;
                     // Street, a line break, then city, state and zip separated by commas without
@@ -231,12 +231,12 @@ namespace RenneZo.Mobile
                 _offerDetailsRequest.OfferDateTime = Utility.FormatDate(OfferDate);
                 _offerDetailsRequest.EscrowPeriodDays = String.IsNullOrEmpty(EscrowPeriod) ? 0 : Convert.ToInt32(Utility.GetDigits(EscrowPeriod));
                 _offerDetailsRequest.DownPayment = String.IsNullOrEmpty(DownPayment) ? 0: Convert.ToDouble(Utility.GetDigits(DownPayment)); 
-                _offerDetailsRequest.BalanceDueAtClosing = String.IsNullOrEmpty(BalanceDueAtClosing) ? 0 : Convert.ToDouble(Utility.GetDigits(BalanceDueAtClosing));
+                _offerDetailsRequest.BalanceDueAtClosing = String.IsNullOrEmpty(Utility.GetDigits(BalanceDueAtClosing)) ? 0 : Convert.ToDouble(Utility.GetDigits(BalanceDueAtClosing));
                 _offerDetailsRequest.AdditionalFinancingTerms = AdditionalFinancingTerms;
                 // The deposit stays a string on the request. An empty field sends "0".
                 _offerDetailsRequest.InitialDepositToEscrow = String.IsNullOrEmpty(EscrowDeposit) ? "0": Utility.GetDigits(EscrowDeposit);
                 _offerDetailsRequest.Financing = Financing;
-                _offerDetailsRequest.FirstLoanAmount = String.IsNullOrEmpty(FirstLoanAmount) ? 0 : Convert.ToDouble(Utility.GetDigits(FirstLoanAmount));
+                _offerDetailsRequest.FirstLoanAmount = String.IsNullOrEmpty(Utility.GetDigits(FirstLoanAmount)) ? 0 : Convert.ToDouble(Utility.GetDigits(FirstLoanAmount));
                 _offerDetailsRequest.OtherTerms = OtherTerms;
 
 

@@ -93,8 +93,8 @@ namespace RenneZo.Mobile
                 return;
             }
             var start = SelectedDate.Date.Add(DateTime.Now.TimeOfDay);
-            ToTime = start;
             FromTime = start.RoundUp(TimeSpan.FromMinutes(15));
+            ToTime = FromTime.AddMinutes(15);
             TapOnSetDateTime(obj);
         }
 

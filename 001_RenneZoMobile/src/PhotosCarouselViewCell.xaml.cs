@@ -53,7 +53,7 @@ namespace RenneZo.Mobile
             {
                 var item = sender as Image;
                 PhotoVideoModel selectedItem = photoTabViewModel.PhotosSelectionData.FirstOrDefault(x => x.Id.Equals(item.ClassId));
-                if (Settings.SelectedRole == Roles.HOMEOWNER)
+                if (Settings.SelectedRole == Roles.SELLER)
                 {
                     if (selectedItem.IsSelected)
                     {
@@ -129,7 +129,7 @@ namespace RenneZo.Mobile
             try
             {
                 var index = -1;
-                if (Settings.SelectedRole == Roles.HOMEOWNER)
+                if (Settings.SelectedRole == Roles.SELLER)
                 {
                     if (forDelete)
                     {

@@ -10,7 +10,7 @@ namespace RenneZo.Mobile
     {
         #region constructor
         /// <summary>
-        /// The upload command exists only for INSIGHT and VENDOR. Other roles leave
+        /// The upload command exists only for SELLER and VENDOR. Other roles leave
         /// UploadSelectedCommand null. The role is read once here.
         /// </summary>
         public PhotosTabViewModel()
@@ -20,7 +20,7 @@ namespace RenneZo.Mobile
             // The one camera button runs the photo sheet, which offers both the gallery and the
             // camera.
             CameraCommand = new Command(TapOnGalleryBtn);
-            if(Settings.SelectedRole == Models.Roles.INSIGHT)
+            if(Settings.SelectedRole == Models.Roles.SELLER)
             {
                 UploadSelectedCommand = new Command(Utility.TapOnUploadSelectedBtn);
             }else if(Settings.SelectedRole == Models.Roles.VENDOR)

@@ -363,11 +363,11 @@ namespace RenneZo.Mobile
 
                     AddAvailabilityViewModel viewModel = new AddAvailabilityViewModel();
                     viewModel.SelectedDate = selectedDate;
-                    // For a new seller slot, ToTime is the tapped cell time and FromTime is that
-                    // time rounded to 30 minutes. The duplicate check below compares both values
-                    // exactly, so only a slot with the same start and end counts as taken.
-                    viewModel.ToTime = startTime;
-                    viewModel.FromTime = startTime.RoundUp(TimeSpan.FromMinutes(30));
+                    // For a new seller slot, FromTime is the tapped cell time and ToTime half an
+                    // hour later. The duplicate check below compares both values exactly, so only
+                    // a slot with the same start and end counts as taken.
+                    viewModel.FromTime = startTime;
+                    viewModel.ToTime = startTime.AddMinutes(30).RoundUp(TimeSpan.FromMinutes(30));
                     // This is checked against local time, while BindData seeds the schedule with
                     // UTC.
                     if (viewModel.FromTime < DateTime.Now)

@@ -489,9 +489,9 @@ namespace RenneZo.Mobile
             var photoCount = 0;
             var deletedPhotos = 0;
 
-            // For roles other than HOMEOWNER and VENDOR every count stays 0. Those roles always
+            // For roles other than SELLER and VENDOR every count stays 0. Those roles always
             // get the "select at least one" alert and a false result.
-            if (Settings.SelectedRole == Roles.HOMEOWNER)
+            if (Settings.SelectedRole == Roles.SELLER)
             {
                 // Counts only local items over 30 seconds. The FileType is not checked here.
                 videoAboveMaxDurationLimitCount = Settings.SelectedPhotoVideoModel.Count(x =>
@@ -518,7 +518,7 @@ namespace RenneZo.Mobile
                 isValid = false;
             }
 
-            if (Settings.SelectedRole == Roles.HOMEOWNER)
+            if (Settings.SelectedRole == Roles.SELLER)
             {
                 // With no deletions and counts equal to what is stored, nothing new was picked.
                 if (Settings.PhotosAndVideos != null && deletedPhotos == 0 &&
@@ -1569,7 +1569,7 @@ namespace RenneZo.Mobile
             result.ExternalPropertyId = "";
             result.Image = item.Photos!=null && item.Photos.Count>0? item.Photos[0] : "HomePlaceholder.png";
             result.PhotoUrls = item.Photos;
-            result.MainPicUrl = item.Photos[0];
+            result.MainPicUrl = item.Photos!=null && item.Photos.Count>0? item.Photos[0] : null;
             result.UserName = "";
             result.Money = item.Price!=null ? LocalizationResources.moneyUnit + FormatPrice(item.Price.ToString()) : LocalizationResources.moneyUnit + "0";
             result.Items = string.Format(LocalizationResources.carouselItemValue,(!string.IsNullOrEmpty(item?.BedRooms) ? item.BedRooms : "0"),(!string.IsNullOrEmpty(item.Baths) ? item.Baths : "0"),(!string.IsNullOrEmpty(item.FinishedSqFt) ? FormatOthers(item.FinishedSqFt) : "0"));

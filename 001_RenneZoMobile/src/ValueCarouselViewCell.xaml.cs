@@ -41,6 +41,7 @@ namespace RenneZo.Mobile
                 valueTab = (homeValueCarouselModel).ValueTab;
             }
         }
-      
+
+        void Handle_SaveClicked(object sender, System.EventArgs e) => valueTab?.TapOnSaveButton();
     }
 }

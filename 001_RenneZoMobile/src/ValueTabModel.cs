@@ -122,6 +122,7 @@ namespace RenneZo.Mobile
             // valuation call starts.
             GetHomeDetail();
             await GetFavmValuesAPI();
+            await GetPropertyHistoryAPI();
         }
         #endregion
 
@@ -394,9 +395,9 @@ namespace RenneZo.Mobile
         }
 
         /// <summary>
-        /// History is fetched once and cached in Settings.PropertyHistory. Later calls reuse the
-        /// cache even if Configuration.ExternalPropertyId has changed. A sold entry without a price
-        /// shows only the money unit followed by whatever Utility.FormatPrice returns for "".
+        /// History is fetched for Configuration.ExternalPropertyId and kept in
+        /// Settings.PropertyHistory. A sold entry without a price shows only the money unit
+        /// followed by whatever Utility.FormatPrice returns for "".
         /// </summary>
         private async Task GetPropertyHistoryAPI()
         {
@@ -407,10 +408,7 @@ namespace RenneZo.Mobile
                 ZipCode5 = Zip,
                 StateProvince = SelectedState
             };
-            if (Settings.PropertyHistory == null)
-            {
-                Settings.PropertyHistory = await HomeValueService.GetPropertyHistory(Configuration.ExternalPropertyId);
-            }
+            Settings.PropertyHistory = await HomeValueService.GetPropertyHistory(Configuration.ExternalPropertyId);
             var propertyHistory = Settings.PropertyHistory;
             if (propertyHistory != null)
             {

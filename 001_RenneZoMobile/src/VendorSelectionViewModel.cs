@@ -280,7 +280,7 @@ namespace RenneZo.Mobile
                 // Any non-empty returned string counts as saved.
                 if (!string.IsNullOrEmpty(await VendorService.SaveOwnVendor(objWithOwnVendor)))
                 {
-                    Application.Current.MainPage.Navigation.PushAsync(new ConfirmationPage(LocalizationResources.homeInspectionYesConfirmMsg, "", true, false, null, false, _classType));
+                    Application.Current.MainPage.Navigation.PushAsync(new ConfirmationPage(LocalizationResources.requestSent, LocalizationResources.requestSentDesc, true, false, null, false, _classType));
                 }
                 else
                 {

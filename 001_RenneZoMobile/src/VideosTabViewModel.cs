@@ -10,7 +10,7 @@ namespace RenneZo.Mobile
     {
         #region --Constructor--
         /// <summary>
-        /// The upload command is created only for INSIGHT and VENDOR. Other roles leave
+        /// The upload command is created only for SELLER and VENDOR. Other roles leave
         /// UploadSelectedCommand null, and the role is read once at construction.
         /// </summary>
         public VideosTabViewModel()
@@ -20,7 +20,7 @@ namespace RenneZo.Mobile
             // The one button runs the video sheet, which offers both picking a video and recording
             // one.
             CameraCommand = new Command(TapOnGalleryBtn);
-            if (Settings.SelectedRole == Models.Roles.INSIGHT)
+            if (Settings.SelectedRole == Models.Roles.SELLER)
             {
                 UploadSelectedCommand = new Command(Utility.TapOnUploadSelectedBtn);
             }

@@ -384,7 +384,7 @@ namespace RenneZo.Tests
             Assert.Contains(LocalizationResources.emailValidation, Steps.Alerts());
             own.EmailAddress = Steps.Email("bob");
             Steps.Run(own.OwnVendorNextCommand);
-            Assert.Equal(LocalizationResources.homeInspectionYesConfirmMsg, Steps.Confirmation());
+            Assert.Equal(LocalizationResources.requestSent, Steps.Confirmation());
             Assert.Equal("Service request: Attic", Steps.Stored(app, "outbox", m => m.S("To") == own.EmailAddress).S("Subject"));
         }
 
