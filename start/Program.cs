@@ -20,6 +20,18 @@ namespace RenneZo.Start
             System.Environment.SetEnvironmentVariable("XDG_DATA_HOME", servers.Folder);
             Configuration.GetConfigSettingsUrl = servers.ConfigSettingsUrl;
 
+            // The device's gallery folder, position ("lat,lng") and contacts file (vCard): --gallery, --position, --contacts.
+            var options = new System.Collections.Generic.List<string>(args);
+            for (int i = options.Count - 2; i >= 0; i--)
+            {
+                var value = options[i + 1];
+                if (options[i] == "--gallery") AndroidDevice.GalleryFolder = value;
+                else if (options[i] == "--position") AndroidDevice.Position = AndroidDevice.ParsePosition(value);
+                else if (options[i] == "--contacts") AndroidDevice.ContactsFile = value;
+                else continue;
+                options.RemoveRange(i, 2);
+            }
+            args = options.ToArray();
             var link = args.Length > 0 ? args[0] : null;
             var activity = new MainActivity { Intent = link == null ? new Intent() : new Intent(Intent.ActionView, Android.Net.Uri.Parse(link)) };
             var instrumentation = new Instrumentation();

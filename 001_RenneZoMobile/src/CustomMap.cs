@@ -45,6 +45,15 @@ namespace RenneZo.Mobile
         }
 
         /// <summary>
+        /// The platform's overlay reports a finger's down, moves and up over the map, in pixels.
+        /// </summary>
+        public void SendTouchStarted(Point point) => TouchStarted?.Invoke(point);
+
+        public void SendTouchMoving(Point point) => TouchMoving?.Invoke(point);
+
+        public void SendTouchEnded(Point point) => TouchEnded?.Invoke(point);
+
+        /// <summary>
         /// Forgets the drawn area and has the platform remove it.
         /// </summary>
         public void ClearOverlayViews()

@@ -53,9 +53,7 @@ namespace RenneZo.Droid
                 LocationEventArgs args = new LocationEventArgs();
                 args.lat = location.Latitude;
                 args.lng = location.Longitude;
-                // This throws a NullReferenceException if nobody has subscribed to
-                // locationObtained.
-                locationObtained(this, args);
+                locationObtained?.Invoke(this, args);
             }
         }
 

@@ -35,6 +35,7 @@ namespace Xamarin.Forms
             {
                 Plugin.CurrentActivity.CrossCurrentActivity.Current.Activity = current;
             }
+            DevicePlugins.Init();
             IsInitialized = true;
         }
     }

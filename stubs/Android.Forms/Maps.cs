@@ -1,4 +1,4 @@
-// Stand-in for Xamarin.Forms.Maps.Android and Google Play services' Android.Gms.Maps: the members the Droid head calls. The map keeps what is put on it; its camera looks at (0,0), 1/1000 degree a pixel.
+// Stand-in for Xamarin.Forms.Maps.Android and Google Play services' Android.Gms.Maps: the members the Droid head calls. The map keeps what is put on it; its camera looks at the element's visible region.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -47,6 +47,7 @@ namespace Xamarin.Forms.Maps.Android
         protected virtual void OnMapReady(GoogleMap map)
         {
             NativeMap = map;
+            (map.Projection.Region, map.Projection.View) = (() => Element.VisibleRegion, Control);
             foreach (var pin in Element.Pins)
             {
                 map.AddMarker(CreateMarker(pin));
@@ -93,9 +94,28 @@ namespace Android.Gms.Maps
         public void SetAllGesturesEnabled(bool enabled) => ScrollGesturesEnabled = ZoomGesturesEnabled = enabled;
     }
 
+    /// <summary>
+    /// The camera looks at the element's visible region: its centre in the middle of the map view
+    /// (the screen's size until the view is laid out), its radius to the nearer edge.
+    /// </summary>
     public class Projection : Java.Lang.Object
     {
-        public LatLng FromScreenLocation(Point point) => new LatLng(-point.Y / 1000.0, point.X / 1000.0);
+        internal Func<Xamarin.Forms.Maps.MapSpan> Region;
+        internal global::Android.Views.View View;
+
+        public LatLng FromScreenLocation(Point point)
+        {
+            var region = Region?.Invoke();
+            if (region == null)
+            {
+                return new LatLng(-point.Y / 1000.0, point.X / 1000.0);
+            }
+            var metrics = View.Resources.DisplayMetrics;
+            double width = View.Width > 0 ? View.Width : metrics.WidthPixels, height = View.Height > 0 ? View.Height : metrics.HeightPixels;
+            var degrees = region.Radius.Meters / 111320.0 / (Math.Min(width, height) / 2);
+            var latitude = region.Center.Latitude - (point.Y - height / 2) * degrees;
+            return new LatLng(latitude, region.Center.Longitude + (point.X - width / 2) * degrees / Math.Cos(region.Center.Latitude * Math.PI / 180));
+        }
     }
 
     public class GoogleMap : Java.Lang.Object

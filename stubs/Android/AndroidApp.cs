@@ -272,13 +272,19 @@ namespace Android.Content
     }
 
     /// <summary>
-    /// A file URI (or a plain path) resolves to one row with its path, id 0 and duration 0; the
-    /// device's media store has nothing in it, so other URIs give an empty cursor.
+    /// The contacts provider serves the device's contacts (AndroidDevice). A file URI (or a plain
+    /// path) resolves to one row with its path, id 0 and duration 0; the device's media store has
+    /// nothing in it, so other URIs give an empty cursor.
     /// </summary>
     public class ContentResolver : Java.Lang.Object
     {
         public Android.Database.ICursor Query(Android.Net.Uri uri, string[] projection, string selection, string[] selectionArgs, string sortOrder)
         {
+            var served = AndroidDevice.Query(uri, projection);
+            if (served != null)
+            {
+                return served;
+            }
             var columns = projection ?? new[] { "_data", "_id", "duration" };
             var cursor = new Android.Database.MatrixCursor(columns);
             var text = uri.ToString();
@@ -376,8 +382,14 @@ namespace Android.App
             new Handler().Post(() => OnRequestPermissionsResult(requestCode, permissions, results));
         }
 
+        /// <summary>
+        /// The system's picker answers a pick from the device's gallery (AndroidDevice.Pick), through
+        /// the main looper; nothing picked, or another activity, comes back cancelled.
+        /// </summary>
         public void StartActivityForResult(Intent intent, int requestCode)
         {
+            var data = AndroidDevice.Pick(intent);
+            new Handler().Post(() => OnActivityResult(requestCode, data == null ? Result.Canceled : Result.Ok, data));
         }
 
         public void OverridePendingTransition(int enterAnim, int exitAnim)

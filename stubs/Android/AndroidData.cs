@@ -271,7 +271,8 @@ namespace Android.Locations
     }
 
     /// <summary>
-    /// No radio here: a fix arrives when the host sets one with SetTestProviderLocation.
+    /// A listener gets the device's position (AndroidDevice.Position) once it asks, when one is
+    /// set, and every fix the host sets with SetTestProviderLocation.
     /// </summary>
     public class LocationManager : Java.Lang.Object
     {
@@ -279,7 +280,14 @@ namespace Android.Locations
 
         readonly List<(string provider, ILocationListener listener)> listeners = new List<(string, ILocationListener)>();
 
-        public void RequestLocationUpdates(string provider, long minTime, float minDistance, ILocationListener listener) => listeners.Add((provider, listener));
+        public void RequestLocationUpdates(string provider, long minTime, float minDistance, ILocationListener listener)
+        {
+            listeners.Add((provider, listener));
+            if (Android.OS.AndroidDevice.Position is var (lat, lng))
+            {
+                new Android.OS.Handler().Post(() => listener.OnLocationChanged(new Location(provider) { Latitude = lat, Longitude = lng }));
+            }
+        }
 
         public void RemoveUpdates(ILocationListener listener) => listeners.RemoveAll(l => l.listener == listener);
 

@@ -92,6 +92,8 @@ namespace Android.OS
         public void PutString(string key, string value) => values[key] = value;
 
         internal void Put(string key, object value) => values[key] = value;
+
+        internal object Get(string key) => values.TryGetValue(key, out var value) ? value : null;
     }
 
     public enum BuildVersionCodes

@@ -94,6 +94,15 @@ namespace Android.Views
         public MotionEventActions Action { get; }
 
         public MotionEventActions ActionMasked => Action;
+
+        float x, y;
+
+        public float GetX() => x;
+
+        public float GetY() => y;
+
+        /// <summary>A touch at (x, y) in pixels from the view's top left.</summary>
+        public static MotionEvent Obtain(long downTime, long eventTime, MotionEventActions action, float x, float y, int metaState) => new MotionEvent(action) { x = x, y = y };
     }
 
     public class View : Java.Lang.Object
@@ -180,7 +189,9 @@ namespace Android.Views
 
         public void SetOnTouchListener(IOnTouchListener l) => touchListener = l;
 
-        public virtual bool DispatchTouchEvent(MotionEvent e) => touchListener?.OnTouch(this, e) ?? false;
+        public virtual bool DispatchTouchEvent(MotionEvent e) => touchListener?.OnTouch(this, e) ?? OnTouchEvent(e);
+
+        public virtual bool OnTouchEvent(MotionEvent e) => false;
 
         protected virtual void OnDetachedFromWindow()
         {

@@ -1,4 +1,4 @@
-// Stand-in for Xamarin.Plugin.FilePicker (not served by any registry here): the members the app calls. Headless, there is no one to pick, so the picker comes back cancelled.
+// Stand-in for Xamarin.Plugin.FilePicker (not served by any registry here): the members the app calls. Until the Android host sets the device's own (Forms.Init), the picker comes back cancelled.
 using System.Threading.Tasks;
 using Plugin.FilePicker.Abstractions;
 
@@ -21,7 +21,7 @@ namespace Plugin.FilePicker
 {
     public static class CrossFilePicker
     {
-        public static IFilePicker Current { get; } = new NoFilePicker();
+        public static IFilePicker Current { get; set; } = new NoFilePicker();
     }
 
     class NoFilePicker : IFilePicker

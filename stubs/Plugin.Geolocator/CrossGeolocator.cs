@@ -1,4 +1,4 @@
-// Stand-in for Xam.Plugin.Geolocator (not served by any registry here): the members the app calls. Headless, there is no location service, so no position is known.
+// Stand-in for Xam.Plugin.Geolocator (not served by any registry here): the members the app calls. Until the Android host sets the device's own (Forms.Init), there is no location service, so no position is known.
 using System;
 using System.Threading;
 using System.Threading.Tasks;
@@ -31,7 +31,7 @@ namespace Plugin.Geolocator
 {
     public static class CrossGeolocator
     {
-        public static IGeolocator Current { get; } = new NoGeolocator();
+        public static IGeolocator Current { get; set; } = new NoGeolocator();
     }
 
     class NoGeolocator : IGeolocator

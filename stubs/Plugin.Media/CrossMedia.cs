@@ -1,4 +1,4 @@
-// Stand-in for Xam.Plugin.Media (not served by any registry here): the members the app calls. Headless, there is no camera and no gallery, so nothing is supported and nothing is picked.
+// Stand-in for Xam.Plugin.Media (not served by any registry here): the members the app calls. Until the Android host sets the device's own (Forms.Init), there is no camera and no gallery, so nothing is supported and nothing is picked.
 using System;
 using System.IO;
 using System.Threading.Tasks;
@@ -69,7 +69,7 @@ namespace Plugin.Media
 {
     public static class CrossMedia
     {
-        public static IMedia Current { get; } = new NoMedia();
+        public static IMedia Current { get; set; } = new NoMedia();
     }
 
     class NoMedia : IMedia

@@ -1,0 +1,103 @@
+using System;
+using System.IO;
+using System.Linq;
+using Android.OS;
+using RenneZo.Mobile;
+using RenneZo.Models;
+using Xamarin.Forms;
+using Xunit;
+using AndroidPlatform = Xamarin.Forms.Platform.Android.Platform;
+
+namespace RenneZo.Tests
+{
+    // The device's own content through the host: its gallery, its position, a finger on the map, its contacts.
+    [Collection("App")]
+    public class DeviceTests : IDisposable
+    {
+        private readonly AppFixture app;
+
+        public DeviceTests(AppFixture app)
+        {
+            this.app = app;
+            Steps.Begin();
+        }
+
+        public void Dispose()
+        {
+            (AndroidDevice.GalleryFolder, AndroidDevice.Position, AndroidDevice.ContactsFile) = (null, null, null);
+            Settings.SelectedDrawData = null;
+            Steps.End();
+        }
+
+        /// <summary>A listing for sale at the place, in the search index.</summary>
+        private void Listing(string word, string lat, string lng) => app.Put("properties", $"{{\"PropertyId\":\"{Guid.NewGuid()}\",\"PropertyListingStatus\":\"ACTIVE\",\"House\":{{\"Price\":300000}},"
+            + $"\"Address\":{{\"StreetAddress\":\"7 {word} Lane\",\"City\":\"Portland\",\"StateProvince\":\"OR\",\"ZipCode5\":\"97201\",\"Latitude\":{lat},\"Longitude\":{lng}}}}}");
+
+        private static ForSaleMapPage Map((double, double) position)
+        {
+            AndroidDevice.Position = position;
+            var email = Steps.Email("buyer");
+            AppFixture.SignUp(email);
+            AppFixture.LogOut();
+            Steps.LogIn(email);
+            Steps.Wait(() => (Settings.Latitude, Settings.Longitude) == position ? "fix" : null);
+            Steps.Run(Steps.Start().BuyerCommand);
+            return Steps.Top<ForSaleMapPage>();
+        }
+
+        // J43: "Pick photo" on the posting page delivers every picture of the device's gallery.
+        [Fact]
+        public void AGalleryPickDeliversThePicturesOfTheGallery()
+        {
+            AndroidDevice.GalleryFolder = Directory.CreateTempSubdirectory().FullName;
+            var pictures = new[] { "a.jpg", "b.png" }.Select(n => Path.Combine(AndroidDevice.GalleryFolder, n)).ToArray();
+            pictures.ToList().ForEach(p => File.WriteAllBytes(p, new byte[] { 1 }));
+            Steps.SellerWithHome(Steps.Email("seller"), out _);
+            Steps.Run(Steps.Start().HomeOwnerCommand);
+            Steps.Push(new PostListingSocialPage(ParentTab.Listing));
+            var vm = Steps.Vm<PostListingSocialViewModel>();
+            Steps.Do(() => DependencyService.Get<IMediaService>().OpenGallery());
+            Assert.Equal(pictures, Steps.Wait(() => vm.PhotosVideosSelectedData.Count > 0 ? vm.PhotosVideosSelectedData : null).Select(p => p.ThumbnailUrl));
+        }
+
+        // J11: the start page stores the device's position; "Near By" finds the home around it.
+        [Fact]
+        public void NearBySearchesAroundTheDevicesPosition()
+        {
+            Listing("Quillfern", "45.524", "-122.675");
+            var map = Map((45.5231, -122.6765));
+            Steps.Tap(Steps.Find<View>(map, v => v.AutomationId == "btnNearBy"));
+            var vm = Steps.Vm<ForSaleViewModel>();
+            Assert.Contains("QUILLFERN", Steps.Wait(() => vm.HomeListItems.Count == 1 ? vm.HomeListItems[0].Address : null));
+        }
+
+        // J11: Draw, then a finger's shape around the middle of the map, searches inside the shape only.
+        [Fact]
+        public void ADrawnShapeSearchesInsideIt()
+        {
+            Listing("Brackenrow", "44.0522", "-123.0868");
+            Listing("Farrowgate", "44.08", "-123.087");
+            var map = Map((44.052, -123.087));
+            Steps.Tap(Steps.Find<View>(map, v => v.AutomationId == "btnDraw"));
+            AndroidPlatform.Touch(map.FindByName<MapOverlayView>("mapOverlay"), new Point(100, 240), new Point(260, 240), new Point(260, 400), new Point(100, 400), new Point(100, 250));
+            Steps.Settle();
+            var vm = Steps.Vm<ForSaleViewModel>();
+            Assert.Contains("BRACKENROW", Steps.Wait(() => vm.HomeListItems.Count == 1 ? vm.HomeListItems[0].Address : null));
+        }
+
+        // J55: the device's contacts are offered on the invite page.
+        [Fact]
+        public void TheDevicesContactsAreOfferedToInvite()
+        {
+            AndroidDevice.ContactsFile = Path.GetTempFileName();
+            File.WriteAllText(AndroidDevice.ContactsFile, "BEGIN:VCARD\nFN:Ada Byron\nTEL;TYPE=CELL:4085550101\nEMAIL:ada@example.com\nEND:VCARD\nBEGIN:VCARD\nFN:Bo Lane\nEND:VCARD\n");
+            Steps.Push(new SelectRolePage());
+            var roles = Steps.Vm<SelecteRoleViewModel>();
+            Steps.Wait(() => roles.ContactList.Count == 2 ? "read" : null);
+            roles.IsCheckedBuyer = true;
+            Steps.Run(roles.AddInviteeCommand);
+            var ada = Steps.Vm<CommonInviteViewModel>(Steps.Top<CommonInvitePage>()).ListItems.First();
+            Assert.Equal(("Ada Byron", "ada@example.com", "4085550101"), (ada.Name, ada.Email, ada.MobileNumber));
+        }
+    }
+}
