@@ -20,18 +20,14 @@ namespace RenneZo.Start
             System.Environment.SetEnvironmentVariable("XDG_DATA_HOME", servers.Folder);
             Configuration.GetConfigSettingsUrl = servers.ConfigSettingsUrl;
 
-            // The device's gallery folder, position ("lat,lng") and contacts file (vCard): --gallery, --position, --contacts.
-            var options = new System.Collections.Generic.List<string>(args);
-            for (int i = options.Count - 2; i >= 0; i--)
+            // The device's gallery folder, position ("lat,lng") and contacts file (vCard), before the link: --gallery, --position, --contacts.
+            while (args.Length > 1 && args[0].StartsWith("--"))
             {
-                var value = options[i + 1];
-                if (options[i] == "--gallery") AndroidDevice.GalleryFolder = value;
-                else if (options[i] == "--position") AndroidDevice.Position = AndroidDevice.ParsePosition(value);
-                else if (options[i] == "--contacts") AndroidDevice.ContactsFile = value;
-                else continue;
-                options.RemoveRange(i, 2);
+                if (args[0] == "--gallery") AndroidDevice.GalleryFolder = args[1];
+                if (args[0] == "--position") AndroidDevice.Position = AndroidDevice.ParsePosition(args[1]);
+                if (args[0] == "--contacts") AndroidDevice.ContactsFile = args[1];
+                args = args[2..];
             }
-            args = options.ToArray();
             var link = args.Length > 0 ? args[0] : null;
             var activity = new MainActivity { Intent = link == null ? new Intent() : new Intent(Intent.ActionView, Android.Net.Uri.Parse(link)) };
             var instrumentation = new Instrumentation();
