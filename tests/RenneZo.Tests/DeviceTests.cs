@@ -85,6 +85,15 @@ namespace RenneZo.Tests
             Assert.Contains("BRACKENROW", Steps.Wait(() => vm.HomeListItems.Count == 1 ? vm.HomeListItems[0].Address : null));
         }
 
+        // J18: a fix that comes when no page listens any more is dropped, not thrown on the main thread (MyLocation.cs:58).
+        [Fact]
+        public void AFixNoPageListensForIsDropped()
+        {
+            AndroidDevice.Position = (44.05, -123.09);
+            new RenneZo.Droid.MyLocations().ObtainMyLocation();
+            AppFixture.Pump();
+        }
+
         // J55: the device's contacts are offered on the invite page.
         [Fact]
         public void TheDevicesContactsAreOfferedToInvite()
