@@ -39,6 +39,7 @@ namespace Xamarin.Forms.Platform.Android
     public class FormsAppCompatActivity : global::Android.App.Activity
     {
         Application application;
+        bool paused;
 
         public static int TabLayoutResource { get; set; }
 
@@ -52,17 +53,36 @@ namespace Xamarin.Forms.Platform.Android
             this.application = application;
             Application.SetCurrentApplication(application);
             application.SendStart();
+            Platform.SetApplication(application);
         }
 
         /// <summary>
-        /// The app's pages get the back button first (a navigation page pops); otherwise the
-        /// activity finishes.
+        /// The app's pages get the back button first (a navigation page pops, an open modal page
+        /// closes); otherwise the activity finishes.
         /// </summary>
         public override void OnBackPressed()
         {
-            if (application?.MainPage?.SendBackButtonPressed() != true)
+            if (!Platform.SendBackButtonPressed(application))
             {
                 base.OnBackPressed();
+            }
+        }
+
+        /// <summary>The app goes to sleep when the activity pauses, and resumes with it.</summary>
+        protected override void OnPause()
+        {
+            base.OnPause();
+            paused = true;
+            application?.SendSleep();
+        }
+
+        protected override void OnResume()
+        {
+            base.OnResume();
+            if (paused)
+            {
+                paused = false;
+                application?.SendResume();
             }
         }
     }

@@ -10,7 +10,7 @@ namespace Xamarin.Forms.Platform.Android
         /// <summary>
         /// One line per visible element of the page on screen (the top modal page, else the main
         /// page; a navigation or tabbed page shows its current page, a flyout page its detail),
-        /// with its type and its Text, Title and Placeholder where set.
+        /// with its type and its Text, Title and Placeholder where set; open dialogs on top of it.
         /// </summary>
         public static string ScreenTree()
         {
@@ -19,6 +19,14 @@ namespace Xamarin.Forms.Platform.Android
             if (main != null)
             {
                 Append(text, main.Navigation.ModalStack.LastOrDefault() ?? main, 0);
+            }
+            foreach (var dialog in Dialogs)
+            {
+                text.Append(dialog.Kind).Append(string.IsNullOrEmpty(dialog.Title) ? "" : " Title=\"" + dialog.Title + "\"").Append(dialog.Message == null ? "" : " Text=\"" + dialog.Message + "\"").AppendLine();
+                foreach (var button in dialog.Buttons)
+                {
+                    text.Append("  Button Text=\"").Append(button).Append('"').AppendLine();
+                }
             }
             return text.ToString();
         }

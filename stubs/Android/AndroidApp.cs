@@ -365,6 +365,14 @@ namespace Android.App
 
         public virtual void OnBackPressed() => Finish();
 
+        protected virtual void OnPause()
+        {
+        }
+
+        protected virtual void OnResume()
+        {
+        }
+
         public bool ShouldShowRequestPermissionRationale(string permission) => false;
 
         /// <summary>
@@ -391,6 +399,10 @@ namespace Android.App
         internal void PerformCreate(Bundle bundle) => OnCreate(bundle);
 
         internal void PerformNewIntent(Intent intent) => OnNewIntent(intent);
+
+        internal void PerformPause() => OnPause();
+
+        internal void PerformResume() => OnResume();
     }
 
     /// <summary>
@@ -401,6 +413,10 @@ namespace Android.App
         public void CallActivityOnCreate(Activity activity, Bundle icicle) => activity.PerformCreate(icicle);
 
         public void CallActivityOnNewIntent(Activity activity, Intent intent) => activity.PerformNewIntent(intent);
+
+        public void CallActivityOnPause(Activity activity) => activity.PerformPause();
+
+        public void CallActivityOnResume(Activity activity) => activity.PerformResume();
     }
 
     public enum DownloadVisibility

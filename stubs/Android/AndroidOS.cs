@@ -134,6 +134,11 @@ namespace Android.OS
         public static int RunPending()
         {
             var looper = MainLooper;
+            // The thread that runs the main queue is the main thread: awaits begun on it resume on the queue.
+            if (!(System.Threading.SynchronizationContext.Current is MainThreadContext))
+            {
+                System.Threading.SynchronizationContext.SetSynchronizationContext(new MainThreadContext());
+            }
             int count = 0;
             while (true)
             {
@@ -156,6 +161,16 @@ namespace Android.OS
                 count++;
             }
         }
+    }
+
+    /// <summary>
+    /// The main thread's synchronization context: what is posted to it runs on the main queue.
+    /// </summary>
+    public sealed class MainThreadContext : System.Threading.SynchronizationContext
+    {
+        public override void Post(System.Threading.SendOrPostCallback d, object state) => Looper.MainLooper.Post(() => d(state), 0);
+
+        public override System.Threading.SynchronizationContext CreateCopy() => this;
     }
 
     public class Handler : Java.Lang.Object

@@ -21,17 +21,27 @@ namespace SlideOverKit
         /// <summary>True while the menu is slid in over its page.</summary>
         public bool IsShown { get; internal set; }
 
-        public void HideWithoutAnimations() => IsShown = false;
+        /// <summary>Takes the menu off its page.</summary>
+        public void HideWithoutAnimations()
+        {
+            IsShown = false;
+            (Parent as IPageController)?.InternalChildren.Remove(this);
+        }
     }
 
     public class MenuContainerPage : ContentPage
     {
         public SlideMenuView SlideMenu { get; set; }
 
+        /// <summary>Puts the menu on screen over the page's content, as the renderer does.</summary>
         public void ShowMenu()
         {
             if (SlideMenu != null)
+            {
                 SlideMenu.IsShown = true;
+                if (!((IPageController)this).InternalChildren.Contains(SlideMenu))
+                    ((IPageController)this).InternalChildren.Add(SlideMenu);
+            }
         }
     }
 }

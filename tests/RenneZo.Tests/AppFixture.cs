@@ -4,13 +4,20 @@ using System.Linq;
 using System.Net.Http;
 using System.Text;
 using System.Threading.Tasks;
+using Acr.UserDialogs;
 using Instrumentation = Android.App.Instrumentation;
 using Android.Content;
 using RenneZo.Droid;
 using RenneZo.Mobile;
 using RenneZo.Start;
+using Newtonsoft.Json.Linq;
+using RenneZo.Models;
 using Xamarin.Forms;
+using Xamarin.Forms.Internals;
 using Xunit;
+using Button = Xamarin.Forms.Button;
+using Dialog = Xamarin.Forms.Platform.Android.Dialog;
+using Platform = Xamarin.Forms.Platform.Android.Platform;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
@@ -90,6 +97,159 @@ namespace RenneZo.Tests
         {
             Backend.Dispose();
             Servers.Dispose();
+        }
+    }
+
+    /// <summary>
+    /// A user's hands and eyes on the device: taps and clicks go to views, lists and grids, the
+    /// open alert's button is pressed (OK, or Cancel while Accept is off) and its text kept; the
+    /// host does the rest (appearing, dialogs, the main thread).
+    /// </summary>
+    internal static partial class Steps
+    {
+        static readonly List<string> alerts = new List<string>();
+
+        /// <summary>Whether an alert is answered with its accept button (else with cancel).</summary>
+        public static bool Accept = true;
+
+        public static void Begin() => Settle();
+
+        /// <summary>Leaves the app at the start page, logged out.</summary>
+        public static void End() => Reset();
+
+        public static string Email(string name) => name + Guid.NewGuid().ToString("N").Substring(0, 10) + "@example.com";
+
+        /// <summary>The alerts shown since the last call (page alerts and the dialog stand-in's).</summary>
+        public static string Alerts()
+        {
+            var dialogs = ((HeadlessUserDialogs)UserDialogs.Instance).Alerts;
+            lock (alerts)
+            {
+                lock (dialogs)
+                {
+                    var text = string.Join("\n", alerts.Concat(dialogs));
+                    alerts.Clear();
+                    dialogs.Clear();
+                    return text;
+                }
+            }
+        }
+
+        /// <summary>Runs the main queue until it is quiet, pressing the open alerts' buttons; gives the page on top.</summary>
+        public static Page Settle()
+        {
+            AppFixture.Pump(400);
+            while (Platform.Dialogs.LastOrDefault() is Dialog dialog && dialog.Kind == "AlertDialog")
+            {
+                lock (alerts)
+                {
+                    alerts.Add((dialog.Title + " " + dialog.Message).Trim());
+                }
+                Platform.PressDialogButton(Accept ? dialog.Buttons[0] : dialog.Buttons.Last());
+                AppFixture.Pump(400);
+            }
+            return Application.Current.MainPage.Navigation.ModalStack.LastOrDefault() ?? AppFixture.CurrentPage;
+        }
+
+        public static Page Do(Action act)
+        {
+            Android.OS.Looper.RunPending();
+            act();
+            return Settle();
+        }
+
+        public static void Run(System.Windows.Input.ICommand command) => Do(() => command.Execute(null));
+
+        public static T Wait<T>(Func<T> find) where T : class
+        {
+            var end = DateTime.UtcNow.AddSeconds(20);
+            T found;
+            while ((found = find()) == null && DateTime.UtcNow < end)
+            {
+                Settle();
+            }
+            Assert.True(found != null, AppFixture.CurrentPage + " shown, alerts: " + Alerts());
+            return found;
+        }
+
+        public static T Top<T>() where T : Page => Wait(() => AppFixture.CurrentPage as T);
+
+        /// <summary>The view model of the page on top (bound to the page or to its content).</summary>
+        public static T Vm<T>(Page page = null) where T : class => Wait(() => All(page ?? AppFixture.CurrentPage).Select(e => e.BindingContext).OfType<T>().FirstOrDefault());
+
+        /// <summary>The last stored document of a backend collection that matches.</summary>
+        public static JObject Stored(AppFixture app, string collection, Func<JObject, bool> match) => JArray.Parse(app.Get(collection)).OfType<JObject>().Last(match);
+
+        /// <summary>A member (a dotted path, any casing) of a stored document, as text.</summary>
+        public static string S(this JToken o, string path)
+        {
+            foreach (var part in path.Split('.'))
+            {
+                o = (o as JObject)?.GetValue(part, StringComparison.OrdinalIgnoreCase);
+            }
+            return o?.ToString();
+        }
+
+        public static T Push<T>(T page) where T : Page
+        {
+            Do(() => AppFixture.Run(AppFixture.Navigation.PushAsync(page)));
+            return page;
+        }
+
+        /// <summary>A repeated tap inside Utility.IsDoubleClick's two seconds is ignored, as on a device.</summary>
+        public static void Pause() => System.Threading.Thread.Sleep(2100);
+
+        public static void Tap(View view) => Do(() =>
+        {
+            foreach (var g in view.GestureRecognizers.OfType<TapGestureRecognizer>())
+            {
+                g.SendTapped(view);
+            }
+        });
+
+        public static void Click(Button button) => Do(() => ((IButtonController)button).SendClicked());
+
+        /// <summary>The element and everything under it, list rows included.</summary>
+        public static IEnumerable<Element> All(Element e)
+        {
+            var children = ((IElementController)e).LogicalChildren.AsEnumerable();
+            if (e is ListView list)
+            {
+                children = children.Concat(((ITemplatedItemsView<Cell>)list).TemplatedItems.OfType<ViewCell>().Select(c => c.View));
+            }
+            return new[] { e }.Concat(children.SelectMany(All));
+        }
+
+        public static T Find<T>(Element root, Func<T, bool> match = null) where T : class => Wait(() => All(root).OfType<T>().FirstOrDefault(x => match == null || match(x)));
+
+        /// <summary>Taps the row of a list or grid that shows the item.</summary>
+        public static void TapRow(object item) => Tap(Find<View>(AppFixture.CurrentPage, v => v.BindingContext == item && v.GestureRecognizers.Count > 0));
+
+        /// <summary>Taps a row's icon (an image file) in the row of the user or item with this id.</summary>
+        public static void TapIcon(string file, string id) => Tap(Find<FFImageLoading.Forms.CachedImage>(AppFixture.CurrentPage, i => i.ClassId == id && (i.Source as FileImageSource)?.File == file));
+
+        public static PreRegistrationViewModel Start() => (PreRegistrationViewModel)AppFixture.Navigation.RootPage.BindingContext;
+
+        public static string Confirmation() => ((ConfirmationViewModel)Top<ConfirmationPage>().BindingContext).ConfirmMessage;
+
+        /// <summary>Closes open dialogs (Cancel) and modal pages, goes back to the start page and logs out.</summary>
+        public static void Reset()
+        {
+            Accept = true;
+            while (Platform.Dialogs.Count > 0)
+            {
+                Platform.PressDialogButton(Platform.Dialogs.Last().Buttons.Last());
+                AppFixture.Pump(200);
+            }
+            while (Application.Current.MainPage.Navigation.ModalStack.Count > 0)
+            {
+                AppFixture.Run(Application.Current.MainPage.Navigation.PopModalAsync());
+            }
+            AppFixture.Run(AppFixture.Navigation.PopToRootAsync());
+            Settle();
+            AppFixture.LogOut();
+            Settings.SelectedRole = Roles.None;
+            Alerts();
         }
     }
 

@@ -31,17 +31,17 @@ namespace RenneZo.Tests
                 JobSteps.Listing(app, "Wrenfield", "78711");
                 var vm = JobSteps.Map();
                 vm.SearchText = "wrenfield";
-                JobSteps.Wait(() => vm.AzureListings.FirstOrDefault(l => l.SearchResult == "7 WRENFIELD LANE, AUSTIN, 78711, TX"));
-                JobSteps.Do(() => vm.SearchCommand.Execute(null));
-                var home = JobSteps.Wait(() => vm.HomeListItems.SingleOrDefault());
+                Steps.Wait(() => vm.AzureListings.FirstOrDefault(l => l.SearchResult == "7 WRENFIELD LANE, AUSTIN, 78711, TX"));
+                Steps.Do(() => vm.SearchCommand.Execute(null));
+                var home = Steps.Wait(() => vm.HomeListItems.SingleOrDefault());
                 Assert.Equal((30.27, -97.74), (Math.Round(home.MapPin.Position.Latitude, 2), Math.Round(home.MapPin.Position.Longitude, 2)));
                 Assert.Contains("450", home.Money);
-                var list = JobSteps.Do(() => vm.ListCommand.Execute(null)).FindByName<ListView>("listHome");
-                Assert.Contains("7 WRENFIELD LANE", JobSteps.Find<Label>(list, l => l.Text?.Contains("WRENFIELD") == true).Text);
+                var list = Steps.Do(() => vm.ListCommand.Execute(null)).FindByName<ListView>("listHome");
+                Assert.Contains("7 WRENFIELD LANE", Steps.Find<Label>(list, l => l.Text?.Contains("WRENFIELD") == true).Text);
             }
             finally
             {
-                JobSteps.Reset();
+                Steps.Reset();
             }
         }
 
@@ -53,28 +53,28 @@ namespace RenneZo.Tests
             {
                 JobSteps.Listing(app, "Larkmoor", "78712");
                 var vm = JobSteps.FindHome("larkmoor");
-                var filter = (ForSaleFilterViewModel)JobSteps.Do(() => vm.FilterCommand.Execute(null)).BindingContext;
+                var filter = (ForSaleFilterViewModel)Steps.Do(() => vm.FilterCommand.Execute(null)).BindingContext;
                 (filter.FilterName, filter.ZipCode, filter.City, filter.SelectedState, filter.MinSelectedBeds) = ("3bd", "78712", "Austin", "TX", "4");
-                JobSteps.Do(() => filter.SearchCommand.Execute(null));
-                Assert.Contains(LocalizationResources.filtersearchnotfound, JobSteps.Alerts());
+                Steps.Do(() => filter.SearchCommand.Execute(null));
+                Assert.Contains(LocalizationResources.filtersearchnotfound, Steps.Alerts());
                 filter.MinSelectedBeds = "3";
-                JobSteps.Do(() => filter.SearchCommand.Execute(null));
-                JobSteps.Top<ForSaleMapPage>();
+                Steps.Do(() => filter.SearchCommand.Execute(null));
+                Steps.Top<ForSaleMapPage>();
                 Assert.Equal("7 LARKMOOR LANE", vm.HomeListItems.Single().Address.Split('\n')[0].Trim());
                 Assert.True(vm.IsVisbleSave);
-                JobSteps.Do(() => vm.SaveCommand.Execute(null));
-                Assert.Contains(LocalizationResources.saveSuccessMsg, JobSteps.Alerts());
-                var list = JobSteps.Do(() => vm.FilterCommand.Execute(null));
+                Steps.Do(() => vm.SaveCommand.Execute(null));
+                Assert.Contains(LocalizationResources.saveSuccessMsg, Steps.Alerts());
+                var list = Steps.Do(() => vm.FilterCommand.Execute(null));
                 Assert.IsType<FilterListPage>(list);
-                var saved = JobSteps.Wait(() => ((ForSaleFilterViewModel)list.BindingContext).PropertyFilters?.SingleOrDefault(f => f.FilterName == "3bd"));
+                var saved = Steps.Wait(() => ((ForSaleFilterViewModel)list.BindingContext).PropertyFilters?.SingleOrDefault(f => f.FilterName == "3bd"));
                 Assert.Equal((3, "78712"), (saved.BedRooms.Min, saved.Address.ZipCode5));
-                JobSteps.Click(JobSteps.Find<Button>(list, b => b.AutomationId == "btnRightSwipe" && b.BindingContext == saved));
+                Steps.Click(Steps.Find<Button>(list, b => b.AutomationId == "btnRightSwipe" && b.BindingContext == saved));
                 Assert.Empty(((ForSaleFilterViewModel)list.BindingContext).PropertyFilters);
                 Assert.Empty(AppFixture.Run(DependencyService.Get<IPropertyFilterService>().GetFilters(Settings.LoggedInUserId, "", false)));
             }
             finally
             {
-                JobSteps.Reset();
+                Steps.Reset();
             }
         }
 
@@ -86,7 +86,7 @@ namespace RenneZo.Tests
             {
                 JobSteps.Listing(app, "Thistlebrook", "78713");
                 var listing = (ForSaleListingViewModel)JobSteps.OpenListing(JobSteps.FindHome("thistlebrook")).BindingContext;
-                JobSteps.Wait(() => listing.PageTitle);
+                Steps.Wait(() => listing.PageTitle);
                 Assert.Equal(("7 THISTLEBROOK LANE", "01/01"), (listing.PageTitle.ToUpper(), listing.ImageCount));
                 Assert.Contains("450,000", listing.Money);
                 Assert.Equal(string.Format(LocalizationResources.carouselItemValue, 3, 2, "1,800"), listing.Items);
@@ -94,7 +94,7 @@ namespace RenneZo.Tests
             }
             finally
             {
-                JobSteps.Reset();
+                Steps.Reset();
             }
         }
 
@@ -106,24 +106,24 @@ namespace RenneZo.Tests
             {
                 JobSteps.Listing(app, "Marrowdale", "78714");
                 var vm = JobSteps.FindHome("marrowdale");
-                var list = JobSteps.Do(() => vm.ListCommand.Execute(null));
-                JobSteps.Tap(JobSteps.Find<View>(list.FindByName<ListView>("listHome"), i => i.AutomationId == "imgFavoriteStatus"));
+                var list = Steps.Do(() => vm.ListCommand.Execute(null));
+                Steps.Tap(Steps.Find<View>(list.FindByName<ListView>("listHome"), i => i.AutomationId == "imgFavoriteStatus"));
                 Assert.True(vm.HomeListItems.Single().IsFavorite);
-                var favourites = JobSteps.Do(() => vm.FavouriteCommand.Execute(null));
+                var favourites = Steps.Do(() => vm.FavouriteCommand.Execute(null));
                 Assert.IsType<FavouritePage>(favourites);
-                var fav = JobSteps.Wait(() => ((FavouriteViewModel)favourites.BindingContext).FavouriteListItem?.SingleOrDefault());
+                var fav = Steps.Wait(() => ((FavouriteViewModel)favourites.BindingContext).FavouriteListItem?.SingleOrDefault());
                 Assert.Contains("7 MARROWDALE LANE", fav.Address.ToUpper());
-                var heart = JobSteps.Find<StackLayout>(favourites.FindByName<ListView>("listfavourite"), l => l.ClassId == fav.Id && l.GestureRecognizers.Count > 0);
-                JobSteps.Tap(heart);
+                var heart = Steps.Find<StackLayout>(favourites.FindByName<ListView>("listfavourite"), l => l.ClassId == fav.Id && l.GestureRecognizers.Count > 0);
+                Steps.Tap(heart);
                 Assert.Empty(((FavouriteViewModel)favourites.BindingContext).FavouriteListItem);
                 Assert.Empty(AppFixture.Run(DependencyService.Get<IFavoritesService>().GetFavourites(Settings.LoggedInUserId)));
                 AppFixture.LogOut();
-                JobSteps.Tap(heart);
-                Assert.Contains("Please login first", JobSteps.Alerts());
+                Steps.Tap(heart);
+                Assert.Contains("Please login first", Steps.Alerts());
             }
             finally
             {
-                JobSteps.Reset();
+                Steps.Reset();
             }
         }
 
@@ -141,15 +141,15 @@ namespace RenneZo.Tests
                     EndTime = start.AddHours(1), Status = LocalizationResources.availability }, false));
                 AppFixture.Run(DependencyService.Get<IPropertyPosting>().PostProperty(new PropertyPostingRequest { PostingType = Configuration.POSTINGTYPE_RENNEZO,
                     PropertyId = home.PropertyId, ListingId = home.ListingId, IsActive = true }));
-                JobSteps.Reset();
+                Steps.Reset();
                 var listing = (ForSaleListingViewModel)JobSteps.OpenListing(JobSteps.FindHome("fennimore")).BindingContext;
-                var calendar = JobSteps.Do(() => listing.RequestShowingCommand.Execute(null));
-                var slots = JobSteps.Wait(() => calendar.FindByName<SfSchedule>("schedule").DataSource?.Cast<EventSchedule>().ToList());
+                var calendar = Steps.Do(() => listing.RequestShowingCommand.Execute(null));
+                var slots = Steps.Wait(() => calendar.FindByName<SfSchedule>("schedule").DataSource?.Cast<EventSchedule>().ToList());
                 Assert.Equal(("Request Showing", start), (slots.Single().Subject, slots.Single().StartTime));
             }
             finally
             {
-                JobSteps.Reset();
+                Steps.Reset();
             }
         }
 
@@ -161,23 +161,23 @@ namespace RenneZo.Tests
             {
                 var home = JobSteps.Listing(app, "Oakhurst", "78716");
                 var listing = (ForSaleListingViewModel)JobSteps.OpenListing(JobSteps.FindHome("oakhurst")).BindingContext;
-                var services = JobSteps.Do(() => listing.MakeOfferCommand.Execute(null));
-                var form = (SubmitOfferViewModel)JobSteps.Do(() => ((OfferServicesViewModel)services.BindingContext).OfferDetailsCommand.Execute(null)).BindingContext;
+                var services = Steps.Do(() => listing.MakeOfferCommand.Execute(null));
+                var form = (SubmitOfferViewModel)Steps.Do(() => ((OfferServicesViewModel)services.BindingContext).OfferDetailsCommand.Execute(null)).BindingContext;
                 (form.PurchasePrice, form.DownPayment, form.EscrowPeriod, form.InitialDepositToEscrow) = ("440000", "88000", "30", "5000");
                 (form.FirstLoanAmount, form.BalanceDueAtClosing, form.AdditionalFinancingTerms, form.OtherTerms) = ("352000", "83000", "None", "As is");
-                JobSteps.Do(() => form.SignSubmitOfferCommand.Execute(null));
-                Assert.Contains(LocalizationResources.initialDepositeValidate, JobSteps.Alerts());
+                Steps.Do(() => form.SignSubmitOfferCommand.Execute(null));
+                Assert.Contains(LocalizationResources.initialDepositeValidate, Steps.Alerts());
                 (form.SelectedInitialDeposit, form.SelectedFinancing) = (form.InitialDepositList[0], form.FinancingList[0]);
-                JobSteps.Do(() => form.SignSubmitOfferCommand.Execute(null));
-                Assert.Contains(LocalizationResources.offerSubmittedSuccessfully, JobSteps.Alerts());
+                Steps.Do(() => form.SignSubmitOfferCommand.Execute(null));
+                Assert.Contains(LocalizationResources.offerSubmittedSuccessfully, Steps.Alerts());
                 var offer = AppFixture.Run(DependencyService.Get<IOffersService>().GetOffers(home.ListingId, home.PropertyId, Settings.LoggedInUserId, "BUYER")).Single();
                 Assert.Equal((440000d, "OriginalOffer", home.OwnerId), (offer.OfferPrice, offer.OfferType, offer.SellerId));
-                JobSteps.Do(() => listing.MakeOfferCommand.Execute(null));
-                Assert.Contains("You already have an active offer for this property", JobSteps.Alerts());
+                Steps.Do(() => listing.MakeOfferCommand.Execute(null));
+                Assert.Contains("You already have an active offer for this property", Steps.Alerts());
             }
             finally
             {
-                JobSteps.Reset();
+                Steps.Reset();
             }
         }
 
@@ -192,15 +192,15 @@ namespace RenneZo.Tests
                 AppFixture.Run(DependencyService.Get<IOffersService>().SaveOffer(new OfferDetailsRequest { ListingId = home.ListingId, PropertyId = home.PropertyId,
                     BuyerId = Settings.LoggedInUserId, SellerId = home.OwnerId, OfferBy = "Buyer", OfferType = "OriginalOffer", OfferPrice = 431000,
                     EscrowPeriodDays = 21, DownPayment = 50000, InitialDepositToEscrow = "$5000", OfferDateTime = DateTime.UtcNow }));
-                var offers = (BuyerOfferViewModel)JobSteps.Find<Element>(JobSteps.Push(new BuyerOfferPage()), e => e.BindingContext is BuyerOfferViewModel).BindingContext;
-                var row = JobSteps.Wait(() => offers.BuyerOfferDataList.SingleOrDefault());
+                var offers = (BuyerOfferViewModel)Steps.Find<Element>(Steps.Push(new BuyerOfferPage()), e => e.BindingContext is BuyerOfferViewModel).BindingContext;
+                var row = Steps.Wait(() => offers.BuyerOfferDataList.SingleOrDefault());
                 Assert.Equal(("21", "No"), (row.EscrowPeriod, row.PreApproveLetter));
                 Assert.Contains("431,000", row.PurchasePrice);
                 Assert.Contains("431,000", AppFixture.Screen());
             }
             finally
             {
-                JobSteps.Reset();
+                Steps.Reset();
             }
         }
 
@@ -210,32 +210,32 @@ namespace RenneZo.Tests
         {
             try
             {
-                var email = JobSteps.Email("nearagent");
+                var email = Steps.Email("nearagent");
                 AppFixture.SignUp(email, "AGENT");
                 var agent = SQLClient<UserProfileRequest>.Instance.Get();
                 agent.Contact.Phone = "5125550100";
                 agent.Address = new Address { StreetAddress = "3 Gable Way", City = "Austin", StateProvince = "TX", ZipCode5 = "78718", Latitude = 30.30f, Longitude = -97.70f };
                 agent.AgentDetail = new AgentDetail { LicenseNumber = "TX-9" };
                 AppFixture.Run(DependencyService.Get<IUserService>().SaveUserProfile(agent));
-                JobSteps.Reset();
+                Steps.Reset();
                 app.Put("addresses", JobSteps.Address("40 Buyer Street", "Austin", "TX", "78718", 30.31, -97.71));
                 var map = JobSteps.Map();
-                var search = (AgentSearchViewModel)JobSteps.Do(() => map.AgentCommand.Execute(null)).BindingContext;
+                var search = (AgentSearchViewModel)Steps.Do(() => map.AgentCommand.Execute(null)).BindingContext;
                 search.City = "";
-                JobSteps.Do(() => search.SearchCommand.Execute(null));
-                Assert.Contains(string.Format(LocalizationResources.validateField, LocalizationResources.city), JobSteps.Alerts());
+                Steps.Do(() => search.SearchCommand.Execute(null));
+                Assert.Contains(string.Format(LocalizationResources.validateField, LocalizationResources.city), Steps.Alerts());
                 (search.Address, search.City, search.SelectedState, search.Zip) = ("40 Buyer Street", "Austin", "TX", "78718");
                 AppFixture.Pump(2000);
-                var results = JobSteps.Do(() => search.SearchCommand.Execute(null));
-                var found = JobSteps.Wait(() => ((AgentSearchListViewModel)results.BindingContext).VendorList.FirstOrDefault(v => v.Email == email));
+                var results = Steps.Do(() => search.SearchCommand.Execute(null));
+                var found = Steps.Wait(() => ((AgentSearchListViewModel)results.BindingContext).VendorList.FirstOrDefault(v => v.Email == email));
                 Assert.Equal("TX-9", found.LicenseNumber);
                 var list = results.FindByName<ListView>("listVendor");
-                var detail = JobSteps.Do(() => list.NotifyRowTapped(((AgentSearchListViewModel)results.BindingContext).VendorList.IndexOf(found)));
+                var detail = Steps.Do(() => list.NotifyRowTapped(((AgentSearchListViewModel)results.BindingContext).VendorList.IndexOf(found)));
                 Assert.Equal((email, "512-555-0100"), (((VendorDetailViewModel)detail.BindingContext).Email, ((VendorDetailViewModel)detail.BindingContext).Contact));
             }
             finally
             {
-                JobSteps.Reset();
+                Steps.Reset();
             }
         }
     }

@@ -36,14 +36,14 @@ namespace RenneZo.Tests
                 var saved = AppFixture.Run(DependencyService.Get<IPropertyService>().GetPropertyByUserId(Settings.LoggedInUserId, propertyId));
                 Assert.Equal((Settings.LoggedInUserId, "7 QUILLFEATHER LANE", 30.27), (saved.OwnerId, saved.Address.StreetAddress.ToUpper(), Math.Round((double)saved.Address.Latitude, 2)));
                 AppFixture.Run(AppFixture.Navigation.PopAsync());
-                var page = (MyPropertyPage)JobSteps.Settle();
+                var page = (MyPropertyPage)Steps.Settle();
                 page.FindByName<Entry>("edtCity").Text = "";
-                JobSteps.Do(() => ((MyPropertyViewModel)page.BindingContext).SaveCommand.Execute(null));
-                Assert.Contains(string.Format(LocalizationResources.validateField, LocalizationResources.city), JobSteps.Alerts());
+                Steps.Do(() => ((MyPropertyViewModel)page.BindingContext).SaveCommand.Execute(null));
+                Assert.Contains(string.Format(LocalizationResources.validateField, LocalizationResources.city), Steps.Alerts());
             }
             finally
             {
-                JobSteps.Reset();
+                Steps.Reset();
             }
         }
 
@@ -54,19 +54,19 @@ namespace RenneZo.Tests
             try
             {
                 var propertyId = JobSteps.SellerWithHome(app, "Bramblecote", "78720");
-                var page = JobSteps.Push(new HomeDetailPage());
+                var page = Steps.Push(new HomeDetailPage());
                 var house = ((HomeDetailViewModel)page.BindingContext)._house;
                 Assert.Equal(("3", "1800"), (house.BedRooms, house.FinishSquareFeet));
                 (house.BedRooms, house.HomeType) = ("4", "Townhouse");
-                JobSteps.Do(() => house.SaveCommand.Execute(null));
-                Assert.Contains(LocalizationResources.saveSuccessMsg, JobSteps.Alerts());
-                JobSteps.Top<HomeValuePage>();
+                Steps.Do(() => house.SaveCommand.Execute(null));
+                Assert.Contains(LocalizationResources.saveSuccessMsg, Steps.Alerts());
+                Steps.Top<HomeValuePage>();
                 var saved = AppFixture.Run(DependencyService.Get<IPropertyService>().GetPropertyByUserId(Settings.LoggedInUserId, propertyId));
                 Assert.Equal((4, "Townhouse", 1800), (saved.House.BedRooms, saved.House.HomeType, saved.House.FinishedSqFt));
             }
             finally
             {
-                JobSteps.Reset();
+                Steps.Reset();
             }
         }
 
@@ -81,21 +81,21 @@ namespace RenneZo.Tests
                     + $"\"House\":{{\"BedRooms\":3,\"Baths\":2,\"FinishedSqFt\":1750}},\"SoldPrice\":430000,\"SoldDate\":\"{DateTime.UtcNow.AddMonths(-1):o}\"}}");
                 var home = JobSteps.SellerWithHome(app, "Hollowmere", "78721");
                 app.Put("favm", $"{{\"ExternalPropertyId\":\"X{home}\",\"HighValue\":480000,\"CurrentAvm\":460000,\"LowValue\":440000}}");
-                var value = ((HomeValueViewModel)JobSteps.Push(new HomeValuePage()).BindingContext).ValueTab;
-                JobSteps.Wait(() => value.AVMItems.FirstOrDefault(i => i.Money.Contains("480,000")));
+                var value = ((HomeValueViewModel)Steps.Push(new HomeValuePage()).BindingContext).ValueTab;
+                Steps.Wait(() => value.AVMItems.FirstOrDefault(i => i.Money.Contains("480,000")));
                 Assert.Contains("460,000", value.AVMItems[1].Money);
                 value.MileRadius = "12";
-                JobSteps.Do(() => value.SearchCommand.Execute(null));
-                Assert.Contains(LocalizationResources.mileRadiusLmt, JobSteps.Alerts());
+                Steps.Do(() => value.SearchCommand.Execute(null));
+                Assert.Contains(LocalizationResources.mileRadiusLmt, Steps.Alerts());
                 (value.MileRadius, value.NumberOfBedrooms, value.NumberOfBaths) = ("5", "3", "2");
-                JobSteps.Do(() => value.SearchCommand.Execute(null));
-                JobSteps.Wait(() => value.SoldPropertyNumber == "1" ? value : null);
+                Steps.Do(() => value.SearchCommand.Execute(null));
+                Steps.Wait(() => value.SoldPropertyNumber == "1" ? value : null);
                 Assert.Contains("430,000", value.MapPins.Single().Price);
-                Assert.IsType<HomeValueMapViewPage>(JobSteps.Do(() => value.SoldPropertyCommand.Execute(null)));
+                Assert.IsType<HomeValueMapViewPage>(Steps.Do(() => value.SoldPropertyCommand.Execute(null)));
             }
             finally
             {
-                JobSteps.Reset();
+                Steps.Reset();
             }
         }
 
@@ -109,14 +109,14 @@ namespace RenneZo.Tests
                 var photo = Configuration.FileStorageUrl + "photos-videos/photos/front.jpg";
                 AppFixture.Run(DependencyService.Get<IPreListingServices>().SavePhotosVideos(new PhotosAndVideos { OwnerId = Settings.LoggedInUserId, PropertyId = propertyId,
                     ListingId = Settings.PropertyDetail.ListingId, PhotoUrls = new List<string> { photo }, VideoUrls = new List<VideoDetails> { new VideoDetails { VideoUrl = photo + ".mp4", ThumbnailUrl = photo } } }));
-                var tabs = ((UploadPhotosVideosViewModel)JobSteps.Push(new PhotosVideoSelectionPage(ParentTab.MyHome)).BindingContext).PhotosVideoCarouselData;
-                JobSteps.Wait(() => tabs[0].AllTabViewModel.PhotosVideosSelectionData.Count == 2 ? tabs : null);
+                var tabs = ((UploadPhotosVideosViewModel)Steps.Push(new PhotosVideoSelectionPage(ParentTab.MyHome)).BindingContext).PhotosVideoCarouselData;
+                Steps.Wait(() => tabs[0].AllTabViewModel.PhotosVideosSelectionData.Count == 2 ? tabs : null);
                 Assert.Equal(photo, tabs[1].PhotosTabViewModel.PhotosSelectionData.Single().ThumbnailUrl);
                 Assert.Equal(photo + ".mp4", tabs[2].VideosTabViewModel.VideosSelectionData.Single().VideoUrl);
             }
             finally
             {
-                JobSteps.Reset();
+                Steps.Reset();
             }
         }
 
@@ -128,19 +128,19 @@ namespace RenneZo.Tests
             try
             {
                 var propertyId = JobSteps.SellerWithHome(app, "Cindervale", "78723");
-                var page = JobSteps.Push(new PhotosVideoPage());
+                var page = Steps.Push(new PhotosVideoPage());
                 var vm = (PhotosVideoViewModel)page.BindingContext;
-                JobSteps.Do(() => vm.NextCommand.Execute(null));
+                Steps.Do(() => vm.NextCommand.Execute(null));
                 Assert.Contains(LocalizationResources.photographerRequestMsg, AppFixture.Screen());
                 Assert.Contains(propertyId, app.Get("photographer"));
                 AppFixture.Run(AppFixture.Navigation.PopAsync());
                 page.FindByName<ListView>("listPhotosVideo").SelectedItem = vm.PhotosVideoData[1];
-                JobSteps.Do(() => vm.NextCommand.Execute(null));
-                JobSteps.Top<PhotosVideoSelectionPage>();
+                Steps.Do(() => vm.NextCommand.Execute(null));
+                Steps.Top<PhotosVideoSelectionPage>();
             }
             finally
             {
-                JobSteps.Reset();
+                Steps.Reset();
             }
         }
 
@@ -152,23 +152,23 @@ namespace RenneZo.Tests
             {
                 var agents = new[] { 30.28, 30.29 }.Select(lat =>
                 {
-                    var id = AppFixture.SignUp(JobSteps.Email("listagent"), "AGENT");
+                    var id = AppFixture.SignUp(Steps.Email("listagent"), "AGENT");
                     var profile = SQLClient<UserProfileRequest>.Instance.Get();
                     profile.Address = new Address { StreetAddress = "1 Agent Alley", City = "Austin", StateProvince = "TX", ZipCode5 = "78724", Latitude = (float)lat, Longitude = -97.74f };
                     AppFixture.Run(DependencyService.Get<IUserService>().SaveUserProfile(profile));
-                    JobSteps.Reset();
+                    Steps.Reset();
                     return id;
                 }).ToList();
                 JobSteps.SellerWithHome(app, "Kestrelholm", "78724");
-                var page = JobSteps.Push(new EngageAgentPage(EngageAgentType.SELLER));
+                var page = Steps.Push(new EngageAgentPage(EngageAgentType.SELLER));
                 var vm = (EngageAgentViewModel)page.BindingContext;
-                JobSteps.Wait(() => agents.All(a => vm.AgentList.Any(x => x.Id == a)) ? vm : null);
-                Button Of(string name, string id) => JobSteps.Find<Button>(page.FindByName<ListView>("listVerification"), b => b.AutomationId == name && b.ClassId == id);
-                agents.ForEach(a => JobSteps.Click(Of("btnSelect", a)));
-                JobSteps.Click(Of("btnAssign", agents[0]));
-                JobSteps.Click(Of("btnAssign", agents[1]));
-                Assert.Contains(LocalizationResources.agentsalready, JobSteps.Alerts());
-                JobSteps.Do(() => vm.SubmitCommand.Execute(null));
+                Steps.Wait(() => agents.All(a => vm.AgentList.Any(x => x.Id == a)) ? vm : null);
+                Button Of(string name, string id) => Steps.Find<Button>(page.FindByName<ListView>("listVerification"), b => b.AutomationId == name && b.ClassId == id);
+                agents.ForEach(a => Steps.Click(Of("btnSelect", a)));
+                Steps.Click(Of("btnAssign", agents[0]));
+                Steps.Click(Of("btnAssign", agents[1]));
+                Assert.Contains(LocalizationResources.agentsalready, Steps.Alerts());
+                Steps.Do(() => vm.SubmitCommand.Execute(null));
                 Assert.Contains(LocalizationResources.agentAssignMsg, AppFixture.Screen());
                 Assert.Equal(agents[0], Settings.PropertyDetail.AgentId);
                 var stored = app.Get("userAgents");
@@ -177,7 +177,7 @@ namespace RenneZo.Tests
             }
             finally
             {
-                JobSteps.Reset();
+                Steps.Reset();
             }
         }
 
@@ -188,20 +188,20 @@ namespace RenneZo.Tests
             try
             {
                 JobSteps.SellerWithHome(app, "Gorseway", "78725");
-                var vm = (EngageAgentListingViewModel)JobSteps.Push(new EngageAgentListingPage(EngageAgentType.SELLER)).BindingContext;
-                Assert.IsType<EngageAgentInfomationPage>(JobSteps.Do(() => vm.NextCommand.Execute(null)));
+                var vm = (EngageAgentListingViewModel)Steps.Push(new EngageAgentListingPage(EngageAgentType.SELLER)).BindingContext;
+                Assert.IsType<EngageAgentInfomationPage>(Steps.Do(() => vm.NextCommand.Execute(null)));
                 (vm.Name, vm.EmailAddress, vm.Phone) = ("Own Agent", "own-agent", "512-555-0123");
-                JobSteps.Do(() => vm.OwnAgentNextCommand.Execute(null));
-                Assert.Contains(LocalizationResources.emailValidation, JobSteps.Alerts());
-                var email = JobSteps.Email("own");
+                Steps.Do(() => vm.OwnAgentNextCommand.Execute(null));
+                Assert.Contains(LocalizationResources.emailValidation, Steps.Alerts());
+                var email = Steps.Email("own");
                 vm.EmailAddress = email;
-                JobSteps.Do(() => vm.OwnAgentNextCommand.Execute(null));
+                Steps.Do(() => vm.OwnAgentNextCommand.Execute(null));
                 Assert.Contains(LocalizationResources.agentsuccessfullynotified, AppFixture.Screen());
                 Assert.Contains("\"To\":\"" + email.ToUpper(), app.Get("outbox"));
             }
             finally
             {
-                JobSteps.Reset();
+                Steps.Reset();
             }
         }
 
@@ -211,32 +211,32 @@ namespace RenneZo.Tests
         {
             try
             {
-                var seller = JobSteps.Email("seller");
+                var seller = Steps.Email("seller");
                 var home = JobSteps.Listing(app, "Saltmarsh", "78727", seller);
                 JobSteps.FindHome("saltmarsh");
                 var offerId = AppFixture.Run(DependencyService.Get<IOffersService>().SaveOffer(new OfferDetailsRequest { ListingId = home.ListingId,
                     PropertyId = home.PropertyId, BuyerId = Settings.LoggedInUserId, SellerId = home.OwnerId, OfferBy = "Buyer", OfferType = "OriginalOffer",
                     OfferPrice = 431000, EscrowPeriodDays = 21, InitialDepositToEscrow = "$5000", DownPayment = 86000, FirstLoanAmount = 345000,
                     BalanceDueAtClosing = 81000, Financing = "Cash", OtherTerms = "As is", OfferDateTime = DateTime.UtcNow }));
-                JobSteps.Reset();
+                Steps.Reset();
                 JobSteps.LogIn(seller);
                 JobSteps.SaveHome("Saltmarsh", "78727");
-                var grid = JobSteps.Find<SfDataGrid>(JobSteps.Push(new OfferPage()));
-                var row = JobSteps.Wait(() => (grid.Content as StackLayout)?.Children.Skip(1).Cast<StackLayout>().FirstOrDefault(r => ((OfferDetailsModel)r.BindingContext).Id == offerId));
-                var overview = (OfferOverViewViewModel)JobSteps.Do(() => JobSteps.Tap(row.Children[0])).BindingContext;
-                JobSteps.Wait(() => overview.PurchasePrice);
+                var grid = Steps.Find<SfDataGrid>(Steps.Push(new OfferPage()));
+                var row = Steps.Wait(() => (grid.Content as StackLayout)?.Children.Skip(1).Cast<StackLayout>().FirstOrDefault(r => ((OfferDetailsModel)r.BindingContext).Id == offerId));
+                var overview = (OfferOverViewViewModel)Steps.Do(() => Steps.Tap(row.Children[0])).BindingContext;
+                Steps.Wait(() => overview.PurchasePrice);
                 Assert.Contains("431,000", overview.PurchasePrice);
-                Assert.IsType<CounterOfferPage>(JobSteps.Do(() => overview.CounterOfferCommand.Execute(null)));
+                Assert.IsType<CounterOfferPage>(Steps.Do(() => overview.CounterOfferCommand.Execute(null)));
                 overview.PurchasePrice = "$445,000";
-                JobSteps.Do(() => overview.SendCounterOfferCommand.Execute(null));
-                Assert.Contains(LocalizationResources.offerSaveMsg, JobSteps.Alerts());
+                Steps.Do(() => overview.SendCounterOfferCommand.Execute(null));
+                Assert.Contains(LocalizationResources.offerSaveMsg, Steps.Alerts());
                 Assert.IsType<OfferOverViewPage>(AppFixture.CurrentPage);
                 var thread = AppFixture.Run(DependencyService.Get<IOffersService>().GetOffers(home.ListingId, home.PropertyId, Settings.LoggedInUserId, "SELLER"));
                 Assert.Contains(thread, o => o.OfferType == "CounterOffer" && o.OfferPrice == 445000 && o.OriginalOfferId == offerId && o.OfferBy == "SELLER");
             }
             finally
             {
-                JobSteps.Reset();
+                Steps.Reset();
             }
         }
 
@@ -248,18 +248,18 @@ namespace RenneZo.Tests
             {
                 JobSteps.SellerWithHome(app, "Ravenscar", "78728");
                 AppFixture.Run(AppFixture.Navigation.PopToRootAsync());
-                JobSteps.Do(() => JobSteps.Start().HomeOwnerCommand.Execute(null));
-                var document = (BuyerOfferDetailViewModel)JobSteps.Push(new BuyerOfferDetailPage()).BindingContext;
+                Steps.Do(() => Steps.Start().HomeOwnerCommand.Execute(null));
+                var document = (BuyerOfferDetailViewModel)Steps.Push(new BuyerOfferDetailPage()).BindingContext;
                 Assert.True(document.IsSignInVisible);
-                var sign = (ESignatureViewModel)JobSteps.Do(() => document.SignCommand.Execute(null)).BindingContext;
-                JobSteps.Do(() => sign.SubmitCommand.Execute(null));
+                var sign = (ESignatureViewModel)Steps.Do(() => document.SignCommand.Execute(null)).BindingContext;
+                Steps.Do(() => sign.SubmitCommand.Execute(null));
                 Assert.Contains("Thank you for using Meltavan.", AppFixture.Screen());
-                var again = (BuyerOfferDetailViewModel)JobSteps.Push(new BuyerOfferDetailPage()).BindingContext;
-                JobSteps.Wait(() => again.IsSignInVisible ? null : again);
+                var again = (BuyerOfferDetailViewModel)Steps.Push(new BuyerOfferDetailPage()).BindingContext;
+                Steps.Wait(() => again.IsSignInVisible ? null : again);
             }
             finally
             {
-                JobSteps.Reset();
+                Steps.Reset();
             }
         }
 
@@ -271,15 +271,15 @@ namespace RenneZo.Tests
             {
                 JobSteps.SellerWithHome(app, "Wyvernlea", "78729");
                 AppFixture.Run(AppFixture.Navigation.PopToRootAsync());
-                var start = JobSteps.Settle();
-                JobSteps.Tap(JobSteps.Find<StackLayout>((Element)((CustomPage)start).SlideMenu, r => r.ClassId == LocalizationResources.activity && r.GestureRecognizers.Count > 0));
-                var log = (ActivitiesLogViewModel)JobSteps.Find<Element>(JobSteps.Top<ActivitiesLogPage>(), e => e.BindingContext is ActivitiesLogViewModel).BindingContext;
-                var row = JobSteps.Wait(() => log.ActivityLogList.FirstOrDefault());
+                var start = Steps.Settle();
+                Steps.Tap(Steps.Find<StackLayout>((Element)((CustomPage)start).SlideMenu, r => r.ClassId == LocalizationResources.activity && r.GestureRecognizers.Count > 0));
+                var log = (ActivitiesLogViewModel)Steps.Find<Element>(Steps.Top<ActivitiesLogPage>(), e => e.BindingContext is ActivitiesLogViewModel).BindingContext;
+                var row = Steps.Wait(() => log.ActivityLogList.FirstOrDefault());
                 Assert.Equal(("Added or updated a property", "SELLER"), (row.Activity, row.MyRole));
             }
             finally
             {
-                JobSteps.Reset();
+                Steps.Reset();
             }
         }
     }
