@@ -22,7 +22,7 @@ namespace Xamarin.Forms.Platform.Android
             }
             foreach (var dialog in Dialogs)
             {
-                text.Append(dialog.Kind).Append(string.IsNullOrEmpty(dialog.Title) ? "" : " Title=\"" + dialog.Title + "\"").Append(dialog.Message == null ? "" : " Text=\"" + dialog.Message + "\"").AppendLine();
+                text.Append(dialog.Kind).Append(string.IsNullOrEmpty(dialog.Title) ? "" : " Title=\"" + dialog.Title + "\"").Append(string.IsNullOrEmpty(dialog.Message) ? "" : " Text=\"" + dialog.Message + "\"").AppendLine();
                 foreach (var button in dialog.Buttons)
                 {
                     text.Append("  Button Text=\"").Append(button).Append('"').AppendLine();

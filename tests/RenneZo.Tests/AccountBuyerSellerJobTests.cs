@@ -135,15 +135,22 @@ namespace RenneZo.Tests
         {
             try
             {
-                AppFixture.SignUp(Steps.Email("out"));
-                var start = Steps.Settle();
+                var email = Steps.Email("out");
+                AppFixture.SignUp(email);
+                AppFixture.LogOut();
+                Steps.LogIn(email);
+                AppFixture.Pump(1000);
+                Steps.Settle();
+                var start = AppFixture.Navigation.RootPage;
                 var label = start.FindByName<Label>("btnLogin");
                 Assert.Equal(LocalizationResources.logout, label.Text);
-                Steps.Accept = false;
-                Steps.Tap(label);
-                Assert.Contains("Are you sure you want to logout?", Steps.Alerts());
+                PageDriver.Tap(label);
+                AppFixture.Pump();
+                Assert.EndsWith("AlertDialog Title=\"Are you sure you want to logout?\"\n  Button Text=\"" + LocalizationResources.yes + "\"\n  Button Text=\"" + LocalizationResources.no + "\"\n", AppFixture.Screen());
+                Xamarin.Forms.Platform.Android.Platform.PressDialogButton(LocalizationResources.no);
+                AppFixture.Pump();
                 Assert.True(Settings.IsLoggedIn);
-                Steps.Accept = true;
+                Assert.DoesNotContain("AlertDialog", AppFixture.Screen());
                 Steps.Tap(label);
                 Assert.False(Settings.IsLoggedIn);
                 Assert.Equal(LocalizationResources.clickHereLogin, Steps.Settle().FindByName<Label>("btnLogin").Text);

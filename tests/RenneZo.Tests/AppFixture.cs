@@ -18,6 +18,7 @@ using Xunit;
 using Button = Xamarin.Forms.Button;
 using Dialog = Xamarin.Forms.Platform.Android.Dialog;
 using Platform = Xamarin.Forms.Platform.Android.Platform;
+using PreRegistrationPage = RenneZo.Mobile.PreRegistrationPage;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
@@ -91,7 +92,14 @@ namespace RenneZo.Tests
 
         public const string Password = "Secret#123";
 
-        public static void LogOut() => Utility.ClearAllData();
+        /// <summary>Logs out as the start page's Logout does: the data cleared, a new start page shown.</summary>
+        public static void LogOut()
+        {
+            Utility.ClearAllData();
+            App.SetAppThemeResourse();
+            Application.Current.MainPage = new NavigationPage(new PreRegistrationPage());
+            Pump();
+        }
 
         public void Dispose()
         {
@@ -112,7 +120,11 @@ namespace RenneZo.Tests
         /// <summary>Whether an alert is answered with its accept button (else with cancel).</summary>
         public static bool Accept = true;
 
-        public static void Begin() => Settle();
+        public static void Begin()
+        {
+            Settle();
+            Alerts();
+        }
 
         /// <summary>Leaves the app at the start page, logged out.</summary>
         public static void End() => Reset();
@@ -246,8 +258,8 @@ namespace RenneZo.Tests
                 AppFixture.Run(Application.Current.MainPage.Navigation.PopModalAsync());
             }
             AppFixture.Run(AppFixture.Navigation.PopToRootAsync());
-            Settle();
             AppFixture.LogOut();
+            Settle();
             Settings.SelectedRole = Roles.None;
             Alerts();
         }

@@ -56,7 +56,7 @@ namespace RenneZo.Tests
         [Fact]
         public void InvoiceFormAddsMaskedItemsAndReviewsThemOnTheSellerInvoicePage()
         {
-            var alerts = WatchAlerts(this);
+            Steps.Begin();
             try
             {
                 AppFixture.SignUp("tpage-vendor-" + Guid.NewGuid() + "@example.com", "VENDOR");
@@ -71,8 +71,8 @@ namespace RenneZo.Tests
                 Assert.Contains("Carl Client", Texts(page));
 
                 var add = Find<Button>(page, "btnAddItems");
-                ((IButtonController)add).SendClicked();
-                Assert.Equal(string.Format(LocalizationResources.validateField, LocalizationResources.title), alerts.Single());
+                Steps.Click(add);
+                Assert.EndsWith(string.Format(LocalizationResources.validateField, LocalizationResources.title), Steps.Alerts());
                 Type(Find<Entry>(page, "txtTitle"), "Paint");
                 Type(Find<Entry>(page, "txtQuantity"), "1200");
                 Type(Find<Entry>(page, "txtUnitAmount"), "15");
@@ -103,9 +103,7 @@ namespace RenneZo.Tests
             }
             finally
             {
-                StopAlerts(this);
-                AppFixture.Run(AppFixture.Navigation.PopToRootAsync());
-                AppFixture.LogOut();
+                Steps.End();
             }
         }
 
@@ -177,17 +175,15 @@ namespace RenneZo.Tests
         }
     }
 
-    // Drives pages as the Android host (a shown page appears) and a user (typing, taps, alerts) do.
+    // Drives pages as a user does (typing, taps); a shown page is pushed.
     internal static class PageDriver
     {
         public static void Show(Page page)
         {
             if (AppFixture.CurrentPage != page)
             {
-                AppFixture.Run(AppFixture.Navigation.PushAsync(page));
+                Steps.Push(page);
             }
-            ((IPageController)page).SendAppearing();
-            AppFixture.Pump();
         }
 
         public static IEnumerable<Element> Tree(Element element) => new[] { element }.Concat(((IElementController)element).LogicalChildren.SelectMany(Tree));
@@ -205,24 +201,6 @@ namespace RenneZo.Tests
             {
                 field.Text += key;
             }
-        }
-
-        public static List<string> WatchAlerts(object subscriber)
-        {
-            Application.Current.MainPage.IsPlatformEnabled = true;
-            var alerts = new List<string>();
-            MessagingCenter.Subscribe<Page, Xamarin.Forms.Internals.AlertArguments>(subscriber, "Xamarin.SendAlert", (p, a) =>
-            {
-                alerts.Add(a.Message);
-                a.SetResult(true);
-            });
-            return alerts;
-        }
-
-        public static void StopAlerts(object subscriber)
-        {
-            MessagingCenter.Unsubscribe<Page, Xamarin.Forms.Internals.AlertArguments>(subscriber, "Xamarin.SendAlert");
-            Application.Current.MainPage.IsPlatformEnabled = false;
         }
 
         public static void Tap(View view)

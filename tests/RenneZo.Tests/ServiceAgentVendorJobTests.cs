@@ -251,7 +251,7 @@ namespace RenneZo.Tests
             Assert.Contains(inspectorId, ordered.S("SelectedVendorIds"));
         }
 
-        // J36: a past slot is refused; a future free slot of the vendor is booked with a description.
+        // J36: a past slot is refused; a future free slot of the vendor is booked with a description; Continue returns to the calendar.
         [Fact]
         public void AnAppointmentIsBookedInAVendorsFutureSlot()
         {
@@ -270,6 +270,7 @@ namespace RenneZo.Tests
             foreach (var (_, d) in slots)
             {
                 Steps.Do(() => schedule.SelectedDate = d);
+                Steps.Pause();
                 Steps.Tap(Steps.Find<Label>(schedule, l => l.Text == "10:00 Available"));
             }
             Assert.Contains("Please select future Date and Time", Steps.Alerts());
@@ -281,6 +282,8 @@ namespace RenneZo.Tests
             Steps.Run(booking.ScheduleEventCommand);
             Steps.Top<EventConfirmationPage>();
             Assert.Equal(sellerId, Steps.Stored(app, "events", e => e.S("Id") == slots[1].id).S("BookedUserId"));
+            Steps.Run(Steps.Vm<EventConfirmationViewModel>().ContinueCommand);
+            Assert.IsType<CommonCalendarPage>(Steps.Settle());
         }
 
         // J55: invite someone as an agent; the confirmation shows the invite code and "You have invited" lists them.

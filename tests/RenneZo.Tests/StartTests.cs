@@ -37,6 +37,26 @@ namespace RenneZo.Tests
             AppFixture.LogOut();
         }
 
+        // The host's back button: with a modal page open it closes the modal, not the page under it.
+        [Fact]
+        public void BackClosesTheOpenModalPage()
+        {
+            Steps.Begin();
+            try
+            {
+                var page = Steps.Push(new FAQPage());
+                Steps.Do(() => AppFixture.Run(AppFixture.Navigation.Navigation.PushModalAsync(new LoginPage())));
+                Assert.IsType<LoginPage>(Steps.Settle());
+                Steps.Do(app.Activity.OnBackPressed);
+                Assert.Empty(AppFixture.Navigation.Navigation.ModalStack);
+                Assert.Same(page, Steps.Settle());
+            }
+            finally
+            {
+                Steps.End();
+            }
+        }
+
         [Fact]
         public void DeviceServicesResolveThroughDependencyService()
         {

@@ -18,49 +18,18 @@ namespace RenneZo.Tests
     public partial class ViewModelTestsA : IDisposable
     {
         private readonly AppFixture app;
-        private readonly List<string> alerts = new List<string>();
-        private bool answer = true;
 
         public ViewModelTestsA(AppFixture app)
         {
             this.app = app;
-            MessagingCenter.Subscribe<Page, AlertArguments>(this, "Xamarin.SendAlert", (p, a) => { alerts.Add(a.Message); a.SetResult(answer); });
+            Steps.Begin();
         }
 
-        public void Dispose()
-        {
-            MessagingCenter.Unsubscribe<Page, AlertArguments>(this, "Xamarin.SendAlert");
-            AppFixture.Run(AppFixture.Navigation.PopToRootAsync());
-            AppFixture.LogOut();
-            Settings.SelectedRole = Roles.None;
-        }
+        public void Dispose() => Steps.End();
 
         private static string NewEmail() => "vma" + Guid.NewGuid().ToString("N").Substring(0, 10) + "@example.com";
 
-        // As on a device, the page on screen is platform-enabled (its alerts show) and has appeared.
-        private static T Show<T>(T page) where T : Page
-        {
-            Act(() => AppFixture.Run(AppFixture.Navigation.PushAsync(page)));
-            Act(page.SendAppearing);
-            return page;
-        }
-
-        private static void Act(Action action)
-        {
-            Application.Current.MainPage.IsPlatformEnabled = true;
-            action();
-            AppFixture.Pump();
-        }
-
-        private static void Do(ICommand command) => Act(() => command.Execute(null));
-
-        private static void Click(Button button) => Act(((IButtonController)button).SendClicked);
-
-        private static void Tap(View view) => Act(() => view.GestureRecognizers.OfType<TapGestureRecognizer>().First().SendTapped(view));
-
-        private static T View<T>(Element root, string automationId) where T : Element => All(root).OfType<T>().First(v => v.AutomationId == automationId);
-
-        private static IEnumerable<Element> All(Element e) => new[] { e }.Concat(((IElementController)e).LogicalChildren.SelectMany(All));
+        private static T View<T>(Element root, string automationId) where T : Element => Steps.All(root).OfType<T>().First(v => v.AutomationId == automationId);
 
         // J02 log in (LoginViewModel): empty fields and a wrong password are refused; the right one logs in at a new root.
         [Fact]
@@ -69,26 +38,26 @@ namespace RenneZo.Tests
             var email = NewEmail();
             AppFixture.SignUp(email);
             AppFixture.LogOut();
-            Tap(AppFixture.Navigation.RootPage.FindByName<Label>("btnLogin"));
+            Steps.Tap(AppFixture.Navigation.RootPage.FindByName<Label>("btnLogin"));
             var page = Assert.IsType<LoginPage>(AppFixture.CurrentPage);
             var user = View<Entry>(page, "txtUserName");
             var password = View<Entry>(page, "txtPwd");
             var login = View<Button>(page, "btnLogin");
             user.Text = "";
             password.Text = AppFixture.Password;
-            Click(login);
-            Assert.Equal("Please enter username.", alerts.Last());
+            Steps.Click(login);
+            Assert.EndsWith("Please enter username.", Steps.Alerts());
             user.Text = email;
             password.Text = "";
-            Click(login);
-            Assert.Equal("Please enter password.", alerts.Last());
+            Steps.Click(login);
+            Assert.EndsWith("Please enter password.", Steps.Alerts());
             password.Text = "Wrong#123";
-            Click(login);
-            Assert.Equal("Invalid username or password.", alerts.Last());
+            Steps.Click(login);
+            Assert.EndsWith("Invalid username or password.", Steps.Alerts());
             Assert.False(Settings.IsLoggedIn);
             Assert.Same(page, AppFixture.CurrentPage);
             password.Text = AppFixture.Password;
-            Click(login);
+            Steps.Click(login);
             Assert.True(Settings.IsLoggedIn);
             Assert.Equal(email, Settings.LoggedInUserDetails.Contact.Email);
             Assert.IsType<PreRegistrationPage>(Assert.Single(AppFixture.Navigation.Navigation.NavigationStack));
@@ -103,20 +72,20 @@ namespace RenneZo.Tests
             var invitee = new MeltaVanInvite { InvitedFirstName = "Ina", InvitedLastName = "Vited", InvitedContact = new Contact { Email = invited } };
             var code = AppFixture.Run(DependencyService.Get<IInviteOthers>().SendMeltaVanInvite(new MeltaVanInviteDTO { InvitorUserId = Settings.LoggedInUserId, Invitees = new List<MeltaVanInvite> { invitee } }));
             AppFixture.LogOut();
-            var login = Show(new LoginPage());
-            Tap(View<Label>(login, "lblSignUpNow"));
+            var login = Steps.Push(new LoginPage());
+            Steps.Tap(View<Label>(login, "lblSignUpNow"));
             var page = Assert.IsType<NewUserPage>(AppFixture.CurrentPage);
             page.FindByName<Entry>("authCode").Text = "NOSUCH";
-            Click(View<Button>(page, "btnNext"));
-            Assert.Equal("Please enter a valid invite code.", alerts.Last());
-            Tap(page.FindByName<View>("imCheck"));
+            Steps.Click(View<Button>(page, "btnNext"));
+            Assert.EndsWith("Please enter a valid invite code.", Steps.Alerts());
+            Steps.Tap(page.FindByName<View>("imCheck"));
             page.FindByName<Entry>("txtPhone").Text = "408555";
-            Click(View<Button>(page, "btnNext"));
-            Assert.Equal("Please enter a valid phone number.", alerts.Last());
+            Steps.Click(View<Button>(page, "btnNext"));
+            Assert.EndsWith("Please enter a valid phone number.", Steps.Alerts());
             Assert.Same(page, AppFixture.CurrentPage);
             page.FindByName<Entry>("txtPhone").Text = "";
             page.FindByName<Entry>("authCode").Text = code;
-            Click(View<Button>(page, "btnNext"));
+            Steps.Click(View<Button>(page, "btnNext"));
             var form = (RegistrationNewViewModel)Assert.IsType<RegistrationNewPage>(AppFixture.CurrentPage).BindingContext;
             Assert.Equal(invited, form.Email);
             Assert.Equal("Ina", form.FirstName);
@@ -127,22 +96,22 @@ namespace RenneZo.Tests
         public void RoleTilesSetTheRoleAndOpenItsStartPage()
         {
             var tiles = (PreRegistrationViewModel)AppFixture.Navigation.RootPage.BindingContext;
-            Do(tiles.BuyerCommand);
+            Steps.Run(tiles.BuyerCommand);
             Assert.Equal(Roles.BUYER, Settings.SelectedRole);
             Assert.IsType<ForSaleMapPage>(AppFixture.CurrentPage);
             AppFixture.Run(AppFixture.Navigation.PopToRootAsync());
-            Do(tiles.ProfessionalsCommand);
+            Steps.Run(tiles.ProfessionalsCommand);
             Assert.Equal(Roles.VENDOR, Settings.SelectedRole);
             Assert.IsType<HowitWorksRolePage>(AppFixture.CurrentPage);
             AppFixture.Run(AppFixture.Navigation.PopToRootAsync());
             var seller = AppFixture.SignUp(NewEmail());
-            Do(tiles.ProfessionalsCommand);
-            Assert.Equal("You are not Professional", alerts.Last());
+            Steps.Run(tiles.ProfessionalsCommand);
+            Assert.EndsWith("You are not Professional", Steps.Alerts());
             Assert.IsType<HowitWorksRolePage>(AppFixture.CurrentPage);
             AppFixture.Run(AppFixture.Navigation.PopToRootAsync());
             AppFixture.LogOut();
             var vendor = AppFixture.SignUp(NewEmail(), "VENDOR");
-            Do(tiles.ProfessionalsCommand);
+            Steps.Run(tiles.ProfessionalsCommand);
             Assert.IsType<VendorProfessionPage>(AppFixture.CurrentPage);
             Assert.Equal(vendor, Settings.ActivityByRoleModel.OwnerId);
             Assert.Equal(Roles.VENDOR, Settings.ActivityByRoleModel.ActivityByRole);
@@ -154,16 +123,16 @@ namespace RenneZo.Tests
         {
             var email = NewEmail();
             var id = AppFixture.SignUp(email);
-            var page = Show(new RegistrationPage(true));
+            var page = Steps.Push(new RegistrationPage(true));
             var form = (RegistrationViewModel)page.BindingContext;
             Assert.Equal(email, form.Email);
             View<Entry>(page, "txtFirstname").Text = "Renamed";
             View<Entry>(page, "txtPhone").Text = "408-555";
-            Do(form.NextCommand);
-            Assert.Equal("Please enter a valid phone number.", alerts.Last());
+            Steps.Run(form.NextCommand);
+            Assert.EndsWith("Please enter a valid phone number.", Steps.Alerts());
             View<Entry>(page, "txtPhone").Text = "408-555-0199";
-            Do(form.NextCommand);
-            Assert.Equal("Saved successfully.", alerts.Last());
+            Steps.Run(form.NextCommand);
+            Assert.EndsWith("Saved successfully.", Steps.Alerts());
             var saved = AppFixture.Run(DependencyService.Get<IUserService>().GetUserProfile(id));
             Assert.Equal("Renamed", saved.FirstName);
             Assert.Equal("4085550199", saved.Contact.Phone);
@@ -177,9 +146,9 @@ namespace RenneZo.Tests
             foreach (var (role, start) in new[] { (Roles.BUYER, typeof(ForSaleMapPage)), (Roles.AGENT, typeof(MyPropertyPage)) })
             {
                 Settings.SelectedRole = role;
-                Show(new NewUserPage("newuser"));
-                var page = Show(new RegistrationCompletedPage(new List<string> { "SELLER", "BUYER" }));
-                Do(((RegistrationCompletedViewModel)page.BindingContext).ContinueCommand);
+                Steps.Push(new NewUserPage("newuser"));
+                var page = Steps.Push(new RegistrationCompletedPage(new List<string> { "SELLER", "BUYER" }));
+                Steps.Run(((RegistrationCompletedViewModel)page.BindingContext).ContinueCommand);
                 Assert.Equal(new[] { typeof(PreRegistrationPage), start }, AppFixture.Navigation.Navigation.NavigationStack.Select(p => p.GetType()));
                 AppFixture.Run(AppFixture.Navigation.PopToRootAsync());
             }
@@ -191,14 +160,14 @@ namespace RenneZo.Tests
         public void AgreementsAreSignedOnceByALoggedInUser()
         {
             var root = AppFixture.Navigation.RootPage;
-            AgreementsPrivacyViewModel Open(string url, string title) => (AgreementsPrivacyViewModel)Show(new AgreementsPrivacyPage(root, url, title)).BindingContext;
+            AgreementsPrivacyViewModel Open(string url, string title) => (AgreementsPrivacyViewModel)Steps.Push(new AgreementsPrivacyPage(root, url, title)).BindingContext;
             Assert.False(Open(Configuration.AgreementsContentUrl, "Agreement").IsSignInVisible);
             var id = AppFixture.SignUp(NewEmail());
             Assert.False(Open(Configuration.CopyrightContentUrl, "CopyRight").IsSignInVisible);
             var agreements = Open(Configuration.AgreementsContentUrl, "Agreement");
             Assert.True(agreements.IsSignInVisible);
-            Do(agreements.SignCommand);
-            Assert.Equal("Saved successfully.", alerts.Last());
+            Steps.Run(agreements.SignCommand);
+            Assert.EndsWith("Saved successfully.", Steps.Alerts());
             Assert.False(agreements.IsSignInVisible);
             Assert.NotNull(AppFixture.Run(DependencyService.Get<IUserService>().GetUserProfile(id)).TermsSignedDate);
             Assert.False(Open(Configuration.AgreementsContentUrl, "Agreement").IsSignInVisible);
@@ -215,7 +184,7 @@ namespace RenneZo.Tests
             AppFixture.Run(sales.SaveCreditCardDetails(payment));
             payment.BankAccountDetails_DTO = new BankAccountDetails_DTO { BankAccountNumber = "000987654321" };
             AppFixture.Run(sales.SaveACHDetails(payment));
-            var page = Show(new FundingPage());
+            var page = Steps.Push(new FundingPage());
             var rows = ((FundingViewModel)page.BindingContext).PaymentData;
             Assert.Equal(new[] { "Credit Card", "ACH" }, rows.Select(r => r.NameOnCard));
             Assert.Equal(new[] { "xxxx1234", "xxxx4321" }, rows.Select(r => r.CardType));

@@ -25,10 +25,10 @@ namespace RenneZo.Tests
         public void FAQGroupsTheQuestionsByLetterPerTabAndSearches()
         {
             AppFixture.LogOut();
-            var page = Show(new FAQPage());
+            var page = Steps.Push(new FAQPage());
             var faq = (FAQViewModel)page.BindingContext;
             Assert.Equal(new[] { "A", "C", "E" }, faq.FAQList.Select(g => g.Title));
-            Click(All(page).OfType<Button>().First(b => b.Text == "FAQ"));
+            Steps.Click(Steps.All(page).OfType<Button>().First(b => b.Text == "FAQ"));
             Assert.Equal(new[] { "C1", "W2" }, faq.FAQList.Select(g => g.Title + g.Count));
             View<SearchBar>(page, "searchBar").Text = "OFFER";
             Assert.Equal("Can I withdraw an offer?", Assert.Single(Assert.Single(faq.FAQList)).Name);
@@ -40,13 +40,13 @@ namespace RenneZo.Tests
         {
             var cdn = Configuration.CdnBaseUrl;
             Settings.SelectedRole = Roles.SELLER;
-            var works = (HowItWorksViewModel)Show(new HowItWorksPage(true)).BindingContext;
+            var works = (HowItWorksViewModel)Steps.Push(new HowItWorksPage(true)).BindingContext;
             Assert.Equal(new[] { "Pre-Listing", "Listing" }, works.ImageData.Select(c => c.Title));
             works.ImageData[1].ItemClickCommand.Execute(null);
             Assert.Equal(cdn + "/videos/listing.mp4", works.VideoUrl);
             Assert.Equal("Go live", works.SubTitle);
             Settings.SelectedRole = Roles.None;
-            Assert.Equal(5, ((HowItWorksViewModel)Show(new HowItWorksPage(true)).BindingContext).ImageData.Count);
+            Assert.Equal(5, ((HowItWorksViewModel)Steps.Push(new HowItWorksPage(true)).BindingContext).ImageData.Count);
         }
 
         // J56 testimonials (TestimonialsViewModel): one card per cached testimonial with CDN addresses; the first shows, a tap shows another.
@@ -55,7 +55,7 @@ namespace RenneZo.Tests
         {
             var cdn = Configuration.CdnBaseUrl;
             AppFixture.Run(DependencyService.Get<IDataService>().GetTestimonial());
-            var said = (TestimonialsViewModel)Show(new TestimonialsPage()).BindingContext;
+            var said = (TestimonialsViewModel)Steps.Push(new TestimonialsPage()).BindingContext;
             Assert.Equal(new[] { cdn + "/images/maria.jpg", cdn + "/images/daniel.jpg" }, said.ImageData.Select(c => c.ButtonImage));
             Assert.Equal("Maria Lopez", said.Name);
             said.ImageData[1].ItemClickCommand.Execute(null);
@@ -69,15 +69,13 @@ namespace RenneZo.Tests
         {
             AppFixture.SignUp(NewEmail());
             NewListing();
-            var page = Show(new SellerChecklistPage());
+            var page = Steps.Push(new SellerChecklistPage());
             var list = (SellerChecklistViewModel)page.BindingContext;
             Assert.Equal(new[] { "Pre-Listing0/5", "Listing0/1", "Offers0/1" }, list.CheckList.Select(g => g.Title + g.SelectedCount));
             page.FindByName<ListView>("listView").NotifyRowTapped(0, 3);
             Assert.Equal("1/5", list.CheckList[0].SelectedCount);
-            AppFixture.Run(AppFixture.Navigation.PopAsync());
-            page.SendDisappearing();
-            AppFixture.Pump();
-            var again = (SellerChecklistViewModel)Show(new SellerChecklistPage()).BindingContext;
+            Steps.Do(() => AppFixture.Run(AppFixture.Navigation.PopAsync()));
+            var again = (SellerChecklistViewModel)Steps.Push(new SellerChecklistPage()).BindingContext;
             Assert.Equal("Signage", again.CheckList[0].Single(i => i.IsSelected).ItemName);
         }
 
@@ -87,27 +85,27 @@ namespace RenneZo.Tests
         {
             try
             {
-                var page = Show(new EFlyerPage(null, ParentTab.PreListing));
+                var page = Steps.Push(new EFlyerPage(null, ParentTab.PreListing));
                 var flyer = (EFlyerViewModel)page.BindingContext;
                 var save = View<Button>(page, "btnSave");
-                answer = false;
-                Click(save);
-                Assert.Equal("Please login first to access this area", alerts.Last());
-                answer = true;
+                Steps.Accept = false;
+                Steps.Click(save);
+                Assert.EndsWith("Please login first to access this area", Steps.Alerts());
+                Steps.Accept = true;
                 AppFixture.SignUp(NewEmail());
                 var (property, listing) = NewListing();
-                Click(save);
-                Assert.Equal("Please enter headline.", alerts.Last());
+                Steps.Click(save);
+                Assert.EndsWith("Please enter headline.", Steps.Alerts());
                 View<Entry>(page, "txtHeadline").Text = "Open house Sunday";
-                Click(save);
-                Assert.Equal("Select Photo", alerts.Last());
+                Steps.Click(save);
+                Assert.EndsWith("Select Photo", Steps.Alerts());
                 flyer.MainImage = "https://example.com/front.jpg";
                 View<Entry>(page, "txtContactnumber").Text = "408-555";
-                Click(save);
-                Assert.Equal("Please enter a valid contact number.", alerts.Last());
+                Steps.Click(save);
+                Assert.EndsWith("Please enter a valid contact number.", Steps.Alerts());
                 Assert.Same(page, AppFixture.CurrentPage);
                 View<Entry>(page, "txtContactnumber").Text = "408-555-0123";
-                Click(save);
+                Steps.Click(save);
                 Assert.True(Settings.IsEflyerPreview);
                 Assert.IsType<EFlyerCartPage>(AppFixture.CurrentPage);
                 var stored = Assert.Single(AppFixture.Run(DependencyService.Get<IPreListingServices>().GetEFlyerDetails(listing, property)));
@@ -129,7 +127,7 @@ namespace RenneZo.Tests
             var (property, listing) = NewListing();
             string Log(string service, string name, string date) => $"{{\"UserId\":\"{id}\",\"Service\":\"{service}\",\"ActivityName\":\"{name}\",\"ListingId\":\"{listing}\",\"PartitionKey\":\"{property}\",\"ActivityByRole\":\"SELLER\",\"ActivityDate\":\"{date}\"}}";
             app.Put("activityLog", "[" + Log("savesignage", "Ordered signage", "2024-03-01T10:00:00Z") + "," + Log("savelockbox", "Ordered a lockbox", "2024-05-01T10:00:00Z") + "]");
-            ActivitiesLogViewModel Grid(Page page) => All(Show(page)).Select(e => e.BindingContext).OfType<ActivitiesLogViewModel>().First();
+            ActivitiesLogViewModel Grid(Page page) => Steps.All(Steps.Push(page)).Select(e => e.BindingContext).OfType<ActivitiesLogViewModel>().First();
             Assert.Equal(new[] { "Ordered a lockbox", "Ordered signage" }, Grid(new ActivitiesLogPage(true)).ActivityLogList.Select(a => a.Activity));
             Assert.Equal(new[] { "Ordered signage" }, Grid(new ActivitiesLogBySellerCheckListPage(false, listing, "savesignage")).ActivityLogList.Select(a => a.Activity));
         }

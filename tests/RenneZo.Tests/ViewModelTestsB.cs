@@ -30,55 +30,28 @@ namespace RenneZo.Tests
 
         private static string Email(string name) => name + Guid.NewGuid().ToString("N").Substring(0, 8) + "@example.com";
 
-        private static void Show()
-        {
-            AppFixture.Pump(300);
-            foreach (var page in AppFixture.Navigation.Navigation.NavigationStack.Where(p => p != AppFixture.CurrentPage))
-            {
-                page.SendDisappearing();
-            }
-            AppFixture.CurrentPage.SendAppearing();
-            AppFixture.Pump(300);
-        }
+        private static void Show() => Steps.Settle();
 
-        private static T Push<T>(T page) where T : Page
-        {
-            AppFixture.Run(AppFixture.Navigation.PushAsync(page));
-            Show();
-            return page;
-        }
+        private static T Push<T>(T page) where T : Page => Steps.Push(page);
 
-        private static void Pop()
-        {
-            AppFixture.Run(AppFixture.Navigation.PopAsync());
-            Show();
-        }
+        private static void Pop() => Steps.Do(() => AppFixture.Run(AppFixture.Navigation.PopAsync()));
 
         private static T Vm<T>() => Assert.IsType<T>(AppFixture.CurrentPage.BindingContext);
 
-        private static void Do(ICommand command)
-        {
-            command.Execute(null);
-            Show();
-        }
+        private static void Do(ICommand command) => Steps.Run(command);
 
-        private static void Done()
-        {
-            AppFixture.Run(AppFixture.Navigation.PopToRootAsync());
-            AppFixture.LogOut();
-            Show();
-        }
+        private static void Done() => Steps.Reset();
 
         private static void Test(Action<Alerts> body)
         {
-            using var alerts = new Alerts();
+            Steps.Begin();
             try
             {
-                body(alerts);
+                body(new Alerts());
             }
             finally
             {
-                Done();
+                Steps.End();
             }
         }
 
@@ -116,35 +89,13 @@ namespace RenneZo.Tests
             Show();
         }
 
-        private sealed class Alerts : IDisposable
+        private sealed class Alerts
         {
-            private readonly List<string> shown = new List<string>();
-            private readonly List<string> dialogs = ((HeadlessUserDialogs)UserDialogs.Instance).Alerts;
-            private int seen;
-
-            public Alerts()
-            {
-                seen = dialogs.Count;
-                Application.Current.MainPage.IsPlatformEnabled = true;
-                MessagingCenter.Subscribe<Page, AlertArguments>(this, Page.AlertSignalName, (page, alert) => { shown.Add(alert.Message); alert.Result.TrySetResult(true); });
-            }
-
             public void Expect(string message)
             {
-                lock (dialogs)
-                {
-                    shown.AddRange(dialogs.Skip(seen));
-                    seen = dialogs.Count;
-                }
-                Assert.Equal(message == null ? 0 : 1, shown.Count);
+                var shown = Steps.Alerts().Split('\n', StringSplitOptions.RemoveEmptyEntries);
+                Assert.Equal(message == null ? 0 : 1, shown.Length);
                 Assert.All(shown, a => Assert.EndsWith(message, a));
-                shown.Clear();
-            }
-
-            public void Dispose()
-            {
-                MessagingCenter.Unsubscribe<Page, AlertArguments>(this, Page.AlertSignalName);
-                Application.Current.MainPage.IsPlatformEnabled = false;
             }
         }
 
