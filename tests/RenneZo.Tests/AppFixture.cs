@@ -180,7 +180,10 @@ namespace RenneZo.Tests
             {
                 Settle();
             }
-            Assert.True(found != null, AppFixture.CurrentPage + " shown, alerts: " + Alerts());
+            if (found == null)
+            {
+                Assert.Fail(AppFixture.CurrentPage + " shown, alerts: " + Alerts());
+            }
             return found;
         }
 
