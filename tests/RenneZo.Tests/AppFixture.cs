@@ -95,6 +95,7 @@ namespace RenneZo.Tests
         /// <summary>Logs out as the start page's Logout does: the data cleared, a new start page shown.</summary>
         public static void LogOut()
         {
+            Android.OS.Looper.RunPending();
             Utility.ClearAllData();
             App.SetAppThemeResourse();
             Application.Current.MainPage = new NavigationPage(new PreRegistrationPage());

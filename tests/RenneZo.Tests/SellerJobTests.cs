@@ -271,8 +271,10 @@ namespace RenneZo.Tests
             {
                 JobSteps.SellerWithHome(app, "Wyvernlea", "78729");
                 AppFixture.Run(AppFixture.Navigation.PopToRootAsync());
-                var start = Steps.Settle();
-                Steps.Tap(Steps.Find<StackLayout>((Element)((CustomPage)start).SlideMenu, r => r.ClassId == LocalizationResources.activity && r.GestureRecognizers.Count > 0));
+                var start = (CustomPage)Steps.Settle();
+                Steps.Do(start.ShowMenu);
+                Assert.Contains(LocalizationResources.activity, AppFixture.Screen());
+                Steps.Tap(Steps.Find<StackLayout>(start, r => r.ClassId == LocalizationResources.activity && r.GestureRecognizers.Count > 0));
                 var log = (ActivitiesLogViewModel)Steps.Find<Element>(Steps.Top<ActivitiesLogPage>(), e => e.BindingContext is ActivitiesLogViewModel).BindingContext;
                 var row = Steps.Wait(() => log.ActivityLogList.FirstOrDefault());
                 Assert.Equal(("Added or updated a property", "SELLER"), (row.Activity, row.MyRole));

@@ -135,8 +135,8 @@ namespace RenneZo.Tests
         public void TheKeeXpertDashboardShowsLastMonthsPayouts()
         {
             var month = DateTime.Now.AddMonths(-1);
-            var dashboard = KeeXpert(null, id => app.Put("payouts", $"{{\"UserId\":\"{id}\",\"Month\":\"{month.Month}\",\"Year\":\"{month.Year}\",\"TotalEarned\":\"1234\",\"TotalCommission\":\"56\"}}"));
-            Steps.Run(dashboard.GenealogyCommand);
+            KeeXpert(null, id => app.Put("payouts", $"{{\"UserId\":\"{id}\",\"Month\":\"{month.Month}\",\"Year\":\"{month.Year}\",\"TotalEarned\":\"1234\",\"TotalCommission\":\"56\"}}"));
+            Steps.Tap(Steps.Find<RoundButton>(AppFixture.CurrentPage, b => b.AutomationId == "rndBtnGenealogy"));
             Steps.Top<DirectSalesPage>();
             var payout = Steps.Vm<DirectSaleViewModel>().Pages[2].Payout;
             Steps.Run(payout.PreviousCommand);
@@ -148,7 +148,8 @@ namespace RenneZo.Tests
         [Fact]
         public void TheKeeXpertInvitesUsersToTheNetwork()
         {
-            Steps.Run(KeeXpert().InviteUsersCommand);
+            KeeXpert();
+            Steps.Tap(Steps.Find<RoundButton>(AppFixture.CurrentPage, b => b.AutomationId == "rndBtnInviteUser"));
             Steps.Click(Steps.Find<Button>(Steps.Top<InviteOthersRecipientsPage>(), b => b.AutomationId == "btnAddSelected"));
             Steps.Top<InviteOthersAdditionalRecipientsPage>();
             var vm = Steps.Vm<InviteOthersAdditionalRecipientsViewModel>();
@@ -187,7 +188,7 @@ namespace RenneZo.Tests
             Assert.Equal("12345678", Steps.Stored(app, "payoutAccounts", p => p.S("UserId") == id).S("BankAccountDetails_DTO.BankAccountNumber"));
         }
 
-        // L03: an expired, unpaid trial stops quoting, new invoices and the genealogy at the web payment page; once paid, quoting goes on.
+        // L03: an expired, unpaid trial stops quoting, new invoices and the genealogy at the web payment page; once paid, back in the app (resume), quoting goes on.
         [Fact]
         public void AnExpiredTrialWithoutPaymentStopsAtThePaymentPage()
         {
@@ -207,6 +208,10 @@ namespace RenneZo.Tests
             Assert.Contains("Please complete the payment processing", Steps.Alerts());
             Assert.IsType<VendorInvoicesPage>(AppFixture.CurrentPage);
             app.Put("payments", $"{{\"UserId\":\"{vendorId}\",\"TxnType\":\"VendorSignUp\"}}");
+            var device = new Android.App.Instrumentation();
+            device.CallActivityOnPause(app.Activity);
+            Steps.Do(() => device.CallActivityOnResume(app.Activity));
+            Assert.False(Settings.IsOpenWebPage);
             AppFixture.Run(AppFixture.Navigation.PopAsync());
             Steps.Run(request.CreateQuotes);
             Steps.Top<CreateQuotesPage>();

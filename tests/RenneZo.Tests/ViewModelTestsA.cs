@@ -150,9 +150,9 @@ namespace RenneZo.Tests
                 var page = Steps.Push(new RegistrationCompletedPage(new List<string> { "SELLER", "BUYER" }));
                 Steps.Run(((RegistrationCompletedViewModel)page.BindingContext).ContinueCommand);
                 Assert.Equal(new[] { typeof(PreRegistrationPage), start }, AppFixture.Navigation.Navigation.NavigationStack.Select(p => p.GetType()));
+                Assert.Equal(role == Roles.AGENT ? Roles.SELLER : role, Settings.SelectedRole);
                 AppFixture.Run(AppFixture.Navigation.PopToRootAsync());
             }
-            Assert.Equal(Roles.SELLER, Settings.SelectedRole);
         }
 
         // J56 agreements (AgreementsPrivacyViewModel): only a logged-in user who has not signed may sign; signing saves the date on the profile.
