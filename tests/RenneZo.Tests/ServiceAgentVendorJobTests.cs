@@ -15,171 +15,9 @@ using PreRegistrationPage = RenneZo.Mobile.PreRegistrationPage;
 
 namespace RenneZo.Tests
 {
-    /// <summary>
-    /// A user's hands and eyes on the headless device: page alerts are shown (and answered OK),
-    /// the page on top gets its appearing event, taps and clicks go to views, lists and grids.
-    /// </summary>
-    internal static class Steps
+    // The job steps of the service, agent and vendor tests.
+    internal static partial class Steps
     {
-        static readonly List<string> alerts = new List<string>();
-        static Page shown;
-
-        /// <summary>Starts showing alerts (answering OK) for one test.</summary>
-        public static void Begin()
-        {
-            MessagingCenter.Subscribe<Page, AlertArguments>(alerts, Page.AlertSignalName, (p, a) =>
-            {
-                lock (alerts)
-                {
-                    alerts.Add((a.Title + " " + a.Message).Trim());
-                }
-                a.SetResult(true);
-            });
-        }
-
-        /// <summary>Leaves the app at the start page, logged out, and stops answering alerts.</summary>
-        public static void End()
-        {
-            Reset();
-            MessagingCenter.Unsubscribe<Page, AlertArguments>(alerts, Page.AlertSignalName);
-        }
-
-        public static string Email(string name) => name + Guid.NewGuid().ToString("N").Substring(0, 10) + "@example.com";
-
-        /// <summary>The alerts shown since the last call (page alerts and the dialog stand-in's).</summary>
-        public static string Alerts()
-        {
-            var dialogs = ((HeadlessUserDialogs)UserDialogs.Instance).Alerts;
-            lock (alerts)
-            {
-                lock (dialogs)
-                {
-                    var text = string.Join("\n", alerts.Concat(dialogs));
-                    alerts.Clear();
-                    dialogs.Clear();
-                    return text;
-                }
-            }
-        }
-
-        public static Page Settle()
-        {
-            for (var i = 0; i < 10; i++)
-            {
-                var main = Application.Current.MainPage;
-                foreach (var p in new[] { main }.Concat(main.Navigation.NavigationStack).Concat(main.Navigation.ModalStack))
-                {
-                    p.IsPlatformEnabled = true;
-                }
-                AppFixture.Pump(400);
-                var current = main.Navigation.ModalStack.LastOrDefault() ?? AppFixture.CurrentPage;
-                if (current == shown)
-                {
-                    break;
-                }
-                shown?.SendDisappearing();
-                shown = current;
-                current.SendAppearing();
-            }
-            return shown;
-        }
-
-        public static Page Do(Action act)
-        {
-            act();
-            return Settle();
-        }
-
-        public static void Run(System.Windows.Input.ICommand command) => Do(() => command.Execute(null));
-
-        public static T Wait<T>(Func<T> find) where T : class
-        {
-            var end = DateTime.UtcNow.AddSeconds(20);
-            T found;
-            while ((found = find()) == null && DateTime.UtcNow < end)
-            {
-                Settle();
-            }
-            Assert.NotNull(found);
-            return found;
-        }
-
-        public static T Top<T>() where T : Page => Wait(() => AppFixture.CurrentPage as T);
-
-        /// <summary>The view model of the page on top (bound to the page or to its content).</summary>
-        public static T Vm<T>(Page page = null) where T : class => Wait(() => All(page ?? AppFixture.CurrentPage).Select(e => e.BindingContext).OfType<T>().FirstOrDefault());
-
-        /// <summary>The last stored document of a backend collection that matches.</summary>
-        public static JObject Stored(AppFixture app, string collection, Func<JObject, bool> match) => JArray.Parse(app.Get(collection)).OfType<JObject>().Last(match);
-
-        /// <summary>A member (a dotted path, any casing) of a stored document, as text.</summary>
-        public static string S(this JToken o, string path)
-        {
-            foreach (var part in path.Split('.'))
-            {
-                o = (o as JObject)?.GetValue(part, StringComparison.OrdinalIgnoreCase);
-            }
-            return o?.ToString();
-        }
-
-        public static T Push<T>(T page) where T : Page
-        {
-            Do(() => AppFixture.Run(AppFixture.Navigation.PushAsync(page)));
-            return page;
-        }
-
-        /// <summary>A repeated tap inside Utility.IsDoubleClick's two seconds is ignored, as on a device.</summary>
-        public static void Pause() => System.Threading.Thread.Sleep(2100);
-
-        public static void Tap(View view)
-        {
-            foreach (var g in view.GestureRecognizers.OfType<TapGestureRecognizer>())
-            {
-                g.SendTapped(view);
-            }
-            Settle();
-        }
-
-        public static void Click(Button button) => Do(() => ((IButtonController)button).SendClicked());
-
-        /// <summary>The element and everything under it, list rows included.</summary>
-        public static IEnumerable<Element> All(Element e)
-        {
-            var children = ((IElementController)e).LogicalChildren.AsEnumerable();
-            if (e is ListView list)
-            {
-                children = children.Concat(((ITemplatedItemsView<Cell>)list).TemplatedItems.OfType<ViewCell>().Select(c => c.View));
-            }
-            return new[] { e }.Concat(children.SelectMany(All));
-        }
-
-        public static T Find<T>(Element root, Func<T, bool> match = null) where T : class => Wait(() => All(root).OfType<T>().FirstOrDefault(x => match == null || match(x)));
-
-        /// <summary>Taps the row of a list or grid that shows the item.</summary>
-        public static void TapRow(object item) => Tap(Find<View>(AppFixture.CurrentPage, v => v.BindingContext == item && v.GestureRecognizers.Count > 0));
-
-        /// <summary>Taps a row's icon (an image file) in the row of the user or item with this id.</summary>
-        public static void TapIcon(string file, string id) => Tap(Find<FFImageLoading.Forms.CachedImage>(AppFixture.CurrentPage, i => i.ClassId == id && (i.Source as FileImageSource)?.File == file));
-
-        public static PreRegistrationViewModel Start() => (PreRegistrationViewModel)AppFixture.Navigation.RootPage.BindingContext;
-
-        public static string Confirmation() => ((ConfirmationViewModel)Top<ConfirmationPage>().BindingContext).ConfirmMessage;
-
-        public static void Reset()
-        {
-            while (Application.Current.MainPage.Navigation.ModalStack.Count > 0)
-            {
-                AppFixture.Run(Application.Current.MainPage.Navigation.PopModalAsync());
-            }
-            AppFixture.Run(AppFixture.Navigation.PopToRootAsync());
-            Settle();
-            AppFixture.LogOut();
-            Settings.SelectedRole = Roles.None;
-            shown?.SendDisappearing();
-            shown = null;
-            Alerts();
-        }
-
         /// <summary>Logs in on the login page (the user was logged out).</summary>
         public static void LogIn(string email)
         {
@@ -413,7 +251,7 @@ namespace RenneZo.Tests
             Assert.Contains(inspectorId, ordered.S("SelectedVendorIds"));
         }
 
-        // J36: a past slot is refused; a future free slot of the vendor is booked with a description.
+        // J36: a past slot is refused; a future free slot of the vendor is booked with a description; Continue returns to the calendar.
         [Fact]
         public void AnAppointmentIsBookedInAVendorsFutureSlot()
         {
@@ -432,6 +270,7 @@ namespace RenneZo.Tests
             foreach (var (_, d) in slots)
             {
                 Steps.Do(() => schedule.SelectedDate = d);
+                Steps.Pause();
                 Steps.Tap(Steps.Find<Label>(schedule, l => l.Text == "10:00 Available"));
             }
             Assert.Contains("Please select future Date and Time", Steps.Alerts());
@@ -443,6 +282,8 @@ namespace RenneZo.Tests
             Steps.Run(booking.ScheduleEventCommand);
             Steps.Top<EventConfirmationPage>();
             Assert.Equal(sellerId, Steps.Stored(app, "events", e => e.S("Id") == slots[1].id).S("BookedUserId"));
+            Steps.Run(Steps.Vm<EventConfirmationViewModel>().ContinueCommand);
+            Assert.IsType<CommonCalendarPage>(Steps.Settle());
         }
 
         // J55: invite someone as an agent; the confirmation shows the invite code and "You have invited" lists them.
