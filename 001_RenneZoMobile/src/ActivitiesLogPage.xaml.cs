@@ -155,5 +155,9 @@ namespace RenneZo.Mobile
         void Handle_Tapped(object sender, System.EventArgs e)
         {
         }
+        void Handle_Tapped_Checklist(object sender, System.EventArgs e)
+        {
+            Application.Current.MainPage.Navigation.PushAsync(new SellerChecklistPage());
+        }
     }
 }

@@ -47,7 +47,7 @@ namespace RenneZo.Mobile
                     new BottomTabModel{Image="Tabs/ic_tab_propertydetail_inactive.png",SelectedImage="Tabs/ic_tab_propertydetail_active.png",Title=LocalizationResources.details,TabCommand = new Command((obj) =>{Application.Current.MainPage.Navigation.PushAsync(new MyPropertyPage(false, ParentTab.None), true);})},
                     new BottomTabModel{Image="Tabs/ic_tab_propertyvalue_inactive.png",SelectedImage="Tabs/ic_tab_propertyvalue_active.png",Title=LocalizationResources.value,TabCommand = new Command((obj) =>{Utility.InsertPageBefore(new HomeValuePage(ParentTab.None), true);})},
                     new BottomTabModel{Image="Tabs/ic_tab_homeservices_inactive.png",SelectedImage="Tabs/ic_tab_homeservices_active.png",Title=LocalizationResources.homeServices,TabCommand = new Command((obj) =>{Application.Current.MainPage.Navigation.PushAsync(new HomeServiceRequestPage(HomeServiceType.Professional, ParentTab.None,ServiceType.Services,"findpro"), true);})},
-                    new BottomTabModel{Image="Tabs/ic_tab_listing_inactive.png",SelectedImage="Tabs/ic_tab_listing_active.png",Title=LocalizationResources.listing,TabCommand = new Command((obj) =>{Application.Current.MainPage.Navigation.PushAsync(new EngageAgentPage(EngageAgentType.SELLER, true, ParentTab.None), true);})},
+                    new BottomTabModel{Image="Tabs/ic_tab_listing_inactive.png",SelectedImage="Tabs/ic_tab_listing_active.png",Title=LocalizationResources.listing,TabCommand = new Command((obj) =>{Application.Current.MainPage.Navigation.PushAsync(new EngageAgentListingPage(EngageAgentType.SELLER), true);})},
                     new BottomTabModel{Image="Tabs/ic_tab_offers_inactive.png",SelectedImage="Tabs/ic_tab_offers_active.png",Title=LocalizationResources.manageoffers,TabCommand = new Command((obj) =>{Utility.InsertPageBefore(new OfferPage(ParentTab.None), true);})}
 
                 };
@@ -233,7 +233,7 @@ namespace RenneZo.Mobile
                     {
                         new BottomTabModel{Image="Tabs/ic_tab_propertydetail_inactive.png",SelectedImage="Tabs/ic_tab_propertydetail_active.png",Title=LocalizationResources.detail,TabCommand = new Command((obj) => {Utility.InsertPageBefore(new HomeDetailPage(ParentTab.MyHome), true);})},
                         new BottomTabModel{Image="Tabs/ic_tab_propertyvalue_inactive.png",SelectedImage="Tabs/ic_tab_propertyvalue_active.png",Title=LocalizationResources.value,TabCommand = new Command((obj) => {Utility.InsertPageBefore(new HomeValuePage(ParentTab.MyHome), true);})},
-                        new BottomTabModel{Image="Tabs/ic_tab_photosvideo_inactive.png",SelectedImage="Tabs/ic_tab_photosvideo_active.png",Title=LocalizationResources.photoVideo,TabCommand = new Command((obj) => {Utility.InsertPageBefore(new PhotosVideoSelectionPage(ParentTab.MyHome), true);})}
+                        new BottomTabModel{Image="Tabs/ic_tab_photosvideo_inactive.png",SelectedImage="Tabs/ic_tab_photosvideo_active.png",Title=LocalizationResources.photoVideo,TabCommand = new Command((obj) => {Utility.InsertPageBefore(new PhotosVideoPage(ParentTab.MyHome), true);})}
 
                     };
                 }
@@ -421,7 +421,8 @@ namespace RenneZo.Mobile
 
         /// <summary>
         /// Buyer tabs are shared by the buyer role, the buyer Buy sub-tab and the homeowner Buy
-        /// sub-tab. Search is open to everyone, while favourites and agent search need a login.
+        /// sub-tab. Search is open to everyone, while favourites, engaging an agent and the buyer's
+        /// offers need a login. On the map the agent tab opens the agent search instead.
         /// </summary>
         static ObservableCollection<BottomTabModel> BuyerTabData()
         {
@@ -429,7 +430,8 @@ namespace RenneZo.Mobile
             {
                 new BottomTabModel{Image="Tabs/ic_tab_search_inactive.png",SelectedImage="Tabs/ic_tab_search_active.png",Title=LocalizationResources.search,TabCommand = new Command((obj) => {Utility.InsertPageBefore(new ForSaleMapPage(null, parentTab: ParentTab.None), true);})},
                 new BottomTabModel{Image="Tabs/ic_tab_favorites_inactive.png",SelectedImage="Tabs/ic_tab_favorites_active.png",Title=LocalizationResources.favourite,TabCommand = new Command((obj) =>{if (Settings.IsLoggedIn){Utility.InsertPageBefore(new FavouritePage(ParentTab.None), true);}else{Utility.NonRenneZoUserMsg();}})},
-                new BottomTabModel{Image="Tabs/ic_tab_engageagent_inactive.png",SelectedImage="Tabs/ic_tab_engageagent_active.png",Title=LocalizationResources.agent,TabCommand = new Command((obj) =>{                               if (!Settings.IsLoggedIn){Utility.NonRenneZoUserMsg();return;}Application.Current.MainPage.Navigation.PushAsync(new AgentSearchPage(), true); })},
+                new BottomTabModel{Image="Tabs/ic_tab_engageagent_inactive.png",SelectedImage="Tabs/ic_tab_engageagent_active.png",Title=LocalizationResources.agent,TabCommand = new Command((obj) =>{                               if (!Settings.IsLoggedIn){Utility.NonRenneZoUserMsg();return;}Application.Current.MainPage.Navigation.PushAsync(new EngageAgentPage(EngageAgentType.BUYER, true, ParentTab.None), true); })},
+                new BottomTabModel{Image="Tabs/ic_tab_manageoffers_inactive.png",SelectedImage="Tabs/ic_tab_manageoffers_active.png",Title=LocalizationResources.manageoffers,TabCommand = new Command((obj) =>{if (Settings.IsLoggedIn){Utility.InsertPageBefore(new BuyerOfferPage(ParentTab.None), true);}else{Utility.NonRenneZoUserMsg();}})},
             };
         }
 
@@ -520,7 +522,7 @@ namespace RenneZo.Mobile
         /// </summary>
         static async Task GetEFlyerDetails(bool isAgentDash = false)
         {
-            EFlyerViewModel objEFlyerViewModel = new EFlyerViewModel(ParentTab.None);
+            EFlyerViewModel objEFlyerViewModel = new EFlyerViewModel(ParentTab.PreListing);
 
             PropertyListingDetail data = Settings.PropertyDetail;
             var ListingId = Configuration.ListingId;

@@ -41,7 +41,7 @@ namespace RenneZo.Mobile
             // PDF and sign visibility arrive later through change notification. A null or empty
             // URL loads Configuration.AgreementsContentUrl.
             BindPdf(pdfUrl);
-            PrintCommand = new Command(TapOnPrintButton);
+            PrintCommand = new Command(() => TapOnPrintButton(pdfUrl));
             SignCommand = new Command(TapOnSignButton);
             SignInVisibility();
         }
@@ -118,9 +118,9 @@ namespace RenneZo.Mobile
             await Application.Current.MainPage.Navigation.PushAsync(new ESignaturePage());
         }
 
-        private async void TapOnPrintButton()
+        private async void TapOnPrintButton(string pdfUrl)
         {
-
+            await DependencyService.Get<ICommonUtils>().OpenPrint(string.IsNullOrEmpty(pdfUrl) ? Configuration.AgreementsContentUrl : pdfUrl, "");
         }
     }
 }

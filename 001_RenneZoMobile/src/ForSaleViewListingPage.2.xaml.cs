@@ -146,6 +146,15 @@ namespace RenneZo.Mobile
             headerGrid.Children.Add(actionStack);
             contentStack.Children.Add(headerGrid);
 
+            var listingActionStack = new StackLayout { Padding = new Thickness(20, 10, 20, 0), Orientation = StackOrientation.Horizontal };
+            var requestShowingButton = new Button { AutomationId = "btnRequestShowing", Text = LocalizationResources.requestShowing, HorizontalOptions = LayoutOptions.FillAndExpand };
+            requestShowingButton.SetBinding(Button.CommandProperty, "RequestShowingCommand");
+            listingActionStack.Children.Add(requestShowingButton);
+            var makeOfferButton = new Button { AutomationId = "btnMakeOffer", Text = "Make Offer", HorizontalOptions = LayoutOptions.FillAndExpand };
+            makeOfferButton.SetBinding(Button.CommandProperty, "MakeOfferCommand");
+            listingActionStack.Children.Add(makeOfferButton);
+            contentStack.Children.Add(listingActionStack);
+
             // Summary
             var summaryGrid = new Grid { ColumnSpacing = 0 };
             summaryGrid.ColumnDefinitions.Add(new ColumnDefinition { Width = GridLength.Star });

@@ -280,11 +280,15 @@ namespace RenneZo.Mobile
             {
                 TabData = BottomTabNavigation.GetSubTabData(parentTab);
             }
-            // Tab commands are found by localized title. If the tab set has no tab titled
-            // favorites or agent, FirstOrDefault returns null and the constructor throws.
-            this.TabData.FirstOrDefault(x => x.Title.Equals(LocalizationResources.favorites)).TabCommand =
-                FavouriteCommand;
-            this.TabData.FirstOrDefault(x => x.Title.Equals(LocalizationResources.agent)).TabCommand = AgentCommand;
+            // Tab commands are found by localized title, and set only on the tabs the set has.
+            foreach (var tab in this.TabData.Where(x => x.Title.Equals(LocalizationResources.favorites)))
+            {
+                tab.TabCommand = FavouriteCommand;
+            }
+            foreach (var tab in this.TabData.Where(x => x.Title.Equals(LocalizationResources.agent)))
+            {
+                tab.TabCommand = AgentCommand;
+            }
         }
 
         private void TapOnAgentButton(object obj)

@@ -60,6 +60,12 @@ namespace RenneZo.Mobile
                 searchBar.IsVisible = false;
                 ChangePageSection(lineComparable, btnComparable);
             }
+            else if (selectedItem.VerificationTab != null)
+            {
+                searchBar.IsVisible = true;
+                ChangePageSection(null, btnValue);
+                GetAgentList();
+            }
         }
 
         void GetAgentList()

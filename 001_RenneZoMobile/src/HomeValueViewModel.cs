@@ -6,8 +6,8 @@ using Xamarin.Forms;
 namespace RenneZo.Mobile
 {
     /// <summary>
-    /// Property value screen. The two carousel pages share one ValueTabModel, and the second is
-    /// flagged as the comparables page.
+    /// Property value screen. The first two carousel pages share one ValueTabModel, and the second
+    /// is flagged as the comparables page; the third is the agents' verification page.
     /// </summary>
     public class HomeValueViewModel : BaseViewModel
     {
@@ -25,6 +25,7 @@ namespace RenneZo.Mobile
             PageTitle = Mobile.AppResources.LocalizationResources.propertyValue;
 
             ValueTab = new ValueTabModel();
+            VerificationTab = new VerificationTabModel();
 
             listData = new ObservableCollection<HomeValueCarouselModel>
             {
@@ -37,10 +38,16 @@ namespace RenneZo.Mobile
                 {
                     IsComparableTab = true,
                     ValueTab = ValueTab
+                },
+                new HomeValueCarouselModel
+                {
+                    VerificationTab = VerificationTab
                 }
             };
 
-            if (parentTab == ParentTab.None)
+            // The seller's My home value page shows the SELLER top set (Details, Value, Home
+            // services, Listing, Manage offers), with Value at the same position as in My home.
+            if (parentTab == ParentTab.None || parentTab == ParentTab.MyHome)
             {
                 if (Settings.SelectedRole == Models.Roles.AGENT)
                 {

@@ -80,6 +80,7 @@ namespace RenneZo.Mobile
                     // A new root shows the pre-registration page in its logged-in state.
                     Application.Current.MainPage = new NavigationPage(new PreRegistrationPage());
                 }
+                await FreeTrialAlertPage.ShowIfTrialOver(Settings.SelectedRole);
             }
             catch (Exception ex)
             {

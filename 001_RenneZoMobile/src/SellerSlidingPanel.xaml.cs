@@ -41,6 +41,7 @@ namespace RenneZo.Mobile
                 // areas.
                 layout.Padding = new Thickness(0, ScreenSize.IPhoneXTop, 0, ScreenSize.IPhoneXBottom);
                 lblVersion.Text = Configuration.AppVersion;
+                MainLayoutView();
             }
             catch (Exception ex)
             {
@@ -155,11 +156,10 @@ namespace RenneZo.Mobile
                 if (rowLay.Children.Count > 1)
                 {
                     // Removal runs from the highest index down so the earlier indices stay valid.
-                    // This assumes exactly the three role sub-rows added below; any other count
-                    // would break these fixed indices.
-                    rowLay.Children.RemoveAt(3);
-                    rowLay.Children.RemoveAt(2);
-                    rowLay.Children.RemoveAt(1);
+                    while (rowLay.Children.Count > 1)
+                    {
+                        rowLay.Children.RemoveAt(rowLay.Children.Count - 1);
+                    }
                 }
                 else
                 {
@@ -167,8 +167,11 @@ namespace RenneZo.Mobile
                     mainRows.Add(AppResources.LocalizationResources.manageHome);
                     mainRows.Add(AppResources.LocalizationResources.findHome);
                     mainRows.Add(AppResources.LocalizationResources.findProf);
+                    mainRows.Add(Roles.AGENT.ToString());
+                    mainRows.Add(Roles.VENDOR.ToString());
+                    mainRows.Add("KeeXpert");
 
-                    // Always true here, since the list was just filled with three entries.
+                    // Always true here, since the list was just filled.
                     if (mainRows != null && mainRows.Count > 0)
                     {
                         for (int i = 0; i < mainRows.Count; i++)
@@ -301,6 +304,11 @@ namespace RenneZo.Mobile
                 // Enum.Parse cannot throw here, because the condition above only lets through
                 // exact enum names.
                 Settings.SelectedRole = (Roles)Enum.Parse(typeof(Roles), classId);
+                if (await FreeTrialAlertPage.ShowIfTrialOver(Settings.SelectedRole))
+                {
+                    HideWithoutAnimations();
+                    return;
+                }
                 var model = new ActivityByRoleModel();
                 model.OwnerId = Settings.LoggedInUserId ;
                 model.ActivityById = Settings.LoggedInUserId;

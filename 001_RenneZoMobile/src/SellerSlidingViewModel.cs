@@ -34,7 +34,7 @@ namespace RenneZo.Mobile
             }
             else
             {
-                // Signed in: header and footer shown, and eleven entries ending with logout.
+                // Signed in: header and footer shown, and fourteen entries ending with logout.
                 IsVisibleHeader = true;
                 IsVisibleFooter = true;
                 // Positions differ between the two lists. Home is index 1 when signed out and
@@ -52,6 +52,9 @@ namespace RenneZo.Mobile
                     new SlideModel{Image="Tabs/ic_tab_posthome_inactive.png", Title=AppResources.LocalizationResources.invite,BadgeCount=3,IsVisibleBadgeCount=false},
                     new SlideModel{Image="ic_aboutus_white.png", Title=AppResources.LocalizationResources.aboutUs,BadgeCount=3,IsVisibleBadgeCount=false},
                     new SlideModel{Image="ic_mail.png", Title=AppResources.LocalizationResources.contactUs,BadgeCount=3,IsVisibleBadgeCount=false},
+                    new SlideModel{Image="ic_activityDoc.png", Title=AppResources.LocalizationResources.funding,BadgeCount=3,IsVisibleBadgeCount=false},
+                    new SlideModel{Image="ic_profile_white.png", Title=AppResources.LocalizationResources.settings,BadgeCount=3,IsVisibleBadgeCount=false},
+                    new SlideModel{Image="ic_library_white.png", Title=AppResources.LocalizationResources.pricing,BadgeCount=3,IsVisibleBadgeCount=false},
                     new SlideModel{Image="ic_logout_white.png", Title=AppResources.LocalizationResources.logout,BadgeCount=3,IsVisibleBadgeCount=false}
 
                 };
