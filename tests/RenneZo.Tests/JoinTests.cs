@@ -1,0 +1,288 @@
+using System;
+using System.Linq;
+using RenneZo.Mobile;
+using RenneZo.Mobile.AppResources;
+using RenneZo.Models;
+using Xamarin.Forms;
+using Xunit;
+using Button = Xamarin.Forms.Button;
+using Label = Xamarin.Forms.Label;
+using ListView = Xamarin.Forms.ListView;
+using PreRegistrationPage = RenneZo.Mobile.PreRegistrationPage;
+
+namespace RenneZo.Tests
+{
+    // Issue 14: every job reached from the start page by taps (menu rows, role list, tabs, buttons).
+    [Collection("App")]
+    public class JoinTests : IDisposable
+    {
+        private readonly AppFixture app;
+
+        public JoinTests(AppFixture app)
+        {
+            this.app = app;
+            Steps.Begin();
+        }
+
+        public void Dispose() => Steps.End();
+
+        /// <summary>Taps a row of the slide menu of the page on top (and then one of its sub-rows).</summary>
+        private static void Menu(string row, string subRow = null)
+        {
+            var menu = ((SlideOverKit.MenuContainerPage)AppFixture.CurrentPage).SlideMenu;
+            Steps.Tap(Steps.Find<StackLayout>(menu, s => s.ClassId == row && s.GestureRecognizers.Count > 0));
+            if (subRow != null)
+            {
+                Steps.Tap(Steps.Find<StackLayout>(menu, s => s.ClassId == subRow && s.GestureRecognizers.Count > 0));
+            }
+        }
+
+        private static void Tab(System.Collections.Generic.IEnumerable<BottomTabModel> tabs, string title) => Steps.Run(tabs.Single(t => t.Title == title).TabCommand);
+
+        /// <summary>A seller with a home: Manage my home → My home → Value.</summary>
+        private static HomeValueViewModel SellerValuePage()
+        {
+            Steps.SellerWithHome(Steps.Email("seller"), out _);
+            Steps.Run(Steps.Start().HomeOwnerCommand);
+            Tab(Steps.Vm<MyPropertyViewModel>(Steps.Top<MyPropertyPage>()).TabData, LocalizationResources.myhome);
+            Tab(Steps.Vm<HomeDetailViewModel>(Steps.Top<HomeDetailPage>()).TabData, LocalizationResources.value);
+            return Steps.Vm<HomeValueViewModel>(Steps.Top<HomeValuePage>());
+        }
+
+        /// <summary>A listed home of a seller; the seller is logged out afterwards.</summary>
+        private static PropertyListingDetail Listing()
+        {
+            Steps.SellerWithHome(Steps.Email("seller"), out _);
+            var home = Settings.PropertyDetail;
+            Assert.NotEmpty(AppFixture.Run(DependencyService.Get<IPropertyPosting>().PostProperty(new PropertyPostingRequest { PostingType = Configuration.POSTINGTYPE_RENNEZO,
+                PropertyId = home.PropertyId, ListingId = home.ListingId, PartitionKey = home.PropertyId, OwnerId = home.OwnerId, PostingDate = DateTime.UtcNow, IsActive = true })));
+            Steps.Reset();
+            return home;
+        }
+
+        // J29, item 1: the menu of a page past the start has its rows; Activity, then the checklist header, opens the seller checklist.
+        [Fact]
+        public void TheMenuOffTheStartOpensActivityAndItsChecklist()
+        {
+            Steps.SignUp(Steps.Email("seller"), "SELLER");
+            Steps.Run(Steps.Start().HomeOwnerCommand);
+            Steps.Top<MyPropertyPage>();
+            Menu(LocalizationResources.activity);
+            var log = Steps.Top<ActivitiesLogPage>();
+            Steps.Tap((View)Steps.Find<Label>(log, l => l.AutomationId == "lblSellerChecklist").Parent);
+            Steps.Top<SellerChecklistPage>();
+        }
+
+        // J51, J09, L07, item 3: the menu's pricing, settings and funding rows open their pages.
+        [Fact]
+        public void TheMenuOpensPricingSettingsAndFunding()
+        {
+            Steps.SignUp(Steps.Email("seller"), "SELLER");
+            Menu(LocalizationResources.pricing);
+            Steps.Top<PricingPage>();
+            Menu(LocalizationResources.funding);
+            Steps.Top<FundingPage>();
+            Menu(LocalizationResources.settings);
+            Steps.Top<RegistrationPage>();
+        }
+
+        // J37, J44, J49, item 2: Select role lists the agent, professional and KeeXpert roles, each opening its dashboard.
+        [Fact]
+        public void SelectRoleOpensTheAgentVendorAndKeeXpertDashboards()
+        {
+            AppFixture.SignUp(Steps.Email("pro"), "AGENT", "VENDOR", "MLM");
+            Steps.Settle();
+            Menu(LocalizationResources.selectRole, Roles.AGENT.ToString());
+            Steps.Top<AgentProfessionPage>();
+            Menu(LocalizationResources.selectRole, Roles.VENDOR.ToString());
+            Steps.Top<VendorProfessionPage>();
+            Menu(LocalizationResources.selectRole, Roles.MLM.ToString());
+            Steps.Top<UserDashboardPage>();
+            Assert.Equal(Roles.MLM, Settings.SelectedRole);
+        }
+
+        // J04, item 2: a seller choosing the agent role is told so and offered the role's introduction.
+        [Fact]
+        public void SelectRoleOffersTheIntroductionToAUserWithoutTheRole()
+        {
+            Steps.SignUp(Steps.Email("seller"), "SELLER");
+            Menu(LocalizationResources.selectRole, Roles.AGENT.ToString());
+            Assert.Contains("You are not AGENT", Steps.Alerts());
+            Steps.Top<HowitWorksRolePage>();
+        }
+
+        // L05: a vendor whose trial is over and who has not paid gets the free-trial page on entering the role; Back logs out.
+        [Fact]
+        public void AnExpiredUnpaidTrialShowsTheFreeTrialPage()
+        {
+            var email = Steps.Email("vendor");
+            Steps.Vendor(email, "Storage", DateTime.UtcNow.Date.AddDays(-3));
+            Steps.LogIn(email);
+            Steps.Run(Steps.Start().ProfessionalsCommand);
+            Steps.Top<FreeTrialAlertPage>();
+            Steps.Run(Steps.Vm<FreeTrialAlertViewModel>().BackCommand);
+            Steps.Top<PreRegistrationPage>();
+            Assert.False(Settings.IsLoggedIn);
+        }
+
+        // J33, J35, item 4: the seller's value page shows the SELLER tabs; Home services leads to invoices and the home inspection.
+        [Fact]
+        public void TheSellersHomeServicesTabOpensInvoicesAndInspection()
+        {
+            var value = SellerValuePage();
+            Assert.Equal(new[] { LocalizationResources.details, LocalizationResources.value, LocalizationResources.homeServices, LocalizationResources.listing, LocalizationResources.manageoffers }, value.TabData.Select(t => t.Title));
+            Tab(value.TabData, LocalizationResources.homeServices);
+            Tab(Steps.Vm<HomeServiceRequestViewModel>(Steps.Top<HomeServiceRequestPage>()).TabData, LocalizationResources.viewInvoices);
+            Tab(Steps.Vm<InvoiceViewModel>(Steps.Top<InvoicesPage>()).TabData, LocalizationResources.homeInspection);
+            Steps.Top<HomeInspectionPage>();
+        }
+
+        // J24, J25, J26, J54, item 5: Listing asks own or RenneZo agent; the agents page leads to the property calendar and open house.
+        [Fact]
+        public void TheSellersListingTabLeadsToAgentsCalendarAndOpenHouse()
+        {
+            Tab(SellerValuePage().TabData, LocalizationResources.listing);
+            var page = Steps.Top<EngageAgentListingPage>();
+            var choice = Steps.Vm<EngageAgentListingViewModel>();
+            page.FindByName<ListView>("listAgent").SelectedItem = choice.AgentData[1];
+            Steps.Run(choice.NextCommand);
+            var agents = Steps.Vm<EngageAgentViewModel>(Steps.Top<EngageAgentPage>());
+            Tab(agents.TabData, LocalizationResources.propertyCalendar);
+            Tab(Steps.Vm<PropertyCalendarViewModel>(Steps.Top<PropertyCalendarPage>()).TabData, LocalizationResources.openHouse);
+            Steps.Top<OpenHouseEventPage>();
+        }
+
+        // J27, item 4: the seller's Manage offers tab opens the offers received.
+        [Fact]
+        public void TheSellersManageOffersTabOpensTheOffers()
+        {
+            Tab(SellerValuePage().TabData, LocalizationResources.manageoffers);
+            Steps.Top<OfferPage>();
+        }
+
+        // J25, item 5: the value page's third carousel page is the agents' verification list.
+        [Fact]
+        public void TheValuePageShowsTheVerificationPage()
+        {
+            var value = SellerValuePage();
+            var carousel = AppFixture.CurrentPage.FindByName<View>("carousel");
+            Steps.Do(() => carousel.SetValue((BindableProperty)carousel.GetType().GetField("PositionProperty").GetValue(null), 2));
+            Steps.Find<VerificationCarouselViewCell>(carousel);
+            Assert.True(AppFixture.CurrentPage.FindByName<View>("searchBar").IsVisible);
+            Assert.NotNull(value.VerificationTab.VerificationList);
+        }
+
+        // J23, item 5: My home's Photos / Video tab asks hire a photographer or upload; hiring is saved.
+        [Fact]
+        public void ThePhotosVideoTabOffersToHireAPhotographer()
+        {
+            Steps.SellerWithHome(Steps.Email("seller"), out _);
+            Steps.Run(Steps.Start().HomeOwnerCommand);
+            Tab(Steps.Vm<MyPropertyViewModel>(Steps.Top<MyPropertyPage>()).TabData, LocalizationResources.myhome);
+            Tab(Steps.Vm<HomeDetailViewModel>(Steps.Top<HomeDetailPage>()).TabData, LocalizationResources.photoVideo);
+            Steps.Run(Steps.Vm<PhotosVideoViewModel>(Steps.Top<PhotosVideoPage>()).NextCommand);
+            Assert.NotEqual(typeof(PhotosVideoPage), AppFixture.CurrentPage.GetType());
+        }
+
+        // L07, item 5: the home header on Manage my home opens the package options.
+        [Fact]
+        public void TheHomeHeaderOpensThePackageOptions()
+        {
+            Steps.SignUp(Steps.Email("seller"), "SELLER");
+            Steps.Run(Steps.Start().HomeOwnerCommand);
+            Steps.Tap((View)Steps.Find<Label>(Steps.Top<MyPropertyPage>(), l => l.AutomationId == "lblHomeSubTitle").Parent);
+            Steps.Top<PackageOptionsPage>();
+        }
+
+        // J15, J16, item 6: the listing page's Request showing and Make offer buttons open the calendar and the offer services.
+        [Fact]
+        public void TheListingPageRequestsAShowingAndMakesAnOffer()
+        {
+            var home = Listing();
+            Steps.SignUp(Steps.Email("buyer"), "BUYER");
+            Steps.Run(Steps.Start().BuyerCommand);
+            var map = Steps.Vm<ForSaleViewModel>(Steps.Top<ForSaleMapPage>());
+            map.SearchText = home.Address.StreetAddress.Split(' ')[1];
+            Steps.Run(map.SearchCommand);
+            Steps.Wait(() => map.HomeListItems.FirstOrDefault(h => h.PropertyId == home.PropertyId));
+            Steps.Run(map.ListCommand);
+            Steps.Do(() => Steps.Top<ForSaleListPage>().FindByName<ListView>("listHome").NotifyRowTapped(0));
+            var listing = Steps.Top<ForSaleViewListingPage>();
+            Steps.Click(Steps.Find<Button>(listing, b => b.AutomationId == "btnRequestShowing"));
+            Steps.Top<PropertyCalendarPage>();
+            AppFixture.Run(AppFixture.Navigation.PopAsync());
+            Steps.Click(Steps.Find<Button>(Steps.Top<ForSaleViewListingPage>(), b => b.AutomationId == "btnMakeOffer"));
+            Steps.Top<OfferServicesPage>();
+        }
+
+        // J17, J18, item 6: the buyer's tabs open their offers, and from there engaging a buyer's agent.
+        [Fact]
+        public void TheBuyerSeesTheirOffersAndEngagesAnAgent()
+        {
+            var home = Listing();
+            Steps.SignUp(Steps.Email("buyer"), "BUYER");
+            AppFixture.Run(DependencyService.Get<IOffersService>().SaveOffer(new OfferDetailsRequest { ListingId = home.ListingId, PropertyId = home.PropertyId,
+                BuyerId = Settings.LoggedInUserId, SellerId = home.OwnerId, OfferBy = "Buyer", OfferType = "OriginalOffer", OfferPrice = 431000, OfferDateTime = DateTime.UtcNow }));
+            Steps.Run(Steps.Start().BuyerCommand);
+            Tab(Steps.Vm<ForSaleViewModel>(Steps.Top<ForSaleMapPage>()).TabData, LocalizationResources.manageoffers);
+            var offers = Steps.Vm<BuyerOfferViewModel>(Steps.Top<BuyerOfferPage>());
+            Assert.Contains("431,000", Steps.Wait(() => offers.BuyerOfferDataList.SingleOrDefault()).PurchasePrice);
+            Tab(offers.TabData, LocalizationResources.agent);
+            Steps.Top<EngageAgentPage>();
+            Assert.Contains(LocalizationResources.manageoffers, Steps.Vm<EngageAgentViewModel>().TabData.Select(t => t.Title));
+        }
+
+        // J28, item 7: the offer document page prints the document and opens the e-signature.
+        [Fact]
+        public void TheOfferDocumentIsPrintedAndSigned()
+        {
+            Steps.SignUp(Steps.Email("buyer"), "BUYER");
+            var page = Steps.Push(new BuyerOfferDetailPage());
+            var jobs = Android.Print.PrintManager.Jobs.Count;
+            Steps.Click(Steps.Find<Button>(page, b => b.AutomationId == "btnPrint"));
+            Steps.Wait(() => Android.Print.PrintManager.Jobs.Count > jobs ? "printed" : null);
+            Steps.Click(Steps.Find<Button>(page, b => b.AutomationId == "btnSign" && b.IsVisible));
+            Steps.Top<ESignaturePage>();
+        }
+
+        /// <summary>An agent logged in as AGENT, with a seller client who assigned them; "client" is the seller's id.</summary>
+        private static void AgentWithClient(out string client)
+        {
+            var agentEmail = Steps.Email("agent");
+            var agentId = Steps.SignUp(agentEmail, "AGENT");
+            Steps.Reset();
+            client = Steps.SellerWithHome(Steps.Email("seller"), out _);
+            Steps.Engage(agentId, true);
+            Steps.Reset();
+            Steps.LogIn(agentEmail);
+            Steps.Role(Roles.AGENT);
+            Steps.Push(new AgentClientsPage());
+            var id = client;
+            Steps.Wait(() => Steps.Vm<AgentClientsViewModel>().ClientsList.FirstOrDefault(c => c.Id == id));
+        }
+
+        // J39, item 8: "Buyer" on a client opens the map with the agent-for-buyer tabs, whose Manage offers opens the buyer's offers.
+        [Fact]
+        public void TheAgentActsForABuyerClient()
+        {
+            AgentWithClient(out var client);
+            Steps.Click(Steps.Find<Button>(AppFixture.CurrentPage, b => b.ClassId == client && b.Text == LocalizationResources.buyer));
+            Tab(Steps.Vm<ForSaleViewModel>(Steps.Top<ForSaleMapPage>()).TabData, LocalizationResources.manageoffers);
+            Steps.Top<BuyerOfferPage>();
+        }
+
+        // J41, item 8: acting for a seller, Pre-listing opens the e-flyer with the pre-listing tabs, whose Signage opens the sign order.
+        [Fact]
+        public void ThePreListingEFlyerShowsSignageAndLockBox()
+        {
+            AgentWithClient(out var client);
+            Steps.Click(Steps.Find<Button>(AppFixture.CurrentPage, b => b.ClassId == client && b.Text == LocalizationResources.seller));
+            Tab(Steps.Vm<SellerDetailsViewModel>(Steps.Top<SellerDetailsPage>()).TabData, LocalizationResources.prelisting);
+            var eflyer = Steps.Wait(() => AppFixture.CurrentPage as EFlyerPage ?? (Page)(AppFixture.CurrentPage as EFlyerCartPage));
+            var tabs = Steps.All(eflyer).OfType<BottomTabView>().Single().TabData;
+            Assert.Contains(LocalizationResources.lockBox, tabs.Select(t => t.Title));
+            Tab(tabs, LocalizationResources.signage);
+            Steps.Top<SignagePage>();
+        }
+    }
+}
