@@ -71,6 +71,8 @@ namespace RenneZo.Mobile
                 Settings.UserName = IsSelected ? UserName : string.Empty;
                 Settings.Password = IsSelected ? PassWord : string.Empty;
                 Utility.ReloadCDNData();
+                // The role the profile set is kept: the new root page clears the selected role.
+                var role = Settings.SelectedRole;
                 if (_isPopupBack)
                 {
                     await Application.Current.MainPage.Navigation.PopAsync();
@@ -80,7 +82,7 @@ namespace RenneZo.Mobile
                     // A new root shows the pre-registration page in its logged-in state.
                     Application.Current.MainPage = new NavigationPage(new PreRegistrationPage());
                 }
-                await FreeTrialAlertPage.ShowIfTrialOver(Settings.SelectedRole);
+                await FreeTrialAlertPage.ShowIfTrialOver(role);
             }
             catch (Exception ex)
             {

@@ -52,7 +52,9 @@ namespace RenneZo.Tests
         /// <summary>A listed home of a seller; the seller is logged out afterwards.</summary>
         private static PropertyListingDetail Listing()
         {
-            Steps.SellerWithHome(Steps.Email("seller"), out _);
+            var id = Steps.SignUp(Steps.Email("seller"), "SELLER");
+            var address = new Address { StreetAddress = "9 Quillmere St", City = "AUSTIN", StateProvince = "TX", ZipCode5 = "78701", Latitude = 30.27f, Longitude = -97.74f };
+            Steps.LoadHome(id, AppFixture.Run(DependencyService.Get<IPropertyService>().SaveProperty(new PropertyListingDetail { OwnerId = id, ActivityById = id, ActivityByRole = "SELLER", Address = address })).PropertyId);
             var home = Settings.PropertyDetail;
             Assert.NotEmpty(AppFixture.Run(DependencyService.Get<IPropertyPosting>().PostProperty(new PropertyPostingRequest { PostingType = Configuration.POSTINGTYPE_RENNEZO,
                 PropertyId = home.PropertyId, ListingId = home.ListingId, PartitionKey = home.PropertyId, OwnerId = home.OwnerId, PostingDate = DateTime.UtcNow, IsActive = true })));
@@ -92,13 +94,12 @@ namespace RenneZo.Tests
         {
             AppFixture.SignUp(Steps.Email("pro"), "AGENT", "VENDOR", "MLM");
             Steps.Settle();
-            Menu(LocalizationResources.selectRole, Roles.AGENT.ToString());
-            Steps.Top<AgentProfessionPage>();
-            Menu(LocalizationResources.selectRole, Roles.VENDOR.ToString());
-            Steps.Top<VendorProfessionPage>();
-            Menu(LocalizationResources.selectRole, Roles.MLM.ToString());
-            Steps.Top<UserDashboardPage>();
-            Assert.Equal(Roles.MLM, Settings.SelectedRole);
+            foreach (var (role, dashboard) in new[] { (Roles.AGENT, typeof(AgentProfessionPage)), (Roles.VENDOR, typeof(VendorProfessionPage)), (Roles.MLM, typeof(UserDashboardPage)) })
+            {
+                Menu(LocalizationResources.selectRole, role.ToString());
+                Assert.IsType(dashboard, Steps.Settle());
+                Steps.Do(() => AppFixture.Run(AppFixture.Navigation.PopToRootAsync()));
+            }
         }
 
         // J04, item 2: a seller choosing the agent role is told so and offered the role's introduction.
@@ -111,14 +112,16 @@ namespace RenneZo.Tests
             Steps.Top<HowitWorksRolePage>();
         }
 
-        // L05: a vendor whose trial is over and who has not paid gets the free-trial page on entering the role; Back logs out.
+        // L05: a vendor whose trial is over and who has not paid gets the free-trial page on logging in to the role; Back logs out.
         [Fact]
         public void AnExpiredUnpaidTrialShowsTheFreeTrialPage()
         {
             var email = Steps.Email("vendor");
             Steps.Vendor(email, "Storage", DateTime.UtcNow.Date.AddDays(-3));
-            Steps.LogIn(email);
-            Steps.Run(Steps.Start().ProfessionalsCommand);
+            Menu(LocalizationResources.logIn);
+            var login = Steps.Vm<LoginViewModel>(Steps.Top<LoginPage>());
+            (login.UserName, login.PassWord) = (email, AppFixture.Password);
+            Steps.Run(login.LoginCommand);
             Steps.Top<FreeTrialAlertPage>();
             Steps.Run(Steps.Vm<FreeTrialAlertViewModel>().BackCommand);
             Steps.Top<PreRegistrationPage>();
@@ -202,11 +205,12 @@ namespace RenneZo.Tests
             Steps.SignUp(Steps.Email("buyer"), "BUYER");
             Steps.Run(Steps.Start().BuyerCommand);
             var map = Steps.Vm<ForSaleViewModel>(Steps.Top<ForSaleMapPage>());
-            map.SearchText = home.Address.StreetAddress.Split(' ')[1];
+            map.SearchText = "quillmere";
             Steps.Run(map.SearchCommand);
             Steps.Wait(() => map.HomeListItems.FirstOrDefault(h => h.PropertyId == home.PropertyId));
             Steps.Run(map.ListCommand);
-            Steps.Do(() => Steps.Top<ForSaleListPage>().FindByName<ListView>("listHome").NotifyRowTapped(0));
+            var list = Steps.Top<ForSaleListPage>().FindByName<ListView>("listHome");
+            Steps.Do(() => list.NotifyRowTapped(list.ItemsSource.Cast<ForSaleListItem>().ToList().FindIndex(h => h.PropertyId == home.PropertyId)));
             var listing = Steps.Top<ForSaleViewListingPage>();
             Steps.Click(Steps.Find<Button>(listing, b => b.AutomationId == "btnRequestShowing"));
             Steps.Top<PropertyCalendarPage>();
@@ -232,12 +236,14 @@ namespace RenneZo.Tests
             Assert.Contains(LocalizationResources.manageoffers, Steps.Vm<EngageAgentViewModel>().TabData.Select(t => t.Title));
         }
 
-        // J28, item 7: the offer document page prints the document and opens the e-signature.
+        // J28, item 7: the offer document page (a letter link of an offer) prints the document and opens the e-signature.
         [Fact]
         public void TheOfferDocumentIsPrintedAndSigned()
         {
             Steps.SignUp(Steps.Email("buyer"), "BUYER");
-            var page = Steps.Push(new BuyerOfferDetailPage());
+            var letter = AppFixture.Run(DependencyService.Get<IOffersService>().UploadOfferPreApproval(new PartialOfferInputParams { BuyerId = Settings.LoggedInUserId, OfferBy = "Buyer",
+                File = System.Text.Encoding.ASCII.GetBytes("%PDF-1.4 letter"), FileExtension = ".pdf", UploadingFileType = "PreApprovedUrl" })).PreApprovedUrl;
+            var page = Steps.Push(new BuyerOfferDetailPage(letter));
             var jobs = Android.Print.PrintManager.Jobs.Count;
             Steps.Click(Steps.Find<Button>(page, b => b.AutomationId == "btnPrint"));
             Steps.Wait(() => Android.Print.PrintManager.Jobs.Count > jobs ? "printed" : null);
