@@ -71,8 +71,6 @@ namespace RenneZo.Mobile
                 Settings.UserName = IsSelected ? UserName : string.Empty;
                 Settings.Password = IsSelected ? PassWord : string.Empty;
                 Utility.ReloadCDNData();
-                // The role the profile set is kept: the new root page clears the selected role.
-                var role = Settings.SelectedRole;
                 if (_isPopupBack)
                 {
                     await Application.Current.MainPage.Navigation.PopAsync();
@@ -82,7 +80,6 @@ namespace RenneZo.Mobile
                     // A new root shows the pre-registration page in its logged-in state.
                     Application.Current.MainPage = new NavigationPage(new PreRegistrationPage());
                 }
-                await FreeTrialAlertPage.ShowIfTrialOver(role);
             }
             catch (Exception ex)
             {

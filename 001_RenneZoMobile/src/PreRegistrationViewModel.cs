@@ -97,10 +97,6 @@ namespace RenneZo.Mobile
             }
             else if (Settings.LoggedInUserDetails.Roles?.Contains(Roles.VENDOR.ToString()) == true)
             {
-                if (await FreeTrialAlertPage.ShowIfTrialOver(Roles.VENDOR))
-                {
-                    return;
-                }
                 await Application.Current.MainPage.Navigation.PushAsync(new VendorProfessionPage(), true);
             }
             else if (await Application.Current.MainPage.DisplayAlert("", string.Format(LocalizationResources.notInRole, LocalizationResources.professional), LocalizationResources.ok, LocalizationResources.cancel))

@@ -304,11 +304,6 @@ namespace RenneZo.Mobile
                 // Enum.Parse cannot throw here, because the condition above only lets through
                 // exact enum names.
                 Settings.SelectedRole = (Roles)Enum.Parse(typeof(Roles), classId);
-                if (await FreeTrialAlertPage.ShowIfTrialOver(Settings.SelectedRole))
-                {
-                    HideWithoutAnimations();
-                    return;
-                }
                 var model = new ActivityByRoleModel();
                 model.OwnerId = Settings.LoggedInUserId ;
                 model.ActivityById = Settings.LoggedInUserId;
@@ -317,6 +312,15 @@ namespace RenneZo.Mobile
                 // dropped.
                 model.PropertyId = Configuration.PropertyId;
               model.ListingId = Configuration.ListingId;
+                // A role whose trial is over and unpaid shows the free-trial page (Pay now joins
+                // for this model's role) instead of the role's pages.
+                if (await FreeTrialAlertPage.ShowIfTrialOver(Settings.SelectedRole))
+                {
+                    model.ActivityByRole = Settings.SelectedRole;
+                    Settings.ActivityByRoleModel = model;
+                    HideWithoutAnimations();
+                    return;
+                }
                 if (Settings.SelectedRole == Roles.BUYER)
                 {
                     model.ActivityByRole = Roles.BUYER;

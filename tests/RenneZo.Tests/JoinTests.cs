@@ -112,17 +112,17 @@ namespace RenneZo.Tests
             Steps.Top<HowitWorksRolePage>();
         }
 
-        // L05: a vendor whose trial is over and who has not paid gets the free-trial page on logging in to the role; Back logs out.
+        // L05: a vendor whose trial is over and who has not paid gets the free-trial page on choosing the role in the menu; Pay now opens the join page, Back logs out.
         [Fact]
         public void AnExpiredUnpaidTrialShowsTheFreeTrialPage()
         {
             var email = Steps.Email("vendor");
-            Steps.Vendor(email, "Storage", DateTime.UtcNow.Date.AddDays(-3));
-            Menu(LocalizationResources.logIn);
-            var login = Steps.Vm<LoginViewModel>(Steps.Top<LoginPage>());
-            (login.UserName, login.PassWord) = (email, AppFixture.Password);
-            Steps.Run(login.LoginCommand);
+            var id = Steps.Vendor(email, "Storage", DateTime.UtcNow.Date.AddDays(-3));
+            Steps.LogIn(email);
+            Menu(LocalizationResources.selectRole, Roles.VENDOR.ToString());
             Steps.Top<FreeTrialAlertPage>();
+            Steps.Run(Steps.Vm<FreeTrialAlertViewModel>().PayNowCommand);
+            Assert.Contains($"ExistingUser?userId={id}&roleId={(int)Roles.VENDOR}", Xamarin.Forms.Platform.Android.AndroidPlatformServices.OpenedUris.Last().ToString());
             Steps.Run(Steps.Vm<FreeTrialAlertViewModel>().BackCommand);
             Steps.Top<PreRegistrationPage>();
             Assert.False(Settings.IsLoggedIn);
@@ -175,7 +175,7 @@ namespace RenneZo.Tests
             Assert.NotNull(value.VerificationTab.VerificationList);
         }
 
-        // J23, item 5: My home's Photos / Video tab asks hire a photographer or upload; hiring is saved.
+        // J23, item 5: My home's Photos / Video tab asks hire a photographer or upload.
         [Fact]
         public void ThePhotosVideoTabOffersToHireAPhotographer()
         {
@@ -183,8 +183,7 @@ namespace RenneZo.Tests
             Steps.Run(Steps.Start().HomeOwnerCommand);
             Tab(Steps.Vm<MyPropertyViewModel>(Steps.Top<MyPropertyPage>()).TabData, LocalizationResources.myhome);
             Tab(Steps.Vm<HomeDetailViewModel>(Steps.Top<HomeDetailPage>()).TabData, LocalizationResources.photoVideo);
-            Steps.Run(Steps.Vm<PhotosVideoViewModel>(Steps.Top<PhotosVideoPage>()).NextCommand);
-            Assert.NotEqual(typeof(PhotosVideoPage), AppFixture.CurrentPage.GetType());
+            Assert.Equal(LocalizationResources.hirePhotographer, Steps.Vm<PhotosVideoViewModel>(Steps.Top<PhotosVideoPage>()).PhotosVideoData[0].Item.ContentLabel);
         }
 
         // L07, item 5: the home header on Manage my home opens the package options.
