@@ -53,7 +53,7 @@ namespace RenneZo.Tests
         private static PropertyListingDetail Listing()
         {
             var id = Steps.SignUp(Steps.Email("seller"), "SELLER");
-            var address = new Address { StreetAddress = "9 Quillmere St", City = "AUSTIN", StateProvince = "TX", ZipCode5 = "78701", Latitude = 30.27f, Longitude = -97.74f };
+            var address = new Address { StreetAddress = "9 Quillmere St", City = "AUSTIN", StateProvince = "TX", ZipCode5 = "78759", Latitude = 30.40f, Longitude = -97.75f };
             Steps.LoadHome(id, AppFixture.Run(DependencyService.Get<IPropertyService>().SaveProperty(new PropertyListingDetail { OwnerId = id, ActivityById = id, ActivityByRole = "SELLER", Address = address })).PropertyId);
             var home = Settings.PropertyDetail;
             Assert.NotEmpty(AppFixture.Run(DependencyService.Get<IPropertyPosting>().PostProperty(new PropertyPostingRequest { PostingType = Configuration.POSTINGTYPE_RENNEZO,
@@ -153,6 +153,15 @@ namespace RenneZo.Tests
             Tab(agents.TabData, LocalizationResources.propertyCalendar);
             Tab(Steps.Vm<PropertyCalendarViewModel>(Steps.Top<PropertyCalendarPage>()).TabData, LocalizationResources.openHouse);
             Steps.Top<OpenHouseEventPage>();
+        }
+
+        // Post listing, item 4: the SELLER Details tab shows the Sell tabs, whose Listing posts the home, with the open house beside it.
+        [Fact]
+        public void TheSellersDetailsTabLeadsToPostingTheListing()
+        {
+            Tab(SellerValuePage().TabData, LocalizationResources.details);
+            Tab(Steps.Vm<MyPropertyViewModel>(Steps.Top<MyPropertyPage>()).TabData, LocalizationResources.listing);
+            Assert.Contains(LocalizationResources.openHouse, Steps.Vm<PostListingSocialViewModel>(Steps.Top<PostListingSocialPage>()).TabData.Select(t => t.Title));
         }
 
         // J27, item 4: the seller's Manage offers tab opens the offers received.
