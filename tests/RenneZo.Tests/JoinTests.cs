@@ -214,6 +214,7 @@ namespace RenneZo.Tests
             Steps.Run(Steps.Start().BuyerCommand);
             var map = Steps.Vm<ForSaleViewModel>(Steps.Top<ForSaleMapPage>());
             map.SearchText = "quillmere";
+            Steps.Wait(() => map.AzureListings.FirstOrDefault(l => l.PropertyId == home.PropertyId));
             Steps.Run(map.SearchCommand);
             Steps.Wait(() => map.HomeListItems.FirstOrDefault(h => h.PropertyId == home.PropertyId));
             Steps.Run(map.ListCommand);
