@@ -41,6 +41,7 @@ namespace RenneZo.Mobile
                 // areas.
                 layout.Padding = new Thickness(0, ScreenSize.IPhoneXTop, 0, ScreenSize.IPhoneXBottom);
                 lblVersion.Text = Configuration.AppVersion;
+                MainLayoutView();
             }
             catch (Exception ex)
             {
@@ -155,11 +156,10 @@ namespace RenneZo.Mobile
                 if (rowLay.Children.Count > 1)
                 {
                     // Removal runs from the highest index down so the earlier indices stay valid.
-                    // This assumes exactly the three role sub-rows added below; any other count
-                    // would break these fixed indices.
-                    rowLay.Children.RemoveAt(3);
-                    rowLay.Children.RemoveAt(2);
-                    rowLay.Children.RemoveAt(1);
+                    while (rowLay.Children.Count > 1)
+                    {
+                        rowLay.Children.RemoveAt(rowLay.Children.Count - 1);
+                    }
                 }
                 else
                 {
@@ -167,8 +167,11 @@ namespace RenneZo.Mobile
                     mainRows.Add(AppResources.LocalizationResources.manageHome);
                     mainRows.Add(AppResources.LocalizationResources.findHome);
                     mainRows.Add(AppResources.LocalizationResources.findProf);
+                    mainRows.Add(Roles.AGENT.ToString());
+                    mainRows.Add(Roles.VENDOR.ToString());
+                    mainRows.Add("KeeXpert");
 
-                    // Always true here, since the list was just filled with three entries.
+                    // Always true here, since the list was just filled.
                     if (mainRows != null && mainRows.Count > 0)
                     {
                         for (int i = 0; i < mainRows.Count; i++)
@@ -309,6 +312,15 @@ namespace RenneZo.Mobile
                 // dropped.
                 model.PropertyId = Configuration.PropertyId;
               model.ListingId = Configuration.ListingId;
+                // A role whose trial is over and unpaid shows the free-trial page (Pay now joins
+                // for this model's role) instead of the role's pages.
+                if (await FreeTrialAlertPage.ShowIfTrialOver(Settings.SelectedRole))
+                {
+                    model.ActivityByRole = Settings.SelectedRole;
+                    Settings.ActivityByRoleModel = model;
+                    HideWithoutAnimations();
+                    return;
+                }
                 if (Settings.SelectedRole == Roles.BUYER)
                 {
                     model.ActivityByRole = Roles.BUYER;
