@@ -191,7 +191,7 @@ namespace RenneZo.Mobile
                             {
                                 TextColor = Color.FromHex(AppResources.ColorResources.white),
                                 FontSize = 14,
-                                FontAttributes = mainSlide.Equals(AppResources.LocalizationResources.findHome) && Settings.SelectedRole == Roles.BUYER ? FontAttributes.Bold : mainSlide.Equals(AppResources.LocalizationResources.manageHome) && Settings.SelectedRole == Roles.SELLER && !Settings.ActivityByRoleModel.IsFindPro ? FontAttributes.Bold: mainSlide.Equals(AppResources.LocalizationResources.findProf) && Settings.SelectedRole == Roles.SELLER && Settings.ActivityByRoleModel.IsFindPro ? FontAttributes.Bold : FontAttributes.None,
+                                FontAttributes = mainSlide.Equals(AppResources.LocalizationResources.findHome) && Settings.SelectedRole == Roles.BUYER ? FontAttributes.Bold : mainSlide.Equals(AppResources.LocalizationResources.manageHome) && Settings.SelectedRole == Roles.SELLER && Settings.ActivityByRoleModel?.IsFindPro != true ? FontAttributes.Bold: mainSlide.Equals(AppResources.LocalizationResources.findProf) && Settings.SelectedRole == Roles.SELLER && Settings.ActivityByRoleModel?.IsFindPro == true ? FontAttributes.Bold : FontAttributes.None,
                                 VerticalTextAlignment = TextAlignment.Center,
                                 Text = mainSlide.Equals(RenneZo.Models.Roles.SELLER.ToString()) ? RenneZo.Models.Roles.HOMEOWNER.ToString() : mainSlide.Equals(RenneZo.Models.Roles.VENDOR.ToString()) ? RenneZo.Models.Roles.PROFESSIONAL.ToString() : mainSlide.ToUpper(),
                             };

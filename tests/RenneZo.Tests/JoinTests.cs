@@ -29,12 +29,22 @@ namespace RenneZo.Tests
         /// <summary>Taps a row of the slide menu of the page on top (and then one of its sub-rows).</summary>
         private static void Menu(string row, string subRow = null)
         {
-            var menu = ((SlideOverKit.MenuContainerPage)AppFixture.CurrentPage).SlideMenu;
+            var page = (SlideOverKit.MenuContainerPage)AppFixture.CurrentPage;
+            Steps.Do(page.ShowMenu);
+            var menu = page.SlideMenu;
             Steps.Tap(Steps.Find<StackLayout>(menu, s => s.ClassId == row && s.GestureRecognizers.Count > 0));
             if (subRow != null)
             {
                 Steps.Tap(Steps.Find<StackLayout>(menu, s => s.ClassId == subRow && s.GestureRecognizers.Count > 0));
             }
+        }
+
+        /// <summary>A new user who then logs in on the login page (the start page shows their menu).</summary>
+        private static void SignUpAndLogIn(string email, params string[] roles)
+        {
+            AppFixture.SignUp(email, roles);
+            AppFixture.LogOut();
+            Steps.LogIn(email);
         }
 
         private static void Tab(System.Collections.Generic.IEnumerable<BottomTabModel> tabs, string title) => Steps.Run(tabs.Single(t => t.Title == title).TabCommand);
@@ -79,7 +89,7 @@ namespace RenneZo.Tests
         [Fact]
         public void TheMenuOpensPricingSettingsAndFunding()
         {
-            Steps.SignUp(Steps.Email("seller"), "SELLER");
+            SignUpAndLogIn(Steps.Email("seller"), "SELLER");
             Menu(LocalizationResources.pricing);
             Steps.Top<PricingPage>();
             Menu(LocalizationResources.funding);
@@ -92,8 +102,7 @@ namespace RenneZo.Tests
         [Fact]
         public void SelectRoleOpensTheAgentVendorAndKeeXpertDashboards()
         {
-            AppFixture.SignUp(Steps.Email("pro"), "AGENT", "VENDOR", "MLM");
-            Steps.Settle();
+            SignUpAndLogIn(Steps.Email("pro"), "AGENT", "VENDOR", "MLM");
             foreach (var (role, dashboard) in new[] { (Roles.AGENT, typeof(AgentProfessionPage)), (Roles.VENDOR, typeof(VendorProfessionPage)), (Roles.MLM, typeof(UserDashboardPage)) })
             {
                 Menu(LocalizationResources.selectRole, role.ToString());
@@ -106,7 +115,7 @@ namespace RenneZo.Tests
         [Fact]
         public void SelectRoleOffersTheIntroductionToAUserWithoutTheRole()
         {
-            Steps.SignUp(Steps.Email("seller"), "SELLER");
+            SignUpAndLogIn(Steps.Email("seller"), "SELLER");
             Menu(LocalizationResources.selectRole, Roles.AGENT.ToString());
             Assert.Contains("You are not AGENT", Steps.Alerts());
             Steps.Top<HowitWorksRolePage>();
