@@ -56,7 +56,8 @@ namespace RenneZo.Tests
             Steps.Run(Steps.Start().HomeOwnerCommand);
             Steps.Push(new PostListingSocialPage(ParentTab.Listing));
             var vm = Steps.Vm<PostListingSocialViewModel>();
-            Steps.Do(() => DependencyService.Get<IMediaService>().OpenGallery());
+            Steps.Run(vm.AddPhotosCommand);
+            Steps.Do(() => AndroidPlatform.PressDialogButton(RenneZo.Mobile.AppResources.LocalizationResources.pickPhoto));
             Assert.Equal(pictures, Steps.Wait(() => vm.PhotosVideosSelectedData.Count > 0 ? vm.PhotosVideosSelectedData : null).Select(p => p.ThumbnailUrl));
         }
 
