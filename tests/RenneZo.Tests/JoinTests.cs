@@ -59,19 +59,6 @@ namespace RenneZo.Tests
             return Steps.Vm<HomeValueViewModel>(Steps.Top<HomeValuePage>());
         }
 
-        /// <summary>A listed home of a seller; the seller is logged out afterwards.</summary>
-        private static PropertyListingDetail Listing()
-        {
-            var id = Steps.SignUp(Steps.Email("seller"), "SELLER");
-            var address = new Address { StreetAddress = "9 Quillmere St", City = "AUSTIN", StateProvince = "TX", ZipCode5 = "78759", Latitude = 30.40f, Longitude = -97.75f };
-            Steps.LoadHome(id, AppFixture.Run(DependencyService.Get<IPropertyService>().SaveProperty(new PropertyListingDetail { OwnerId = id, ActivityById = id, ActivityByRole = "SELLER", Address = address })).PropertyId);
-            var home = Settings.PropertyDetail;
-            Assert.NotEmpty(AppFixture.Run(DependencyService.Get<IPropertyPosting>().PostProperty(new PropertyPostingRequest { PostingType = Configuration.POSTINGTYPE_RENNEZO,
-                PropertyId = home.PropertyId, ListingId = home.ListingId, PartitionKey = home.PropertyId, OwnerId = home.OwnerId, PostingDate = DateTime.UtcNow, IsActive = true })));
-            Steps.Reset();
-            return home;
-        }
-
         // J29, item 1: the menu of a page past the start has its rows; Activity, then the checklist header, opens the seller checklist.
         [Fact]
         public void TheMenuOffTheStartOpensActivityAndItsChecklist()
@@ -218,7 +205,7 @@ namespace RenneZo.Tests
         [Fact]
         public void TheListingPageRequestsAShowingAndMakesAnOffer()
         {
-            var home = Listing();
+            var home = JobSteps.Listing(app, "Quillmere", "78759");
             Steps.SignUp(Steps.Email("buyer"), "BUYER");
             Steps.Run(Steps.Start().BuyerCommand);
             var map = Steps.Vm<ForSaleViewModel>(Steps.Top<ForSaleMapPage>());
@@ -241,7 +228,7 @@ namespace RenneZo.Tests
         [Fact]
         public void TheBuyerSeesTheirOffersAndEngagesAnAgent()
         {
-            var home = Listing();
+            var home = JobSteps.Listing(app, "Quillbrook", "78758");
             Steps.SignUp(Steps.Email("buyer"), "BUYER");
             AppFixture.Run(DependencyService.Get<IOffersService>().SaveOffer(new OfferDetailsRequest { ListingId = home.ListingId, PropertyId = home.PropertyId,
                 BuyerId = Settings.LoggedInUserId, SellerId = home.OwnerId, OfferBy = "Buyer", OfferType = "OriginalOffer", OfferPrice = 431000, OfferDateTime = DateTime.UtcNow }));
