@@ -391,7 +391,7 @@ namespace RenneZo.Backend
                 .Where(a => zipOnly ? a.Str("ZipCode5") == q[0] : Words(a.Str("StreetAddress")) is var street && street.Count > 0
                     && street.All(q.Contains) && (q.Contains(a.Str("ZipCode5")) || Words(a.Str("City")) is var city && city.Count > 0 && city.All(q.Contains)))
                 .GroupBy(a => zipOnly ? a.Str("ZipCode5") : a.Str("Latitude") + "," + a.Str("Longitude")).Select(g => g.First())
-                .Select(a => (JsonNode)New(("formatted_address", $"{a.Str("StreetAddress")}, {a.Str("City")}, {a.Str("StateProvince")} {a.Str("ZipCode5")}"),
+                .Select(a => (JsonNode)New(("formatted_address", Line(a)),
                     ("geometry", New(("location", New(("lat", a.Num("Latitude")), ("lng", a.Num("Longitude")))))),
                     ("address_components", new JsonArray(
                         New(("long_name", a.Str("City")), ("short_name", a.Str("City")), ("types", new JsonArray("locality", "political"))),
