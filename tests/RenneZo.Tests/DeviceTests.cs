@@ -30,8 +30,8 @@ namespace RenneZo.Tests
         }
 
         /// <summary>A listing for sale at the place, in the search index.</summary>
-        private void Listing(string word, string lat, string lng) => app.Put("properties", $"{{\"PropertyId\":\"{Guid.NewGuid()}\",\"PropertyListingStatus\":\"ACTIVE\",\"House\":{{\"Price\":300000}},"
-            + $"\"Address\":{{\"StreetAddress\":\"7 {word} Lane\",\"City\":\"Portland\",\"StateProvince\":\"OR\",\"ZipCode5\":\"97201\",\"Latitude\":{lat},\"Longitude\":{lng}}}}}");
+        private void Listing(string word, double lat, double lng) => app.Put("properties", $"{{\"PropertyId\":\"{Guid.NewGuid()}\",\"PropertyListingStatus\":\"ACTIVE\",\"House\":{{\"Price\":300000}},"
+            + $"\"Address\":{JobSteps.Address("7 " + word + " Lane", "Portland", "OR", "97201", lat, lng)}}}");
 
         private static ForSaleMapPage Map((double, double) position)
         {
@@ -65,7 +65,7 @@ namespace RenneZo.Tests
         [Fact]
         public void NearBySearchesAroundTheDevicesPosition()
         {
-            Listing("Quillfern", "45.524", "-122.675");
+            Listing("Quillfern", 45.524, -122.675);
             var map = Map((45.5231, -122.6765));
             Steps.Tap(Steps.Find<View>(map, v => v.AutomationId == "btnNearBy"));
             var vm = Steps.Vm<ForSaleViewModel>();
@@ -76,8 +76,8 @@ namespace RenneZo.Tests
         [Fact]
         public void ADrawnShapeSearchesInsideIt()
         {
-            Listing("Brackenrow", "44.0522", "-123.0868");
-            Listing("Farrowgate", "44.08", "-123.087");
+            Listing("Brackenrow", 44.0522, -123.0868);
+            Listing("Farrowgate", 44.08, -123.087);
             var map = Map((44.052, -123.087));
             Steps.Tap(Steps.Find<View>(map, v => v.AutomationId == "btnDraw"));
             AndroidPlatform.Touch(map.FindByName<MapOverlayView>("mapOverlay"), new Point(100, 240), new Point(260, 240), new Point(260, 400), new Point(100, 400), new Point(100, 250));

@@ -26,7 +26,7 @@ namespace RenneZo.Tests
 
         private static string Home(string street, double lat, string status, string external = "") =>
             $"{{\"PropertyId\":\"{Guid.NewGuid()}\",\"ListingId\":\"{Guid.NewGuid()}\",\"ExternalPropertyId\":\"{external}\",\"PropertyListingStatus\":\"{status}\","
-            + $"\"Address\":{{\"StreetAddress\":\"{street}\",\"City\":\"AUSTIN\",\"StateProvince\":\"TX\",\"ZipCode5\":\"78750\",\"Latitude\":{lat},\"Longitude\":-97.8}},\"House\":{{\"Price\":410000}}}}";
+            + $"\"Address\":{JobSteps.Address(street, "AUSTIN", "TX", "78750", lat, -97.8)},\"House\":{{\"Price\":410000}}}}";
 
         private void History(string external) =>
             app.Put("propertyHistory", $"{{\"ExternalPropertyId\":\"{external}\",\"SoldPrice\":300000,\"SoldDate\":\"2019-05-01T00:00:00Z\"}}");
