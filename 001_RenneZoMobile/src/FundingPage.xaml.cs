@@ -9,7 +9,6 @@ namespace RenneZo.Mobile
     public partial class FundingPage : CustomPage
     {
         private FundingViewModel fundingViewModel;
-        IDirectSales DirectSalesService = DependencyService.Get<IDirectSales>();
 
         public FundingPage()
         {
@@ -31,12 +30,7 @@ namespace RenneZo.Mobile
                 return;
             listView.SelectedItem = null;
             // The tapped row's record opens its list when one is saved, else the form for its type.
-            var role = Settings.ActivityByRoleModel?.ActivityByRole.ToString();
-            var modelData = data.NameOnCard.Equals(LocalizationResources.creditCard) ? await DirectSalesService.GetCreditCardDetails(Settings.LoggedInUserId, role) : await DirectSalesService.GetACHDetails(Settings.LoggedInUserId, role);
-            if ((data.NameOnCard.Equals(LocalizationResources.creditCard) && modelData?.CardDetails_DTO != null) || (data.NameOnCard.Equals(LocalizationResources.ach) && modelData?.BankAccountDetails_DTO?.BankAccountNumber != null))
-                await Xamarin.Forms.Application.Current.MainPage.Navigation.PushAsync(new PaymentCreditCardListPage(modelData, data.NameOnCard));
-            else
-                await Xamarin.Forms.Application.Current.MainPage.Navigation.PushAsync(new UpdatePaymentPage(modelData, data.NameOnCard));
+            await FundingCarousalViewCell.OpenPayment(data);
         }
     }
 }
