@@ -1,8 +1,8 @@
-// Stand-in for Mono.Android's Android.Graphics and Android.Graphics.Drawables: the members the Droid head calls. A bitmap keeps its size and one fill colour; it encodes as a PNG of that colour.
+// Stand-in for Mono.Android's Android.Graphics and Android.Graphics.Drawables: the members the Droid head calls. A bitmap keeps its pixels in SkiaSharp, which decodes, scales, crops and encodes them (PNG or JPEG as asked); a canvas only fills its bitmap with one colour.
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.IO.Compression;
+using SkiaSharp;
 
 namespace Android.Graphics
 {
@@ -130,89 +130,46 @@ namespace Android.Graphics
     {
         readonly Config bitmapConfig;
 
-        Bitmap(int width, int height, Config config)
+        Bitmap(SKBitmap pixels, Config config)
         {
-            Width = width;
-            Height = height;
+            Pixels = pixels;
             bitmapConfig = config;
         }
 
-        public int Width { get; }
-        public int Height { get; }
-        internal Color Fill { get; set; }
+        public int Width => Pixels.Width;
+        public int Height => Pixels.Height;
+        internal SKBitmap Pixels { get; }
 
-        public static Bitmap CreateBitmap(int width, int height, Config config) => new Bitmap(width, height, config);
+        internal void Fill(Color color) => Pixels.Erase(new SKColor((uint)(int)color));
 
-        public static Bitmap CreateScaledBitmap(Bitmap src, int dstWidth, int dstHeight, bool filter) => new Bitmap(dstWidth, dstHeight, src.bitmapConfig) { Fill = src.Fill };
+        internal static Bitmap Decode(SKBitmap pixels) => pixels == null ? null : new Bitmap(pixels, Config.Argb8888);
+
+        /// <summary>
+        /// A new bitmap of transparent pixels.
+        /// </summary>
+        public static Bitmap CreateBitmap(int width, int height, Config config)
+        {
+            var bitmap = new Bitmap(new SKBitmap(width, height), config);
+            bitmap.Fill(Color.Transparent);
+            return bitmap;
+        }
+
+        public static Bitmap CreateBitmap(Bitmap source, int x, int y, int width, int height)
+        {
+            var subset = new SKBitmap();
+            source.Pixels.ExtractSubset(subset, SKRectI.Create(x, y, width, height));
+            return new Bitmap(subset.Copy(), source.bitmapConfig);
+        }
+
+        public static Bitmap CreateScaledBitmap(Bitmap src, int dstWidth, int dstHeight, bool filter) =>
+            new Bitmap(src.Pixels.Resize(new SKImageInfo(dstWidth, dstHeight), new SKSamplingOptions(filter ? SKFilterMode.Linear : SKFilterMode.Nearest)), src.bitmapConfig);
 
         public Config GetConfig() => bitmapConfig;
 
-        public Bitmap Copy(Config config, bool isMutable) => new Bitmap(Width, Height, config) { Fill = Fill };
+        public Bitmap Copy(Config config, bool isMutable) => new Bitmap(Pixels.Copy(), config);
 
-        /// <summary>
-        /// Writes the bitmap as a PNG whatever the format asked for (there is no JPEG encoder here).
-        /// </summary>
-        public bool Compress(CompressFormat format, int quality, Stream stream)
-        {
-            var header = new byte[13];
-            WriteInt(header, 0, Width);
-            WriteInt(header, 4, Height);
-            header[8] = 8;
-            header[9] = 6;
-            var raw = new MemoryStream();
-            using (var z = new ZLibStream(raw, CompressionLevel.Fastest, true))
-            {
-                var row = new byte[1 + Width * 4];
-                for (int x = 0; x < Width; x++)
-                {
-                    row[1 + x * 4] = Fill.R;
-                    row[2 + x * 4] = Fill.G;
-                    row[3 + x * 4] = Fill.B;
-                    row[4 + x * 4] = Fill.A;
-                }
-                for (int y = 0; y < Height; y++)
-                {
-                    z.Write(row, 0, row.Length);
-                }
-            }
-            stream.Write(new byte[] { 137, 80, 78, 71, 13, 10, 26, 10 }, 0, 8);
-            WriteChunk(stream, "IHDR", header);
-            WriteChunk(stream, "IDAT", raw.ToArray());
-            WriteChunk(stream, "IEND", new byte[0]);
-            return true;
-        }
-
-        static void WriteInt(byte[] buffer, int offset, int value)
-        {
-            buffer[offset] = (byte)(value >> 24);
-            buffer[offset + 1] = (byte)(value >> 16);
-            buffer[offset + 2] = (byte)(value >> 8);
-            buffer[offset + 3] = (byte)value;
-        }
-
-        static void WriteChunk(Stream stream, string type, byte[] data)
-        {
-            var chunk = new byte[8 + data.Length];
-            WriteInt(chunk, 0, data.Length);
-            for (int i = 0; i < 4; i++)
-            {
-                chunk[4 + i] = (byte)type[i];
-            }
-            Array.Copy(data, 0, chunk, 8, data.Length);
-            uint crc = 0xFFFFFFFF;
-            for (int i = 4; i < chunk.Length; i++)
-            {
-                crc ^= chunk[i];
-                for (int k = 0; k < 8; k++)
-                {
-                    crc = (crc & 1) != 0 ? 0xEDB88320 ^ (crc >> 1) : crc >> 1;
-                }
-            }
-            stream.Write(chunk, 0, chunk.Length);
-            var tail = new byte[4];
-            WriteInt(tail, 0, (int)~crc);
-            stream.Write(tail, 0, 4);
-        }
+        public bool Compress(CompressFormat format, int quality, Stream stream) =>
+            Pixels.Encode(stream, format == CompressFormat.Jpeg ? SKEncodedImageFormat.Jpeg : SKEncodedImageFormat.Png, quality);
 
         public sealed class Config : Java.Lang.Object
         {
@@ -227,29 +184,14 @@ namespace Android.Graphics
     }
 
     /// <summary>
-    /// Reads an image's size from its PNG or JPEG header; the pixels themselves are not decoded.
-    /// Gives null for data that is neither, as Android does for what it can't decode.
+    /// Decodes PNG and JPEG (and the other formats SkiaSharp reads); null for data it can't
+    /// decode, as Android gives.
     /// </summary>
     public class BitmapFactory : Java.Lang.Object
     {
-        public static Bitmap DecodeByteArray(byte[] data, int offset, int length)
-        {
-            var d = new ReadOnlySpan<byte>(data, offset, length);
-            if (d.Length > 24 && d[0] == 137 && d[1] == 'P')
-            {
-                return Bitmap.CreateBitmap(ReadInt(d, 16), ReadInt(d, 20), Bitmap.Config.Argb8888);
-            }
-            for (int i = 2; d.Length > 1 && d[0] == 0xFF && d[1] == 0xD8 && i + 9 < d.Length;)
-            {
-                byte marker = d[i + 1];
-                if (marker >= 0xC0 && marker <= 0xCF && marker != 0xC4 && marker != 0xC8 && marker != 0xCC)
-                {
-                    return Bitmap.CreateBitmap(d[i + 7] << 8 | d[i + 8], d[i + 5] << 8 | d[i + 6], Bitmap.Config.Argb8888);
-                }
-                i += 2 + (d[i + 2] << 8 | d[i + 3]);
-            }
-            return null;
-        }
+        public static Bitmap DecodeByteArray(byte[] data, int offset, int length) => Bitmap.Decode(SKBitmap.Decode(new ReadOnlySpan<byte>(data, offset, length)));
+
+        public static Bitmap DecodeFile(string pathName) => File.Exists(pathName) ? Bitmap.Decode(SKBitmap.Decode(pathName)) : null;
 
         public static Bitmap DecodeResource(Android.Content.Res.Resources res, int id)
         {
@@ -261,8 +203,6 @@ namespace Android.Graphics
             var bytes = File.ReadAllBytes(file);
             return DecodeByteArray(bytes, 0, bytes.Length);
         }
-
-        static int ReadInt(ReadOnlySpan<byte> d, int offset) => d[offset] << 24 | d[offset + 1] << 16 | d[offset + 2] << 8 | d[offset + 3];
 
         public class Options : Java.Lang.Object
         {
@@ -281,9 +221,9 @@ namespace Android.Graphics
 
         public int Width => bitmap.Width;
 
-        public void DrawColor(Color color) => bitmap.Fill = color;
+        public void DrawColor(Color color) => bitmap.Fill(color);
 
-        public void DrawPaint(Paint paint) => bitmap.Fill = paint.Shader is LinearGradient gradient ? gradient.Color0 : paint.Color;
+        public void DrawPaint(Paint paint) => bitmap.Fill(paint.Shader is LinearGradient gradient ? gradient.Color0 : paint.Color);
 
         public int Save() => ++saveCount;
 
