@@ -1,14 +1,17 @@
 using System;
+using Xamarin.Forms;
 
 namespace RenneZo.Mobile
 {
     /// <summary>
     /// Lets the user crop a picked photo to AspectRatioX:AspectRatioY in the CropShape and hands
-    /// the cropped file's path to Success. Cropping is the platform's part; where no crop screen
-    /// is available, the photo is handed on whole.
+    /// the cropped file's path to Success. Cropping is the platform's part: Show opens its crop
+    /// screen (the IImageCropperWrapper it registers), and its result calls Success on Current.
     /// </summary>
     public class ImageCropper
     {
+        public static ImageCropper Current { get; private set; }
+
         public enum CropShapeType
         {
             Rectangle,
@@ -25,7 +28,13 @@ namespace RenneZo.Mobile
 
         public void Show(string imageFile)
         {
-            Success?.Invoke(imageFile);
+            Current = this;
+            DependencyService.Get<IImageCropperWrapper>().ShowFromFile(this, imageFile);
         }
+    }
+
+    public interface IImageCropperWrapper
+    {
+        void ShowFromFile(ImageCropper imageCropper, string imageFile);
     }
 }

@@ -231,6 +231,14 @@ namespace Android.Content
             return this;
         }
 
+        public Intent PutExtra(string name, int value)
+        {
+            (Extras ??= new Bundle()).Put(name, value);
+            return this;
+        }
+
+        public int GetIntExtra(string name, int defaultValue) => Extras?.Get(name) as int? ?? defaultValue;
+
         public static Intent CreateChooser(Intent target, string title)
         {
             var chooser = new Intent(ActionChooser);
@@ -353,6 +361,9 @@ namespace Android.App
 
         public bool IsFinishing { get; private set; }
 
+        Result resultCode = Result.Canceled;
+        Intent resultData;
+
         protected virtual void OnCreate(Bundle savedInstanceState)
         {
         }
@@ -392,13 +403,27 @@ namespace Android.App
 
         /// <summary>
         /// The system's picker answers a pick from the device's gallery (AndroidDevice.Pick), through
-        /// the main looper; nothing picked, or another activity, comes back cancelled.
+        /// the main looper; nothing picked comes back cancelled. An intent naming an activity class
+        /// starts that activity on the main looper, and what it set as its result comes back.
         /// </summary>
         public void StartActivityForResult(Intent intent, int requestCode)
         {
             var data = AndroidDevice.Pick(intent);
-            new Handler().Post(() => OnActivityResult(requestCode, data == null ? Result.Canceled : Result.Ok, data));
+            new Handler().Post(() =>
+            {
+                var result = data == null ? Result.Canceled : Result.Ok;
+                if (intent.Component != null)
+                {
+                    var activity = (Activity)Activator.CreateInstance(intent.Component);
+                    activity.Intent = intent;
+                    activity.PerformCreate(null);
+                    (result, data) = (activity.resultCode, activity.resultData);
+                }
+                OnActivityResult(requestCode, result, data);
+            });
         }
+
+        public void SetResult(Result resultCode, Intent data) => (this.resultCode, resultData) = (resultCode, data);
 
         public void OverridePendingTransition(int enterAnim, int exitAnim)
         {
