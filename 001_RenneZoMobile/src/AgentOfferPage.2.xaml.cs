@@ -116,13 +116,13 @@ namespace RenneZo.Mobile
             dataGrid.SetBinding(SfDataGrid.ItemsSourceProperty, new Binding("AgentOfferDataList"));
 
             dataGrid.Columns.Add(new GridTemplateColumn { HeaderText = "", MappingName = "", HeaderTemplate = new DataTemplate(CreateProfileButtonCell), CellTemplate = new DataTemplate(CreateProfileImageCell) });
-            dataGrid.Columns.Add(new GridTemplateColumn { HeaderText = "", MappingName = "", HeaderTemplate = new DataTemplate(CreateClientButtonCell), CellTemplate = new DataTemplate(CreateUserCell) });
-            dataGrid.Columns.Add(new GridTemplateColumn { HeaderText = "", MappingName = "", HeaderTemplate = new DataTemplate(CreatePropertySelectorView), CellTemplate = new DataTemplate(CreateTitleView) });
-            dataGrid.Columns.Add(new GridTemplateColumn { HeaderText = "", MappingName = "", HeaderTemplate = CreateDateHeaderTemplate(), CellTemplate = CreateDateCellTemplate() });
-            dataGrid.Columns.Add(new GridTemplateColumn { HeaderText = "", MappingName = "", HeaderTemplate = CreateOfferHeaderTemplate(), CellTemplate = new DataTemplate(new PurchasePriceTemplate().LoadDataTemplate) });
-            dataGrid.Columns.Add(new GridTemplateColumn { HeaderText = "", MappingName = "", HeaderTemplate = new DataTemplate(new EscrowPeriodButtonTemplate { root = this }.LoadDataTemplate), CellTemplate = new DataTemplate(new EscrowPeriodTemplate { root = this }.LoadDataTemplate) });
-            dataGrid.Columns.Add(new GridTemplateColumn { HeaderText = "", MappingName = "", HeaderTemplate = new DataTemplate(new DownPaymentHeaderTemplate { parentValues = new object[] { this }, root = this }.LoadDataTemplate), CellTemplate = new DataTemplate(new DownPaymentCellTemplate { root = this }.LoadDataTemplate) });
-            dataGrid.Columns.Add(new GridTemplateColumn { HeaderText = "", MappingName = "", HeaderTemplate = new DataTemplate(new InitialDepositToEscrowHeaderTemplate { parentValues = new object[] { this }, root = this }.LoadDataTemplate), CellTemplate = CreateInitialDepositTemplate() });
+            dataGrid.Columns.Add(new GridTemplateColumn { HeaderText = "", MappingName = "Username", HeaderTemplate = new DataTemplate(CreateClientButtonCell), CellTemplate = new DataTemplate(CreateUserCell) });
+            dataGrid.Columns.Add(new GridTemplateColumn { HeaderText = "", MappingName = "Title", HeaderTemplate = new DataTemplate(CreatePropertySelectorView), CellTemplate = new DataTemplate(CreateTitleView) });
+            dataGrid.Columns.Add(new GridTemplateColumn { HeaderText = "", MappingName = "Date", HeaderTemplate = CreateDateHeaderTemplate(), CellTemplate = CreateDateCellTemplate() });
+            dataGrid.Columns.Add(new GridTemplateColumn { HeaderText = "", MappingName = "PurchasePrice", HeaderTemplate = CreateOfferHeaderTemplate(), CellTemplate = new DataTemplate(new PurchasePriceTemplate().LoadDataTemplate) });
+            dataGrid.Columns.Add(new GridTemplateColumn { HeaderText = "", MappingName = "EscrowPeriod", HeaderTemplate = new DataTemplate(new EscrowPeriodButtonTemplate { root = this }.LoadDataTemplate), CellTemplate = new DataTemplate(new EscrowPeriodTemplate { root = this }.LoadDataTemplate) });
+            dataGrid.Columns.Add(new GridTemplateColumn { HeaderText = "", MappingName = "Down", HeaderTemplate = new DataTemplate(new DownPaymentHeaderTemplate { parentValues = new object[] { this }, root = this }.LoadDataTemplate), CellTemplate = new DataTemplate(new DownPaymentCellTemplate { root = this }.LoadDataTemplate) });
+            dataGrid.Columns.Add(new GridTemplateColumn { HeaderText = "", MappingName = "InitialDepositToEscrow", HeaderTemplate = new DataTemplate(new InitialDepositToEscrowHeaderTemplate { parentValues = new object[] { this }, root = this }.LoadDataTemplate), CellTemplate = CreateInitialDepositTemplate() });
             MainContent.Children.Add(dataGrid);
 
             var bottomTabView = new BottomTabView { HeightRequest = 60d };

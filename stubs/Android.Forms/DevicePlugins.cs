@@ -27,7 +27,8 @@ namespace Xamarin.Forms.Platform.Android
     /// <summary>
     /// A pick is the gallery's first picture; the camera's shot (or recording) is the gallery's
     /// first picture (or video), saved as the options name it in the app's Pictures folder. An
-    /// empty gallery is a pick or shot the user cancelled (null).
+    /// empty gallery is a pick or shot the user cancelled (null). Each answer comes later, on the
+    /// main looper, as the picker's or camera's activity result does.
     /// </summary>
     class DeviceMedia : IMedia
     {
@@ -41,15 +42,22 @@ namespace Xamarin.Forms.Platform.Android
 
         public Task<bool> Initialize() => Task.FromResult(true);
 
-        public Task<MediaFile> PickPhotoAsync()
+        public Task<MediaFile> PickPhotoAsync() => Later(() =>
         {
             var file = AndroidDevice.Gallery("image/*").FirstOrDefault();
-            return Task.FromResult(file == null ? null : new MediaFile(file));
+            return file == null ? null : new MediaFile(file);
+        });
+
+        public Task<MediaFile> TakePhotoAsync(StoreCameraMediaOptions options) => Later(() => Take("image/*", options));
+
+        public Task<MediaFile> TakeVideoAsync(StoreVideoOptions options) => Later(() => Take("video/*", options));
+
+        static Task<MediaFile> Later(Func<MediaFile> answer)
+        {
+            var result = new TaskCompletionSource<MediaFile>();
+            new Handler(Looper.MainLooper).Post(() => result.SetResult(answer()));
+            return result.Task;
         }
-
-        public Task<MediaFile> TakePhotoAsync(StoreCameraMediaOptions options) => Task.FromResult(Take("image/*", options));
-
-        public Task<MediaFile> TakeVideoAsync(StoreVideoOptions options) => Task.FromResult(Take("video/*", options));
 
         static MediaFile Take(string type, StoreCameraMediaOptions options)
         {

@@ -1,4 +1,4 @@
-// Stand-in for Mono.Android's Android.App and Android.Content parts: the members the Droid head calls, on a headless device where every permission is granted.
+// Stand-in for Mono.Android's Android.App and Android.Content parts: the members the Droid head calls, on a headless device where a permission is denied until the app requests it and the user allows every request.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -159,7 +159,7 @@ namespace Android.Content
             }
         }
 
-        public Permission CheckSelfPermission(string permission) => Permission.Granted;
+        public Permission CheckSelfPermission(string permission) => AndroidDevice.Permissions.Contains(permission) ? Permission.Granted : Permission.Denied;
     }
 
     public class Intent : Java.Lang.Object
@@ -382,12 +382,17 @@ namespace Android.App
         public bool ShouldShowRequestPermissionRationale(string permission) => false;
 
         /// <summary>
-        /// The user allows every request: the answer arrives through the main looper.
+        /// The user allows every request: the permissions are granted and the answer arrives
+        /// through the main looper.
         /// </summary>
         public void RequestPermissions(string[] permissions, int requestCode)
         {
             var results = permissions.Select(p => Permission.Granted).ToArray();
-            new Handler().Post(() => OnRequestPermissionsResult(requestCode, permissions, results));
+            new Handler().Post(() =>
+            {
+                AndroidDevice.Permissions.UnionWith(permissions);
+                OnRequestPermissionsResult(requestCode, permissions, results);
+            });
         }
 
         /// <summary>

@@ -1,4 +1,4 @@
-// Stand-in for what a device holds of its own: its gallery (the pictures, videos and documents in a folder), its position and its contacts (a vCard file, as a phone exports them), and Android.Provider.ContactsContract. The start and the tests set them; the system's pickers, the location manager and the contacts provider serve them.
+// Stand-in for what a device holds of its own: its gallery (the pictures, videos and documents in a folder), its position, its contacts (a vCard file, as a phone exports them) and the runtime permissions the user allowed the app, and Android.Provider.ContactsContract. The start and the tests set them; the system's pickers, the location manager, the contacts provider and the permission requests serve them.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -21,6 +21,13 @@ namespace Android.OS
         public static (double Latitude, double Longitude)? Position { get; set; } = ParsePosition(System.Environment.GetEnvironmentVariable("RENNEZO_POSITION"));
 
         public static string ContactsFile { get; set; } = System.Environment.GetEnvironmentVariable("RENNEZO_CONTACTS");
+
+        /// <summary>
+        /// The runtime permissions the user has allowed the app: none after install, each one the
+        /// app requests once the user allows it. Emptying it is the user revoking them in the
+        /// system's settings.
+        /// </summary>
+        public static HashSet<string> Permissions { get; } = new HashSet<string>();
 
         /// <summary>
         /// "30.27,-97.74" gives (30.27, -97.74); empty gives null.

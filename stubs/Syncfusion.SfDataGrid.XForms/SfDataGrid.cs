@@ -12,7 +12,9 @@ namespace Syncfusion.SfDataGrid.XForms
 {
     /// <summary>
     /// Shows a header row (row 0) and one row per record of View; each cell is its column's template
-    /// with the record as BindingContext. Tapping a cell raises GridTapped.
+    /// with the record as BindingContext. Tapping a cell raises GridTapped; with AllowSorting, tapping
+    /// a header cell first sorts the rows by its column's MappingName (ascending, a second tap
+    /// descending, and so on).
     /// </summary>
     [ContentProperty(nameof(Columns))]
     public class SfDataGrid : ContentView
@@ -124,7 +126,12 @@ namespace Syncfusion.SfDataGrid.XForms
                 };
                 cell.HorizontalOptions = LayoutOptions.FillAndExpand;
                 var args = new GridTappedEventArgs(new RowColumnIndex(rowIndex, c), record, column);
-                cell.GestureRecognizers.Add(new TapGestureRecognizer { Command = new Command(() => GridTapped?.Invoke(this, args)) });
+                cell.GestureRecognizers.Add(new TapGestureRecognizer { Command = new Command(() =>
+                {
+                    if (rowIndex == 0 && AllowSorting && !string.IsNullOrEmpty(column.MappingName))
+                        SortBy(column.MappingName);
+                    GridTapped?.Invoke(this, args);
+                }) });
                 row.Children.Add(cell);
             }
             table.Children.Add(row);
@@ -132,6 +139,18 @@ namespace Syncfusion.SfDataGrid.XForms
             var height = new QueryRowHeightEventArgs(rowIndex, rowIndex == 0 ? HeaderRowHeight : RowHeight);
             QueryRowHeight?.Invoke(this, height);
             row.HeightRequest = height.Height;
+        }
+
+        /// <summary>
+        /// The column becomes the only sort column, in the opposite direction of its current sort
+        /// (ascending when it was not sorted).
+        /// </summary>
+        private void SortBy(string columnName)
+        {
+            var current = SortColumnDescriptions.FirstOrDefault(d => d.ColumnName == columnName);
+            var direction = current?.SortDirection == ListSortDirection.Ascending ? ListSortDirection.Descending : ListSortDirection.Ascending;
+            SortColumnDescriptions.Clear();
+            SortColumnDescriptions.Add(new SortColumnDescription { ColumnName = columnName, SortDirection = direction });
         }
     }
 
