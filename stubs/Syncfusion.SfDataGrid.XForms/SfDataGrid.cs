@@ -1,4 +1,4 @@
-// Stand-in for the SfDataGrid control: columns of templates over ItemsSource, filtered and sorted through View.
+// Stand-in for the SfDataGrid control: columns of templates over ItemsSource, filtered and sorted through View; with AllowSorting a header tap sorts by its column.
 using System;
 using System.Collections;
 using System.Collections.Generic;
