@@ -76,6 +76,7 @@ namespace RenneZo.Mobile
                     EndDate = Convert.ToDateTime(selectedItem.EstimatedEndDate),
                     SubmittedDate = Utility.FormatDate(selectedItem.DateSubmitted),
                     ExternalContactEmailId = selectedItem.Mail,
+                    ToEmail = selectedItem.Mail,
                     ExternalInvoiceNumber = selectedItem.ExternalInvoiceNumber,
                     InvoiceNumber = selectedItem.InvoiceNumber,
                     Address =  selectedItem.Address,
