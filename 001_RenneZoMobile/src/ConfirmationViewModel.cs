@@ -195,7 +195,7 @@ namespace RenneZo.Mobile
             }
             else if (_classType is PhotosVideoViewModel)
             {
-                await Utility.GoToPage(typeof(PhotosVideoSelectionPage));
+                await Utility.GoToPage(typeof(PhotosVideoPage));
             }
             else if (_classType is VerificationTabModel)
             {
