@@ -183,12 +183,19 @@ namespace RenneZo.Mobile
             }
         }
 
+        /// <summary>
+        /// An end not after the new start is moved to the start plus 15 minutes.
+        /// </summary>
         public DateTime FromTime
         {
             get { return _fromTime; }
             set
             {
                 _fromTime = value;
+                if (ToTime.TimeOfDay <= _fromTime.TimeOfDay)
+                {
+                    ToTime = _fromTime.AddMinutes(15);
+                }
                 OnPropertyChanged("FromTime");
                 OnPropertyChanged("TimeLong");
             }

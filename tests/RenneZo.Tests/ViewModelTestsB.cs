@@ -278,12 +278,13 @@ namespace RenneZo.Tests
             Seller("openhouse");
             var vm = OpenHouse();
             Assert.Equal("openhouse Street", vm.Address);
+            Assert.Equal((At(10), At(10, 15)), (vm.FromTime, vm.ToTime));
             var steps = new (Action change, string alert)[]
             {
                 (() => { }, string.Format(LocalizationResources.validateField, LocalizationResources.subject)),
                 (() => vm.Subject = "Open house", string.Format(LocalizationResources.validateField, LocalizationResources.additionalMessage)),
-                (() => vm.AdditionalMessage = "Come by", LocalizationResources.invalidTimeInterval),
-                (() => vm.SelectedDate = DateTime.Today.AddDays(-1), Past),
+                (() => (vm.AdditionalMessage, vm.SelectedDate) = ("Come by", DateTime.Today.AddDays(-1)), Past),
+                (() => (vm.SelectedDate, vm.ToTime) = (Day, At(10, 5)), LocalizationResources.invalidTimeInterval),
             };
             foreach (var (change, alert) in steps)
             {
@@ -291,7 +292,6 @@ namespace RenneZo.Tests
                 Do(vm.SelectRecipients);
                 alerts.Expect(alert);
             }
-            vm.SelectedDate = Day;
             vm.ToTime = At(10, 15);
             Do(vm.SelectRecipients);
             Assert.Same(vm, Vm<OpenHouseRecipientsViewModel>().OpenHouseModel);
