@@ -45,9 +45,10 @@ namespace RenneZo.Mobile
         protected override void OnAppearing()
         {
             base.OnAppearing();
-            // Every appearance sets the role to BUYER before the theme is applied, so the theme
-            // and later calls see the buyer role.
-            Settings.SelectedRole = Roles.BUYER;
+            // Every appearance sets the role to BUYER (an agent keeps the agent role) before the
+            // theme is applied, so the theme and later calls see the buyer role.
+            if (Settings.SelectedRole != Roles.AGENT)
+                Settings.SelectedRole = Roles.BUYER;
             App.SetAppThemeResourse();
             // Data is reloaded on each appearance, so changes made on the details page show up
             // when returning.

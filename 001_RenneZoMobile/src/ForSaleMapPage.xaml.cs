@@ -114,10 +114,11 @@ namespace RenneZo.Mobile
 
             base.OnAppearing();
             Settings.FindProfAddress = null;
-            // This overwrites the role on every appearance, after the constructor has already
-            // picked the bottom tab from the previous role. The constructor check therefore sees
-            // the value left over from before this page was shown.
-            Settings.SelectedRole = Roles.BUYER;
+            // This overwrites the role on every appearance (an agent keeps the agent role), after
+            // the constructor has already picked the bottom tab from the previous role. The
+            // constructor check therefore sees the value left over from before this page was shown.
+            if (Settings.SelectedRole != Roles.AGENT)
+                Settings.SelectedRole = Roles.BUYER;
 
 
             App.SetAppThemeResourse();

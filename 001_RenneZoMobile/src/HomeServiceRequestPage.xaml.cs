@@ -72,9 +72,10 @@ namespace RenneZo.Mobile
             {
                 base.OnAppearing();
 
-                // Switching to seller on every appearance, before re-applying the theme, lets the
-                // theme resources follow the seller role.
-                Settings.SelectedRole = Roles.SELLER;
+                // Switching to seller on every appearance (an agent keeps the agent role), before
+                // re-applying the theme, lets the theme resources follow the seller role.
+                if (Settings.SelectedRole != Roles.AGENT)
+                    Settings.SelectedRole = Roles.SELLER;
                 App.SetAppThemeResourse();
             }
             catch (Exception ex)
