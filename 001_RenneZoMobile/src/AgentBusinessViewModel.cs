@@ -99,7 +99,7 @@ namespace RenneZo.Mobile
             // Only the first empty field is reported. Each check alerts once and stops the save.
             if (string.IsNullOrEmpty(LicenseNumber))
             {
-                DisplayAlert(string.Format(AppResources.LocalizationResources.validateField, AppResources.LocalizationResources.licenseNumber.ToLower()));
+                DisplayAlert(string.Format(AppResources.LocalizationResources.validateField, AppResources.LocalizationResources.license.ToLower()));
                 return;
             }
             if (string.IsNullOrEmpty(SelectedLicenseState))

@@ -54,7 +54,7 @@ namespace RenneZo.Tests
             Steps.Push(new AgentBusinessPage(ParentTab.MyProfession));
             var vm = Steps.Vm<AgentBusinessViewModel>();
             Steps.Run(vm.SaveCommand);
-            Assert.Contains(string.Format(LocalizationResources.validateField, LocalizationResources.licenseNumber.ToLower()), Steps.Alerts());
+            Assert.Contains(string.Format(LocalizationResources.validateField, LocalizationResources.license.ToLower()), Steps.Alerts());
             vm.LicenseNumber = "LIC-1";
             vm.SelectedLicenseState = "TX";
             vm.BrokerageFirm = "Oak Realty";
