@@ -491,22 +491,18 @@ namespace RenneZo.Mobile
         }
 
         /// <summary>
-        /// Sets Settings.IsPostLising from the active flag of the posting whose PostingType matches
-        /// POSTINGTYPE_RENNEZO. When there are no postings or no match, the flag keeps its
-        /// previous value. Failures are logged and swallowed.
+        /// Sets Settings.IsPostLising to whether the listing has an active posting whose PostingType
+        /// matches POSTINGTYPE_RENNEZO. When the call fails, the flag keeps its previous value.
+        /// Failures are logged and swallowed.
         /// </summary>
-        static async Task GetPostedProperty()
+        public static async Task GetPostedProperty()
         {
             try
             {
                 var uploadResult = await PropertyPosting.GetPostedProperty(Configuration.ListingId, Configuration.PropertyId, true);
-                if (uploadResult != null && uploadResult.Count > 0)
+                if (uploadResult != null)
                 {
-                    var data = uploadResult.FirstOrDefault(x => x.PostingType == Configuration.POSTINGTYPE_RENNEZO.ToString());
-                    if (data != null)
-                    {
-                        Settings.IsPostLising = data.IsActive;
-                    }
+                    Settings.IsPostLising = uploadResult.Any(x => x.PostingType == Configuration.POSTINGTYPE_RENNEZO.ToString() && x.IsActive);
                 }
             }
             catch (Exception ex)

@@ -1,9 +1,12 @@
 namespace RenneZo.Mobile
 {
     /// <summary>
-    /// Body of the unpost call; no caller fills it yet.
+    /// Body of the unpost call: the listing to un-post.
     /// </summary>
     public class MasterParams
     {
+        public string PropertyId { get; set; }
+
+        public string ListingId { get; set; }
     }
 }

@@ -256,12 +256,21 @@ namespace RenneZo.Mobile
             });
 
             TabData = BottomTabNavigation.GetSubTabData(parentTab);
+            ReadPosting(parentTab);
         }
         #endregion
 
         #region Methods
 
-
+        /// <summary>
+        /// Reads whether the listing is posted, then builds the sub-tabs again so the post tab's
+        /// title follows it.
+        /// </summary>
+        private async void ReadPosting(ParentTab parentTab)
+        {
+            await BottomTabNavigation.GetPostedProperty();
+            TabData = BottomTabNavigation.GetSubTabData(parentTab);
+        }
 
         /// <summary>
         /// Refreshes the count label after every batch of photos or videos is added.
@@ -305,7 +314,7 @@ namespace RenneZo.Mobile
 
         private void TapOnPostToRenneZoPost(object obj)
         {
-            IsSelected = true;
+            IsSelected = !IsSelected;
         }
 
         private IPropertyPosting PropertyPosting
@@ -335,6 +344,20 @@ namespace RenneZo.Mobile
                 {
                     Utility.OpenPaymentWebPage(Settings.ActivityByRoleModel.ActivityById, Settings.ActivityByRoleModel.PropertyId,
                         Settings.ActivityByRoleModel.ListingId, Settings.ActivityByRoleModel.ActivityByRole);
+                    return;
+                }
+
+                // The posted listing with the "Post to RenneZo" tick cleared is un-posted.
+                if (!IsSelected && Settings.IsPostLising)
+                {
+                    var unposted = await PropertyPosting.UnPostProperty(new MasterParams { PropertyId = Configuration.PropertyId, ListingId = Configuration.ListingId });
+                    if (string.IsNullOrEmpty(unposted))
+                    {
+                        DisplayAlert(LocalizationResources.FailureMessageDesc);
+                        return;
+                    }
+                    Settings.IsPostLising = false;
+                    await Application.Current.MainPage.Navigation.PushAsync(new ConfirmationPage(LocalizationResources.unpostedPropertyMsg, "", true));
                     return;
                 }
 
