@@ -19,7 +19,7 @@ namespace RenneZo.Mobile
         /// <summary>
         /// Picks the entry of the config list whose EnvironmentType matches.
         /// </summary>
-        public const string EnvironmentType = "d";
+        public const string EnvironmentType = "p";
         public const string AppVersion = "1.0.0";
         public const string AppCenterIOSKey = "<appcenter-ios-key>";
         public const string AppCenterAndroidKey = "<appcenter-android-key>";

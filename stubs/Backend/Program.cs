@@ -12,7 +12,7 @@ string Option(string name, string fallback)
 }
 var port = args.FirstOrDefault(a => int.TryParse(a, out _)) ?? "5080";
 var blob = Option("blob", "http://127.0.0.1:10000/devstoreaccount1").TrimEnd('/');
-var env = Option("env", "d");
+var env = Option("env", "p");
 var store = new Store(Option("data", Path.Combine(Path.GetTempPath(), "rennezo-backend.json")));
 var content = Store.Parse(File.ReadAllText(Option("content", Path.Combine(AppContext.BaseDirectory, "content.json"))));
 var queryKey = Convert.ToHexString(Guid.NewGuid().ToByteArray());
