@@ -34,7 +34,7 @@ namespace RenneZo.Mobile
             }
             else
             {
-                // Signed in: header and footer shown, and fourteen entries ending with logout.
+                // Signed in: header and footer shown, and fifteen entries ending with logout.
                 IsVisibleHeader = true;
                 IsVisibleFooter = true;
                 // Positions differ between the two lists. Home is index 1 when signed out and
@@ -55,6 +55,7 @@ namespace RenneZo.Mobile
                     new SlideModel{Image="ic_activityDoc.png", Title=AppResources.LocalizationResources.funding,BadgeCount=3,IsVisibleBadgeCount=false},
                     new SlideModel{Image="ic_profile_white.png", Title=AppResources.LocalizationResources.settings,BadgeCount=3,IsVisibleBadgeCount=false},
                     new SlideModel{Image="ic_library_white.png", Title=AppResources.LocalizationResources.pricing,BadgeCount=3,IsVisibleBadgeCount=false},
+                    new SlideModel{Image="ic_videoContact.png", Title=AppResources.LocalizationResources.howItWorks,BadgeCount=3,IsVisibleBadgeCount=false},
                     new SlideModel{Image="ic_logout_white.png", Title=AppResources.LocalizationResources.logout,BadgeCount=3,IsVisibleBadgeCount=false}
 
                 };
