@@ -273,4 +273,125 @@ namespace RenneZo.Tests
             }
         }
     }
+
+    // Issue 20's job faults in the shared code, each run from the start as the program joins it.
+    [Collection("App")]
+    public class JobFaultTests : IDisposable
+    {
+        private readonly AppFixture app;
+
+        public JobFaultTests(AppFixture app)
+        {
+            this.app = app;
+            Steps.Begin();
+        }
+
+        public void Dispose() => Steps.End();
+
+        // J57: Contact on an invoice opened from the seller's quotes page mails the vendor.
+        [Fact]
+        public void ContactOnASellersInvoiceMailsTheVendor()
+        {
+            var vendorEmail = Steps.Email("vendor");
+            var vendorId = Steps.Vendor(vendorEmail, "Storage");
+            var sellerId = Steps.SellerWithHome(Steps.Email("seller"), out var propertyId);
+            var service = Guid.NewGuid().ToString();
+            Assert.NotEmpty(AppFixture.Run(DependencyService.Get<IVendorInvoiceService>().CreateVendorInvoice(new VendorInvoiceRequest { PropertyId = propertyId, ListingId = Configuration.ListingId,
+                PartitionKey = propertyId, ClientId = sellerId, VendorId = vendorId, HomeServiceId = service, ServiceTitle = "Garage", TotalAmount = 250, SubmittedDate = DateTime.UtcNow })));
+            var grid = Steps.Find<SfDataGrid>(Steps.Push(new QuotesPage(LocalizationResources.invoices, service, Configuration.ListingId, propertyId)));
+            Steps.Tap(Steps.Wait(() => (grid.Content as StackLayout)?.Children.Skip(1).Cast<StackLayout>().FirstOrDefault()).Children[0]);
+            Steps.Run(Steps.Vm<SellerInvoiceViewModel>(Steps.Top<SellerInvoicePage>()).ContactCommand);
+            var mail = Steps.Vm<ContactUsViewModel>(Steps.Top<ContactUsPage>()).Pages[1].Email;
+            (mail.YourName, mail.Message) = ("Garage", "When can you start?");
+            Steps.Run(mail.SendMailCommand);
+            Assert.Equal("When can you start?", Steps.Stored(app, "outbox", m => m.S("To") == vendorEmail).S("Body"));
+        }
+
+        // J23: Continue after hiring a photographer returns to the Photos/Video page.
+        [Fact]
+        public void HiringAPhotographerContinuesBackToPhotosVideo()
+        {
+            Steps.SellerWithHome(Steps.Email("seller"), out _);
+            Steps.Run(Steps.Start().HomeOwnerCommand);
+            JoinTests.Tab(Steps.Vm<MyPropertyViewModel>(Steps.Top<MyPropertyPage>()).TabData, LocalizationResources.myhome);
+            JoinTests.Tab(Steps.Vm<HomeDetailViewModel>(Steps.Top<HomeDetailPage>()).TabData, LocalizationResources.photoVideo);
+            Steps.Run(Steps.Vm<PhotosVideoViewModel>(Steps.Top<PhotosVideoPage>()).NextCommand);
+            Steps.Run(Steps.Vm<ConfirmationViewModel>(Steps.Top<ConfirmationPage>()).ContinueCommand);
+            Assert.IsType<PhotosVideoPage>(Steps.Settle());
+        }
+
+        // J39: acting for a buyer client, the map and favourites keep the agent's tabs, and a client's Closing tab keeps the AGENT role.
+        [Fact]
+        public void TheAgentActingForAClientKeepsTheAgentRole()
+        {
+            JoinTests.AgentWithClient(out var client);
+            Steps.Click(Steps.Find<Button>(AppFixture.CurrentPage, b => b.ClassId == client && b.Text == LocalizationResources.buyer));
+            JoinTests.Tab(Steps.Vm<ForSaleViewModel>(Steps.Top<ForSaleMapPage>()).TabData, LocalizationResources.favourite);
+            JoinTests.Tab(Steps.Vm<FavouriteViewModel>(Steps.Top<FavouritePage>()).TabData, LocalizationResources.manageoffers);
+            var offers = Steps.Vm<BuyerOfferViewModel>(Steps.Top<BuyerOfferPage>()).TabData;
+            Assert.Contains(LocalizationResources.closing, offers.Select(t => t.Title));
+            JoinTests.Tab(offers, LocalizationResources.closing);
+            Steps.Top<HomeServiceRequestPage>();
+            Steps.Do(() => AppFixture.Run(AppFixture.Navigation.PopAsync()));
+            Assert.Equal(Roles.AGENT, Settings.SelectedRole);
+        }
+
+        // J43: Next on the posted listing with "Post to RenneZo" cleared un-posts it.
+        [Fact]
+        public void ClearingPostToRenneZoUnpostsThePostedListing()
+        {
+            var value = JoinTests.SellerValuePage();
+            var propertyId = Configuration.PropertyId;
+            Assert.NotEmpty(AppFixture.Run(DependencyService.Get<IPropertyPosting>().PostProperty(new PropertyPostingRequest { PostingType = Configuration.POSTINGTYPE_RENNEZO,
+                PropertyId = propertyId, ListingId = Configuration.ListingId, PartitionKey = propertyId, IsActive = true })));
+            JoinTests.Tab(value.TabData, LocalizationResources.details);
+            JoinTests.Tab(Steps.Vm<MyPropertyViewModel>(Steps.Top<MyPropertyPage>()).TabData, LocalizationResources.listing);
+            Steps.Click(Steps.Find<Button>(Steps.Top<PostListingSocialPage>(), b => b.AutomationId == "btnPostRenneZo"));
+            Steps.Run(Steps.Vm<PostListingSocialViewModel>().NextCommand);
+            Assert.Equal(LocalizationResources.unpostedPropertyMsg, Steps.Confirmation());
+            Assert.Equal("False", Steps.Stored(app, "postings", p => p.S("PropertyId") == propertyId).S("IsActive"));
+        }
+
+        // J13: Contact Agent on a listing asks first, then mails the listing's agent.
+        [Fact]
+        public void ContactAgentMailsTheListingsAgent()
+        {
+            var agentEmail = Steps.Email("agent");
+            var agentId = Steps.SignUp(agentEmail, "AGENT");
+            Steps.Reset();
+            var home = new Newtonsoft.Json.Linq.JObject { ["PropertyId"] = Guid.NewGuid().ToString(), ["AgentId"] = agentId, ["PropertyListingStatus"] = "ACTIVE",
+                ["Address"] = Newtonsoft.Json.Linq.JObject.Parse(JobSteps.Address("6 Agent Way", "AUSTIN", "TX", "78750", 40.3, -97.8)) };
+            app.Put("properties", home.ToString());
+            Steps.SignUp(Steps.Email("buyer"), "BUYER");
+            Steps.Role(Roles.BUYER);
+            var page = Steps.Push(new ForSaleViewListingPage(new ForSaleListItem { Id = home.S("PropertyId"), PropertyId = home.S("PropertyId") }));
+            Steps.Wait(() => Steps.Vm<ForSaleListingViewModel>().IsAgentEmail ? "shown" : null);
+            Steps.Tap(Steps.Find<Label>(page, l => l.AutomationId == "lblContactAgent"));
+            Assert.Contains("Are you sure you want to contact Agent", Steps.Alerts());
+            Assert.Contains("6 Agent Way", Steps.Stored(app, "outbox", m => m.S("To") == agentEmail).S("Subject"));
+        }
+
+        // J47: an invoice without a service cost asks for the Service Cost field by name.
+        [Fact]
+        public void AnInvoiceWithoutAServiceCostAsksForIt()
+        {
+            Steps.SignUp(Steps.Email("vendor"), "VENDOR");
+            Steps.Role(Roles.VENDOR);
+            Steps.Push(new VendorRequestsDetailPage(new RequestsList { ServiceTitle = "Garage" }, LocalizationResources.createInvoice));
+            Steps.Run(Steps.Vm<VendorRequestsDetailViewModel>().CreateQuotes);
+            var invoice = Steps.Vm<CreateInvoiceUserViewModel>(Steps.Top<CreateInvoiceUserPage>());
+            (invoice.ExternalInvoiceNumber, invoice.ProjectName) = ("EXT-1", "Garage");
+            Steps.Run(invoice.InvoiceCommand);
+            Assert.Contains("Please enter Service Cost.", Steps.Alerts());
+        }
+
+        // Menu: the How it works row opens the role videos page.
+        [Fact]
+        public void TheMenusHowItWorksRowOpensTheVideos()
+        {
+            JoinTests.SignUpAndLogIn(Steps.Email("seller"), "SELLER");
+            JoinTests.Menu(LocalizationResources.howItWorks);
+            Steps.Top<VideoPageTemplate>();
+        }
+    }
 }

@@ -27,7 +27,7 @@ namespace RenneZo.Tests
         public void Dispose() => Steps.End();
 
         /// <summary>Taps a row of the slide menu of the page on top (and then one of its sub-rows).</summary>
-        private static void Menu(string row, string subRow = null)
+        internal static void Menu(string row, string subRow = null)
         {
             var page = (SlideOverKit.MenuContainerPage)AppFixture.CurrentPage;
             Steps.Do(page.ShowMenu);
@@ -40,17 +40,17 @@ namespace RenneZo.Tests
         }
 
         /// <summary>A new user who then logs in on the login page (the start page shows their menu).</summary>
-        private static void SignUpAndLogIn(string email, params string[] roles)
+        internal static void SignUpAndLogIn(string email, params string[] roles)
         {
             AppFixture.SignUp(email, roles);
             AppFixture.LogOut();
             Steps.LogIn(email);
         }
 
-        private static void Tab(System.Collections.Generic.IEnumerable<BottomTabModel> tabs, string title) => Steps.Run(tabs.Single(t => t.Title == title).TabCommand);
+        internal static void Tab(System.Collections.Generic.IEnumerable<BottomTabModel> tabs, string title) => Steps.Run(tabs.Single(t => t.Title == title).TabCommand);
 
         /// <summary>A seller with a home: Manage my home → My home → Value.</summary>
-        private static HomeValueViewModel SellerValuePage()
+        internal static HomeValueViewModel SellerValuePage()
         {
             Steps.SellerWithHome(Steps.Email("seller"), out _);
             Steps.Run(Steps.Start().HomeOwnerCommand);
@@ -257,7 +257,7 @@ namespace RenneZo.Tests
         }
 
         /// <summary>An agent logged in as AGENT, with a seller client who assigned them; "client" is the seller's id.</summary>
-        private static void AgentWithClient(out string client)
+        internal static void AgentWithClient(out string client)
         {
             var agentEmail = Steps.Email("agent");
             var agentId = Steps.SignUp(agentEmail, "AGENT");

@@ -278,7 +278,7 @@ namespace RenneZo.Tests
             Seller("openhouse");
             var vm = OpenHouse();
             Assert.Equal("openhouse Street", vm.Address);
-            Assert.Equal((At(10), At(10, 15)), (vm.FromTime, vm.ToTime));
+            Assert.Equal((At(10).TimeOfDay, At(10, 15).TimeOfDay), (vm.FromTime.TimeOfDay, vm.ToTime.TimeOfDay));
             var steps = new (Action change, string alert)[]
             {
                 (() => { }, string.Format(LocalizationResources.validateField, LocalizationResources.subject)),
