@@ -307,7 +307,7 @@ namespace RenneZo.Backend
                     return Doc(null);
                 }
                 var favorite = Live("favorites").Any(f => f.Str("UserId") == Bearer(c) && f.Str("PropertyId") == p.Str("PropertyId"));
-                return Doc(New(("PropertyId", p.Str("PropertyId")), ("ListingId", p.Str("ListingId")), ("ExternalListingId", p.Get("ExternalListingId")),
+                return Doc(New(("PropertyId", p.Str("PropertyId")), ("ListingId", p.Get("ListingId")), ("ExternalListingId", p.Get("ExternalListingId")),
                     ("Address", p.Get("Address")), ("Price", p.Get("House.Price")), ("BedRooms", p.Get("House.BedRooms")), ("Baths", p.Get("House.Baths")),
                     ("FinishedSqFt", p.Get("House.FinishedSqFt")), ("Photos", Photos(p)), ("IsFavorite", favorite), ("AgentDetails", AgentDetails(p)),
                     ("AdditionalInfo", p.Get("AdditionalInfo")), ("SellerId", p.Str("OwnerId")), ("SellerAgentId", p.Get("AgentId"))));
