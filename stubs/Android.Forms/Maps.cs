@@ -1,7 +1,9 @@
-// Stand-in for Xamarin.Forms.Maps.Android and Google Play services' Android.Gms.Maps: the members the Droid head calls. The map keeps what is put on it; its camera looks at the element's visible region.
+// Stand-in for Xamarin.Forms.Maps.Android and Google Play services' Android.Gms.Maps: the members the Droid head calls. The map keeps what is put on it, its markers follow the element's pins and a finger's tap on one clicks it; its camera looks at the element's visible region.
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Collections.Specialized;
+using System.Linq;
 using Android.Content;
 using Android.Gms.Maps;
 using Android.Gms.Maps.Model;
@@ -24,6 +26,8 @@ namespace Xamarin.Forms.Maps.Android
 {
     public class MapRenderer : ViewRenderer<Map, MapView>, IOnMapReadyCallback
     {
+        readonly List<(Pin Pin, Marker Marker)> markers = new List<(Pin, Marker)>();
+
         public MapRenderer(Context context) : base(context)
         {
         }
@@ -33,9 +37,17 @@ namespace Xamarin.Forms.Maps.Android
         protected override void OnElementChanged(ElementChangedEventArgs<Map> e)
         {
             base.OnElementChanged(e);
-            if (e.NewElement != null && Control == null)
+            if (e.OldElement != null)
             {
-                SetNativeControl(new MapView(Context));
+                ((INotifyCollectionChanged)e.OldElement.Pins).CollectionChanged -= OnPinsChanged;
+            }
+            if (e.NewElement != null)
+            {
+                if (Control == null)
+                {
+                    SetNativeControl(new MapView(Context));
+                }
+                ((INotifyCollectionChanged)e.NewElement.Pins).CollectionChanged += OnPinsChanged;
             }
         }
 
@@ -48,9 +60,35 @@ namespace Xamarin.Forms.Maps.Android
         {
             NativeMap = map;
             (map.Projection.Region, map.Projection.View) = (() => Element.VisibleRegion, Control);
-            foreach (var pin in Element.Pins)
+            AddMarkers(Element.Pins);
+        }
+
+        /// <summary>
+        /// Once the map is ready its markers follow the element's pins: added, removed, and all
+        /// made anew when the pins are cleared.
+        /// </summary>
+        void OnPinsChanged(object sender, NotifyCollectionChangedEventArgs e)
+        {
+            if (NativeMap == null)
             {
-                map.AddMarker(CreateMarker(pin));
+                return;
+            }
+            foreach (var (pin, marker) in markers.ToList())
+            {
+                if (e.Action == NotifyCollectionChangedAction.Reset || e.OldItems?.Contains(pin) == true)
+                {
+                    marker.Remove();
+                    markers.Remove((pin, marker));
+                }
+            }
+            AddMarkers(e.Action == NotifyCollectionChangedAction.Reset ? (IEnumerable)Element.Pins : e.NewItems ?? new Pin[0]);
+        }
+
+        void AddMarkers(IEnumerable pins)
+        {
+            foreach (Pin pin in pins)
+            {
+                markers.Add((pin, NativeMap.AddMarker(CreateMarker(pin))));
             }
         }
 
@@ -71,9 +109,27 @@ namespace Android.Gms.Maps
     public class MapView : FrameLayout
     {
         GoogleMap map;
+        float downX, downY;
 
         public MapView(Context context) : base(context)
         {
+        }
+
+        /// <summary>
+        /// A finger lifted where it went down (within 8 dp) taps the map there.
+        /// </summary>
+        public override bool OnTouchEvent(global::Android.Views.MotionEvent e)
+        {
+            var slop = 8 * Resources.DisplayMetrics.Density;
+            if (e.Action == global::Android.Views.MotionEventActions.Down)
+            {
+                (downX, downY) = (e.GetX(), e.GetY());
+            }
+            else if (e.Action == global::Android.Views.MotionEventActions.Up && Math.Abs(e.GetX() - downX) <= slop && Math.Abs(e.GetY() - downY) <= slop)
+            {
+                map?.Tap(e.GetX(), e.GetY(), Resources.DisplayMetrics.Density);
+            }
+            return true;
         }
 
         /// <summary>
@@ -110,11 +166,28 @@ namespace Android.Gms.Maps
             {
                 return new LatLng(-point.Y / 1000.0, point.X / 1000.0);
             }
+            var (width, height, degrees, cos) = Scale(region);
+            var latitude = region.Center.Latitude - (point.Y - height / 2) * degrees;
+            return new LatLng(latitude, region.Center.Longitude + (point.X - width / 2) * degrees / cos);
+        }
+
+        /// <summary>Where a place is on the map view, in pixels (the reverse of FromScreenLocation).</summary>
+        internal (double X, double Y) ToScreenLocation(LatLng place)
+        {
+            var region = Region?.Invoke();
+            if (region == null)
+            {
+                return (place.Longitude * 1000, -place.Latitude * 1000);
+            }
+            var (width, height, degrees, cos) = Scale(region);
+            return (width / 2 + (place.Longitude - region.Center.Longitude) * cos / degrees, height / 2 - (place.Latitude - region.Center.Latitude) / degrees);
+        }
+
+        (double Width, double Height, double Degrees, double Cos) Scale(Xamarin.Forms.Maps.MapSpan region)
+        {
             var metrics = View.Resources.DisplayMetrics;
             double width = View.Width > 0 ? View.Width : metrics.WidthPixels, height = View.Height > 0 ? View.Height : metrics.HeightPixels;
-            var degrees = region.Radius.Meters / 111320.0 / (Math.Min(width, height) / 2);
-            var latitude = region.Center.Latitude - (point.Y - height / 2) * degrees;
-            return new LatLng(latitude, region.Center.Longitude + (point.X - width / 2) * degrees / Math.Cos(region.Center.Latitude * Math.PI / 180));
+            return (width, height, region.Radius.Meters / 111320.0 / (Math.Min(width, height) / 2), Math.Cos(region.Center.Latitude * Math.PI / 180));
         }
     }
 
@@ -140,9 +213,28 @@ namespace Android.Gms.Maps
 
         public Marker AddMarker(MarkerOptions options)
         {
-            var marker = new Marker(options);
+            var marker = new Marker(options, this);
             Markers.Add(marker);
             return marker;
+        }
+
+        /// <summary>
+        /// A tap at a pixel of the map clicks the top marker whose icon (anchored at its position by
+        /// the middle of its bottom edge) is within a fingertip (24 dp) of it.
+        /// </summary>
+        internal void Tap(float x, float y, float density)
+        {
+            var finger = 24 * density;
+            var marker = Markers.LastOrDefault(m =>
+            {
+                var (mx, my) = Projection.ToScreenLocation(m.Position);
+                double width = m.Icon?.Bitmap?.Width ?? 0, height = m.Icon?.Bitmap?.Height ?? 0;
+                return x >= mx - width / 2 - finger && x <= mx + width / 2 + finger && y >= my - height - finger && y <= my + finger;
+            });
+            if (marker != null)
+            {
+                MarkerClick?.Invoke(this, new MarkerClickEventArgs(true, marker));
+            }
         }
 
         public Polyline AddPolyline(PolylineOptions options)
@@ -245,16 +337,23 @@ namespace Android.Gms.Maps.Model
 
     public class Marker : Java.Lang.Object
     {
-        internal Marker(MarkerOptions options)
+        readonly GoogleMap map;
+
+        internal Marker(MarkerOptions options, GoogleMap map)
         {
             Position = options.Position;
             Title = options.Title;
             Snippet = options.Snippet;
+            Icon = options.Icon;
+            this.map = map;
         }
 
         public LatLng Position { get; }
         public string Title { get; }
         public string Snippet { get; }
+        internal BitmapDescriptor Icon { get; }
+
+        internal void Remove() => map.Markers.Remove(this);
     }
 
     public class PolylineOptions : Java.Lang.Object

@@ -1,4 +1,4 @@
-// Stand-in for Xamarin.Forms.Platform.Android's Platform, NavigationPageRenderer, ItemsViewRenderer and AlertDialog: the page on screen is laid out at the screen's size and gets Appearing, pushes and pops end on the main queue after their transition, items views build their items, and DisplayAlert/DisplayActionSheet open a dialog whose buttons can be pressed.
+// Stand-in for Xamarin.Forms.Platform.Android's Platform, NavigationPageRenderer, ItemsViewRenderer and AlertDialog: the page on screen is laid out at the screen's size and gets Appearing, pushes and pops end on the main queue after their transition, items views build their items, focus requests are answered, and DisplayAlert/DisplayActionSheet open a dialog whose buttons can be pressed.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -45,6 +45,7 @@ namespace Xamarin.Forms.Platform.Android
         static readonly ConditionalWeakTable<Element, object> hooked = new ConditionalWeakTable<Element, object>();
         static readonly ConditionalWeakTable<ItemsView, Built> built = new ConditionalWeakTable<ItemsView, Built>();
         static Page shown;
+        static VisualElement focused;
 
         /// <summary>The open dialogs, the one on top last.</summary>
         public static IReadOnlyList<Dialog> Dialogs
@@ -139,13 +140,21 @@ namespace Xamarin.Forms.Platform.Android
         /// <summary>The element and what is under it have renderers from now on (IsPlatformEnabled).</summary>
         static void Enable(Element element)
         {
+            var first = !hooked.TryGetValue(element, out _);
+            if (first)
+            {
+                hooked.Add(element, null);
+            }
             if (element is VisualElement visual)
             {
                 visual.IsPlatformEnabled = true;
+                if (first)
+                {
+                    visual.FocusChangeRequested += ChangeFocus;
+                }
             }
-            if (element is NavigationPage navigation && !hooked.TryGetValue(navigation, out _))
+            if (element is NavigationPage navigation && first)
             {
-                hooked.Add(navigation, null);
                 var controller = (INavigationPageController)navigation;
                 controller.PushRequested += Transition;
                 controller.PopRequested += Transition;
@@ -154,9 +163,8 @@ namespace Xamarin.Forms.Platform.Android
                 navigation.Popped += (s, e) => Show();
                 navigation.PoppedToRoot += (s, e) => Show();
             }
-            if (element is ItemsView items && !hooked.TryGetValue(items, out _))
+            if (element is ItemsView items && first)
             {
-                hooked.Add(items, null);
                 items.PropertyChanged += (s, e) =>
                 {
                     if (e.PropertyName == ItemsView.ItemsSourceProperty.PropertyName || e.PropertyName == ItemsView.ItemTemplateProperty.PropertyName)
@@ -169,6 +177,31 @@ namespace Xamarin.Forms.Platform.Android
             foreach (var child in ((IElementController)element).LogicalChildren.ToList())
             {
                 Enable(child);
+            }
+        }
+
+        /// <summary>
+        /// Focus as the platform gives it: an enabled view asked to focus takes the focus (IsFocused,
+        /// Focused) from the view that had it (Unfocused); a focused view asked to unfocus loses it.
+        /// </summary>
+        static void ChangeFocus(object sender, VisualElement.FocusRequestArgs e)
+        {
+            var view = (VisualElement)sender;
+            if (e.Focus && view.IsEnabled)
+            {
+                var old = focused;
+                focused = view;
+                if (old != view)
+                {
+                    ((IElementController)old)?.SetValueFromRenderer(VisualElement.IsFocusedPropertyKey, false);
+                }
+                ((IElementController)view).SetValueFromRenderer(VisualElement.IsFocusedPropertyKey, true);
+                e.Result = true;
+            }
+            else if (!e.Focus && view == focused)
+            {
+                focused = null;
+                ((IElementController)view).SetValueFromRenderer(VisualElement.IsFocusedPropertyKey, false);
             }
         }
 

@@ -1,4 +1,4 @@
-// Stand-in for Xamarin.Forms.Platform.Android's activity, renderer bases and extensions: the members the Droid head calls. A renderer keeps its native control in step with the element's text.
+// Stand-in for Xamarin.Forms.Platform.Android's activity, renderer bases and extensions: the members the Droid head calls. A renderer keeps its native view at the element's bounds and its native control in step with the element's text; a touched entry takes the focus.
 using System;
 using System.ComponentModel;
 using System.Linq;
@@ -140,6 +140,16 @@ namespace Xamarin.Forms.Platform.Android
             var density = Forms.Context.Resources.DisplayMetrics.Density;
             renderer.View.Layout((int)(e.X * density), (int)(e.Y * density), (int)((e.X + e.Width) * density), (int)((e.Y + e.Height) * density));
         }
+
+        /// <summary>The native view follows the element's bounds.</summary>
+        internal void OnElementPropertyChanged(object sender, PropertyChangedEventArgs e)
+        {
+            if (e.PropertyName == VisualElement.XProperty.PropertyName || e.PropertyName == VisualElement.YProperty.PropertyName
+                || e.PropertyName == VisualElement.WidthProperty.PropertyName || e.PropertyName == VisualElement.HeightProperty.PropertyName)
+            {
+                UpdateLayout();
+            }
+        }
     }
 
     public class FormsViewGroup : ViewGroup
@@ -178,13 +188,19 @@ namespace Xamarin.Forms.Platform.Android
             if (oldElement != null)
             {
                 oldElement.PropertyChanged -= OnElementPropertyChanged;
+                oldElement.PropertyChanged -= Tracker.OnElementPropertyChanged;
             }
             Element = element;
             if (element != null)
             {
                 element.PropertyChanged += OnElementPropertyChanged;
+                element.PropertyChanged += Tracker.OnElementPropertyChanged;
             }
             OnElementChanged(new ElementChangedEventArgs<TElement>(oldElement, element));
+            if (element != null)
+            {
+                Tracker.UpdateLayout();
+            }
         }
 
         protected virtual void OnElementChanged(ElementChangedEventArgs<TElement> e)
@@ -212,6 +228,13 @@ namespace Xamarin.Forms.Platform.Android
         {
             Control = control;
             AddView(control);
+        }
+
+        /// <summary>The native control fills the renderer.</summary>
+        protected override void OnLayout(bool changed, int l, int t, int r, int b)
+        {
+            base.OnLayout(changed, l, t, r, b);
+            Control?.Layout(0, 0, r - l, b - t);
         }
     }
 
@@ -299,12 +322,22 @@ namespace Xamarin.Forms.Platform.Android
     }
 
     /// <summary>
-    /// Text typed into the native field goes to Entry.Text, and Entry.Text to the field.
+    /// Text typed into the native field goes to Entry.Text, and Entry.Text to the field. A finger
+    /// lifted on the field focuses the entry.
     /// </summary>
     public class EntryRenderer : ViewRenderer<Entry, FormsEditText>
     {
         public EntryRenderer(Context context) : base(context)
         {
+        }
+
+        public override bool OnTouchEvent(MotionEvent e)
+        {
+            if (e.Action == MotionEventActions.Up)
+            {
+                Element.Focus();
+            }
+            return true;
         }
 
         protected override void OnElementChanged(ElementChangedEventArgs<Entry> e)

@@ -1,4 +1,4 @@
-// Stand-in for Mono.Android's Android.Views, Android.Widget and Android.Text parts: the members the Droid head calls. Views keep their state; nothing is drawn beyond backgrounds.
+// Stand-in for Mono.Android's Android.Views, Android.Widget and Android.Text parts: the members the Droid head calls. Views keep their state, children that match their parent fill it, and a touch goes to the child under it; nothing is drawn beyond backgrounds.
 using System;
 using System.Collections.Generic;
 using Android.Content;
@@ -103,6 +103,9 @@ namespace Android.Views
 
         /// <summary>A touch at (x, y) in pixels from the view's top left.</summary>
         public static MotionEvent Obtain(long downTime, long eventTime, MotionEventActions action, float x, float y, int metaState) => new MotionEvent(action) { x = x, y = y };
+
+        /// <summary>The same touch in the child's coordinates.</summary>
+        internal MotionEvent In(View child) => new MotionEvent(Action) { x = x - child.Left, y = y - child.Top };
     }
 
     public class View : Java.Lang.Object
@@ -167,6 +170,11 @@ namespace Android.Views
             Top = t;
             Width = r - l;
             Height = b - t;
+            OnLayout(true, l, t, r, b);
+        }
+
+        protected virtual void OnLayout(bool changed, int left, int top, int right, int bottom)
+        {
         }
 
         public virtual void Draw(Canvas canvas)
@@ -210,6 +218,7 @@ namespace Android.Views
     public class ViewGroup : View, IViewParent
     {
         readonly List<View> children = new List<View>();
+        View touchTarget;
 
         public ViewGroup(Context context) : base(context)
         {
@@ -234,6 +243,49 @@ namespace Android.Views
         }
 
         public void RequestDisallowInterceptTouchEvent(bool disallowIntercept) => DisallowIntercept = disallowIntercept;
+
+        /// <summary>Children that match the parent in both directions fill it.</summary>
+        protected override void OnLayout(bool changed, int left, int top, int right, int bottom)
+        {
+            foreach (var child in children)
+            {
+                if (child.LayoutParameters?.Width == LayoutParams.MatchParent && child.LayoutParameters.Height == LayoutParams.MatchParent)
+                {
+                    child.Layout(0, 0, right - left, bottom - top);
+                }
+            }
+        }
+
+        /// <summary>
+        /// A finger's down goes to the top visible child under it that takes it (in the child's
+        /// coordinates), and the rest of the gesture to that child; a down no child takes is this view's.
+        /// </summary>
+        public override bool DispatchTouchEvent(MotionEvent e)
+        {
+            if (e.Action == MotionEventActions.Down)
+            {
+                touchTarget = null;
+                for (int i = children.Count - 1; i >= 0 && touchTarget == null; i--)
+                {
+                    var child = children[i];
+                    if (child.Visibility == ViewStates.Visible && e.GetX() >= child.Left && e.GetX() < child.Left + child.Width
+                        && e.GetY() >= child.Top && e.GetY() < child.Top + child.Height && child.DispatchTouchEvent(e.In(child)))
+                    {
+                        touchTarget = child;
+                    }
+                }
+                if (touchTarget != null)
+                {
+                    return true;
+                }
+            }
+            var target = touchTarget;
+            if (e.Action == MotionEventActions.Up || e.Action == MotionEventActions.Cancel)
+            {
+                touchTarget = null;
+            }
+            return target != null ? target.DispatchTouchEvent(e.In(target)) : base.DispatchTouchEvent(e);
+        }
 
         protected override void DispatchDraw(Canvas canvas)
         {
@@ -592,8 +644,14 @@ namespace Android.Widget
         }
     }
 
+    /// <summary>
+    /// Shown, the controller is a bar over the bottom 48 dp of its anchor; a finger lifted on its
+    /// play/pause button (the bar's middle 48 dp) starts the paused player or pauses the playing one.
+    /// </summary>
     public class MediaController : FrameLayout
     {
+        internal VideoView Player;
+
         public MediaController(Context context, bool useFastForward) : base(context)
         {
         }
@@ -607,15 +665,39 @@ namespace Android.Widget
         public virtual void Hide() => IsShowing = false;
 
         public void SetAnchorView(View view) => Anchor = view;
+
+        int Bar => (int)(48 * Resources.DisplayMetrics.Density);
+
+        /// <summary>Whether the shown bar is under a touch on the anchor (in the anchor's coordinates).</summary>
+        internal bool Covers(MotionEvent e) => IsShowing && e.GetY() >= Anchor.Height - Bar;
+
+        /// <summary>Touches on the bar, in the anchor's coordinates.</summary>
+        public override bool OnTouchEvent(MotionEvent e)
+        {
+            if (e.Action == MotionEventActions.Up && Math.Abs(e.GetX() - Anchor.Width / 2f) <= Bar / 2f)
+            {
+                if (Player.IsPlaying)
+                {
+                    Player.Pause();
+                }
+                else
+                {
+                    Player.Start();
+                }
+            }
+            return true;
+        }
     }
 
     /// <summary>
     /// Plays nothing: a set video is prepared at once (through the main looper), and start,
-    /// pause and stop only change IsPlaying.
+    /// pause and stop only change IsPlaying. A finger down on a prepared video shows its media
+    /// controller (or hides it when shown); the shown controller's bar takes the touches on it.
     /// </summary>
     public class VideoView : View, ISurfaceHolder
     {
         Android.Media.MediaPlayer.IOnCompletionListener completionListener;
+        bool prepared;
 
         public VideoView(Context context) : base(context)
         {
@@ -644,12 +726,45 @@ namespace Android.Widget
 
         public void SetOnCompletionListener(Android.Media.MediaPlayer.IOnCompletionListener l) => completionListener = l;
 
-        public void SetMediaController(MediaController controller) => MediaController = controller;
+        public void SetMediaController(MediaController controller)
+        {
+            MediaController = controller;
+            controller.Player = this;
+        }
 
         public void SetVideoURI(Android.Net.Uri uri)
         {
             VideoUri = uri;
-            new Android.OS.Handler().Post(() => Prepared?.Invoke(this, EventArgs.Empty));
+            new Android.OS.Handler().Post(() =>
+            {
+                prepared = true;
+                Prepared?.Invoke(this, EventArgs.Empty);
+            });
+        }
+
+        public override bool DispatchTouchEvent(MotionEvent e)
+        {
+            if (MediaController?.Anchor == this && MediaController.Covers(e))
+            {
+                return MediaController.DispatchTouchEvent(e);
+            }
+            return base.DispatchTouchEvent(e);
+        }
+
+        public override bool OnTouchEvent(MotionEvent e)
+        {
+            if (e.Action == MotionEventActions.Down && prepared && MediaController != null)
+            {
+                if (MediaController.IsShowing)
+                {
+                    MediaController.Hide();
+                }
+                else
+                {
+                    MediaController.Show();
+                }
+            }
+            return true;
         }
 
         public virtual void Start() => IsPlaying = true;

@@ -10,7 +10,7 @@ using AndroidPlatform = Xamarin.Forms.Platform.Android.Platform;
 
 namespace RenneZo.Tests
 {
-    // The device's own content through the host: its gallery, its position, a finger on the map, its contacts.
+    // The device's own content through the host: its gallery, its position, a finger on the map, its contacts; a finger on an entry, a marker, a video.
     [Collection("App")]
     public class DeviceTests : IDisposable
     {
@@ -108,6 +108,63 @@ namespace RenneZo.Tests
             Steps.Run(roles.AddInviteeCommand);
             var ada = Steps.Vm<CommonInviteViewModel>(Steps.Top<CommonInvitePage>()).ListItems.First();
             Assert.Equal(("Ada Byron", "ada@example.com", "4085550101"), (ada.Name, ada.Email, ada.MobileNumber));
+        }
+
+        /// <summary>A finger's tap at the point of the view (in its units).</summary>
+        private static void TapAt(VisualElement view, double x, double y) => Steps.Do(() => AndroidPlatform.Touch(view, new Point(x, y), new Point(x, y)));
+
+        // J54: a finger on the open house's To entry focuses it, which opens the time dialog; the time chosen there is the To time.
+        [Fact]
+        public void TouchingTheToTimeOpensTheDialogThatSetsIt()
+        {
+            Steps.SellerWithHome(Steps.Email("seller"), out _);
+            Steps.Role(Roles.SELLER);
+            Steps.Push(new OpenHouseEventPage(ParentTab.Listing));
+            var vm = Steps.Vm<OpenHouseViewModel>();
+            vm.SelectedDate = DateTime.Today.AddDays(1);
+            Steps.Run(vm.AddNewEventCommand);
+            var page = Steps.Top<OpenHousePropertyPage>();
+            var to = page.FindByName<Xamarin.Forms.Entry>("toTimeEntry");
+            TapAt(to, 5, 5);
+            var columns = Steps.All(page.FindByName<CustomTimePicker>("timeDialog")).OfType<Picker>().ToList();
+            (columns[0].SelectedItem, columns[1].SelectedItem, columns[2].SelectedItem) = ("11", "45", "PM");
+            Steps.Click(Steps.Find<Xamarin.Forms.Button>(page, b => b.Text == "OK"));
+            Assert.Equal("11:45 PM", to.Text);
+        }
+
+        // J11: a finger on a home's marker shows that home's card, and after a second search the map's markers are the new homes'.
+        [Fact]
+        public void AMarkerOfASecondSearchShowsItsHome()
+        {
+            Listing("Tidewick", 44.0601, -121.3101);
+            Listing("Oceanwick", 44.21, -121.05);
+            var map = Map((44.06, -121.31));
+            var custom = map.FindByName<CustomMap>("customMap");
+            var vm = Steps.Vm<ForSaleViewModel>();
+            Steps.Tap(Steps.Find<View>(map, v => v.AutomationId == "btnNearBy"));
+            Steps.Wait(() => vm.HomeListItems.Count == 1 ? vm.HomeListItems[0] : null);
+            TapAt(custom, custom.Width / 2, custom.Height / 2);
+            Assert.Contains("TIDEWICK", vm.CurrentHomeListItem?.Address);
+            vm.SearchText = "oceanwick";
+            Steps.Run(vm.SearchCommand);
+            Steps.Wait(() => vm.HomeListItems.Count == 1 && vm.HomeListItems[0].Address.Contains("OCEANWICK") ? "found" : null);
+            TapAt(custom, custom.Width / 2, custom.Height / 2);
+            Assert.Contains("OCEANWICK", vm.CurrentHomeListItem.Address);
+        }
+
+        // D10: the how-it-works video: a finger on it shows its controller, whose play button plays it, then pauses it; back leaves full screen.
+        [Fact]
+        public void TheVideosControllerPlaysAndPausesIt()
+        {
+            Steps.Click(Steps.Find<Xamarin.Forms.Button>(Steps.Push(new HowItWorksPage(true)), b => b.AutomationId == "btnPlay"));
+            var player = Steps.Wait(() => Steps.Settle() as ImageVideoViewerPage).FindByName<VideoPlayer>("videoPlayer");
+            var states = new System.Collections.Generic.List<PlayerState>();
+            player.PlayerStateChanged += (s, e) => states.Add(e.CurrentState);
+            TapAt(player, player.Width / 2, player.Height / 2);
+            TapAt(player, player.Width / 2, player.Height - 10);
+            TapAt(player, player.Width / 2, player.Height - 10);
+            Steps.Do(app.Activity.OnBackPressed);
+            Assert.Equal(new[] { PlayerState.Playing, PlayerState.Paused }, states);
         }
     }
 }
