@@ -124,6 +124,7 @@ namespace RenneZo.Tests
             vm.SelectedDate = DateTime.Today.AddDays(1);
             Steps.Run(vm.AddNewEventCommand);
             var page = Steps.Top<OpenHousePropertyPage>();
+            vm.FromTime = vm.SelectedDate.AddHours(9);
             var to = page.FindByName<Xamarin.Forms.Entry>("toTimeEntry");
             TapAt(to, 5, 5);
             var columns = Steps.All(page.FindByName<CustomTimePicker>("timeDialog")).OfType<Picker>().ToList();
