@@ -181,11 +181,15 @@ namespace RenneZo.Backend
             return $"{address.Str("StreetAddress")}, {address.Str("City")}, {address.Str("StateProvince")} {address.Str("ZipCode5")}";
         }
 
+        static string Name(JsonNode profile)
+        {
+            return profile.Str("DisplayName") != "" ? profile.Str("DisplayName") : $"{profile.Str("FirstName")} {profile.Str("LastName")}";
+        }
+
         JsonArray AgentDetails(JsonObject property)
         {
             var a = Profile(property.Str("AgentId"));
-            return a == null ? new JsonArray() : new JsonArray(New(("ProfilePicUrl", a.Str("ProfilePicUrl")),
-                ("Name", a.Str("DisplayName") != "" ? a.Str("DisplayName") : $"{a.Str("FirstName")} {a.Str("LastName")}"),
+            return a == null ? new JsonArray() : new JsonArray(New(("ProfilePicUrl", a.Str("ProfilePicUrl")), ("Name", Name(a)),
                 ("Email", a.Str("Contact.Email")), ("BrokerName", a.Str("AgentDetail.BrokerageFirm")), ("OfficePhone", a.Str("Contact.Phone"))));
         }
 
@@ -385,12 +389,18 @@ namespace RenneZo.Backend
         {
             static List<string> Words(string s) => Regex.Matches(s.ToLowerInvariant(), @"[\p{L}\p{N}]+").Select(m => m.Value).ToList();
             var q = Words(address);
-            var zipOnly = q.Count == 1 && Regex.IsMatch(q[0], @"^\d{5}$");
-            var results = S.All("addresses").Concat(S.All("properties").Concat(S.All("profiles")).Select(d => d.Get("Address") as JsonObject))
-                .Where(a => a != null && Point(a, "Latitude", "Longitude") != null)
-                .Where(a => zipOnly ? a.Str("ZipCode5") == q[0] : Words(a.Str("StreetAddress")) is var street && street.Count > 0
-                    && street.All(q.Contains) && (q.Contains(a.Str("ZipCode5")) || Words(a.Str("City")) is var city && city.Count > 0 && city.All(q.Contains)))
-                .GroupBy(a => zipOnly ? a.Str("ZipCode5") : a.Str("Latitude") + "," + a.Str("Longitude")).Select(g => g.First())
+            var known = S.All("addresses").Concat(S.All("properties").Concat(S.All("profiles")).Select(d => d.Get("Address") as JsonObject))
+                .Where(a => a != null && Point(a, "Latitude", "Longitude") != null).ToList();
+            bool In(string part) => Words(part) is var words && words.Count > 0 && words.All(q.Contains);
+            bool Located(JsonObject a) => q.Contains(a.Str("ZipCode5")) || In(a.Str("City"));
+            // A stored street in its zip or city; else the zip the address contains; else its city and state (one result each).
+            var matches = new (Func<JsonObject, bool> match, Func<JsonObject, string> key)[]
+            {
+                (a => In(a.Str("StreetAddress")) && Located(a), a => a.Str("Latitude") + "," + a.Str("Longitude")),
+                (a => a.Str("ZipCode5") != "" && q.Contains(a.Str("ZipCode5")), a => a.Str("ZipCode5")),
+                (a => In(a.Str("City")) && In(a.Str("StateProvince")), a => (a.Str("City") + "," + a.Str("StateProvince")).ToLowerInvariant()),
+            }.Select(m => known.Where(m.match).GroupBy(m.key).Select(g => g.First()).ToList()).FirstOrDefault(found => found.Count > 0) ?? new List<JsonObject>();
+            var results = matches
                 .Select(a => (JsonNode)New(("formatted_address", Line(a)),
                     ("geometry", New(("location", New(("lat", a.Num("Latitude")), ("lng", a.Num("Longitude")))))),
                     ("address_components", new JsonArray(

@@ -133,7 +133,7 @@ namespace RenneZo.Backend
 
             // Profiles, registration, payments.
             g.MapGet("user/getuser/{userId?}", (HttpContext c, string userId) => Doc(Profile(userId ?? Q(c, "userId"))?.Copy()));
-            open.MapPost("user/createuser", async (HttpContext c) =>
+            g.MapPost("user/createuser", async (HttpContext c) =>
             {
                 var d = await Body(c);
                 var old = Profile(d.Str("Id"));
@@ -193,8 +193,22 @@ namespace RenneZo.Backend
                 Doc(Put("savepaymentdetails", "paymentDetails", (await Body(c)).Set("UserId", userId), "UserId")));
             open.MapPost("payment/getpaymentdetails/{userId}", (string userId) =>
                 Doc(S.All("paymentDetails").LastOrDefault(p => p.Str("UserId") == userId)?.Copy()));
-            One(g, "directsales/getachdetails", "payoutAccounts", "userId");
-            One(g, "directsales/getcreditcarddetails", "payoutAccounts", "userId");
+            foreach (var path in new[] { "directsales/getachdetails", "directsales/getcreditcarddetails" })
+            {
+                // The stored numbers are answered as their last four digits (the app prints them after its own mask).
+                g.MapGet(path, (HttpContext c) =>
+                {
+                    var d = Find(c, "payoutAccounts", "userId").LastOrDefault()?.Copy();
+                    foreach (var (part, number) in new[] { ("CardDetails_DTO", "CardNumber"), ("BankAccountDetails_DTO", "BankAccountNumber") })
+                    {
+                        if (d?.Get(part) is JsonObject o && o.Str(number).Where(char.IsDigit).ToArray() is var digits && digits.Length > 4)
+                        {
+                            o[number] = new string(digits[^4..]);
+                        }
+                    }
+                    return Doc(d);
+                });
+            }
             foreach (var (path, part) in new[] { ("directsales/saveachdetails", "BankAccountDetails_DTO"), ("directsales/saveccdetails", "CardDetails_DTO") })
             {
                 // Each updates its own part of the user's payout document.
@@ -243,7 +257,22 @@ namespace RenneZo.Backend
             });
             One(g, "prelisting/getphotosandvideos", "photosVideos", "ownerId,propertyId,listingId",
                 () => New(("PhotoUrls", new JsonArray()), ("VideoUrls", new JsonArray())));
-            Multipart(g, "prelisting/saveeflyertemplate", "eflyerTemplates", "eFlyerUrl");
+            g.MapPost("prelisting/saveeflyertemplate", async (HttpContext c) =>
+            {
+                var (form, urls) = await Form(c);
+                if (urls.Count > 0)
+                {
+                    form["eFlyerUrl"] = urls[0];
+                    // The flyer shows the stored preview, and prints and mails the server's one-page PDF for it.
+                    if (S.All("eflyers").LastOrDefault(f => form.Str("eFlyerId") != "" && (f.Str("EFlyerId") == form.Str("eFlyerId") || f.Str("Id") == form.Str("eFlyerId"))) is JsonObject flyer)
+                    {
+                        flyer["eFlyerUrl"] = urls[0];
+                        flyer["eFlyerPdfUrl"] = $"{c.Request.Scheme}://{c.Request.Host}/cdn/eflyer-{Uri.EscapeDataString(form.Str("eFlyerId"))}.pdf";
+                    }
+                }
+                Put("saveeflyertemplate", "eflyerTemplates", form);
+                return Str(urls.Count > 0 ? urls[0] : form.Str("Id"));
+            });
             Save(g, "prelisting/saveeflyer", "eflyers", id, "PropertyId", "ListingId");
             List(g, "prelisting/geteflyers", "eflyers", "listingId,propertyId");
             g.MapPost("prelisting/sendemaileflyers", async (HttpContext c) =>
@@ -352,11 +381,12 @@ namespace RenneZo.Backend
             });
             g.MapPost("listing/postopenhouseinvites", async (HttpContext c) =>
             {
-                var d = Put("postopenhouseinvites", "events", (await Body(c)).Set("IsEflyerLinked", Q(c, "isEflyerLinked")));
-                foreach (var to in d.Strs("MailRecipients"))
-                {
-                    Mail(to, d.Str("Subject") != "" ? d.Str("Subject") : "Open house", d.Str("Description"), "postopenhouseinvites");
-                }
+                var d = PutEvent("postopenhouseinvites", (await Body(c)).Set("IsEflyerLinked", Q(c, "isEflyerLinked")));
+                // The open house also goes on the listing's property calendar, which the open-house calendar reads.
+                S.Put("calendars", New(("EventId", d.Str("Id")), ("OwnerId", d.Str("UserId")), ("PropertyId", d.Str("PropertyId")), ("ListingId", d.Str("ListingId")),
+                    ("PartitionKey", d.Str("PropertyId")), ("Type", d.Str("Type")), ("Description", d.Str("Description")), ("EventDate", d.Get("EventDate")),
+                    ("StartTime", d.Get("StartTime")), ("EndTime", d.Get("EndTime"))), "EventId");
+                Invite(d, "postopenhouseinvites");
                 return Results.Text(d.Str("Id"));
             });
 
@@ -539,10 +569,9 @@ namespace RenneZo.Backend
                 }
                 return dto;
             }
-            g.MapPost("event/saveevent", async (HttpContext c) =>
+            JsonObject PutEvent(string route, JsonObject d)
             {
-                var d = await Body(c);
-                // The app sends the day, the times as text and its time zone; the calendars read StartTime and EndTime.
+                // The app sends the day, the times as text and its time zone; the calendars read StartTime and EndTime, and the id as EventId.
                 foreach (var (time, text) in new[] { ("StartTime", "EventStartTime"), ("EndTime", "EventEndTime") })
                 {
                     if (At(d, text) is JsonNode at)
@@ -550,11 +579,28 @@ namespace RenneZo.Backend
                         d[time] = at;
                     }
                 }
-                Put("saveevent", "events", d);
-                foreach (var to in d.Strs("MailRecipients"))
+                Put(route, "events", d);
+                d["EventId"] = d.Str("Id");
+                S.Save();
+                return d;
+            }
+            void Invite(JsonObject e, string kind)
+            {
+                // Without a subject or message of its own, the mail says what the event is: its type, day and times, and the address.
+                var address = e.Str("AddressDetails.StreetAddress") != "" ? e.Get("AddressDetails") : Property(e.Str("PropertyId"))?.Get("Address");
+                var day = DateTime.TryParse(e.Str("EventDate"), System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None, out var date)
+                    ? date.ToString("dddd, MMMM d, yyyy", System.Globalization.CultureInfo.InvariantCulture) : e.Str("EventDate");
+                var what = $"{(e.Str("Type") != "" ? e.Str("Type") : "Event")} on {day}";
+                var about = $"{what}, {e.Str("EventStartTime")} to {e.Str("EventEndTime")}{(address == null ? "" : ", at " + Line(address))}.";
+                foreach (var to in e.Strs("MailRecipients"))
                 {
-                    Mail(to, d.Str("Subject"), d.Str("Description"), "saveevent");
+                    Mail(to, e.Str("Subject") != "" ? e.Str("Subject") : what, e.Str("Description") != "" ? e.Str("Description") : about, kind);
                 }
+            }
+            g.MapPost("event/saveevent", async (HttpContext c) =>
+            {
+                var d = PutEvent("saveevent", await Body(c));
+                Invite(d, "saveevent");
                 return Results.Text(d.Str("Id"));
             });
             g.MapGet("event/getevents", (HttpContext c) =>
@@ -596,6 +642,7 @@ namespace RenneZo.Backend
                 }
                 e["BookedUserId"] = b.Str("BookingUserId");
                 e["BookedByRole"] = b.Str("BookedByRole");
+                e["Description"] = b.Str("Description");
                 e["Type"] = "Booked";
                 S.Save();
                 return Str("Booked");
@@ -775,9 +822,13 @@ namespace RenneZo.Backend
             {
                 var agent = Json.Same(Q(c, "serviceName"), "Agent");
                 var center = Point(New(("lat", Q(c, "latitude")), ("lng", Q(c, "longitude"))), "lat", "lng");
-                return Array(Live("profiles").Where(p => p.Strs("Roles").Any(r => Json.Same(r, agent ? "AGENT" : "VENDOR"))
+                var found = Live("profiles").Where(p => p.Strs("Roles").Any(r => Json.Same(r, agent ? "AGENT" : "VENDOR"))
                     && (agent || p.Strs("VendorDetail.Services").Any(s => Json.Same(s, Q(c, "serviceName"))))
-                    && Near(p, center, double.TryParse(Q(c, "mileRadius"), out var m) ? m : 5, agent ? "Address" : Place(p))));
+                    && Near(p, center, double.TryParse(Q(c, "mileRadius"), out var m) ? m : 5, agent ? "Address" : Place(p)));
+                // The detail page reads an agent's name, office, profile and photo from VendorDetail, filled from the agent's profile.
+                return Array(!agent ? found : found.Select(p => p.Copy().AsObject().Set("VendorDetail", New(("BusinessName", Name(p)),
+                    ("BillingAddress", p.Get("AgentDetail.Address") as JsonObject ?? p.Get("Address")), ("BusinessProfile", p.Get("AgentDetail.BusinessReason")),
+                    ("PhotoUrl", p.Str("AgentDetail.BusinessPicUrl") != "" ? p.Get("AgentDetail.BusinessPicUrl") : p.Get("ProfilePicUrl"))))));
             });
             Save(g, "vendor/createvendorquote", "quotes", id);
             g.MapGet("vendor/getvendorquotes", (HttpContext c) => Array(Find(c, "quotes", "vendorId").Select(q =>
