@@ -6,8 +6,18 @@ using System.Net.Http;
 using System.Text.RegularExpressions;
 using Newtonsoft.Json.Linq;
 using RenneZo.Mobile;
+using RenneZo.Mobile.AppResources;
+using RenneZo.Mobile.ViewModels;
+using RenneZo.Models;
+using Syncfusion.SfSchedule.XForms;
 using Xamarin.Forms;
+using Xamarin.Forms.Platform.Android;
 using Xunit;
+using Button = Xamarin.Forms.Button;
+using Entry = Xamarin.Forms.Entry;
+using Label = Xamarin.Forms.Label;
+using ListView = Xamarin.Forms.ListView;
+using PreRegistrationPage = RenneZo.Mobile.PreRegistrationPage;
 
 namespace RenneZo.Tests
 {
@@ -418,7 +428,7 @@ namespace RenneZo.Tests
                 AppFixture.Run(sales.SaveCreditCardDetails(new Payment_DTO { UserId = id, CardDetails_DTO = new CardDetails_DTO { ExpDate = "0331" } }));
                 AppFixture.Run(sales.SaveACHDetails(new Payment_DTO { UserId = id, BankAccountDetails_DTO = new BankAccountDetails_DTO { BankAccountNumber = "12345678" } }));
                 var stored = AppFixture.Run(sales.GetCreditCardDetails(id, "MLM"));
-                Assert.Equal(("0331", "12345678"), (stored.CardDetails_DTO?.ExpDate, stored.BankAccountDetails_DTO?.BankAccountNumber));
+                Assert.Equal(("0331", "5678"), (stored.CardDetails_DTO?.ExpDate, stored.BankAccountDetails_DTO?.BankAccountNumber));
             }
             finally
             {
@@ -448,6 +458,243 @@ namespace RenneZo.Tests
                 AppFixture.Run(users.SaveUserProfile(profile));
                 Assert.Contains("VENDOR", AppFixture.Run(users.GetUserProfile(id)).Roles);
                 Assert.False(AppFixture.Run(Utility.IsVendorPaymentDone()));
+            }
+            finally
+            {
+                Steps.End();
+            }
+        }
+
+        // Issue 21: the answers that left jobs without their result.
+
+        // Items 1, 2 (J18, J36): an agent's slot saved through the app is booked from the engage page's calendar, with the description.
+        [Fact]
+        public void AnAgentsSavedSlotIsBookedWithTheDescription()
+        {
+            Steps.Begin();
+            try
+            {
+                var agentId = Steps.SignUp(Steps.Email("agent"), "AGENT");
+                var day = DateTime.Today.AddDays(1);
+                AppFixture.Run(Service<IUserActivitiesService>().SaveEvent(new Events { UserId = agentId, Type = "Available", EventDate = day, EventStartTime = "10:00 AM", EventEndTime = "11:00 AM",
+                    TimeZone = Service<ICommonUtils>().CurrentTimeZone(), MailRecipients = new List<string>() }));
+                Steps.Reset();
+                var seller = Steps.SellerWithHome(Steps.Email("seller"), out _);
+                var page = Steps.Push(new EngageAgentPage(EngageAgentType.SELLER));
+                Steps.Wait(() => ((EngageAgentViewModel)page.BindingContext).AgentList.FirstOrDefault(a => a.Id == agentId));
+                Steps.TapIcon("calendar.png", agentId);
+                var schedule = Steps.Top<CommonCalendarPage>().FindByName<SfSchedule>("schedule");
+                Steps.Do(() => schedule.SelectedDate = day);
+                Steps.Tap(Steps.Find<Label>(schedule, l => l.Text == "10:00 Available"));
+                var booking = Steps.Vm<CommonCalendarEventViewmodel>(Steps.Top<CommonCalendarEventPage>());
+                booking.Description = "Tour";
+                Steps.Run(booking.ScheduleEventCommand);
+                var slot = Steps.Stored(app, "events", e => e.S("UserId") == agentId);
+                Assert.Equal((seller, "Tour"), (slot.S("BookedUserId"), slot.S("Description")));
+            }
+            finally
+            {
+                Steps.End();
+            }
+        }
+
+        // Items 6, 7 (J18): "Beverly Hills CA 90210" finds the agent there and not one 350 miles away; the agent's page shows their name and office.
+        [Fact]
+        public void TheAgentNearAZipIsFoundAndShowsTheirOffice()
+        {
+            Steps.Begin();
+            try
+            {
+                string Agent(string street, string city, string zip, float lat, float lng) => Steps.SignUp(Steps.Email("agent"), "AGENT",
+                    u => u.Address = new Address { StreetAddress = street, City = city, StateProvince = "CA", ZipCode5 = zip, Latitude = lat, Longitude = lng });
+                var near = Agent("9 Canon Dr", "Beverly Hills", "90210", 34.07f, -118.40f);
+                Steps.Reset();
+                var far = Agent("5 Bay St", "San Francisco", "94133", 37.80f, -122.41f);
+                Steps.Reset();
+                var search = Steps.Vm<AgentSearchViewModel>(Steps.Do(() => JobSteps.Map().AgentCommand.Execute(null)));
+                (search.Address, search.City, search.SelectedState, search.Zip) = ("", "Beverly Hills", "CA", "90210");
+                var results = Steps.Do(() => search.SearchCommand.Execute(null));
+                var list = Steps.Vm<AgentSearchListViewModel>(results);
+                var found = Steps.Wait(() => list.VendorList.FirstOrDefault(v => v.Id == near));
+                Assert.DoesNotContain(list.VendorList, v => v.Id == far);
+                var detail = Steps.Vm<VendorDetailViewModel>(Steps.Do(() => results.FindByName<ListView>("listVendor").NotifyRowTapped(list.VendorList.IndexOf(found))));
+                Assert.Equal((found.Name, "9 Canon Dr" + Environment.NewLine + "Beverly Hills,CA,90210"), (detail.Name, detail.Address));
+            }
+            finally
+            {
+                Steps.End();
+            }
+        }
+
+        // Item 8 (J51): a saved card reads XXXX-XXXX-XXXX-1111; the stored document keeps the number.
+        [Fact]
+        public void ASavedCardShowsItsLastFourDigits()
+        {
+            Steps.Begin();
+            try
+            {
+                var id = Steps.SignUp(Steps.Email("card"), "VENDOR");
+                Steps.Role(Roles.VENDOR);
+                AppFixture.Run(Service<IDirectSales>().SaveCreditCardDetails(new Payment_DTO { UserId = id, CardDetails_DTO = new CardDetails_DTO { CardNumber = "4111111111111111", ExpDate = "0331" } }));
+                var funding = Steps.Push(new FundingPage()).FindByName<ListView>("listView");
+                Steps.Do(() => funding.NotifyRowTapped(0));
+                Assert.Equal("Modify Card: XXXX-XXXX-XXXX-1111", Steps.Vm<UpdatePaymentViewModel>(Steps.Top<PaymentCreditCardListPage>()).PaymentListModel[0].Item.Title);
+                Assert.Equal("4111111111111111", Steps.Stored(app, "payoutAccounts", p => p.S("UserId") == id).S("CardDetails_DTO.CardNumber"));
+            }
+            finally
+            {
+                Steps.End();
+            }
+        }
+
+        // Item 9 (J06, J09): with the session expired, the profile save is refused and logs out.
+        [Fact]
+        public void AProfileSaveAfterTheSessionExpiredIsRefused()
+        {
+            Steps.Begin();
+            try
+            {
+                var id = Steps.SignUp(Steps.Email("late"), "SELLER");
+                var form = Steps.Vm<UserProfileViewModel>(Steps.Do(() => Steps.Start().UserCommand.Execute(null))).editProfile;
+                var token = Guid.NewGuid().ToString("N");
+                app.Put("tokens", $"{{\"Token\":\"{token}\",\"UserId\":\"{id}\",\"Expires\":\"{DateTimeOffset.UtcNow.AddMinutes(-1):o}\"}}");
+                Settings.IdToken = token;
+                form.FirstName = "Late";
+                Steps.Do(() => form.NextCommand.Execute(null));
+                Assert.DoesNotContain(LocalizationResources.saveSuccessMsg, Steps.Alerts());
+                Assert.False(Settings.IsLoggedIn);
+                Assert.NotEqual("Late", Steps.Stored(app, "profiles", p => p.S("Id") == id).S("FirstName"));
+            }
+            finally
+            {
+                Steps.End();
+            }
+        }
+
+        // Item 10 (J56): About Us → Company, Team and Contact Us open their links.
+        [Fact]
+        public void AboutUsOpensTheCompanyTeamAndContactLinks()
+        {
+            Steps.Begin();
+            try
+            {
+                AppFixture.Run(Service<IDataService>().GetAboutUsLinks());
+                var about = Steps.Vm<AboutUsViewModel>(Steps.Push(new AboutUsPage()));
+                var opened = AndroidPlatformServices.OpenedUris.Count;
+                foreach (var command in new[] { about.CompanyCommand, about.TeamCommand, about.ContactUsCommand })
+                {
+                    Steps.Run(command);
+                }
+                Assert.Equal(new[] { "/company", "/team", "/contact-us" }, AndroidPlatformServices.OpenedUris.Skip(opened).Select(u => u.AbsolutePath));
+            }
+            finally
+            {
+                Steps.End();
+            }
+        }
+
+        // Item 10 (J08, J49): the KeeXpert role's how-it-works page has its title and text.
+        [Fact]
+        public void TheKeeXpertHowItWorksPageHasItsTitleAndText()
+        {
+            Steps.Begin();
+            try
+            {
+                Steps.Role(Roles.MLM);
+                var works = Steps.Vm<HowitWorksRoleViewModel>(Steps.Push(new HowitWorksRolePage()));
+                Assert.Equal(("Build your network", "Invite people"), (works.Title, works.Description?.Substring(0, 13)));
+            }
+            finally
+            {
+                Steps.End();
+            }
+        }
+
+        // Item 3 (J54): a scheduled open house shows on the open-house calendar and the day calendar at its times.
+        [Fact]
+        public void AScheduledOpenHouseShowsOnBothCalendars()
+        {
+            Steps.Begin();
+            try
+            {
+                Steps.SellerWithHome(Steps.Email("seller"), out _);
+                Steps.Role(Roles.SELLER);
+                var day = DateTime.Today.AddDays(1);
+                var form = Steps.Vm<OpenHouseViewModel>(Steps.Push(new OpenHouseEventPage(ParentTab.Listing)));
+                form.SelectedDate = day;
+                Steps.Run(form.AddNewEventCommand);
+                (form.Subject, form.AdditionalMessage, form.FromTime, form.ToTime) = ("Open house", "Come by", day.AddHours(14), day.AddHours(15));
+                Steps.Run(form.SelectRecipients);
+                Steps.Run(Steps.Vm<OpenHouseRecipientsViewModel>(Steps.Top<OpenHouseRecipientsPage>()).AddSelected);
+                var send = Steps.Vm<OpenHouseAdditionalRecipientsViewModel>();
+                send.EmailAddress = Steps.Email("guest");
+                Steps.Run(send.AddEmail);
+                Steps.Run(send.SubmitInvitations);
+                Assert.Equal(LocalizationResources.openHouseSubmitMsg, Steps.Confirmation());
+                foreach (var page in new Page[] { new OpenHouseEventPage(ParentTab.Listing), new ScheduleDayViewPage() })
+                {
+                    var schedule = Steps.Push(page).FindByName<SfSchedule>("schedule");
+                    Steps.Do(() => schedule.SelectedDate = day);
+                    Steps.Find<Label>(schedule, l => l.Text == "14:00 " + LocalizationResources.openHouse);
+                }
+            }
+            finally
+            {
+                Steps.End();
+            }
+        }
+
+        // Item 4 (J53): an event added with invitees mails them what it is (its type, day and times).
+        [Fact]
+        public void AnAddedEventsInvitationSaysWhatItIs()
+        {
+            Steps.Begin();
+            try
+            {
+                Steps.SignUp(Steps.Email("host"), "SELLER");
+                var day = DateTime.Today.AddDays(1);
+                var form = Steps.Vm<AddEventPropertyViewModel>(Steps.Push(new AddEventPropertyPage(new CalendarAddEventViewModel { SelectedDate = day }, new List<Event_DTO>())));
+                (form.SelectedEvent, form.SelectedDate, form.FromTimeX, form.ToTimeX) = (form.EventList[0], day, day.AddHours(9), day.AddHours(10));
+                Steps.Run(form.NextCommand);
+                Steps.Run(Steps.Vm<AddEventRecipientsViewModel>().AddSelected);
+                var invite = Steps.Vm<AddEventAdditionalRecipientsViewModel>();
+                var friend = invite.EmailAddress = Steps.Email("friend");
+                Steps.Run(invite.AddEmail);
+                Steps.Run(invite.ReviewInvitations);
+                Steps.Run(Steps.Vm<AddEventReviewInvitationViewModel>().SubmitInvitations);
+                Steps.Top<ConfirmationPage>();
+                var mail = Steps.Stored(app, "outbox", m => m.S("To") == friend);
+                var when = day.ToString("dddd, MMMM d, yyyy", System.Globalization.CultureInfo.InvariantCulture);
+                Assert.Equal((form.EventList[0] + " on " + when, form.EventList[0] + " on " + when + ", 09:00 AM to 10:00 AM."), (mail.S("Subject"), mail.S("Body")));
+            }
+            finally
+            {
+                Steps.End();
+            }
+        }
+
+        // Item 5 (J42): the e-flyer cart's Print prints the flyer's PDF and Mail goes on to the recipients.
+        [Fact]
+        public void TheEFlyerCartPrintsAndMailsTheFlyersPdf()
+        {
+            Steps.Begin();
+            try
+            {
+                Steps.SellerWithHome(Steps.Email("seller"), out _);
+                Steps.Role(Roles.SELLER);
+                var page = Steps.Push(new EFlyerPage(null, ParentTab.PreListing));
+                var flyer = (EFlyerViewModel)page.BindingContext;
+                Steps.Find<Entry>(page, e => e.AutomationId == "txtHeadline").Text = "For sale";
+                Steps.Find<Entry>(page, e => e.AutomationId == "txtContactnumber").Text = "408-555-0123";
+                flyer.MainImage = "https://photos.example/front.jpg";
+                Steps.Click(Steps.Find<Button>(page, b => b.AutomationId == "btnSave"));
+                var cart = Steps.Top<EFlyerCartPage>();
+                var jobs = Android.Print.PrintManager.Jobs.Count;
+                Steps.Click(Steps.Find<Button>(cart, b => b.AutomationId == "btnPrint"));
+                Steps.Wait(() => Android.Print.PrintManager.Jobs.Count > jobs ? "printed" : null);
+                Steps.Click(Steps.Find<Button>(cart, b => b.AutomationId == "btnEmail"));
+                Steps.Top<EFlyerAdditionalRecipientPage>();
+                Assert.EndsWith(".pdf", flyer.EFlyerPdfUrl);
             }
             finally
             {

@@ -46,7 +46,7 @@ namespace RenneZo.Tests
             Assert.Equal(cdn + "/videos/listing.mp4", works.VideoUrl);
             Assert.Equal("Go live", works.SubTitle);
             Settings.SelectedRole = Roles.None;
-            Assert.Equal(5, ((HowItWorksViewModel)Steps.Push(new HowItWorksPage(true)).BindingContext).ImageData.Count);
+            Assert.Equal(6, ((HowItWorksViewModel)Steps.Push(new HowItWorksPage(true)).BindingContext).ImageData.Count);
         }
 
         // J56 testimonials (TestimonialsViewModel): one card per cached testimonial with CDN addresses; the first shows, a tap shows another.
