@@ -617,12 +617,8 @@ namespace RenneZo.Tests
             Steps.Begin();
             try
             {
-                Steps.SellerWithHome(Steps.Email("seller"), out _);
-                Steps.Role(Roles.SELLER);
                 var day = DateTime.Today.AddDays(1);
-                var form = Steps.Vm<OpenHouseViewModel>(Steps.Push(new OpenHouseEventPage(ParentTab.Listing)));
-                form.SelectedDate = day;
-                Steps.Run(form.AddNewEventCommand);
+                var form = Steps.OpenHouseForm(day);
                 (form.Subject, form.AdditionalMessage, form.FromTime, form.ToTime) = ("Open house", "Come by", day.AddHours(14), day.AddHours(15));
                 Steps.Run(form.SelectRecipients);
                 Steps.Run(Steps.Vm<OpenHouseRecipientsViewModel>(Steps.Top<OpenHouseRecipientsPage>()).AddSelected);

@@ -117,12 +117,7 @@ namespace RenneZo.Tests
         [Fact]
         public void TouchingTheToTimeOpensTheDialogThatSetsIt()
         {
-            Steps.SellerWithHome(Steps.Email("seller"), out _);
-            Steps.Role(Roles.SELLER);
-            Steps.Push(new OpenHouseEventPage(ParentTab.Listing));
-            var vm = Steps.Vm<OpenHouseViewModel>();
-            vm.SelectedDate = DateTime.Today.AddDays(1);
-            Steps.Run(vm.AddNewEventCommand);
+            var vm = Steps.OpenHouseForm(DateTime.Today.AddDays(1));
             var page = Steps.Top<OpenHousePropertyPage>();
             vm.FromTime = vm.SelectedDate.AddHours(9);
             var to = page.FindByName<Xamarin.Forms.Entry>("toTimeEntry");

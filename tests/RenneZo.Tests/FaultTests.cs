@@ -142,13 +142,7 @@ namespace RenneZo.Tests
             Steps.Begin();
             try
             {
-                Steps.SellerWithHome(Steps.Email("seller"), out _);
-                Steps.Role(Roles.SELLER);
-                Steps.Push(new OpenHouseEventPage(ParentTab.Listing));
-                var vm = Steps.Vm<OpenHouseViewModel>();
-                vm.SelectedDate = DateTime.Today.AddDays(1);
-                Steps.Run(vm.AddNewEventCommand);
-                Steps.Top<OpenHousePropertyPage>();
+                var vm = Steps.OpenHouseForm(DateTime.Today.AddDays(1));
                 Assert.True(vm.ToTime > vm.FromTime);
                 (vm.Subject, vm.AdditionalMessage) = ("Open house", "Come by");
                 Steps.Run(vm.SelectRecipients);

@@ -61,6 +61,18 @@ namespace RenneZo.Tests
             Settings.ActivityByRoleModel = new ActivityByRoleModel { ActivityByRole = role, OwnerId = Settings.LoggedInUserId, ActivityById = Settings.LoggedInUserId, PropertyId = Configuration.PropertyId, ListingId = Configuration.ListingId };
         }
 
+        /// <summary>A seller with a home opens the open house form for the day from the open house calendar's add.</summary>
+        public static OpenHouseViewModel OpenHouseForm(DateTime day)
+        {
+            SellerWithHome(Email("seller"), out _);
+            Role(Roles.SELLER);
+            var vm = Vm<OpenHouseViewModel>(Push(new OpenHouseEventPage(ParentTab.Listing)));
+            vm.SelectedDate = day;
+            Run(vm.AddNewEventCommand);
+            Top<OpenHousePropertyPage>();
+            return vm;
+        }
+
         /// <summary>The logged-in seller picks an agent for the home (and may assign them), as EngageAgentPage does.</summary>
         public static void Engage(string agentId, bool assign) => Assert.NotNull(AppFixture.Run(DependencyService.Get<IUserAgentService>().AgentsVerification(new HomeValueVerificationRequest
         {
