@@ -40,7 +40,7 @@ namespace RenneZo.Backend
                     return Results.Text("Mail sent");
                 });
             }
-            void Multipart(RouteGroupBuilder group, string path, string collection, string urlField)
+            void Multipart(RouteGroupBuilder group, string path, string collection, string urlField, Action<HttpContext, JsonObject> stored = null)
             {
                 group.MapPost(path, async (HttpContext c) =>
                 {
@@ -48,6 +48,7 @@ namespace RenneZo.Backend
                     if (urls.Count > 0)
                     {
                         form[urlField] = urls[0];
+                        stored?.Invoke(c, form);
                     }
                     Put(path, collection, form);
                     return Str(urls.Count > 0 ? urls[0] : form.Str("Id"));
@@ -257,21 +258,14 @@ namespace RenneZo.Backend
             });
             One(g, "prelisting/getphotosandvideos", "photosVideos", "ownerId,propertyId,listingId",
                 () => New(("PhotoUrls", new JsonArray()), ("VideoUrls", new JsonArray())));
-            g.MapPost("prelisting/saveeflyertemplate", async (HttpContext c) =>
+            Multipart(g, "prelisting/saveeflyertemplate", "eflyerTemplates", "eFlyerUrl", (c, form) =>
             {
-                var (form, urls) = await Form(c);
-                if (urls.Count > 0)
+                // The flyer shows the stored preview, and prints and mails the server's one-page PDF for it.
+                if (S.All("eflyers").LastOrDefault(f => form.Str("eFlyerId") != "" && (f.Str("EFlyerId") == form.Str("eFlyerId") || f.Str("Id") == form.Str("eFlyerId"))) is JsonObject flyer)
                 {
-                    form["eFlyerUrl"] = urls[0];
-                    // The flyer shows the stored preview, and prints and mails the server's one-page PDF for it.
-                    if (S.All("eflyers").LastOrDefault(f => form.Str("eFlyerId") != "" && (f.Str("EFlyerId") == form.Str("eFlyerId") || f.Str("Id") == form.Str("eFlyerId"))) is JsonObject flyer)
-                    {
-                        flyer["eFlyerUrl"] = urls[0];
-                        flyer["eFlyerPdfUrl"] = $"{c.Request.Scheme}://{c.Request.Host}/cdn/eflyer-{Uri.EscapeDataString(form.Str("eFlyerId"))}.pdf";
-                    }
+                    flyer["eFlyerUrl"] = form.Str("eFlyerUrl");
+                    flyer["eFlyerPdfUrl"] = $"{c.Request.Scheme}://{c.Request.Host}/cdn/eflyer-{Uri.EscapeDataString(form.Str("eFlyerId"))}.pdf";
                 }
-                Put("saveeflyertemplate", "eflyerTemplates", form);
-                return Str(urls.Count > 0 ? urls[0] : form.Str("Id"));
             });
             Save(g, "prelisting/saveeflyer", "eflyers", id, "PropertyId", "ListingId");
             List(g, "prelisting/geteflyers", "eflyers", "listingId,propertyId");
@@ -579,10 +573,9 @@ namespace RenneZo.Backend
                         d[time] = at;
                     }
                 }
-                Put(route, "events", d);
+                d["Id"] = d.Str("Id") != "" ? d.Str("Id") : Guid.NewGuid().ToString();
                 d["EventId"] = d.Str("Id");
-                S.Save();
-                return d;
+                return Put(route, "events", d);
             }
             void Invite(JsonObject e, string kind)
             {
@@ -749,7 +742,7 @@ namespace RenneZo.Backend
                 var given = messages[0].Str("UserConversationId");
                 var conversation = Live("conversations").FirstOrDefault(x => given != "" ? x.Str("Id") == given : x.Strs("MemberIds").SequenceEqual(members))
                     ?? New(("MemberIds", new JsonArray(members.Select(m => (JsonNode)m).ToArray())), ("Members", new JsonArray(members.Select(m => Profile(m))
-                        .Where(p => p != null).Select(p => (JsonNode)New(("Id", p.Str("Id")), ("Name", p.Str("DisplayName") != "" ? p.Str("DisplayName") : $"{p.Str("FirstName")} {p.Str("LastName")}"),
+                        .Where(p => p != null).Select(p => (JsonNode)New(("Id", p.Str("Id")), ("Name", Name(p)),
                             ("ProfilePicUrl", p.Str("ProfilePicUrl")), ("Roles", p.Get("Roles")))).ToArray())));
                 S.Put("conversations", conversation);
                 foreach (var m in messages)
