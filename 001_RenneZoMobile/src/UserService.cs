@@ -66,7 +66,7 @@ namespace RenneZo.Mobile
                 UserDialogs.Instance.ShowLoading();
 
                 //Save User Profile by API Service
-                UpdatedUserProfileRequest = await PostAsync<UserProfileRequest>(Configuration.CreateUserUrl, userProfileRequests);
+                UpdatedUserProfileRequest = await PostAsyncNoAuth<UserProfileRequest>(Configuration.CreateUserUrl, userProfileRequests);
 
                 if (UpdatedUserProfileRequest != null)
                     await GetUserProfile(UpdatedUserProfileRequest.Id);

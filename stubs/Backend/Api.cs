@@ -4,6 +4,7 @@ using System.Text.Encodings.Web;
 using System.Text.Json;
 using System.Text.Json.Nodes;
 using System.Text.RegularExpressions;
+using SkiaSharp;
 
 namespace RenneZo.Backend
 {
@@ -188,6 +189,17 @@ namespace RenneZo.Backend
             return profile.Str("DisplayName") != "" ? profile.Str("DisplayName") : $"{profile.Str("FirstName")} {profile.Str("LastName")}";
         }
 
+        /// <summary>
+        /// A copy of an agent's profile whose VendorDetail holds what the vendor profile page reads: name,
+        /// office (or profile) address, business reason and photo.
+        /// </summary>
+        static JsonObject Agent(JsonObject profile)
+        {
+            return profile.Copy().AsObject().Set("VendorDetail", New(("BusinessName", Name(profile)),
+                ("BillingAddress", profile.Get("AgentDetail.Address") as JsonObject ?? profile.Get("Address")), ("BusinessProfile", profile.Get("AgentDetail.BusinessReason")),
+                ("PhotoUrl", profile.Str("AgentDetail.BusinessPicUrl") != "" ? profile.Get("AgentDetail.BusinessPicUrl") : profile.Get("ProfilePicUrl"))));
+        }
+
         JsonArray AgentDetails(JsonObject property)
         {
             var a = Profile(property.Str("AgentId"));
@@ -253,6 +265,34 @@ namespace RenneZo.Backend
             var zone = TimeZoneInfo.TryFindSystemTimeZoneById(e.Str("TimeZone"), out var byId) ? byId
                 : TimeZoneInfo.GetSystemTimeZones().FirstOrDefault(z => z.StandardName == e.Str("TimeZone")) ?? TimeZoneInfo.Utc;
             return new DateTimeOffset(local, zone.GetUtcOffset(local)).ToString("yyyy-MM-dd'T'HH:mm:sszzz", culture);
+        }
+
+        /// <summary>
+        /// The PDF of e-flyer "eflyer-&lt;id&gt;.pdf": the template picture last stored for that flyer, scaled to fit
+        /// one letter page with a margin; null when the path names no flyer or its picture can't be read.
+        /// </summary>
+        byte[] Flyer(string path)
+        {
+            var name = Path.GetFileNameWithoutExtension(path);
+            var template = name.StartsWith("eflyer-") ? S.All("eflyerTemplates").LastOrDefault(t => t.Str("eFlyerId") == Uri.UnescapeDataString(name.Substring(7))) : null;
+            var fileId = Uri.TryCreate(template?.Str("eFlyerUrl"), UriKind.Absolute, out var url) ? url.Segments.ElementAtOrDefault(2)?.TrimEnd('/') : null;
+            var file = S.All("files").FirstOrDefault(f => f.Str("Id") == fileId);
+            using var picture = file == null ? null : SKBitmap.Decode(Convert.FromBase64String(file.Str("Data")));
+            if (picture == null)
+            {
+                return null;
+            }
+            using var pdf = new MemoryStream();
+            using (var document = SKDocument.CreatePdf(pdf))
+            {
+                var canvas = document.BeginPage(612, 792);
+                var scale = Math.Min(540f / picture.Width, 720f / picture.Height);
+                var (width, height) = (picture.Width * scale, picture.Height * scale);
+                canvas.DrawBitmap(picture, SKRect.Create((612 - width) / 2, (792 - height) / 2, width, height));
+                document.EndPage();
+                document.Close();
+            }
+            return pdf.ToArray();
         }
 
         /// <summary>

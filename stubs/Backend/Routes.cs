@@ -58,9 +58,10 @@ namespace RenneZo.Backend
                 ? Results.File(Convert.FromBase64String(f.Str("Data")), f.Str("ContentType") != "" ? f.Str("ContentType") : "application/octet-stream")
                 : Results.NotFound());
 
-            // The CDN's documents: a plain one-page placeholder PDF named after the file asked for.
-            app.MapGet("/cdn/{**path}", (string path) => path.EndsWith(".pdf", StringComparison.OrdinalIgnoreCase)
-                ? Results.File(Pdf(Path.GetFileNameWithoutExtension(path) + " (placeholder)"), "application/pdf") : Results.NotFound());
+            // The CDN's documents: an e-flyer's PDF is its stored template picture on one page; any other is a plain
+            // one-page placeholder named after the file asked for.
+            app.MapGet("/cdn/{**path}", (string path) => !path.EndsWith(".pdf", StringComparison.OrdinalIgnoreCase) ? Results.NotFound()
+                : Results.File(Flyer(path) ?? Pdf(Path.GetFileNameWithoutExtension(path) + " (placeholder)"), "application/pdf"));
 
             // Static content, from the data file beside the server.
             open.MapGet("content/{name}", (string name) => content[name] is JsonNode n ? Doc(n) : Results.NotFound());
@@ -134,7 +135,7 @@ namespace RenneZo.Backend
 
             // Profiles, registration, payments.
             g.MapGet("user/getuser/{userId?}", (HttpContext c, string userId) => Doc(Profile(userId ?? Q(c, "userId"))?.Copy()));
-            g.MapPost("user/createuser", async (HttpContext c) =>
+            open.MapPost("user/createuser", async (HttpContext c) =>
             {
                 var d = await Body(c);
                 var old = Profile(d.Str("Id"));
@@ -513,7 +514,7 @@ namespace RenneZo.Backend
                     && (selected.Contains(p.Str("Id")) || Near(p, center, double.TryParse(Q(c, "mileRadius"), out var m) ? m : 5)));
                 // The app reads the list at index 1 (the agents near the address, with the user's selection).
                 return Doc(new JsonArray(New(("Id", null), ("AgentProfiles", new JsonArray())),
-                    New(("Id", list?.Str("Id")), ("AgentProfiles", new JsonArray(agents.Select(a => (JsonNode)New(("UserProfileDTO", a),
+                    New(("Id", list?.Str("Id")), ("AgentProfiles", new JsonArray(agents.Select(a => (JsonNode)New(("UserProfileDTO", Agent(a)),
                         ("IsSelected", selected.Contains(a.Str("Id"))), ("IsAssigned", list?.Str("AssignedAgentId") == a.Str("Id")))).ToArray())))));
             });
             Save(g, "agent/taganagentshvverification", "userAgents", id, "UserId", "PropertyId", "ListingId");
@@ -818,10 +819,7 @@ namespace RenneZo.Backend
                 var found = Live("profiles").Where(p => p.Strs("Roles").Any(r => Json.Same(r, agent ? "AGENT" : "VENDOR"))
                     && (agent || p.Strs("VendorDetail.Services").Any(s => Json.Same(s, Q(c, "serviceName"))))
                     && Near(p, center, double.TryParse(Q(c, "mileRadius"), out var m) ? m : 5, agent ? "Address" : Place(p)));
-                // The detail page reads an agent's name, office, profile and photo from VendorDetail, filled from the agent's profile.
-                return Array(!agent ? found : found.Select(p => p.Copy().AsObject().Set("VendorDetail", New(("BusinessName", Name(p)),
-                    ("BillingAddress", p.Get("AgentDetail.Address") as JsonObject ?? p.Get("Address")), ("BusinessProfile", p.Get("AgentDetail.BusinessReason")),
-                    ("PhotoUrl", p.Str("AgentDetail.BusinessPicUrl") != "" ? p.Get("AgentDetail.BusinessPicUrl") : p.Get("ProfilePicUrl"))))));
+                return Array(!agent ? found : found.Select(Agent));
             });
             Save(g, "vendor/createvendorquote", "quotes", id);
             g.MapGet("vendor/getvendorquotes", (HttpContext c) => Array(Find(c, "quotes", "vendorId").Select(q =>

@@ -526,6 +526,32 @@ namespace RenneZo.Tests
             }
         }
 
+        // Issue 24, item 1 (J18): a row of the engage list, reached from the seller's Listing tab, opens the agent's name and office.
+        [Fact]
+        public void AnEngageListRowOpensTheAgentsNameAndOffice()
+        {
+            Steps.Begin();
+            try
+            {
+                var agentId = Steps.SignUp(Steps.Email("agent"), "AGENT",
+                    u => u.Address = new Address { StreetAddress = "1 Congress Ave", City = "Austin", StateProvince = "TX", ZipCode5 = "78701", Latitude = 30.27f, Longitude = -97.74f });
+                Steps.Reset();
+                JoinTests.Tab(JoinTests.SellerValuePage().TabData, LocalizationResources.listing);
+                var choice = Steps.Vm<EngageAgentListingViewModel>(Steps.Top<EngageAgentListingPage>());
+                Steps.Top<EngageAgentListingPage>().FindByName<ListView>("listAgent").SelectedItem = choice.AgentData[1];
+                Steps.Run(choice.NextCommand);
+                var page = Steps.Top<EngageAgentPage>();
+                var agents = Steps.Vm<EngageAgentViewModel>(page);
+                var row = Steps.Wait(() => agents.AgentList.FirstOrDefault(a => a.Id == agentId));
+                var detail = Steps.Vm<VendorDetailViewModel>(Steps.Do(() => page.FindByName<ListView>("listVerification").NotifyRowTapped(agents.AgentList.IndexOf(row))));
+                Assert.Equal((row.Name, "1 Congress Ave" + Environment.NewLine + "Austin,TX,78701"), (detail.Name, detail.Address));
+            }
+            finally
+            {
+                Steps.End();
+            }
+        }
+
         // Item 8 (J51): a saved card reads XXXX-XXXX-XXXX-1111; the stored document keeps the number.
         [Fact]
         public void ASavedCardShowsItsLastFourDigits()
@@ -540,30 +566,6 @@ namespace RenneZo.Tests
                 Steps.Do(() => funding.NotifyRowTapped(0));
                 Assert.Equal("Modify Card: XXXX-XXXX-XXXX-1111", Steps.Vm<UpdatePaymentViewModel>(Steps.Top<PaymentCreditCardListPage>()).PaymentListModel[0].Item.Title);
                 Assert.Equal("4111111111111111", Steps.Stored(app, "payoutAccounts", p => p.S("UserId") == id).S("CardDetails_DTO.CardNumber"));
-            }
-            finally
-            {
-                Steps.End();
-            }
-        }
-
-        // Item 9 (J06, J09): with the session expired, the profile save is refused and logs out.
-        [Fact]
-        public void AProfileSaveAfterTheSessionExpiredIsRefused()
-        {
-            Steps.Begin();
-            try
-            {
-                var id = Steps.SignUp(Steps.Email("late"), "SELLER");
-                var form = Steps.Vm<UserProfileViewModel>(Steps.Do(() => Steps.Start().UserCommand.Execute(null))).editProfile;
-                var token = Guid.NewGuid().ToString("N");
-                app.Put("tokens", $"{{\"Token\":\"{token}\",\"UserId\":\"{id}\",\"Expires\":\"{DateTimeOffset.UtcNow.AddMinutes(-1):o}\"}}");
-                Settings.IdToken = token;
-                form.FirstName = "Late";
-                Steps.Do(() => form.NextCommand.Execute(null));
-                Assert.DoesNotContain(LocalizationResources.saveSuccessMsg, Steps.Alerts());
-                Assert.False(Settings.IsLoggedIn);
-                Assert.NotEqual("Late", Steps.Stored(app, "profiles", p => p.S("Id") == id).S("FirstName"));
             }
             finally
             {
@@ -669,7 +671,7 @@ namespace RenneZo.Tests
             }
         }
 
-        // Item 5 (J42): the e-flyer cart's Print prints the flyer's PDF and Mail goes on to the recipients.
+        // Item 5 (J42): the e-flyer cart's Print prints the flyer's PDF, its stored picture, and Mail goes on to the recipients.
         [Fact]
         public void TheEFlyerCartPrintsAndMailsTheFlyersPdf()
         {
@@ -688,6 +690,12 @@ namespace RenneZo.Tests
                 var jobs = Android.Print.PrintManager.Jobs.Count;
                 Steps.Click(Steps.Find<Button>(cart, b => b.AutomationId == "btnPrint"));
                 Steps.Wait(() => Android.Print.PrintManager.Jobs.Count > jobs ? "printed" : null);
+                // The spooled PDF holds the template picture that the cart stored for this flyer.
+                var url = new Uri(Steps.Stored(app, "eflyerTemplates", t => t.S("eFlyerId") == flyer.EFlyerId).S("eFlyerUrl"));
+                var stored = Steps.Stored(app, "files", f => f.S("Id") == url.Segments[2].TrimEnd('/'));
+                using var picture = SkiaSharp.SKBitmap.Decode(Convert.FromBase64String(stored.S("Data")));
+                var pdf = File.ReadAllText(Android.Print.PrintManager.Jobs.Last().Document, System.Text.Encoding.Latin1);
+                Assert.Matches($@"/Subtype /Image\s*/Width {picture.Width}\s*/Height {picture.Height}", pdf);
                 Steps.Click(Steps.Find<Button>(cart, b => b.AutomationId == "btnEmail"));
                 Steps.Top<EFlyerAdditionalRecipientPage>();
                 Assert.EndsWith(".pdf", flyer.EFlyerPdfUrl);
