@@ -21,8 +21,6 @@ namespace RenneZo.Backend
             S = store;
             this.content = content;
             this.tokenLife = tokenLife;
-            // An event's time zone is looked up among the system's zones (At); reading them takes about half a second the first time, so it starts now.
-            _ = Task.Run(() => TimeZoneInfo.GetSystemTimeZones());
         }
 
         // ---- request and reply helpers

@@ -36,7 +36,7 @@ namespace RenneZo.Tests
 
         private static void Pop() => Steps.Do(() => AppFixture.Run(AppFixture.Navigation.PopAsync()));
 
-        private static T Vm<T>() => Assert.IsType<T>(AppFixture.CurrentPage.BindingContext);
+        private static T Vm<T>() where T : class => Assert.IsType<T>(Steps.Wait(() => AppFixture.CurrentPage.BindingContext as T));
 
         private static void Do(ICommand command) => Steps.Run(command);
 
@@ -316,7 +316,7 @@ namespace RenneZo.Tests
             Assert.True(vm.IsEFlyerEnable);
             Assert.Empty(vm.ContactList);
             Do(vm.AddSelected);
-            var next = Assert.IsType<OpenHouseAdditionalRecipientsViewModel>(AppFixture.CurrentPage.BindingContext);
+            var next = Vm<OpenHouseAdditionalRecipientsViewModel>();
             Assert.True(next.IsEflyerEnable);
             next.EmailAddress = "guest@example.com";
             Do(next.AddEmail);
