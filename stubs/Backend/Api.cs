@@ -154,6 +154,11 @@ namespace RenneZo.Backend
             return id == "" ? null : S.All("profiles").LastOrDefault(p => Json.Same(p.Str("Id"), id));
         }
 
+        JsonObject StoredFile(string id)
+        {
+            return S.All("files").FirstOrDefault(f => f.Str("Id") == id);
+        }
+
         JsonObject Property(string propertyId)
         {
             return propertyId == "" ? null : S.All("properties").LastOrDefault(p => Json.Same(p.Str("PropertyId"), propertyId));
@@ -274,7 +279,7 @@ namespace RenneZo.Backend
             var name = Path.GetFileNameWithoutExtension(path);
             var template = name.StartsWith("eflyer-") ? S.All("eflyerTemplates").LastOrDefault(t => t.Str("eFlyerId") == Uri.UnescapeDataString(name.Substring(7))) : null;
             var fileId = Uri.TryCreate(template?.Str("eFlyerUrl"), UriKind.Absolute, out var url) ? url.Segments.ElementAtOrDefault(2)?.TrimEnd('/') : null;
-            var file = S.All("files").FirstOrDefault(f => f.Str("Id") == fileId);
+            var file = StoredFile(fileId);
             using var picture = file == null ? null : SKBitmap.Decode(Convert.FromBase64String(file.Str("Data")));
             if (picture == null)
             {

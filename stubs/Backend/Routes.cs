@@ -54,7 +54,7 @@ namespace RenneZo.Backend
                     return Str(urls.Count > 0 ? urls[0] : form.Str("Id"));
                 });
             }
-            app.MapGet("/files/{id}/{name}", (string id) => S.All("files").FirstOrDefault(f => f.Str("Id") == id) is JsonObject f
+            app.MapGet("/files/{id}/{name}", (string id) => StoredFile(id) is JsonObject f
                 ? Results.File(Convert.FromBase64String(f.Str("Data")), f.Str("ContentType") != "" ? f.Str("ContentType") : "application/octet-stream")
                 : Results.NotFound());
 
