@@ -536,11 +536,7 @@ namespace RenneZo.Tests
                 var agentId = Steps.SignUp(Steps.Email("agent"), "AGENT",
                     u => u.Address = new Address { StreetAddress = "1 Congress Ave", City = "Austin", StateProvince = "TX", ZipCode5 = "78701", Latitude = 30.27f, Longitude = -97.74f });
                 Steps.Reset();
-                JoinTests.Tab(JoinTests.SellerValuePage().TabData, LocalizationResources.listing);
-                var choice = Steps.Vm<EngageAgentListingViewModel>(Steps.Top<EngageAgentListingPage>());
-                Steps.Top<EngageAgentListingPage>().FindByName<ListView>("listAgent").SelectedItem = choice.AgentData[1];
-                Steps.Run(choice.NextCommand);
-                var page = Steps.Top<EngageAgentPage>();
+                var page = JoinTests.AgentsNearTheHome();
                 var agents = Steps.Vm<EngageAgentViewModel>(page);
                 var row = Steps.Wait(() => agents.AgentList.FirstOrDefault(a => a.Id == agentId));
                 var detail = Steps.Vm<VendorDetailViewModel>(Steps.Do(() => page.FindByName<ListView>("listVerification").NotifyRowTapped(agents.AgentList.IndexOf(row))));

@@ -59,6 +59,17 @@ namespace RenneZo.Tests
             return Steps.Vm<HomeValueViewModel>(Steps.Top<HomeValuePage>());
         }
 
+        /// <summary>A seller with a home: Value → Listing → a RenneZo agent → Next, the agents near the home.</summary>
+        internal static EngageAgentPage AgentsNearTheHome()
+        {
+            Tab(SellerValuePage().TabData, LocalizationResources.listing);
+            var page = Steps.Top<EngageAgentListingPage>();
+            var choice = Steps.Vm<EngageAgentListingViewModel>();
+            page.FindByName<ListView>("listAgent").SelectedItem = choice.AgentData[1];
+            Steps.Run(choice.NextCommand);
+            return Steps.Top<EngageAgentPage>();
+        }
+
         // J29, item 1: the menu of a page past the start has its rows; Activity, then the checklist header, opens the seller checklist.
         [Fact]
         public void TheMenuOffTheStartOpensActivityAndItsChecklist()
@@ -140,12 +151,7 @@ namespace RenneZo.Tests
         [Fact]
         public void TheSellersListingTabLeadsToAgentsCalendarAndOpenHouse()
         {
-            Tab(SellerValuePage().TabData, LocalizationResources.listing);
-            var page = Steps.Top<EngageAgentListingPage>();
-            var choice = Steps.Vm<EngageAgentListingViewModel>();
-            page.FindByName<ListView>("listAgent").SelectedItem = choice.AgentData[1];
-            Steps.Run(choice.NextCommand);
-            var agents = Steps.Vm<EngageAgentViewModel>(Steps.Top<EngageAgentPage>());
+            var agents = Steps.Vm<EngageAgentViewModel>(AgentsNearTheHome());
             Tab(agents.TabData, LocalizationResources.propertyCalendar);
             Tab(Steps.Vm<PropertyCalendarViewModel>(Steps.Top<PropertyCalendarPage>()).TabData, LocalizationResources.openHouse);
             Steps.Top<OpenHouseEventPage>();
