@@ -103,7 +103,7 @@ namespace RenneZo.Mobile
         }
 
         /// <summary>
-        /// Clears every header underline, then queues a sort on the column named text. The first
+        /// Clears every header underline, then sorts by the column named text alone. The first
         /// tap on a column sorts descending; a later tap reverses the direction of the first
         /// description with that name.
         /// </summary>
@@ -129,6 +129,7 @@ namespace RenneZo.Mobile
                     break;
                 }
             }
+            dataGrid.SortColumnDescriptions.Clear();
             dataGrid.SortColumnDescriptions.Add(new SortColumnDescription() { ColumnName = text, SortDirection = direction });
         }
         void Handle_Tapped(object sender, EventArgs e)
