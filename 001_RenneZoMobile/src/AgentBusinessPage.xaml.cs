@@ -20,7 +20,7 @@ namespace RenneZo.Mobile
             viewModel = new AgentBusinessViewModel(this);
             BindingContext = viewModel;
             SlideMenu = new SellerSlidingPanel();
-            MessagingCenter.Unsubscribe<App, List<string>>(this, "AgentMeltavanPhoto");
+            MessagingCenter.Unsubscribe<App, List<string>>((App)Application.Current, "AgentMeltavanPhoto");
             MessagingCenter.Subscribe<App, List<string>>((App)Application.Current, "AgentMeltavanPhoto", (s, selectedPhotos) =>
             {
                 // The list can arrive off the UI thread, and the bound photo must change on the
