@@ -156,14 +156,14 @@ namespace RenneZo.Mobile
             agentData.WhatMakesYouUnique = UniqueSellingProposition;
             agentData.BusinessReason = BusinessWithYou;
             // A newly picked photo wins. It is uploaded first, using the profile Id, and the
-            // returned URL is stored. Otherwise the current MainPhotoUrl is kept, and that can be
+            // returned URL is stored. Otherwise the current MainPhotoUrl is kept, unless it is
             // the placeholder name.
             if (resizedImage !=null)
             {
                 var imageResponse = await UserService.UploadAgentPhoto(localData.Id, resizedImage);
                 agentData.BusinessPicUrl = imageResponse; 
             }
-            else if (MainPhotoUrl != null)
+            else if (MainPhotoUrl != null && MainPhotoUrl != "Home.png")
             {
                 agentData.BusinessPicUrl = MainPhotoUrl;
             }
