@@ -41,6 +41,8 @@ namespace RenneZo.Mobile
                 // ClassId carries the client Id bound in the card template, so a click with no
                 // matching client gives null.
                 var item = agentClientsViewModel.ClientsList.FirstOrDefault(x => x.Id.Equals(button.ClassId));
+                if (item == null)
+                    return;
                 Settings.SeletedAgentDetails = item;
                 ActivityByRoleModel objActivityByRoleModel = new ActivityByRoleModel();
                 objActivityByRoleModel.ActivityByRole = Models.Roles.AGENT;
@@ -86,6 +88,8 @@ namespace RenneZo.Mobile
             {
             var button = sender as Button;
             var item = agentClientsViewModel.ClientsList.FirstOrDefault(x => x.Id.Equals(button.ClassId));
+            if (item == null)
+                return;
             Settings.SeletedAgentDetails = item;
             // Unlike the seller flow, the buyer flow keeps the client's ids as they are, with no
             // fetch or fallback.
