@@ -95,6 +95,11 @@ namespace RenneZo.Mobile
                 return;
             }
            var userProfile = SQLClient<UserProfileRequest>.Instance.Get();
+            if (userProfile == null)
+            {
+                DisplayAlertWithoutTitle(LocalizationResources.FailureMessageDesc);
+                return;
+            }
 
             // A missing agent detail or address is created here so the edits have somewhere to go.
             var agentDetail = userProfile.AgentDetail ?? new AgentDetail();
