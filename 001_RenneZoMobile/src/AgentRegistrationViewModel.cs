@@ -171,6 +171,11 @@ namespace RenneZo.Mobile
                 // The stored profile is read again here instead of reusing the constructor's copy,
                 // so the latest stored version is the one that gets saved.
                 UserProfileRequest userProfile = SQLClient<UserProfileRequest> .Instance.Get();
+                if (userProfile == null)
+                {
+                    DisplayAlertWithoutTitle(LocalizationResources.FailureMessageDesc);
+                    return;
+                }
                 
                 Address address = new Address();
 
