@@ -112,7 +112,7 @@ namespace RenneZo.Mobile
                 var propertyId = Configuration.PropertyId;
                 var ownerId = Settings.LoggedInUserId;
 
-                if (Settings.ActivityByRoleModel.ActivityByRole == Roles.AGENT)
+                if (Settings.ActivityByRoleModel?.ActivityByRole == Roles.AGENT)
                 {
                     listingID = Settings.ActivityByRoleModel.ListingId;
                     propertyId = Settings.ActivityByRoleModel.PropertyId;
