@@ -200,10 +200,13 @@ namespace RenneZo.Mobile
             //Validation: Time Duration Overlapping - Started
             if (Settings.LstEvents.Count > 0)
             {
-                // These use the times already held in the view model, before the value just picked
-                // is applied below, so the check runs against the earlier pair.
-                string startTime = calendarAddEventViewModel.SelectedDate.ToString("MM/dd/yyyy") + " " + calendarAddEventViewModel?.FromTime.ToString("hh:mm tt");
-                string endTime = calendarAddEventViewModel.SelectedDate.ToString("MM/dd/yyyy") + " " + calendarAddEventViewModel?.ToTime.ToString("hh:mm tt");
+                // These use the value just picked for its field and the view model's time for the
+                // other, so the check runs against the pair as it would be after this pick.
+                ObservableCollection<object> pickedItems = e.NewValue as ObservableCollection<object>;
+                DateTime pickedTime = Convert.ToDateTime(pickedItems[0] + ":" + pickedItems[1] + " " + pickedItems[2]);
+                string pickedId = (sender as CustomTimePicker).ClassId;
+                string startTime = calendarAddEventViewModel.SelectedDate.ToString("MM/dd/yyyy") + " " + (pickedId == "fromTime" ? pickedTime : calendarAddEventViewModel.FromTime).ToString("hh:mm tt");
+                string endTime = calendarAddEventViewModel.SelectedDate.ToString("MM/dd/yyyy") + " " + (pickedId == "toTime" ? pickedTime : calendarAddEventViewModel.ToTime).ToString("hh:mm tt");
 
                 // This is an exact string match on "MM/dd/yyyy hh:mm tt" text for both ends, so
                 // only a slot identical in date, start and end is rejected. Partly overlapping
