@@ -86,7 +86,7 @@ namespace RenneZo.Mobile
                 this.calendar.DataSource = collection;
                 // Refreshes the list for the day already selected, so it reflects freshly loaded
                 // data without a new tap.
-                GetEvent(this.calendar.SelectedDate);
+                GetEvent(this.calendar.SelectedDate.Date);
             }
             catch (Exception ex)
             {
