@@ -95,9 +95,9 @@ namespace RenneZo.Mobile
                 this.calendarAddEventViewModel.SelectedDate = CalendarSelectedDate;
             }
 
-            // EventList must be set, since ToList on null throws ArgumentNullException. The page
+            // When EventList is not set, an empty list is passed. The page
             // receives a copy, not the observable collection.
-            var eventlist = EventList.ToList();
+            var eventlist = (EventList ?? new ObservableCollection<Event_DTO>()).ToList();
             Application.Current.MainPage.Navigation.PushAsync(new AddEventPropertyPage(this.calendarAddEventViewModel, eventlist));
         }
         public string PageTitle
