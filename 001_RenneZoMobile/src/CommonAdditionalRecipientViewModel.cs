@@ -452,7 +452,7 @@ namespace RenneZo.Mobile
 
                 // RolesValue is comma-separated. Each role gets its own status entry marked
                 // "ReInvite" and stamped with the current UTC time, so "A,B" gives two entries.
-                foreach (var role in item.RolesValue?.Split(','))
+                foreach (var role in item.RolesValue?.Split(',') ?? new string[0])
                 {
                     var status = new InviteeStatusDetail();
 
