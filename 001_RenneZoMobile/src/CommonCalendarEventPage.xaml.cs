@@ -212,10 +212,12 @@ namespace RenneZo.Mobile
 
                 if (picker.ClassId == "fromTime")
                 {
-                    // The fromTime check compares only TimeOfDay against the current ToTime, so a
-                    // start equal to or after the chosen end is refused; the date part plays no
+                    // The fromTime check compares only TimeOfDay against the current ToTime and the
+                    // original event start (fromTime field), so a start equal to or after the chosen
+                    // end, or before the event's own start, is refused; the date part plays no
                     // role.
-                    if (Utility.CreateDateFromTime(viewmodel.SelectedDate, Convert.ToDateTime(selectedDateTime)).TimeOfDay >= viewmodel.ToTime.TimeOfDay)
+                    if (Utility.CreateDateFromTime(viewmodel.SelectedDate, Convert.ToDateTime(selectedDateTime)).TimeOfDay >= viewmodel.ToTime.TimeOfDay
+                        || Utility.CreateDateFromTime(viewmodel.SelectedDate, Convert.ToDateTime(selectedDateTime)).TimeOfDay < fromTime.TimeOfDay)
                     {
                         viewmodel.DisplayAlertWithoutTitle("Please select Available Time");
                     }
