@@ -47,9 +47,9 @@ namespace RenneZo.Mobile
             else
             {
                 // The extension is taken from the last dot, so "offer.v2.png" gives ".png".
-                // ClassId must contain a dot here, because Substring throws when LastIndexOf
-                // returns -1.
-                string fileExtention = (stackLayout.ClassId.Substring(stackLayout.ClassId.LastIndexOf(".")));
+                // A ClassId without a dot gives an empty extension and opens the detail page.
+                int dotIndex = stackLayout.ClassId.LastIndexOf(".");
+                string fileExtention = dotIndex >= 0 ? stackLayout.ClassId.Substring(dotIndex) : string.Empty;
 
                 // The comparison is case-sensitive, so ".JPG" or ".PNG" falls through to the
                 // detail page.
