@@ -117,8 +117,14 @@ namespace RenneZo.Mobile
                 }
             }
 
-            // This removes from the bound collection only. listTax and stackLayout keep the item,
-            // and the next add or delete rebuilds TaxItemsData from listTax.
+            // This removes the item from listTax and stackLayout at the same index, and from the
+            // bound collection, so the next add or delete rebuilds TaxItemsData without it.
+            var index = listTax.IndexOf(info);
+            if (index >= 0)
+            {
+                listTax.RemoveAt(index);
+                stackLayout.Children.RemoveAt(index);
+            }
             invoiceViewModel.TaxItemsData.Remove(info);
             invoiceViewModel.IsVisibleHeader = invoiceViewModel.TaxItemsData.Count == 0 ? false : true;
         }
