@@ -4,6 +4,7 @@ using Syncfusion.SfPicker.XForms;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.Globalization;
 using System.Linq;
 using System.Windows.Input;
 using Xamarin.Forms;
@@ -75,9 +76,9 @@ namespace RenneZo.Mobile
             var invoiceNumber = await VendorInvoiceService.CreateInvoiceNumber(Settings.LoggedInUserId);
             if (invoiceNumber != null)
             {
-                // VendorName is read here without a null check. Spaces are removed and the name is
+                // A null VendorName is treated as empty. Spaces are removed and the name is
                 // lower-cased before the number is appended, so "Ab Cd" with 42 gives "abcd42".
-                string name = VendorName.Replace(" ", "").ToLower() + invoiceNumber;
+                string name = (VendorName ?? "").Replace(" ", "").ToLower() + invoiceNumber;
                 InvoiceNumber = name;
 
             }
@@ -137,7 +138,7 @@ namespace RenneZo.Mobile
 
             // ServiceCost is required and parsed on its own. It does not feed the total, which
             // comes from the line items.
-            if (string.IsNullOrEmpty(ServiceCost))
+            if (string.IsNullOrEmpty(ServiceCost) || !double.TryParse(ServiceCost, out _))
             {
                 DisplayAlert(LocalizationResources.serviceCost);
                 return;
@@ -188,11 +189,16 @@ namespace RenneZo.Mobile
             {
                 InvoiceDetail invoiceDetail = new InvoiceDetail();
                 invoiceDetail.Item = taxItem.Item;
-                // Commas are stripped as thousands separators, so "1,250" parses as 1250. A
-                // quantity that is not a whole number makes Convert.ToInt32 throw, and the handler
+                // Thousands separators are stripped, so "1,250" parses as 1250. A
+                // quantity that is not a whole number fails validation, and the handler
                 // ends before any page is pushed.
-                invoiceDetail.Quantity = Convert.ToInt32(taxItem.Quantity.Replace(",", ""));
-                invoiceDetail.UnitCost = (float)Convert.ToDouble(taxItem.UnitCost.Replace(",", ""));
+                if (!int.TryParse(taxItem.Quantity.Replace(CultureInfo.CurrentCulture.NumberFormat.NumberGroupSeparator, ""), out int quantity) || !double.TryParse(taxItem.UnitCost.Replace(CultureInfo.CurrentCulture.NumberFormat.NumberGroupSeparator, ""), out double unitCost))
+                {
+                    DisplayAlert(taxItem.Item);
+                    return;
+                }
+                invoiceDetail.Quantity = quantity;
+                invoiceDetail.UnitCost = (float)unitCost;
                 // The line total is quantity times unit cost, kept as float. Example: 3 × 12.5
                 // gives 37.5.
                 invoiceDetail.TotalCost = (float)Convert.ToDouble(invoiceDetail.Quantity * invoiceDetail.UnitCost);
