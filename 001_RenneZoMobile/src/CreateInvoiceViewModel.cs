@@ -3,6 +3,7 @@ using Syncfusion.SfPicker.XForms;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.Globalization;
 using System.Linq;
 using System.Windows.Input;
 using Xamarin.Forms;
@@ -61,8 +62,8 @@ namespace RenneZo.Mobile
             if (invoiceNumber != null)
             {
                 // The stored profile name wins when present. Otherwise VendorName keeps its
-                // earlier value, which the constructor never sets, and the Replace below needs it
-                // non-null.
+                // earlier value, which the constructor never sets; a null name is treated as
+                // empty below.
                 UserProfileRequest userProfileRequest = SQLClient<UserProfileRequest>.Instance.Get();
                 if (userProfileRequest != null)
                 {
@@ -71,7 +72,7 @@ namespace RenneZo.Mobile
 
                 // Spaces are removed and the name is lower-cased before the number is appended, so
                 // "Ab Cd" with 42 becomes "abcd42".
-                string name = VendorName.Replace(" ", "").ToLower() + invoiceNumber;
+                string name = (VendorName ?? "").Replace(" ", "").ToLower() + invoiceNumber;
                 InvoiceNumber = name;
 
             }
@@ -198,19 +199,27 @@ namespace RenneZo.Mobile
             List<InvoiceDetail> invoiceItems = new List<InvoiceDetail>();
             // TaxItemsData must be non-null here. An empty collection gives no lines and a total
             // of 0.
-            foreach (var taxItem in TaxItemsData)
+            try
             {
-                InvoiceDetail invoiceDetail = new InvoiceDetail();
-                invoiceDetail.Item = taxItem.Item;
-                // Commas are stripped as thousands separators, so "1,250" parses as 1250. A
-                // quantity that is not a whole number makes Convert.ToInt32 throw, and no page is
-                // pushed.
-                invoiceDetail.Quantity = Convert.ToInt32(taxItem.Quantity.Replace(",", ""));
-                invoiceDetail.UnitCost = (float)Convert.ToDouble(taxItem.UnitCost.Replace(",", ""));
-                invoiceDetail.TotalCost = (float)Convert.ToDouble(invoiceDetail.Quantity * invoiceDetail.UnitCost);
-                invoiceDetail.Tax = (float)Convert.ToDouble(taxItem.Tax);
+                foreach (var taxItem in TaxItemsData)
+                {
+                    InvoiceDetail invoiceDetail = new InvoiceDetail();
+                    invoiceDetail.Item = taxItem.Item;
+                    // The locale's group separator is stripped as thousands separators, so "1,250"
+                    // parses as 1250. A quantity that is not a whole number makes Convert.ToInt32
+                    // throw, the alert below is shown and no page is pushed.
+                    invoiceDetail.Quantity = Convert.ToInt32(taxItem.Quantity.Replace(NumberFormatInfo.CurrentInfo.NumberGroupSeparator, ""));
+                    invoiceDetail.UnitCost = (float)Convert.ToDouble(taxItem.UnitCost.Replace(NumberFormatInfo.CurrentInfo.NumberGroupSeparator, ""));
+                    invoiceDetail.TotalCost = (float)Convert.ToDouble(invoiceDetail.Quantity * invoiceDetail.UnitCost);
+                    invoiceDetail.Tax = (float)Convert.ToDouble(taxItem.Tax);
 
-                invoiceItems.Add(invoiceDetail);
+                    invoiceItems.Add(invoiceDetail);
+                }
+            }
+            catch (Exception ex) when (ex is FormatException || ex is OverflowException)
+            {
+                await Application.Current.MainPage.DisplayAlert(LocalizationResources.error, string.Format(LocalizationResources.validatevalidField, "Item"), LocalizationResources.ok);
+                return;
             }
 
             invoiceDetails.InvoiceDetails = invoiceItems;
