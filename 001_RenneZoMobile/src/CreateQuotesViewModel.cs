@@ -58,7 +58,13 @@ namespace RenneZo.Mobile
             }
 
             Quote quote = new Quote();
-            quote.Amount = Convert.ToDouble(QuoteAmount);
+            double amount;
+            if (!double.TryParse(QuoteAmount, out amount))
+            {
+                DisplayAlert(string.Format(LocalizationResources.validateField, LocalizationResources.amount));
+                return;
+            }
+            quote.Amount = amount;
             quote.Details = Details;
             // Request ids stay null when RequestsList is missing.
             quote.HomeServiceId = _vendorDetailViewModel.RequestsList?.ServiceDocId;
