@@ -202,24 +202,31 @@ namespace RenneZo.Mobile
         /// <param name="e">The <see cref="EventArgs"/> instance containing the event data.</param>
         private async void Handle_Print_Clicked(object sender, EventArgs e)
         {
-            Settings.IsEflyerPreview = true;
-            // isDownloaded is passed to TapOnPrintBtn. It ends as false whenever a fresh save runs
-            // first.
-            bool isDownloaded = true;
-
-            if (Settings.IsEflyerPreview)
+            try
             {
-                isDownloaded = false;
-                // Print and Email both save the rendered preview first, so the server copy matches
-                // what is on screen. A failed save stops the action.
-                if (!await SavePreviewTemplateAsync())
-                {
-                    _ = Application.Current.MainPage.Navigation.PushAsync(new ConfirmationPage(LocalizationResources.FailureMessage, LocalizationResources.FailureMessageDesc, false));
-                    return;
-                }
-            }
+                Settings.IsEflyerPreview = true;
+                // isDownloaded is passed to TapOnPrintBtn. It ends as false whenever a fresh save runs
+                // first.
+                bool isDownloaded = true;
 
-            eflyerCartViewModel.TapOnPrintBtn(isDownloaded);
+                if (Settings.IsEflyerPreview)
+                {
+                    isDownloaded = false;
+                    // Print and Email both save the rendered preview first, so the server copy matches
+                    // what is on screen. A failed save stops the action.
+                    if (!await SavePreviewTemplateAsync())
+                    {
+                        _ = Application.Current.MainPage.Navigation.PushAsync(new ConfirmationPage(LocalizationResources.FailureMessage, LocalizationResources.FailureMessageDesc, false));
+                        return;
+                    }
+                }
+
+                eflyerCartViewModel.TapOnPrintBtn(isDownloaded);
+            }
+            catch (Exception)
+            {
+                _ = Application.Current.MainPage.Navigation.PushAsync(new ConfirmationPage(LocalizationResources.FailureMessage, LocalizationResources.FailureMessageDesc, false));
+            }
 
         }
 
@@ -230,16 +237,23 @@ namespace RenneZo.Mobile
         /// <param name="e">The <see cref="EventArgs"/> instance containing the event data.</param>
         private async void Handle_Email_Clicked(object sender, EventArgs e)
         {
-            Settings.IsEflyerPreview = true;
-            if (Settings.IsEflyerPreview)
+            try
             {
-                if (!await SavePreviewTemplateAsync())
+                Settings.IsEflyerPreview = true;
+                if (Settings.IsEflyerPreview)
                 {
-                    _ = Application.Current.MainPage.Navigation.PushAsync(new ConfirmationPage(LocalizationResources.FailureMessage, LocalizationResources.FailureMessageDesc, false));
-                    return;
+                    if (!await SavePreviewTemplateAsync())
+                    {
+                        _ = Application.Current.MainPage.Navigation.PushAsync(new ConfirmationPage(LocalizationResources.FailureMessage, LocalizationResources.FailureMessageDesc, false));
+                        return;
+                    }
                 }
+                eflyerCartViewModel.TapOnEmailBtn();
             }
-            eflyerCartViewModel.TapOnEmailBtn();
+            catch (Exception)
+            {
+                _ = Application.Current.MainPage.Navigation.PushAsync(new ConfirmationPage(LocalizationResources.FailureMessage, LocalizationResources.FailureMessageDesc, false));
+            }
         }
 
         /// <summary>
