@@ -118,7 +118,6 @@ namespace RenneZo.Mobile
                 model.ToEmail = new System.Collections.Generic.List<string>() { this.Mail };
                 model.Phone = Utility.GetDigits(this.ContactPhone);
                 model.Message = this.Message;
-                model.ToEmail = new System.Collections.Generic.List<string>() { "agent.contact@mail.example" };
                 result = await UtilityService.SellerToAgentContactUs(model);
             }
             else
