@@ -159,7 +159,7 @@ namespace RenneZo.Mobile
             {
                 // Deselecting an agent also drops its assignment, so an unselected agent is never
                 // left assigned.
-                engageAgentViewModel.AgentList.Where(x => x.IsSelected && x.IsVisibleAssignBtn).All(x => (x.IsVisibleAssignBtn = true));
+                engageAgentViewModel.AgentList.Where(x => x.IsSelected && item.IsSelectedAssign).All(x => (x.IsVisibleAssignBtn = true));
                 (item).IsVisibleAssignBtn = false;
                 (item).IsSelectedAssign = false;
             }
