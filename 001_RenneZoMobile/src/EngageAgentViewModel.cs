@@ -320,12 +320,12 @@ namespace RenneZo.Mobile
             objRequest.UserRole = _agentType == EngageAgentType.BUYER ? EngageAgentType.BUYER.ToString() : EngageAgentType.SELLER.ToString();
             objRequest.Id = Configuration.TagAnAgentsListId;
 
-            List<string> agentIDs = AgentList.Where(x => x.IsSelected == true).Select(x => x.Id).ToList();
+            List<string> agentIDs = FilterList.Where(x => x.IsSelected == true).Select(x => x.Id).ToList();
             objRequest.SelectedAgentIds = agentIDs;
 
 
             // Only the first agent marked as assigned is sent.
-            var assignedAgentId = AgentList.FirstOrDefault(x => x.IsSelectedAssign == true);
+            var assignedAgentId = FilterList.FirstOrDefault(x => x.IsSelectedAssign == true);
             if (assignedAgentId != null)
             {
                 objRequest.AssignedAgentId = assignedAgentId.Id;
