@@ -30,7 +30,7 @@ namespace RenneZo.Mobile
             string newValue = e.NewTextValue;
             string value = entry.Text;
             // An empty Mask or empty text passes through without masking.
-            if (Mask != null && Mask.Length > 0 && value.Length > 0)
+            if (Mask != null && Mask.Length > 0 && !string.IsNullOrEmpty(value))
             {
                 var newValue2 = entryMask.ProcessMask(value, oldValue, newValue, Mask);
                 if (newValue2 != value)
