@@ -4,14 +4,15 @@ namespace RenneZo.Mobile
     {
         /// <summary>
         /// Applies one edit to entryText. Only growth from text that already fits the mask is
-        /// reshaped; deletions, a null oldString and non-fitting text pass through.
+        /// reshaped; deletions, a null oldString, a paste into an empty field and non-fitting text
+        /// pass through.
         /// </summary>
         public string ProcessMask(string entryText, string oldString, string newString, string mask)
         {
             string returnString = entryText;
             if (oldString != null)
             {
-                if (returnCheck(oldString, mask) && newString.Length > oldString.Length)
+                if (returnCheck(oldString, mask) && newString.Length > oldString.Length && (oldString.Length > 0 || newString.Length == 1))
                 {
                     // Text longer than the mask is refused by restoring oldString.
                     if (mask.Length >= newString.Length)
