@@ -553,7 +553,7 @@ namespace RenneZo.Mobile
                         // OData geography points take longitude before latitude. geo.distance
                         // measures in kilometres, so the radius is passed through mileRadiusKM
                         // rather than used as entered.
-                        filter.Append($" and geo.distance(location, geography'POINT({propertyFilter.Address.Longitude} {propertyFilter.Address.Latitude})') lt {Utility.mileRadiusKM(propertyFilter.MileRadius)}");
+                        filter.Append(FormattableString.Invariant($" and geo.distance(location, geography'POINT({propertyFilter.Address.Longitude} {propertyFilter.Address.Latitude})') lt {Utility.mileRadiusKM(propertyFilter.MileRadius)}"));
                     }
                     else
                     {
@@ -611,14 +611,14 @@ namespace RenneZo.Mobile
                     {
                         filter.Append($" and lotSizeSqFt le {propertyFilter?.LotSize?.Max} ");
                     }
-                    // Both year bounds are emitted together in a single clause, and the clause is
-                    // left out only when both are 0, meaning both were never picked.
+                    // Each year bound adds its own clause, and a bound of 0, meaning never picked,
+                    // adds none.
                     if (propertyFilter.YearBuilt != null && propertyFilter?.YearBuilt?.Min != null && propertyFilter?.YearBuilt?.Max != null)
                     {
-                        if (!(propertyFilter?.YearBuilt?.Min == 0 && propertyFilter?.YearBuilt?.Max == 0))
-                        {
-                            filter.Append($" and yearBuilt ge {propertyFilter?.YearBuilt?.Min} and yearBuilt le {propertyFilter?.YearBuilt?.Max}  ");
-                        }
+                        if (propertyFilter?.YearBuilt?.Min != 0)
+                            filter.Append($" and yearBuilt ge {propertyFilter?.YearBuilt?.Min} ");
+                        if (propertyFilter?.YearBuilt?.Max != 0)
+                            filter.Append($" and yearBuilt le {propertyFilter?.YearBuilt?.Max}  ");
                     }
                     
                     if (propertyFilter.TimeOnMarket != null)
@@ -648,14 +648,14 @@ namespace RenneZo.Mobile
                     {
                         if (propertyFilter?.Amenities?.Parking == true)
                             filter.Append($" and parking/any() ");
-                        // Parking spaces follow the same rule as year built: both bounds go out
-                        // together, unless both are 0.
+                        // Parking spaces follow the same rule as year built: each bound adds its
+                        // own clause, unless it is 0.
                         if (propertyFilter?.Amenities?.ParkingSpaces != null && propertyFilter?.Amenities?.ParkingSpaces?.Min != null && propertyFilter?.Amenities?.ParkingSpaces?.Max != null)
                         {
-                            if (!(propertyFilter?.Amenities?.ParkingSpaces?.Min == 0 && propertyFilter?.Amenities?.ParkingSpaces?.Max == 0))
-                            {
-                                filter.Append($" and totalParkingSpaces ge {propertyFilter.Amenities?.ParkingSpaces.Min} and totalParkingSpaces le {propertyFilter.Amenities?.ParkingSpaces.Max} ");
-                            }
+                            if (propertyFilter?.Amenities?.ParkingSpaces?.Min != 0)
+                                filter.Append($" and totalParkingSpaces ge {propertyFilter.Amenities?.ParkingSpaces.Min} ");
+                            if (propertyFilter?.Amenities?.ParkingSpaces?.Max != 0)
+                                filter.Append($" and totalParkingSpaces le {propertyFilter.Amenities?.ParkingSpaces.Max} ");
                         }
 
                         if (propertyFilter.Amenities?.BuildingStories != null)
@@ -694,15 +694,16 @@ namespace RenneZo.Mobile
                         QueryType = QueryType.Full,
                         SearchMode = SearchMode.All
                     };
-                    // These three clauses are appended to every search whatever the user picked:
-                    // listings not marked 'D', non-rentals, and active listings only.
+                    // Listings not marked 'D' and non-rentals are required on every search;
+                    // active listings only are required when no listing status was picked.
                     filter.Append($" and sourceChangeIndicator ne 'D' ");
                     filter.Append($" and isRental ne true ");
-                    filter.Append($" and propertyListingStatus eq 'ACTIVE'");
+                    if (string.IsNullOrEmpty(propertyFilter?.ListingStatus))
+                        filter.Append($" and propertyListingStatus eq 'ACTIVE'");
                     var odataFilter = filter.ToString();
                     // Every clause after the first is written with a leading " and ". Stripping
                     // the first five characters removes that joiner when no earlier clause came
-                    // before it. Because the three fixed clauses above are always appended, the
+                    // before it. Because the fixed clauses above are always appended, the
                     // string is never empty here.
                     if (!string.IsNullOrEmpty(odataFilter) && odataFilter.StartsWith(" and "))
                     {
