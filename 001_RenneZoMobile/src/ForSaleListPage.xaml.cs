@@ -151,7 +151,10 @@ namespace RenneZo.Mobile
                 if (response != null)
                 {
                     if (listItem != null)
+                    {
                         listItem.IsFavorite = !listItem.IsFavorite;
+                        listItem.FavoriteId = response.Id;
+                    }
 
                     // Keep the cached search listing in line with the server's answer, so
                     // suggestions show the same favourite state.
