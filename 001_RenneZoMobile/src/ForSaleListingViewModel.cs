@@ -736,7 +736,7 @@ namespace RenneZo.Mobile
 			var loggedInUserId = Settings.LoggedInUserId;
 			var listingId = Configuration.ListingId;
 
-			if (Settings.ActivityByRoleModel.ActivityByRole == Roles.AGENT)
+			if (Settings.ActivityByRoleModel?.ActivityByRole == Roles.AGENT)
 			{
 				var ownerId = Settings.ActivityByRoleModel.OwnerId;
 				var agentOwnListingId = Settings.ActivityByRoleModel.ListingId;
@@ -938,7 +938,7 @@ namespace RenneZo.Mobile
 			{
 				// Status and type are lower-cased so that the matches below ignore case.
 				var offerStatus = offerDetail.OfferStatus?.ToLower();
-				var offerType = offerDetail.OfferType?.ToLower();
+				var offerType = offerDetail.OfferType?.ToLower() ?? string.Empty;
 
 				// A pending offer is resumed with its existing details only if the user confirms.
 				// Declining just returns.
