@@ -50,9 +50,13 @@ namespace RenneZo.Mobile
             // as "01".
             int imagePosition = this.imageCarousel.Position + 1;
             SetImageListCount(imagePosition);
-            // A new handler is added on every appearance and is never removed, so after the page
-            // appears twice each rotation runs the layout switch twice.
-            CrossDeviceOrientation.Current.OrientationChanged += (sender, e) =>
+            // The handler is added on every appearance and removed when the page disappears.
+            CrossDeviceOrientation.Current.OrientationChanged += OnOrientationChanged;
+        }
+
+        private void OnOrientationChanged(object sender, OrientationChangedEventArgs e)
+        {
+            int imagePosition;
             {
                 // The orientation is matched by its enum name, so only "Landscape" and
                 // "LandscapeFlipped" show the landscape layout; every other value, including
@@ -76,7 +80,7 @@ namespace RenneZo.Mobile
                         SetImageListCount(imagePosition);
                         break;
                 }
-            };
+            }
         }
 
         private void Handle_Tapped(object sender, EventArgs e)
@@ -88,6 +92,7 @@ namespace RenneZo.Mobile
         protected override void OnDisappearing()
         {
             base.OnDisappearing();
+            CrossDeviceOrientation.Current.OrientationChanged -= OnOrientationChanged;
             // Leaving the page locks the device to portrait, so any screen shown next starts in
             // portrait.
             CrossDeviceOrientation.Current.LockOrientation(DeviceOrientations.Portrait);
