@@ -360,9 +360,9 @@ namespace RenneZo.Mobile
             var LoggedInUserId = Settings.LoggedInUserId;
 
             // An agent working for an owner reads the owner's favourites, so the marks match the
-            // account being served. ActivityByRoleModel is dereferenced directly here, so it must
-            // be set.
-            if (Settings.ActivityByRoleModel.ActivityByRole == Roles.AGENT)
+            // account being served. Without an ActivityByRoleModel the user's own favourites are
+            // read.
+            if (Settings.ActivityByRoleModel?.ActivityByRole == Roles.AGENT)
             {
                 LoggedInUserId = Settings.ActivityByRoleModel.OwnerId;
             }
@@ -382,9 +382,8 @@ namespace RenneZo.Mobile
 
                 var displayHomeListItem = new List<ForSaleListItem>();
 
-                // Flags are cleared in memory before favouritesData is applied. In the favourites
-                // branch only listings that match a favourite are written back; the else branch
-                // writes every cleared row.
+                // Flags are cleared in memory before favouritesData is applied. Both branches then
+                // write every row back, so cleared flags are stored as well.
                 dataPropertyList.ForEach(x => x.IsFavorite = false);
 
                 if (favouritesData != null && favouritesData.Count > 0)
@@ -405,6 +404,7 @@ namespace RenneZo.Mobile
                             }
                             SQLClient<AzureListing>.Instance.InsertOrReplace(azureListingData);
                         }
+                    SQLClient<AzureListing>.Instance.InsertOrReplaceAll(dataPropertyList);
                 }
                 else
                 {
@@ -709,6 +709,8 @@ namespace RenneZo.Mobile
         }
         async void TapOnFilterButton(object obj)
         {
+            try
+            {
             ClickedOnFilter = true;
 
             // Going through the setter clears the suggestion list via UpdateAzureList.
@@ -720,7 +722,7 @@ namespace RenneZo.Mobile
                 //In case of Buyer/Agent/Seller
                 var LoggedInUserId = Settings.LoggedInUserId;
 
-                if(Settings.ActivityByRoleModel.ActivityByRole == Roles.AGENT)
+                if(Settings.ActivityByRoleModel?.ActivityByRole == Roles.AGENT)
                 {
                     LoggedInUserId = Settings.ActivityByRoleModel.OwnerId;
                 }
@@ -743,6 +745,11 @@ namespace RenneZo.Mobile
                 await Application.Current.MainPage.Navigation.PushAsync(new ForSaleFilterPage(this, 0));
             }
             UpdateAzureList?.Invoke("FilterClick");
+            }
+            catch (Exception ex)
+            {
+                ex.LogException();
+            }
         }
 
         /// <summary>
