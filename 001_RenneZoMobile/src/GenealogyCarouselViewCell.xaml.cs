@@ -15,7 +15,7 @@ namespace RenneZo.Mobile
             InitializeComponent();
             MessagingCenter.Unsubscribe<App, TreeNodeItem>(this, "RefreshData");
 
-            MessagingCenter.Subscribe<App, TreeNodeItem>((App)Application.Current, "RefreshData", (s, data) =>
+            MessagingCenter.Subscribe<App, TreeNodeItem>(this, "RefreshData", (s, data) =>
             {
                 // Messages may arrive on a background thread, and the tree view's binding context
                 // must be set on the UI thread.
