@@ -132,7 +132,7 @@ namespace RenneZo.Mobile
             {
                 ListItemDetail item = e.Item as ListItemDetail;
                 // Toggling before the radio branch means tapping the selected radio item deselects
-                // it, yet SelectedItemValue still keeps its name.
+                // it and clears SelectedItemValue.
                 item.IsSelected = !item.IsSelected;
                 if (item.IsRadio)
                 {
@@ -143,7 +143,7 @@ namespace RenneZo.Mobile
                         {
                             // A tapped radio "other" row stores only its name here; the "Other|"
                             // value is set when its entry loses focus.
-                            SelectedItemValue = listItemDetail[i].ItemName;
+                            SelectedItemValue = item.IsSelected ? listItemDetail[i].ItemName : string.Empty;
                         }
                         else
                         {
