@@ -27,7 +27,7 @@ namespace RenneZo.Mobile
            
             // Unsubscribing before subscribing keeps handlers from stacking when the page is built
             // again.
-            MessagingCenter.Unsubscribe<App, bool>(this, "HideSlideMenu");
+            MessagingCenter.Unsubscribe<App, bool>((App)Application.Current, "HideSlideMenu");
             MessagingCenter.Subscribe<App, bool>((App)Application.Current, "HideSlideMenu",
             (s, hideSlideMenu) =>
             {
@@ -39,7 +39,7 @@ namespace RenneZo.Mobile
             }
             );
 
-            MessagingCenter.Unsubscribe<App, List<string>>(this, "HomeServiceMeltavanPhoto");
+            MessagingCenter.Unsubscribe<App, List<string>>((App)Application.Current, "HomeServiceMeltavanPhoto");
 
             // Photos arrive from the App instance under this key; each one is appended as a new
             // grid cell on the UI thread because the collection is bound to the list view.
