@@ -105,7 +105,7 @@ namespace RenneZo.Mobile
 			// below.
 			ImageSource imgPhoto = ImageSource.FromFile("ic_camera.png");
 
-			MessagingCenter.Unsubscribe<App, List<string>>(this, "ImagesSelected");
+			MessagingCenter.Unsubscribe<App, List<string>>((App)Application.Current, "ImagesSelected");
 			MessagingCenter.Subscribe<App, List<string>>((App)Application.Current, "ImagesSelected", (s, images) =>
 			{
 				// The collection is observable and bound to the view, so changes are marshalled to
@@ -128,7 +128,7 @@ namespace RenneZo.Mobile
 			});
 
 
-			MessagingCenter.Unsubscribe<App, string>(this, "ImageTaken");
+			MessagingCenter.Unsubscribe<App, string>((App)Application.Current, "ImageTaken");
 			MessagingCenter.Subscribe<App, string>((App)Application.Current, "ImageTaken", (s, image) =>
 			{
 				Device.BeginInvokeOnMainThread(() =>
