@@ -138,7 +138,7 @@ namespace RenneZo.Mobile
         {
             // Each listing supplies its own MapPin. The same pins also go into customMap.Pins so
             // the map draws them.
-            var propertyItems = valueTabModel.ActiveListingItems.ToList().Select(x => x.MapPin).ToList().ToList();
+            var propertyItems = listActiveListing.ItemsSource.Cast<HomeValueListItem>().Select(x => x.MapPin).ToList();
             customMap.CustomPins = propertyItems;
             for (int i = 0; i < propertyItems.Count; i++)
             {
