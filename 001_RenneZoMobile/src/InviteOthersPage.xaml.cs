@@ -30,7 +30,7 @@ namespace RenneZo.Mobile
                 // Only the first three selected names, in list order, reach the summary.
                 List<string> selectedContactName = inviteOtherViewModel.ContactList.Where(x => x.IsSelected).Select(x => x.Name).Take(3).ToList();
 
-                inviteOtherViewModel.SelectedContact += string.Join(", ", selectedContactName);
+                inviteOtherViewModel.SelectedContact = string.Join(", ", selectedContactName);
             });
 
         }
