@@ -23,9 +23,9 @@ namespace RenneZo.Mobile
             try
             {
                 UserDialogs.Instance.ShowLoading();
-                // email, inviteCode and phone are concatenated unescaped, so characters like '+'
-                // or '&' in them change the query.
-                meltaVanInvite = await GetAsyncNoAuth<MeltaVanInviteDTO>(Configuration.GetInviteeDetailsUrl + "?email=" + email + "&inviteCode=" + inviteCode + "&phone=" + phone);
+                // email, inviteCode and phone are escaped, so characters like '+' or '&' in them
+                // stay part of their values.
+                meltaVanInvite = await GetAsyncNoAuth<MeltaVanInviteDTO>(Configuration.GetInviteeDetailsUrl + "?email=" + Uri.EscapeDataString(email ?? string.Empty) + "&inviteCode=" + Uri.EscapeDataString(inviteCode ?? string.Empty) + "&phone=" + Uri.EscapeDataString(phone ?? string.Empty));
                 UserDialogs.Instance.HideLoading();
                 return meltaVanInvite;
             }
