@@ -55,9 +55,9 @@ namespace RenneZo.Mobile
             // no earlier date can be picked.
             invitorsViewModel.InvitorDate = System.DateTime.Now.ToString("dd-MMM-yyyy");
             invitorsViewModel.MinDate = System.DateTime.Now;
-            // The default value of HorizontalOptionsProperty is cast to int here, so this depends
-            // on how that default converts.
-            invitorsViewModel.LabelInvitorheading = (int)StackLayout.HorizontalOptionsProperty.DefaultValue;
+            // The alignment of the default value of HorizontalOptionsProperty is cast to int here,
+            // so this depends on how that default converts.
+            invitorsViewModel.LabelInvitorheading = (int)((LayoutOptions)StackLayout.HorizontalOptionsProperty.DefaultValue).Alignment;
             invitorsViewModel.LabelInvitorCount = 0;
             invitorsViewModel.BtnMoreText = Helpers.GetLocalizeResource("Save");
             invitorsViewModel.PageTitle = Helpers.GetLocalizeResource("add_invitor");
