@@ -26,8 +26,12 @@ namespace RenneZo.Mobile
             // Same view model instance the grid and header templates bind to, so opacity changes
             // reach the header underlines.
             invoiceViewModel = MainContent.BindingContext as InvoiceViewModel;
-            CrossDeviceOrientation.Current.OrientationChanged +=(object sender, OrientationChangedEventArgs e) =>
-            {
+
+            invoiceViewModel.filterTextChanged = OnFilterChanged;
+        }
+
+        private void OnOrientationChanged(object sender, OrientationChangedEventArgs e)
+        {
                 string orientation = e.Orientation.ToString();
                 if (orientation.Equals("Landscape") || orientation.Equals("LandscapeFlipped"))
                 {
@@ -43,9 +47,6 @@ namespace RenneZo.Mobile
                     headerView.IsVisible = true;
                     dataGrid.ColumnSizer = ColumnSizer.Star;
                 }
-            };
-
-            invoiceViewModel.filterTextChanged = OnFilterChanged;
         }
 
         void Handle_GridTapped(object sender, Syncfusion.SfDataGrid.XForms.GridTappedEventArgs e)
@@ -57,6 +58,7 @@ namespace RenneZo.Mobile
         {
             base.OnAppearing();
             // Only this page rotates; leaving it locks the app back to portrait.
+            CrossDeviceOrientation.Current.OrientationChanged += OnOrientationChanged;
             CrossDeviceOrientation.Current.UnlockOrientation();
             invoiceViewModel?.GetInvoiceList();
         }
@@ -64,6 +66,7 @@ namespace RenneZo.Mobile
         protected override void OnDisappearing()
         {
             base.OnDisappearing();
+            CrossDeviceOrientation.Current.OrientationChanged -= OnOrientationChanged;
             CrossDeviceOrientation.Current.LockOrientation(DeviceOrientations.Portrait);
         }
         void Handle_Tapped_Projects(object sender, EventArgs e)
@@ -121,6 +124,7 @@ namespace RenneZo.Mobile
             // Without the direction flip above, a column's first tap sorts it descending, and each
             // later tap on it reverses whichever direction was found first in
             // SortColumnDescriptions.
+            dataGrid.SortColumnDescriptions.Clear();
             dataGrid.SortColumnDescriptions.Add(new SortColumnDescription
                     {
                         ColumnName = text,
