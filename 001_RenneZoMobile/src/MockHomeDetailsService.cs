@@ -8,12 +8,12 @@ namespace RenneZo.Mobile
 
         public Task<PropertyDetailsRequest> GetPropertyDetails(string listingId, string propertyId, string externalListingId)
         {
-            return null;
+            return Task.FromResult(default(PropertyDetailsRequest));
         }
 
         public Task<PropertyListingDetail> SaveHomeDetails(PropertyListingDetail propertyListingDetail, bool IsAgent = false)
         {
-            return null;
+            return Task.FromResult(default(PropertyListingDetail));
         }
     }
 }
