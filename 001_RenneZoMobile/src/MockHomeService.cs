@@ -7,17 +7,17 @@ namespace RenneZo.Mobile
     {
         public Task<List<HomeService_DTO>> GetHomeServiceRequests(string propertyId, string listingId)
         {
-            return null;
+            return Task.FromResult(new List<HomeService_DTO>());
         }
 
         public Task<List<PropertyQuote>> GetQuotesByListingId(string listingId, string propertyId, string homeServiceId)
         {
-            return null;
+            return Task.FromResult(new List<PropertyQuote>());
         }
 
         public Task<List<VendorInvoiceDetails_DTO>> GetVendorInvoicesByListingId(string propertyId, string listingId, string homeServiceId)
         {
-            return null;
+            return Task.FromResult(new List<VendorInvoiceDetails_DTO>());
         }
     }
 }
