@@ -7,12 +7,12 @@ namespace RenneZo.Mobile
     {
         public Task<RegistrationDetail> GetByInviteCodeAndRole(string inviteCode, string role)
         {
-            return null;
+            return Task.FromResult<RegistrationDetail>(null);
         }
 
         public Task<MeltaVanInviteDTO> GetInvitedDetail(string email, string inviteCode, string phone)
         {
-            return null;
+            return Task.FromResult<MeltaVanInviteDTO>(null);
         }
 
         public async Task<List<MeltaVanInvite>> GetInvitors(string userId)
