@@ -38,7 +38,7 @@ namespace RenneZo.Mobile
             // bottom tab, and 60 matches the XAML.
             layoutGrid.RowDefinitions[3].Height = isBottomTab ? new GridLength(0) : new GridLength(60);
 
-            MessagingCenter.Unsubscribe<App, List<string>>(this, "MyPropertyMeltavanPhoto");
+            MessagingCenter.Unsubscribe<App, List<string>>((App)Xamarin.Forms.Application.Current, "MyPropertyMeltavanPhoto");
 
             // Only the first photo in the list is used. The update runs on the main thread because
             // it touches the view.
