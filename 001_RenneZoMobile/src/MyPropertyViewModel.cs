@@ -692,6 +692,7 @@ namespace RenneZo.Mobile
                     // After a successful save, the pending photo and search are dropped so
                     // GetPropertyData shows the saved property.
                     Settings.LocalPropertyImage = string.Empty;
+                    resizedImage = null;
                     Settings.PropertyDetailSearch = null;
                     IsVisibleResetMyPropertbtn = false;
 
@@ -868,12 +869,13 @@ namespace RenneZo.Mobile
                 {
                     byte[] imageArr = DependencyService.Get<IImageResizer>().ReadAllBytes(imageFile);
                     resizedImage = await DependencyService.Get<IImageResizer>().ResizeImage(imageArr, 600, 600);
+                    var shownImage = resizedImage;
 
                     // The factory returns a new stream on each call, so the image source can be
-                    // read more than once.
+                    // read more than once, also after a save has dropped resizedImage.
                     _iUpdateImage?.UpdateImage(ImageSource.FromStream(() =>
                     {
-                        return new System.IO.MemoryStream(resizedImage);
+                        return new System.IO.MemoryStream(shownImage);
                     }));
                     if (resizedImage != null)
                     {
