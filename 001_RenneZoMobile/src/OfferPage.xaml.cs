@@ -14,6 +14,7 @@ namespace RenneZo.Mobile
     public partial class OfferPage : CustomPage
     {
         private OfferViewModel offerViewModel;
+        private EventHandler<OrientationChangedEventArgs> orientationChangedHandler;
 
         public OfferPage(ParentTab parentTab = ParentTab.None)
         {
@@ -30,7 +31,7 @@ namespace RenneZo.Mobile
             offerViewModel.IsVisibleInitialDeposite = false;
             // The orientation string is compared by enum name, so any landscape value other than
             // Landscape or LandscapeFlipped takes the portrait path.
-            CrossDeviceOrientation.Current.OrientationChanged += (sender, e) =>
+            orientationChangedHandler = (sender, e) =>
             {
                 var response = e.Orientation.ToString();
                 if (response.Equals("Landscape") || response.Equals("LandscapeFlipped"))
@@ -78,6 +79,8 @@ namespace RenneZo.Mobile
             // Rotation is allowed only while this page is showing; OnDisappearing locks the device
             // back to portrait.
             CrossDeviceOrientation.Current.UnlockOrientation();
+            CrossDeviceOrientation.Current.OrientationChanged -= orientationChangedHandler;
+            CrossDeviceOrientation.Current.OrientationChanged += orientationChangedHandler;
             // Offers are fetched again on every appearance, so returning from a detail page
             // reloads the list.
             offerViewModel?.GetOfferDetail();
@@ -86,6 +89,7 @@ namespace RenneZo.Mobile
         protected override void OnDisappearing()
         {
             base.OnDisappearing();
+            CrossDeviceOrientation.Current.OrientationChanged -= orientationChangedHandler;
             CrossDeviceOrientation.Current.LockOrientation(DeviceOrientations.Portrait);
             Settings.DeeplinkActivityByRoleModel = null;
         }
@@ -177,8 +181,9 @@ namespace RenneZo.Mobile
                 }
             }
 
-            // Adds a description without clearing the collection, so each tap adds to
-            // SortColumnDescriptions instead of replacing what is already there.
+            // Clears the collection before adding, so each tap replaces what is already in
+            // SortColumnDescriptions.
+            dataGrid.SortColumnDescriptions.Clear();
             dataGrid.SortColumnDescriptions.Add(new SortColumnDescription(
                                    ) { ColumnName = text, SortDirection = Ascending });
 
