@@ -409,7 +409,8 @@ namespace RenneZo.Mobile
             }
             catch (Exception ex)
             {
-
+                ex.LogException();
+                await DisplayAlertWithoutTitle(LocalizationResources.FailureMessageDesc);
             }
         }
         private void TapOnBackBtn(object obj)
