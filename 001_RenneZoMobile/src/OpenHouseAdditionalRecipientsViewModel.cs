@@ -286,7 +286,7 @@ namespace RenneZo.Mobile
             if (!string.IsNullOrWhiteSpace(MobileNumber) && Utility.IsValidMobileNumber(MobileNumber))
             {
                 MobileListHeight = MobileListHeight + 20;
-                IsMobileDataAvailable = false;
+                IsMobileDataAvailable = true;
                 var mobileNo = Utility.FormatPhoneNumber(MobileNumber, "###-###-####");
                 mobileList.Add(mobileNo);
                 MobileNumber = string.Empty;
