@@ -21,7 +21,7 @@ namespace RenneZo.Mobile
             PreviousCommand = new Command(TapOnPreviousBtn);
             NextCommand = new Command(TapOnNextBtn);
             // Not awaited, so the figures fill in when the response arrives. Paging again starts
-            // another request, and each request writes the figures when it completes.
+            // another request, and a request writes the figures only if its month is still shown.
             GetPayoutData();
             // Both arrows start enabled, and the checks below narrow that. The "_red" next image
             // and the plain previous image mark an enabled arrow.
@@ -161,10 +161,12 @@ namespace RenneZo.Mobile
         /// </summary>
         private async void GetPayoutData()
         {
-            
+            var requestedMonth = CurrentMonth;
             // The month is sent unpadded, so month 3 is sent as "3", unlike the padded month used
             // in Status.
             var result = await UserAggregateCommission.GetPayoutsToCyviRaByUserId(Settings.LoggedInUserId, CurrentMonth.Month.ToString(), CurrentMonth.Year.ToString());
+            if (MonthIndex(requestedMonth) != MonthIndex(CurrentMonth))
+                return;
             if (result != null)
             {
                 TotalEarned = LocalizationResources.moneyUnit + Utility.FormatPricewithDots(result.TotalEarned);
