@@ -18,7 +18,7 @@ namespace RenneZo.Mobile
             this.BindingContext = photosVideoViewModel;
             SlideMenu = new SellerSlidingPanel();
             Xamarin.Forms.MessagingCenter.Unsubscribe<App, bool>(this, "HideSlideMenu");
-            Xamarin.Forms.MessagingCenter.Subscribe<App, bool>((App)Xamarin.Forms.Application.Current, "HideSlideMenu", (s, hideSlideMenu) =>
+            Xamarin.Forms.MessagingCenter.Subscribe<App, bool>(this, "HideSlideMenu", (s, hideSlideMenu) =>
             {
                 // The message can arrive off the UI thread, so the panel visibility is changed on
                 // the main thread.
