@@ -209,11 +209,8 @@ namespace RenneZo.Mobile
             NextCommand = new Command(TapOnNextButton);
 
             #endregion
-            var imgPhoto = ImageSource.FromFile("ic_camera.png");
-            var imgVideo = ImageSource.FromFile("ic_video_play.png");
-
             MessagingCenter.Unsubscribe<App, List<string>>(this, "ImagesSelected");
-            MessagingCenter.Subscribe<App, List<string>>((App)Application.Current, "ImagesSelected", (s, images) =>
+            MessagingCenter.Subscribe<App, List<string>>(this, "ImagesSelected", (s, images) =>
             {
                 // The handler adds to a bound ObservableCollection, so the change is marshalled to
                 // the main thread.
@@ -226,7 +223,7 @@ namespace RenneZo.Mobile
                         PhotoVideoModel photoVideoModel = new PhotoVideoModel();
                         photoVideoModel.ThumbnailUrl = images[i];
                         photoVideoModel.FileType = FileType.Photo;
-                        photoVideoModel.PhotoOrVideo = imgPhoto;
+                        photoVideoModel.PhotoOrVideo = ImageSource.FromFile("ic_camera.png");
                         PhotosVideosSelectedData.Add(photoVideoModel);
                     }
                     // HideLoading runs after the items are added, so any loading dialog still open
@@ -237,7 +234,7 @@ namespace RenneZo.Mobile
             });
 
             MessagingCenter.Unsubscribe<App, List<PhotoVideoModel>>(this, "VideoSelected");
-            MessagingCenter.Subscribe<App, List<PhotoVideoModel>>((App)Application.Current, "VideoSelected", (s, videos) =>
+            MessagingCenter.Subscribe<App, List<PhotoVideoModel>>(this, "VideoSelected", (s, videos) =>
             {
                 Device.BeginInvokeOnMainThread(() =>
                 {
@@ -247,7 +244,7 @@ namespace RenneZo.Mobile
                         photoVideoModel.VideoUrl = videos[i].VideoUrl;
                         photoVideoModel.ThumbnailUrl = videos[i].ThumbnailUrl;
                         photoVideoModel.FileType = FileType.Video;
-                        photoVideoModel.PhotoOrVideo = imgVideo;
+                        photoVideoModel.PhotoOrVideo = ImageSource.FromFile("ic_video_play.png");
                         PhotosVideosSelectedData.Add(photoVideoModel);
                     }
                     UpdateView();
