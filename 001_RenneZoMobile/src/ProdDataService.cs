@@ -63,12 +63,19 @@ namespace RenneZo.Mobile
                         Configuration.WebAppUrl = devConfig.WebAppUrl;
                         Configuration.ProfessionalSearchMileRadius = devConfig.ProfessionalSearchMileRadius;
                         Configuration.AgentSearchMileRadius = devConfig.AgentSearchMileRadius;
+                        //delete in table
+                        SQLClient<ConfigSettings>.Instance.DeleteAll();
+                        //save model to table
+                        SQLClient<ConfigSettings>.Instance.Insert(devConfig);
                     }
-                    //delete in table
-                    SQLClient<ConfigSettings>.Instance.DeleteAll();
-                    //save model to table
-                    SQLClient<ConfigSettings>.Instance.Insert(devConfig);
                 }
+            }
+            catch (Exception ex)
+            {
+                ex.LogException();
+            }
+            finally
+            {
                 if (isLoader)
                 {
                     Device.BeginInvokeOnMainThread(() =>
@@ -77,14 +84,10 @@ namespace RenneZo.Mobile
                     });
                 }
             }
-            catch (Exception ex)
-            {
-                ex.LogException();
-            }
         }
 
         /// <summary>
-        /// Unlike GetConfigSettings, this always shows the dialog and hides it in finally, so it is
+        /// Unlike GetConfigSettings, this always shows the dialog. It hides it in finally, so it is
         /// cleared on failure too.
         /// </summary>
         public async Task GetItems()
