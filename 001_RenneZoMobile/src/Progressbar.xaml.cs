@@ -226,8 +226,14 @@ namespace RenneZo.Mobile
             // 50.
             double boxWidth = (ScreenSize.ScreenWidth - 45) / 6;
 
+            if (SliderValue <= 1500)
+            {
+                Box1Width = Box2Width = Box3Width = Box4Width = Box5Width = Box6Width = 0;
+                IsVisibleBox1 = IsVisibleBox2 = IsVisibleBox3 = IsVisibleBox4 = IsVisibleBox5 = IsVisibleBox6 = false;
+            }
+
             #region Slider
-            // A value whose ceiling is zero hides only the first segment and leaves the value
+            // A value whose ceiling is zero hides every segment and leaves the value
             // label where it was.
             if (SliderValue == 0)
             {
