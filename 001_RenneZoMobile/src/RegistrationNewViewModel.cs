@@ -109,14 +109,14 @@ namespace RenneZo.Mobile
             {
                 // The invited email fills both fields, so the confirm-email match passes without
                 // retyping.
-                var InitedEmail = _result.Invitees?.FirstOrDefault().InvitedContact?.Email;
+                var InitedEmail = _result.Invitees?.FirstOrDefault()?.InvitedContact?.Email;
                 Email = InitedEmail;
                 ConfirmEmail = InitedEmail;
-                FirstName = _result.Invitees?.FirstOrDefault().InvitedFirstName;
-                LastName = _result.Invitees?.FirstOrDefault().InvitedLastName;
+                FirstName = _result.Invitees?.FirstOrDefault()?.InvitedFirstName;
+                LastName = _result.Invitees?.FirstOrDefault()?.InvitedLastName;
                 // The invitee's phone is shown in the ###-###-#### mask, and only when there is at
                 // least one invitee. Otherwise the field is set to empty.
-                Phone = _result.Invitees != null && _result.Invitees.Count > 0 ? Utility.FormatPhoneNumber(_result.Invitees[0].InvitedContact.Phone, "###-###-####") : string.Empty;
+                Phone = _result.Invitees != null && _result.Invitees.Count > 0 && _result.Invitees[0]?.InvitedContact != null ? Utility.FormatPhoneNumber(_result.Invitees[0].InvitedContact.Phone, "###-###-####") : string.Empty;
             }
 
         }
