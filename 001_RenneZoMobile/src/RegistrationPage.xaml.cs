@@ -44,10 +44,10 @@ namespace RenneZo.Mobile
                 emailEntry.DisableTextColor = Color.FromHex(ColorResources.white);
                 userNameEntry.DisableTextColor = Color.FromHex(ColorResources.white);
 
-                // Unsubscribe first so that opening this page again does not leave an earlier
-                // handler that also sets the photo.
+                // Subscribed as this page, so a page that is gone stops handling the message and
+                // the profile page's own handler for it stays.
                 MessagingCenter.Unsubscribe<App, List<string>>(this, "RegistrationMeltavanPhoto");
-                MessagingCenter.Subscribe<App, List<string>>((App)Application.Current, "RegistrationMeltavanPhoto", (s, selectedPhotos) =>
+                MessagingCenter.Subscribe<App, List<string>>(this, "RegistrationMeltavanPhoto", (s, selectedPhotos) =>
                 {
                     // The message can arrive off the UI thread, and UserProfilePic drives the
                     // bound image, so it is set on the main thread.
