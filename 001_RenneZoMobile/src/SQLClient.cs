@@ -851,7 +851,12 @@ namespace RenneZo.Mobile
 			{
 				if (IsNoSuchTable(ex))
 				{
-					DataBase.Instance.Conn.CreateTable<T>();
+					lock (DataBase.SyncObject)
+					{
+						DataBase.Instance.Conn.CreateTable<T>();
+						foreach (var item in entity)
+							DataBase.Instance.Conn.InsertOrReplace(item);
+					}
 				}
 			}
 			catch (Exception ex)
