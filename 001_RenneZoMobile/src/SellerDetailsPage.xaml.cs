@@ -9,6 +9,7 @@ namespace RenneZo.Mobile
     public partial class SellerDetailsPage : CustomPage
     {
         SellerDetailsViewModel viewModel;
+        bool isHomeowner;
 
         public SellerDetailsPage(ParentTab parentTab = ParentTab.Sell)
         {
@@ -41,6 +42,10 @@ namespace RenneZo.Mobile
 
             // Every role but agent is switched to seller here, and the theme is reapplied to
             // match.
+            if (Settings.SelectedRole != Roles.SELLER)
+            {
+                isHomeowner = Settings.SelectedRole == Roles.HOMEOWNER;
+            }
             if (Settings.SelectedRole != Roles.AGENT)
             {
                 Settings.SelectedRole = Roles.SELLER;
@@ -57,7 +62,7 @@ namespace RenneZo.Mobile
             // Taps act only while the empty view shows, and only for homeowners.
             if (viewModel.IsVisibleEmptyView)
             {
-                if (Settings.SelectedRole == Roles.HOMEOWNER)
+                if (isHomeowner)
                 {
                     Application.Current.MainPage.Navigation.PushAsync(new MyPropertyPage(false, ParentTab.Sell), true);
                 }
