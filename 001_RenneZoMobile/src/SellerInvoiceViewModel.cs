@@ -237,7 +237,6 @@ namespace RenneZo.Mobile
                                 // returns without saving.
                                 if (!string.IsNullOrEmpty(obj1) && obj1.Equals("1"))
                                 {
-                                    DependencyService.Get<ICommonUtils>().OpenPrint(Configuration.AgreementsContentUrl, "", false);
                                     var savedImage = DependencyService.Get<ICommonUtils>().ConvertToImage(scrollview, scrollview.Width, scrollview.Height, true);
                                     if (savedImage != null)
                                     {

@@ -25,9 +25,9 @@ namespace RenneZo.Tests
             Steps.End();
         }
 
-        // D07, D08: the first Print of a seller's invoice asks for storage; once allowed, the invoice is printed.
+        // D07, D08: the first Print of a seller's invoice asks for storage; once allowed, the invoice's image is saved.
         [Fact]
-        public void TheFirstPrintOfAnInvoiceAsksForStorageThenPrints()
+        public void TheFirstPrintOfAnInvoiceAsksForStorageThenSavesItsImage()
         {
             string listingId = Guid.NewGuid().ToString(), propertyId = Guid.NewGuid().ToString(), request = Guid.NewGuid().ToString();
             var vendor = AppFixture.SignUp(Steps.Email("vendor"), "VENDOR");
@@ -38,9 +38,9 @@ namespace RenneZo.Tests
             Steps.Push(new QuotesPage(LocalizationResources.invoices, request, listingId, propertyId));
             Steps.TapRow(Steps.Wait(() => Steps.Vm<QuotesViewModel>().InvoicesData.FirstOrDefault()));
             Steps.Top<SellerInvoicePage>();
-            var jobs = Android.Print.PrintManager.Jobs.Count;
+            Steps.Alerts();
             Steps.Click(Steps.Find<Button>(AppFixture.CurrentPage, b => b.AutomationId == "btnPayInvoice" && b.Text == LocalizationResources.print));
-            Steps.Wait(() => Android.Print.PrintManager.Jobs.Count > jobs ? "printed" : null);
+            Steps.Wait(() => Steps.Alerts().Contains(LocalizationResources.imageSaved) ? "saved" : null);
             Assert.Contains(Android.Manifest.Permission.WriteExternalStorage, AndroidDevice.Permissions);
         }
 
