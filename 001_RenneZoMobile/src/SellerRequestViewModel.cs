@@ -227,7 +227,7 @@ namespace RenneZo.Mobile
                     RequestData = new ObservableCollection<RequestsList>(list);
                 }
             }
-            else
+            else if (FilterList != null)
             {
                 RequestData = FilterList;
             }
