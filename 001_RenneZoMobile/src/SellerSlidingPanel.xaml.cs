@@ -536,9 +536,9 @@ namespace RenneZo.Mobile
                             if (Settings.LoggedInUserDetails.Roles.Where(x => x.Equals(Settings.SelectedRole.ToString())).FirstOrDefault() != null)
                             {
                                 App.SetAppThemeResourse();
-                                // This path builds the dashboard with Roles.SELLER, while the
-                                // PreRegistrationPage path above uses Roles.MLM.
-                                await Utility.InsertPageBefore(new UserDashboardPage(Roles.SELLER), true);
+                                // This path builds the dashboard with Roles.MLM, as the
+                                // PreRegistrationPage path above does.
+                                await Utility.InsertPageBefore(new UserDashboardPage(Roles.MLM), true);
                             }
                             else if (await Application.Current.MainPage.DisplayAlert("", "You are not KeeXpert", AppResources.LocalizationResources.ok, AppResources.LocalizationResources.cancel))
                             {
