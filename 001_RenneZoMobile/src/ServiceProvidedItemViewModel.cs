@@ -32,7 +32,7 @@ namespace RenneZo.Mobile
                 }
 
                 var localData = SQLClient<UserProfileRequest>.Instance.Get();
-                if (localData.VendorDetail != null)
+                if (localData?.VendorDetail != null)
                 {
                     var data = localData.VendorDetail;
                     if (data.Services != null && data.Services.Count > 0)
