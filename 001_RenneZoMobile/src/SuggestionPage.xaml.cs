@@ -8,6 +8,7 @@ namespace RenneZo.Mobile
     public partial class SuggestionPage : CustomPage
     {
         SuggestionViewModel suggestionViewModel;
+        bool paddingShifted;
 
         /// <summary>
         /// Initializes a new instance of the <see cref="RenneZo.Mobile.SuggestionPage"/> class.
@@ -24,22 +25,22 @@ namespace RenneZo.Mobile
 
         void Handle_Focused(object sender, Xamarin.Forms.FocusEventArgs e)
         {
-            // Only shifts while the scroll view is at its top, so a focus gained at top but lost
-            // after scrolling never adds the 80 back and the padding drifts. Example: bottom 0
-            // becomes -80 on focus.
-            if (scrollView.ScrollY == 0)
+            // Only shifts while the scroll view is at its top; the shift is remembered so that
+            // unfocus restores exactly what was taken. Example: bottom 0 becomes -80 on focus.
+            if (scrollView.ScrollY == 0 && !paddingShifted)
             {
                 Padding = new Thickness(Padding.Left, Padding.Top, Padding.Right, Padding.Bottom - 80);
+                paddingShifted = true;
             }
         }
 
         void Handle_Unfocused(object sender, Xamarin.Forms.FocusEventArgs e)
         {
-            if (scrollView.ScrollY == 0)
+            if (paddingShifted)
             {
-                // Restores the 80 taken on focus; needs the same ScrollY check to pass for both
-                // events.
+                // Restores the 80 taken on focus, whenever focus took it.
                 Padding = new Thickness(Padding.Left, Padding.Top, Padding.Right, Padding.Bottom + 80);
+                paddingShifted = false;
             }
         }
     }
