@@ -179,8 +179,8 @@ namespace RenneZo.Mobile
                     IsSingleChecked = false,
                     Item = new PaymentListModel
                     {
-                        Title = string.Format("Modify Card: XXXX-XXXX-XXXX-{0}", paymentData.CardDetails_DTO?.CardNumber),
-                        SubTitle = string.Format("Expiry Date : {0}/{1}", paymentData.CardDetails_DTO?.ExpDate.Substring(0, 2), paymentData.CardDetails_DTO?.ExpDate.Substring(2, 2)),
+                        Title = string.Format("Modify Card: XXXX-XXXX-XXXX-{0}", paymentData?.CardDetails_DTO?.CardNumber),
+                        SubTitle = string.Format("Expiry Date : {0}/{1}", paymentData?.CardDetails_DTO?.ExpDate?.Substring(0, 2), paymentData?.CardDetails_DTO?.ExpDate?.Substring(2, 2)),
                         IsNew = false,
                     }
                 }); ;
@@ -195,7 +195,7 @@ namespace RenneZo.Mobile
                 PaymentListModel.Add(new WrappedListItem<PaymentListModel>()
                 {
                     IsSingleChecked = false,
-                    Item = new PaymentListModel { Title = string.Format("Modify Account : XXXXXX{0}", paymentData.BankAccountDetails_DTO?.BankAccountNumber), SubTitle = string.Empty, IsNew = false, }
+                    Item = new PaymentListModel { Title = string.Format("Modify Account : XXXXXX{0}", paymentData?.BankAccountDetails_DTO?.BankAccountNumber), SubTitle = string.Empty, IsNew = false, }
                 });
                 PaymentListModel.Add(new WrappedListItem<PaymentListModel>()
                 {
