@@ -73,7 +73,7 @@ namespace RenneZo.Mobile
                 ImageSource imgPhoto = ImageSource.FromFile("ic_camera.png");
                 ImageSource imgVideo = ImageSource.FromFile("ic_video_play.png");
 
-                MessagingCenter.Unsubscribe<App, List<string>>(this, "ImagesSelected");
+                MessagingCenter.Unsubscribe<App, List<string>>((App)Application.Current, "ImagesSelected");
                 MessagingCenter.Subscribe<App, List<string>>((App)Application.Current, "ImagesSelected", (s, images) =>
                 {
                     // Messages can arrive off the UI thread, and the bound collections must change
@@ -93,7 +93,7 @@ namespace RenneZo.Mobile
                     });
                 });
 
-                MessagingCenter.Unsubscribe<App, string>(this, "ImageTaken");
+                MessagingCenter.Unsubscribe<App, string>((App)Application.Current, "ImageTaken");
                 MessagingCenter.Subscribe<App, string>((App)Application.Current, "ImageTaken", (s, image) =>
                 {
                     Device.BeginInvokeOnMainThread(() =>
@@ -107,7 +107,7 @@ namespace RenneZo.Mobile
                     });
                 });
 
-                MessagingCenter.Unsubscribe<App, List<PhotoVideoModel>>(this, "VideoSelected");
+                MessagingCenter.Unsubscribe<App, List<PhotoVideoModel>>((App)Application.Current, "VideoSelected");
                 MessagingCenter.Subscribe<App, List<PhotoVideoModel>>((App)Application.Current, "VideoSelected", (s, videos) =>
                 {
                     Device.BeginInvokeOnMainThread(() =>
@@ -127,7 +127,7 @@ namespace RenneZo.Mobile
                     });
                 });
 
-                MessagingCenter.Unsubscribe<App, PhotoVideoModel>(this, "VideoTaken");
+                MessagingCenter.Unsubscribe<App, PhotoVideoModel>((App)Application.Current, "VideoTaken");
                 MessagingCenter.Subscribe<App, PhotoVideoModel>((App)Application.Current, "VideoTaken", (s, video) =>
                 {
                     Device.BeginInvokeOnMainThread(() =>
