@@ -45,9 +45,10 @@ namespace RenneZo.Mobile
             }
             catch (Exception ex)
             {
-                // HideLoading is not called here, so an exception leaves the busy indicator
+                // HideLoading is called here, so an exception does not leave the busy indicator
                 // showing.
                 ex.LogException();  
+                UserDialogs.Instance.HideLoading();
             }
             return false;
         }
