@@ -26,9 +26,9 @@ namespace RenneZo.Mobile
             }
             catch (Exception ex)
             {
-                // The indicator is not hidden on this error path, so a failure leaves it on
-                // screen.
+                // The indicator is hidden on this error path as well.
                 ex.LogException();
+                UserDialogs.Instance.HideLoading();
             }
             return "";
         }
@@ -64,8 +64,9 @@ namespace RenneZo.Mobile
             }
             catch (Exception ex)
             {
-                // The indicator is not hidden on this error path either.
+                // The indicator is hidden on this error path as well.
                 ex.LogException();
+                UserDialogs.Instance.HideLoading();
             }
             return "";
         }
