@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Threading.Tasks;
 using Acr.UserDialogs;
 using Newtonsoft.Json;
@@ -39,8 +40,8 @@ namespace RenneZo.Mobile
             {
                 UserDialogs.Instance.ShowLoading();
                 // Uses the unauthenticated GET. Latitude and longitude are formatted with the
-                // current culture, so a comma decimal separator could reach the query string.
-                var result = await GetAsyncNoAuth<List<UserAgentWithAgentProfile>>($"{Configuration.GetAgentsListToEngageUrl}?role=" + userType + "&userId=" + userId + "&propertyId=" + propertyId + "&listingId="+listingId + "&latitude=" + latitude + "&longitude=" + longitude + "&mileRadius="+mileRadius);
+                // invariant culture, so the decimal separator is always a period.
+                var result = await GetAsyncNoAuth<List<UserAgentWithAgentProfile>>($"{Configuration.GetAgentsListToEngageUrl}?role=" + userType + "&userId=" + userId + "&propertyId=" + propertyId + "&listingId="+listingId + "&latitude=" + latitude.ToString(CultureInfo.InvariantCulture) + "&longitude=" + longitude.ToString(CultureInfo.InvariantCulture) + "&mileRadius="+mileRadius);
                 UserDialogs.Instance.HideLoading();
                 if (result != null)
                 {
