@@ -53,9 +53,10 @@ namespace RenneZo.Mobile
             }
             catch (Exception ex)
             {
-                // The indicator is not hidden on this error path, so a failure leaves it on
-                // screen.
+                // The indicator is hidden on this error path too, so a failure does not leave it
+                // on screen.
                 ex.LogException();
+                UserDialogs.Instance.HideLoading();
             }
             return string.Empty;
         }
