@@ -53,6 +53,7 @@ namespace RenneZo.Mobile
             catch (Exception ex)
             {
                 ex.LogException();
+                UserDialogs.Instance.HideLoading();
             }
 
             return objUserSettingsRequest;
