@@ -52,6 +52,7 @@ namespace RenneZo.Mobile
             catch (Exception ex)
             {
                 ex.LogException();
+                UserDialogs.Instance.HideLoading();
             }
 
             return response;
