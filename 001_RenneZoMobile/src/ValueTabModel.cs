@@ -163,7 +163,7 @@ namespace RenneZo.Mobile
                     // A state longer than two characters is used as is. A shorter value is kept
                     // only if it matches a key of Utility.StateList(), so an unknown code, or a
                     // null state, leaves SelectedState null.
-                    if (data.Address?.StateProvince.Length > 2)
+                    if (data.Address?.StateProvince?.Length > 2)
                     {
                         SelectedState = data.Address?.StateProvince;
                     }
