@@ -101,6 +101,11 @@ namespace RenneZo.Mobile
             return "";
         }
 
+        private static string EscapeQueryValue(object value)
+        {
+            return Uri.EscapeDataString(Convert.ToString(value) ?? "");
+        }
+
         /// <summary>
         /// Builds one GET query containing every ship-to and bill-to field plus SKU. ShipTo_State
         /// and BillTo_Address are read without the null-conditional operator, so a null argument
@@ -111,9 +116,9 @@ namespace RenneZo.Mobile
             try
             {
                 Acr.UserDialogs.UserDialogs.Instance.ShowLoading();
-                   var taxCalculationResponseModel = await GetAsync<TaxCalculationResponseModel>(Configuration.GetTaxAmountUrl + "?ShipTo_FullName=" + taxCalculationInputParams?.ShipTo_FullName + "&ShipTo_Address=" + taxCalculationInputParams?.ShipTo_Address +
-                   "&ShipTo_City=" + taxCalculationInputParams?.ShipTo_City + "&ShipTo_State=" + taxCalculationInputParams.ShipTo_State + "&ShipTo_PostalCode=" + taxCalculationInputParams?.ShipTo_PostalCode + "&ShipTo_Country=" + taxCalculationInputParams?.ShipTo_Country + "&BillTo_FullName=" + taxCalculationInputParams?.BillTo_FullName + "&BillTo_Address=" + taxCalculationInputParams.BillTo_Address + "&BillTo_City=" + taxCalculationInputParams?.BillTo_City
-                  + "&BillTo_State=" + taxCalculationInputParams?.BillTo_State + "&BillTo_PostalCode=" + taxCalculationInputParams?.BillTo_PostalCode + "&BillTo_Country=" + taxCalculationInputParams?.BillTo_Country + "&SKU=" + taxCalculationInputParams?.SKU);
+                   var taxCalculationResponseModel = await GetAsync<TaxCalculationResponseModel>(Configuration.GetTaxAmountUrl + "?ShipTo_FullName=" + EscapeQueryValue(taxCalculationInputParams?.ShipTo_FullName) + "&ShipTo_Address=" + EscapeQueryValue(taxCalculationInputParams?.ShipTo_Address) +
+                   "&ShipTo_City=" + EscapeQueryValue(taxCalculationInputParams?.ShipTo_City) + "&ShipTo_State=" + EscapeQueryValue(taxCalculationInputParams.ShipTo_State) + "&ShipTo_PostalCode=" + EscapeQueryValue(taxCalculationInputParams?.ShipTo_PostalCode) + "&ShipTo_Country=" + EscapeQueryValue(taxCalculationInputParams?.ShipTo_Country) + "&BillTo_FullName=" + EscapeQueryValue(taxCalculationInputParams?.BillTo_FullName) + "&BillTo_Address=" + EscapeQueryValue(taxCalculationInputParams.BillTo_Address) + "&BillTo_City=" + EscapeQueryValue(taxCalculationInputParams?.BillTo_City)
+                  + "&BillTo_State=" + EscapeQueryValue(taxCalculationInputParams?.BillTo_State) + "&BillTo_PostalCode=" + EscapeQueryValue(taxCalculationInputParams?.BillTo_PostalCode) + "&BillTo_Country=" + EscapeQueryValue(taxCalculationInputParams?.BillTo_Country) + "&SKU=" + EscapeQueryValue(taxCalculationInputParams?.SKU));
                     Acr.UserDialogs.UserDialogs.Instance.HideLoading();
                     if (taxCalculationResponseModel != null)
                     {
