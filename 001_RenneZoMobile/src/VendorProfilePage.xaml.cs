@@ -31,7 +31,7 @@ namespace RenneZo.Mobile
                 viewModel = new VendorProfileViewModel(this);
                 this.BindingContext = viewModel;
                 SlideMenu = new SellerSlidingPanel();
-                MessagingCenter.Unsubscribe<App,List<string>>(this, "VendorMeltavanPhoto");
+                MessagingCenter.Unsubscribe<App,List<string>>((App)Application.Current, "VendorMeltavanPhoto");
                 MessagingCenter.Subscribe<App,List<string>>((App)Application.Current,"VendorMeltavanPhoto",(s,selectedPhotos) =>
                 {
                     // The message can arrive off the UI thread, and MainPhotoUrl drives a bound
