@@ -67,6 +67,8 @@ namespace RenneZo.Mobile
         }
         async void Handle_Tapped_Calendar(object sender, EventArgs e)
         {
+            try
+            {
             Image img = sender as Image;
             var isSubscribe = await Utility.IsVendorPaymentDone();
             if (!isSubscribe)
@@ -75,6 +77,11 @@ namespace RenneZo.Mobile
                 return;
             }
             Application.Current.MainPage.Navigation.PushAsync(new CommonCalendarPage(img.ClassId, RenneZo.Models.Roles.HOMEOWNER));
+            }
+            catch (Exception exception)
+            {
+                exception.LogException();
+            }
         }
     }
 }
