@@ -111,6 +111,7 @@ namespace RenneZo.Mobile
                     break;
                 }
             }
+            dataGrid.SortColumnDescriptions.Clear();
             dataGrid.SortColumnDescriptions.Add(new SortColumnDescription { ColumnName = text, SortDirection = direction });
         }
 
