@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Net.Http;
 using System.Threading.Tasks;
@@ -206,8 +207,8 @@ namespace RenneZo.Mobile
             try
             {
                 UserDialogs.Instance.ShowLoading(null);
-                userProfileRequests = await GetAsyncNoAuth<List<UserProfileRequest>>(Configuration.GetVendorsServiceUrl + "?latitude=" + latitude
-                                                                                     + "&longitude=" + longitude + "&mileRadius=" + mileRadius + "&serviceName=" + serviceName);
+                userProfileRequests = await GetAsyncNoAuth<List<UserProfileRequest>>(Configuration.GetVendorsServiceUrl + "?latitude=" + latitude?.ToString(CultureInfo.InvariantCulture)
+                                                                                     + "&longitude=" + longitude?.ToString(CultureInfo.InvariantCulture) + "&mileRadius=" + mileRadius + "&serviceName=" + serviceName);
                 UserDialogs.Instance.HideLoading();
                 return userProfileRequests;
             }
