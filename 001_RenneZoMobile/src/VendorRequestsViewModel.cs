@@ -126,6 +126,7 @@ namespace RenneZo.Mobile
             if (!string.IsNullOrEmpty(result))
             {
                 RequestsList.Remove(requestsList);
+                FilterList.Remove(requestsList);
             }
             else
             {
