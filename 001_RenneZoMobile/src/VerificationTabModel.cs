@@ -93,7 +93,7 @@ namespace RenneZo.Mobile
             var result = await UserAgentService.GetAgentsListToEngage(Settings.ActivityByRoleModel.ActivityByRole.ToString(), Settings.LoggedInUserId, Configuration.PropertyId, Configuration.ListingId, selectedLat, selectedLong, string.IsNullOrEmpty(Configuration.AgentSearchMileRadius) ? 5 : Convert.ToInt32(Configuration.AgentSearchMileRadius));
             if (result != null)
             {
-                if (result.Count > 0)
+                if (result.Count > 1)
                 {
                     // The list id and agent profiles are read from the entry at index 1. The id is
                     // kept in Configuration for the submit request.
