@@ -90,8 +90,10 @@ namespace RenneZo.Mobile
                                 // The CDN-prefixed paths are written back into the StaticData
                                 // item, so VideoItemClick and any later reader receive the full
                                 // URLs.
-                                item.VideoUrl = Configuration.CdnBaseUrl + item.VideoUrl;
-                                item.VideoImage = Configuration.CdnBaseUrl + item.VideoImage;
+                                if (!(item.VideoUrl ?? string.Empty).StartsWith(Configuration.CdnBaseUrl ?? string.Empty, StringComparison.Ordinal))
+                                    item.VideoUrl = Configuration.CdnBaseUrl + item.VideoUrl;
+                                if (!(item.VideoImage ?? string.Empty).StartsWith(Configuration.CdnBaseUrl ?? string.Empty, StringComparison.Ordinal))
+                                    item.VideoImage = Configuration.CdnBaseUrl + item.VideoImage;
                                 CategoryData.Add(new CategoryModel
                                 {
                                     ButtonImage = !string.IsNullOrEmpty(item.Icon) ? item.Icon : "ic_rennezo.png",
