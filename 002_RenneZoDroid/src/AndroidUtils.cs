@@ -106,9 +106,8 @@ namespace RenneZo.Droid
 
 
             view.Layout(size);
-            // The native bounds come from WidthRequest and HeightRequest, not from the width and
-            // height arguments. A view with no request set (-1) gets a negative size here.
-            nativeView.Layout(0, 0, (int)view.WidthRequest, (int)view.HeightRequest);
+            // The native bounds come from the given width and height.
+            nativeView.Layout(0, 0, (int)size.Width, (int)size.Height);
 
             return nativeView;
         }
@@ -362,11 +361,16 @@ namespace RenneZo.Droid
                 {
                     UserDialogs.Instance.ShowLoading();
 
-                    WebClient webClient = new WebClient();
-                    await webClient.DownloadFileTaskAsync(url, pdfLocalPath);
-                    // If the download throws, the catch below logs the error without hiding the
-                    // loading dialog.
-                    UserDialogs.Instance.HideLoading();
+                    try
+                    {
+                        WebClient webClient = new WebClient();
+                        await webClient.DownloadFileTaskAsync(url, pdfLocalPath);
+                    }
+                    finally
+                    {
+                        // The loading dialog is hidden even if the download throws.
+                        UserDialogs.Instance.HideLoading();
+                    }
 
                 }
 
