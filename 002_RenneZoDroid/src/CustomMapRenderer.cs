@@ -76,9 +76,10 @@ namespace RenneZo.Droid
 
             if (e.OldElement != null)
             {
-                NativeMap.MarkerClick -= NativeMap_MarkerClick;
-                // mGoogleMap is null if the map never became ready, so this line would throw.
-                mGoogleMap.Clear();
+                // NativeMap and mGoogleMap are null if the map never became ready.
+                if (NativeMap != null)
+                    NativeMap.MarkerClick -= NativeMap_MarkerClick;
+                mGoogleMap?.Clear();
 
                 mLatlngs.Clear();
                 mPolylineOptions = null;
@@ -251,6 +252,8 @@ Android.Text.Layout.Alignment.AlignCenter,
         /// </summary>
         private void FormsMap_TouchStarted(Xamarin.Forms.Point firstPoint)
         {
+            if (!mDrawFinished)
+                return;
             Android.Graphics.Point point = new Android.Graphics.Point();
 
             point.X = (int)firstPoint.X;
@@ -318,6 +321,8 @@ Android.Text.Layout.Alignment.AlignCenter,
 
         private void FormsMap_TouchEnded(Xamarin.Forms.Point firstPoint)
         {
+            if (!mDrawFinished)
+                return;
             Android.Graphics.Point point = new Android.Graphics.Point();
 
             point.X = (int)firstPoint.X;
