@@ -39,6 +39,14 @@ namespace RenneZo.Droid
             {
                 // Quality 100 is the highest JPEG setting.
                 resizedImage.Compress(Bitmap.CompressFormat.Jpeg, 100, ms);
+                // CreateScaledBitmap returns the source itself when the size is unchanged.
+                if (!ReferenceEquals(resizedImage, originalImage))
+                {
+                    resizedImage.Recycle();
+                    resizedImage.Dispose();
+                }
+                originalImage.Recycle();
+                originalImage.Dispose();
                 return ms.ToArray();
             }
         }

@@ -166,6 +166,11 @@ namespace Android.Graphics
 
         public Config GetConfig() => bitmapConfig;
 
+        /// <summary>
+        /// Frees the pixels; the bitmap must not be drawn or read afterwards.
+        /// </summary>
+        public void Recycle() => Pixels.Dispose();
+
         public Bitmap Copy(Config config, bool isMutable) => new Bitmap(Pixels.Copy(), config);
 
         public bool Compress(CompressFormat format, int quality, Stream stream) =>
