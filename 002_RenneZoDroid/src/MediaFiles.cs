@@ -41,7 +41,7 @@ namespace RenneZo.Droid
         {
             lstVideo.Add(new PhotoVideoModel()
             {
-                FileType = FileType.Thumbnail,
+                FileType = FileType.Video,
                 VideoUrl = filePath
             });
             return lstVideo;
