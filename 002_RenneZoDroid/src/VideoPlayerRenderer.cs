@@ -39,6 +39,7 @@ namespace RenneZo.Droid
         double playerHeight;
         private bool isFullScreen;
         bool isPrepared;
+        bool isStopped;
         VideoPlayer element;
 
         ImageView imageView;
@@ -238,10 +239,10 @@ namespace RenneZo.Droid
             isFullScreen = true;
             if (resizeLayout)
             {
-                // HeightRequest of -1 means no height was requested, so the rendered width is
+                // HeightRequest of -1 means no height was requested, so the rendered height is
                 // converted from pixels to dp. For example, 1080px at density 3 saves 360.
                 if (Element.HeightRequest == -1)
-                    playerHeight = Control.Width / _context.Resources.DisplayMetrics.Density;
+                    playerHeight = Control.Height / _context.Resources.DisplayMetrics.Density;
                 else
                     playerHeight = Element.HeightRequest;
                 // In landscape the old screen width becomes the vertical extent, so the player
@@ -318,9 +319,9 @@ namespace RenneZo.Droid
         /// </summary>
         public void OnPlay()
         {
+            element?.InvokePlayerStateChanged(PlayerState.Playing);
             if (isFullScreenMode)
             {
-                element?.InvokePlayerStateChanged(PlayerState.Playing);
                 if (IsFullScreen)
                     ExitFullScreen();
                 else
@@ -374,6 +375,11 @@ namespace RenneZo.Droid
                 // Re-arms the automatic full-screen switch for the OnPlay callback that this Start
                 // triggers.
                 isFullScreenMode = true;
+                if (isStopped)
+                {
+                    isStopped = false;
+                    videoHolder.Resume();
+                }
                 videoHolder.Start();
             }
         }
@@ -390,6 +396,7 @@ namespace RenneZo.Droid
         public void Stop()
         {
             videoHolder.StopPlayback();
+            isStopped = true;
         }
 
         #endregion

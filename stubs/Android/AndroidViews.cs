@@ -774,5 +774,10 @@ namespace Android.Widget
         public virtual bool CanPause() => true;
 
         public virtual void StopPlayback() => IsPlaying = false;
+
+        /// <summary>
+        /// Opens the video again after StopPlayback; Prepared follows as after SetVideoURI.
+        /// </summary>
+        public virtual void Resume() => SetVideoURI(VideoUri);
     }
 }
