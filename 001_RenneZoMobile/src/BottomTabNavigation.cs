@@ -223,7 +223,7 @@ namespace RenneZo.Mobile
                     {
 
                         new BottomTabModel {Image="Tabs/ic_tab_openhouse_inactive.png",SelectedImage="Tabs/ic_tab_openhouse_active.png",Title=LocalizationResources.openHouse,TabCommand = new Command(async (obj) =>{var propetyDetail = Settings.PropertyDetail;if (Settings.PropertyDetailSearch != null){propetyDetail = Settings.PropertyDetailSearch;}if (Settings.ActivityByRoleModel.ActivityByRole == Roles.AGENT){propetyDetail = Settings.PropertyDetail_Agent;}var propertyId = propetyDetail?.PropertyId;var listingId = propetyDetail?.ListingId;if (propertyId == null){Utility.NullblePropertyMsg();return;}if (!await Utility.IsSellerPaymentDone()){Utility.OpenPaymentWebPage(Settings.ActivityByRoleModel.ActivityById,Settings.ActivityByRoleModel.PropertyId,Settings.ActivityByRoleModel.ListingId,Settings.ActivityByRoleModel.ActivityByRole);}else{Utility.InsertPageBefore(new OpenHouseEventPage( ParentTab.Listing), true);}})},
-                        new BottomTabModel{Image="Tabs/ic_tab_propertycalendar_inactive.png",SelectedImage="Tabs/ic_tab_propertycalendar_active.png",Title=LocalizationResources.propertyCalendar,TabCommand = new Command((obj) => {var propetyDetail = Settings.PropertyDetail;if (Settings.PropertyDetailSearch != null){propetyDetail = Settings.PropertyDetailSearch;}if (Settings.ActivityByRoleModel.ActivityByRole == Roles.AGENT){propetyDetail = Settings.PropertyDetail_Agent;}var propertyId = propetyDetail?.PropertyId;var listingId = propetyDetail?.ListingId;if (propertyId == null){Utility.NullblePropertyMsg();return;}Utility.InsertPageBefore(new PropertyCalendarPage(null, ParentTab.Listing), true); })}
+                        new BottomTabModel{Image="Tabs/ic_tab_propertycalendar_inactive.png",SelectedImage="Tabs/ic_tab_propertycalendar_active.png",Title=LocalizationResources.propertyCalendar,TabCommand = new Command((obj) => {var propetyDetail = Settings.PropertyDetail;if (Settings.PropertyDetailSearch != null){propetyDetail = Settings.PropertyDetailSearch;}if (Settings.ActivityByRoleModel?.ActivityByRole == Roles.AGENT){propetyDetail = Settings.PropertyDetail_Agent;}var propertyId = propetyDetail?.PropertyId;var listingId = propetyDetail?.ListingId;if (propertyId == null){Utility.NullblePropertyMsg();return;}Utility.InsertPageBefore(new PropertyCalendarPage(null, ParentTab.Listing), true); })}
 
                     };
                 }
@@ -469,7 +469,7 @@ namespace RenneZo.Mobile
                 if (Settings.PropertyDetailSearch != null){propetyDetail = Settings.PropertyDetailSearch;}
                 // Reads ActivityByRoleModel without a null check before it is replaced below. The
                 // agent branch can pick the agent's property for the null check only.
-                if (Settings.ActivityByRoleModel.ActivityByRole == Roles.AGENT){propetyDetail = Settings.PropertyDetail_Agent;}
+                if (Settings.ActivityByRoleModel?.ActivityByRole == Roles.AGENT){propetyDetail = Settings.PropertyDetail_Agent;}
                 var propertyId = propetyDetail?.PropertyId;
                 var listingId = propetyDetail?.ListingId;
                 if (propertyId == null){Utility.NullblePropertyMsg();return;}
@@ -527,7 +527,7 @@ namespace RenneZo.Mobile
             // Agents work on another user's property, so the property detail and both ids come
             // from the agent's activity rather than from Configuration. This reads
             // Settings.ActivityByRoleModel without a null check.
-            if (Settings.ActivityByRoleModel.ActivityByRole == Roles.AGENT)
+            if (Settings.ActivityByRoleModel?.ActivityByRole == Roles.AGENT)
             {
                 data = Settings.PropertyDetail_Agent;
                 PropertyId = Settings.ActivityByRoleModel.PropertyId;

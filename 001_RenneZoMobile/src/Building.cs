@@ -300,7 +300,7 @@ namespace RenneZo.Mobile
                 updatedPropertyListing.ActivityDate = DateTime.UtcNow;
                 // Only agents set property and listing ids here. Other roles keep the ids already
                 // on the cached listing.
-                if (Settings.ActivityByRoleModel.ActivityByRole == Models.Roles.AGENT)
+                if (Settings.ActivityByRoleModel?.ActivityByRole == Models.Roles.AGENT)
                 {
                     updatedPropertyListing.PropertyId = Settings.ActivityByRoleModel.PropertyId;
                     updatedPropertyListing.ListingId = Settings.ActivityByRoleModel.ListingId;
@@ -348,7 +348,7 @@ namespace RenneZo.Mobile
             {
                 // The flag tells the service whether the caller is an agent. Any non-null result
                 // counts as success.
-                var saveSuccess = await HomeDetailsService.SaveHomeDetails(saveHomeDetailsRequest, Settings.ActivityByRoleModel.ActivityByRole == Models.Roles.AGENT);
+                var saveSuccess = await HomeDetailsService.SaveHomeDetails(saveHomeDetailsRequest, Settings.ActivityByRoleModel?.ActivityByRole == Models.Roles.AGENT);
 
                 if (saveSuccess != null)
                 {

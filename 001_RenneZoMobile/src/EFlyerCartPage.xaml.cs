@@ -117,7 +117,7 @@ namespace RenneZo.Mobile
 
                 // Agents work on the property and listing from their current activity. Every other
                 // role keeps the configured defaults.
-                if (Settings.ActivityByRoleModel.ActivityByRole == Models.Roles.AGENT)
+                if (Settings.ActivityByRoleModel?.ActivityByRole == Models.Roles.AGENT)
                 {
                     defaultpropertyid = Settings.ActivityByRoleModel.PropertyId;
                     defaultlistingid = Settings.ActivityByRoleModel.ListingId;

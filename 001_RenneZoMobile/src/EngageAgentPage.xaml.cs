@@ -126,7 +126,7 @@ namespace RenneZo.Mobile
             {
                 propertyDetail = Settings.PropertyDetailSearch;
             }
-            if (Settings.ActivityByRoleModel.ActivityByRole == Roles.AGENT)
+            if (Settings.ActivityByRoleModel?.ActivityByRole == Roles.AGENT)
             {
                  propertyDetail = Settings.PropertyDetail_Agent;
             }
@@ -134,7 +134,7 @@ namespace RenneZo.Mobile
             var listingId = propertyDetail?.ListingId;
 
             // Buyers may go on without a property; every other role needs a property id.
-            if (propertyId == null && Settings.ActivityByRoleModel.ActivityByRole != Roles.BUYER)
+            if (propertyId == null && Settings.ActivityByRoleModel?.ActivityByRole != Roles.BUYER)
             {
                 Utility.NullblePropertyMsg();
                 return;

@@ -307,7 +307,7 @@ namespace RenneZo.Mobile
             var objRequest = new HomeValueVerificationRequest();
             // Only non-buyer activity ties the request to a property, and it stops here if none is
             // set.
-            if (Settings.ActivityByRoleModel.ActivityByRole != Roles.BUYER)
+            if (Settings.ActivityByRoleModel?.ActivityByRole != Roles.BUYER)
             {
                 if (string.IsNullOrEmpty(Configuration.PropertyId)) { Utility.NullblePropertyMsg(); return; }
                 objRequest.ListingId = Configuration.ListingId;

@@ -69,7 +69,7 @@ namespace RenneZo.Mobile
         public async void GetFavouriteData()
         {
             string favoriteUserId = Settings.LoggedInUserId;
-            if (Settings.ActivityByRoleModel.ActivityByRole == Roles.AGENT)
+            if (Settings.ActivityByRoleModel?.ActivityByRole == Roles.AGENT)
                 favoriteUserId = Settings.ActivityByRoleModel.OwnerId;
             var favlist = await FavoritesService.GetFavourites(favoriteUserId);
 

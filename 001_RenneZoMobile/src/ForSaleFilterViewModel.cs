@@ -188,7 +188,7 @@ namespace RenneZo.Mobile
             var loggedInUserId = Settings.LoggedInUserId;
             // An agent works with the owner's saved filters, so the owner id is used for the
             // request.
-            if (Settings.ActivityByRoleModel.ActivityByRole == RenneZo.Models.Roles.AGENT)
+            if (Settings.ActivityByRoleModel?.ActivityByRole == RenneZo.Models.Roles.AGENT)
             {
                 loggedInUserId = Settings.ActivityByRoleModel.OwnerId;
             }

@@ -173,7 +173,7 @@ namespace RenneZo.Mobile
                 data = Settings.PropertyDetailSearch;
             }
 
-            if (Settings.ActivityByRoleModel.ActivityByRole == Roles.AGENT)
+            if (Settings.ActivityByRoleModel?.ActivityByRole == Roles.AGENT)
             {
                 data = Settings.PropertyDetail_Agent;
             }
@@ -212,7 +212,7 @@ namespace RenneZo.Mobile
                 objHomeDetailsRequest.PropertyListingDetail = Settings.PropertyDetailSearch;
             }
 
-            if (Settings.ActivityByRoleModel.ActivityByRole == Roles.AGENT)
+            if (Settings.ActivityByRoleModel?.ActivityByRole == Roles.AGENT)
             {
                 objHomeDetailsRequest.PropertyListingDetail = Settings.PropertyDetail_Agent;
             }

@@ -137,7 +137,7 @@ namespace RenneZo.Mobile
                 saveDRequest.ActivityDate = System.DateTime.UtcNow;
                 // Agents take the property and listing ids from the active role; other roles take
                 // them from Configuration. PartitionKey is always set to the same PropertyId.
-                if (Settings.ActivityByRoleModel.ActivityByRole == Models.Roles.AGENT)
+                if (Settings.ActivityByRoleModel?.ActivityByRole == Models.Roles.AGENT)
                 {
                     saveDRequest.PropertyId = Settings.ActivityByRoleModel.PropertyId;
                     saveDRequest.ListingId = Settings.ActivityByRoleModel.ListingId;

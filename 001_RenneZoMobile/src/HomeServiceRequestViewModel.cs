@@ -503,7 +503,7 @@ namespace RenneZo.Mobile
 
 			// An agent acts on the property and listing held in ActivityByRoleModel; other roles
 			// use the ones in Configuration.
-			if (Settings.ActivityByRoleModel.ActivityByRole == Models.Roles.AGENT)
+			if (Settings.ActivityByRoleModel?.ActivityByRole == Models.Roles.AGENT)
 			{
 				request.PropertyId = Settings.ActivityByRoleModel.PropertyId;
 				request.ListingId = Settings.ActivityByRoleModel.ListingId;

@@ -79,7 +79,7 @@ namespace RenneZo.Mobile
                     addressDetails = Settings.PropertyDetailSearch;
                 }
 
-                if (Settings.ActivityByRoleModel.ActivityByRole == Models.Roles.AGENT)
+                if (Settings.ActivityByRoleModel?.ActivityByRole == Models.Roles.AGENT)
                 {
                     addressDetails = Settings.PropertyDetail_Agent;
                 }

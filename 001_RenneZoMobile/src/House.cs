@@ -102,7 +102,7 @@ namespace RenneZo.Mobile
                 updatedPropertyListing.ActivityByRole = Settings.ActivityByRoleModel.ActivityByRole.ToString();
                 updatedPropertyListing.OwnerId = Settings.ActivityByRoleModel.OwnerId;
                 updatedPropertyListing.ActivityDate = DateTime.UtcNow;
-                if (Settings.ActivityByRoleModel.ActivityByRole == Models.Roles.AGENT)
+                if (Settings.ActivityByRoleModel?.ActivityByRole == Models.Roles.AGENT)
                 {
                     updatedPropertyListing.PropertyId = Settings.ActivityByRoleModel.PropertyId;
                     updatedPropertyListing.ListingId = Settings.ActivityByRoleModel.ListingId;
@@ -139,7 +139,7 @@ namespace RenneZo.Mobile
             var saveHomeDetailsRequest = BindObjects();
             if (saveHomeDetailsRequest != null)
             {
-                var saveSuccess = await HomeDetailsService.SaveHomeDetails(saveHomeDetailsRequest, Settings.ActivityByRoleModel.ActivityByRole == Models.Roles.AGENT);
+                var saveSuccess = await HomeDetailsService.SaveHomeDetails(saveHomeDetailsRequest, Settings.ActivityByRoleModel?.ActivityByRole == Models.Roles.AGENT);
                 if (saveSuccess != null)
                 {
                     IsModified = false;

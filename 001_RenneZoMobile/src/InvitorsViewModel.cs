@@ -221,7 +221,7 @@ namespace RenneZo.Mobile
             try
             {
                 string sellerId = Settings.LoggedInUserId;
-                if (Settings.ActivityByRoleModel.ActivityByRole == Roles.AGENT)
+                if (Settings.ActivityByRoleModel?.ActivityByRole == Roles.AGENT)
                 {
                     sellerId = Settings.ActivityByRoleModel.OwnerId;
                 }

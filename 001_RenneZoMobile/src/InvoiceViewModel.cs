@@ -76,7 +76,7 @@ namespace RenneZo.Mobile
                 var listingId = Configuration.ListingId;
                 var propertyId = Configuration.PropertyId;
                 var userId = Settings.LoggedInUserId;
-                if (Settings.ActivityByRoleModel.ActivityByRole == RenneZo.Models.Roles.AGENT)
+                if (Settings.ActivityByRoleModel?.ActivityByRole == RenneZo.Models.Roles.AGENT)
                 {
                     listingId = Settings.ActivityByRoleModel.ListingId;
                     propertyId = Settings.ActivityByRoleModel.PropertyId;

@@ -130,7 +130,7 @@ namespace RenneZo.Mobile
             lockboxRequest.ActivityDate = DateTime.UtcNow;
             // Agents send the property and listing ids from their activity model. Every other role
             // sends the ones in Configuration.
-            if (Settings.ActivityByRoleModel.ActivityByRole == Roles.AGENT)
+            if (Settings.ActivityByRoleModel?.ActivityByRole == Roles.AGENT)
             {
                 lockboxRequest.PropertyId = Settings.ActivityByRoleModel.PropertyId;
                 lockboxRequest.ListingId = Settings.ActivityByRoleModel.ListingId;

@@ -323,7 +323,7 @@ namespace RenneZo.Mobile
                 var activityByRole = Settings.ActivityByRoleModel.ActivityByRole.ToString();
                 if (Settings.DeeplinkActivityByRoleModel == null)
                 {
-                    if (Settings.ActivityByRoleModel.ActivityByRole == Roles.AGENT)
+                    if (Settings.ActivityByRoleModel?.ActivityByRole == Roles.AGENT)
                     {
                         listingId = Settings.ActivityByRoleModel.ListingId;
                         propertyId = Settings.ActivityByRoleModel.PropertyId;

@@ -62,7 +62,7 @@ namespace RenneZo.Mobile
             string listingId;
             // Agents use the property and listing of their current activity; every other role uses
             // the values from Configuration.
-            if (Settings.ActivityByRoleModel.ActivityByRole == Roles.AGENT)
+            if (Settings.ActivityByRoleModel?.ActivityByRole == Roles.AGENT)
             {
                 propertyId = Settings.ActivityByRoleModel.PropertyId;
                 listingId = Settings.ActivityByRoleModel.ListingId;

@@ -143,7 +143,7 @@ namespace RenneZo.Mobile
 
                 // Agents act on the property held in the activity model; any other role uses the
                 // property and listing last stored in Configuration.
-                if (Settings.ActivityByRoleModel.ActivityByRole == Roles.AGENT)
+                if (Settings.ActivityByRoleModel?.ActivityByRole == Roles.AGENT)
                 {
                     photosAndVideosModel.PropertyId = Settings.ActivityByRoleModel.PropertyId;
                     photosAndVideosModel.ListingId = Settings.ActivityByRoleModel.ListingId;

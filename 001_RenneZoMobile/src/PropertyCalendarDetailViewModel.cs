@@ -51,7 +51,7 @@ namespace RenneZo.Mobile
                 }
                 var PropertyDetail = Settings.PropertyDetail;
                 // Agents see the agent's copy of the property detail instead of the seller's.
-                if (Settings.ActivityByRoleModel.ActivityByRole == Models.Roles.AGENT)
+                if (Settings.ActivityByRoleModel?.ActivityByRole == Models.Roles.AGENT)
                 {
                     PropertyDetail = Settings.PropertyDetail_Agent;
                 }

@@ -383,7 +383,7 @@ namespace RenneZo.Mobile
                     {
                         propertyDetail = Settings.PropertyDetailSearch;
                     }
-                    if (Settings.ActivityByRoleModel.ActivityByRole == Roles.AGENT)
+                    if (Settings.ActivityByRoleModel?.ActivityByRole == Roles.AGENT)
                     {
                         propertyDetail = Settings.PropertyDetail_Agent;
                     }

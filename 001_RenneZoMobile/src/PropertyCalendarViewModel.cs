@@ -21,7 +21,7 @@ namespace RenneZo.Mobile
         {
             // When the user acts as an agent, the agent role gets the seller view and so may add
             // availability.
-            if (Settings.ActivityByRoleModel.ActivityByRole == Models.Roles.AGENT)
+            if (Settings.ActivityByRoleModel?.ActivityByRole == Models.Roles.AGENT)
             {
                 IsSellerView = (role.Equals(Models.Roles.AGENT)) ? true : false;
             }
@@ -45,7 +45,7 @@ namespace RenneZo.Mobile
         {
             var propertyDetail = Settings.PropertyDetail;
             // The subtitle reads only the base or agent detail, never the search detail.
-            if (Settings.ActivityByRoleModel.ActivityByRole == Models.Roles.AGENT)
+            if (Settings.ActivityByRoleModel?.ActivityByRole == Models.Roles.AGENT)
             {
                 propertyDetail = Settings.PropertyDetail_Agent;
             }
@@ -102,7 +102,7 @@ namespace RenneZo.Mobile
                     {
                         propertyDetail = Settings.PropertyDetailSearch;
                     }
-                    if (Settings.ActivityByRoleModel.ActivityByRole == Models.Roles.AGENT)
+                    if (Settings.ActivityByRoleModel?.ActivityByRole == Models.Roles.AGENT)
                     {
                         propertyDetail = Settings.PropertyDetail_Agent;
                     }

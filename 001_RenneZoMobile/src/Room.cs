@@ -116,7 +116,7 @@ namespace RenneZo.Mobile
                 updatedPropertyListing.ActivityByRole = Settings.ActivityByRoleModel.ActivityByRole.ToString();
                 updatedPropertyListing.OwnerId = Settings.ActivityByRoleModel.OwnerId;
                 updatedPropertyListing.ActivityDate = DateTime.UtcNow;
-                if (Settings.ActivityByRoleModel.ActivityByRole == Models.Roles.AGENT)
+                if (Settings.ActivityByRoleModel?.ActivityByRole == Models.Roles.AGENT)
                 {
                     updatedPropertyListing.PropertyId = Settings.ActivityByRoleModel.PropertyId;
                     updatedPropertyListing.ListingId = Settings.ActivityByRoleModel.ListingId;
@@ -149,7 +149,7 @@ namespace RenneZo.Mobile
             var saveHomeDetailsRequest = BindObjects();
             if (saveHomeDetailsRequest != null)
             {
-                var saveSuccess = await HomeDetailsService.SaveHomeDetails(saveHomeDetailsRequest, Settings.ActivityByRoleModel.ActivityByRole == Models.Roles.AGENT);
+                var saveSuccess = await HomeDetailsService.SaveHomeDetails(saveHomeDetailsRequest, Settings.ActivityByRoleModel?.ActivityByRole == Models.Roles.AGENT);
                 if (saveSuccess != null)
                 {
                     await Application.Current.MainPage.DisplayAlert(LocalizationResources.saveSuccessMsg, "", LocalizationResources.ok);

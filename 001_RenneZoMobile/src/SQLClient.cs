@@ -496,7 +496,7 @@ namespace RenneZo.Mobile
 				if (string.IsNullOrEmpty(jsonProperty))
 				{
 					var propertyListingDetail = SQLClient<PropertyListingDetail>.Instance.Get();
-					if (ActivityByRoleModel.ActivityByRole == Roles.AGENT)
+					if (ActivityByRoleModel?.ActivityByRole == Roles.AGENT)
 						propertyListingDetail = SQLClient<PropertyListingDetail_Agent>.Instance.Get();
 
 					return propertyListingDetail;

@@ -136,7 +136,7 @@ namespace RenneZo.Mobile
 
                 // This overrides the ids set above. Agents save against the property and listing
                 // in ActivityByRoleModel, and all other roles use Configuration.
-                if (Settings.ActivityByRoleModel.ActivityByRole == Roles.AGENT)
+                if (Settings.ActivityByRoleModel?.ActivityByRole == Roles.AGENT)
                 {
                     signage.PropertyId = Settings.ActivityByRoleModel.PropertyId;
                     signage.ListingId = Settings.ActivityByRoleModel.ListingId;

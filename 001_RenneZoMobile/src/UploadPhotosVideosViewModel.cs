@@ -167,7 +167,7 @@ namespace RenneZo.Mobile
             if (Settings.PropertyDetailSearch != null)
                 propertyId = Settings.PropertyDetailSearch.PropertyId;
 
-            if (Settings.ActivityByRoleModel.ActivityByRole == Roles.AGENT)
+            if (Settings.ActivityByRoleModel?.ActivityByRole == Roles.AGENT)
             {
                 propertyId = Settings.ActivityByRoleModel.PropertyId;
             }

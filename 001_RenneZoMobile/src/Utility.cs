@@ -153,7 +153,7 @@ namespace RenneZo.Mobile
                 var propertyDetail = Settings.PropertyDetail;
                 if (Settings.PropertyDetailSearch != null)
                     propertyDetail = Settings.PropertyDetailSearch;
-                if (Settings.ActivityByRoleModel.ActivityByRole == Roles.AGENT)
+                if (Settings.ActivityByRoleModel?.ActivityByRole == Roles.AGENT)
                     propertyDetail = Settings.PropertyDetail_Agent;
                 var propertyId = propertyDetail?.PropertyId;
                 var listingId = propertyDetail?.ListingId;

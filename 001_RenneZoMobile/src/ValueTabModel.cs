@@ -140,7 +140,7 @@ namespace RenneZo.Mobile
                 data = Settings.PropertyDetailSearch;
             }
 
-            if (Settings.ActivityByRoleModel.ActivityByRole == Roles.AGENT)
+            if (Settings.ActivityByRoleModel?.ActivityByRole == Roles.AGENT)
             {
                 data = Settings.PropertyDetail_Agent;
             }
@@ -214,7 +214,7 @@ namespace RenneZo.Mobile
 
                 // Agents save against the ids from ActivityByRoleModel instead of those on
                 // PropertyDetail.
-                if (Settings.ActivityByRoleModel.ActivityByRole == Roles.AGENT)
+                if (Settings.ActivityByRoleModel?.ActivityByRole == Roles.AGENT)
                 {
                     propertyId = Settings.ActivityByRoleModel.PropertyId;
                     listingId = Settings.ActivityByRoleModel.ListingId;
@@ -237,7 +237,7 @@ namespace RenneZo.Mobile
                 {
                     DesiredSalePrice = salePrice.ToString();
                     PropertyListingDetail propertyListingDetail = Settings.PropertyDetail;
-                    if (Settings.ActivityByRoleModel.ActivityByRole == Roles.AGENT)
+                    if (Settings.ActivityByRoleModel?.ActivityByRole == Roles.AGENT)
                     {
                         propertyListingDetail = Settings.PropertyDetail_Agent;
                     }
@@ -283,7 +283,7 @@ namespace RenneZo.Mobile
                     data = Settings.PropertyDetailSearch;
                 }
 
-                if (Settings.ActivityByRoleModel.ActivityByRole == Roles.AGENT)
+                if (Settings.ActivityByRoleModel?.ActivityByRole == Roles.AGENT)
                 {
                     data = Settings.PropertyDetail_Agent;
                 }
@@ -467,7 +467,7 @@ namespace RenneZo.Mobile
             // For agents, the address always comes from PropertyDetail_Agent, even though the
             // search detail was chosen above. The criteria only come from it when this is not a
             // user search.
-            if (Settings.ActivityByRoleModel.ActivityByRole == Roles.AGENT)
+            if (Settings.ActivityByRoleModel?.ActivityByRole == Roles.AGENT)
             {
                 var agentPropertyId = Settings.ActivityByRoleModel.PropertyId;
                 var agentListingId = Settings.ActivityByRoleModel.ListingId;

@@ -74,7 +74,7 @@ namespace RenneZo.Mobile
                 // Agents act on behalf of their owner, so invoices are fetched under OwnerId
                 // instead of the logged-in user.
                 var userId = Settings.LoggedInUserId;
-                if (Settings.ActivityByRoleModel.ActivityByRole == Models.Roles.AGENT)
+                if (Settings.ActivityByRoleModel?.ActivityByRole == Models.Roles.AGENT)
                     userId = Settings.ActivityByRoleModel.OwnerId;
                 var dataCollection = await VendorInvoiceService.GetInvoicesbyVendor(userId);
                 // The list is cleared only after the call returns, so a thrown fetch leaves the

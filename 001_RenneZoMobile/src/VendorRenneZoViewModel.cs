@@ -331,7 +331,7 @@ namespace RenneZo.Mobile
                         }
                         // ActivityByRoleModel must be set for any logged-in submit, since it is
                         // dereferenced without a check.
-                        if (Settings.ActivityByRoleModel.ActivityByRole == Roles.AGENT)
+                        if (Settings.ActivityByRoleModel?.ActivityByRole == Roles.AGENT)
                         {
                             propertyObject = Settings.PropertyDetail_Agent;
                         }
@@ -354,7 +354,7 @@ namespace RenneZo.Mobile
                         objHomeInspection.ActivityByRole = Settings.ActivityByRoleModel.ActivityByRole.ToString();
                         objHomeInspection.ActivityDate = DateTime.UtcNow;
                         //Agent action
-                        if (Settings.ActivityByRoleModel.ActivityByRole == Roles.AGENT)
+                        if (Settings.ActivityByRoleModel?.ActivityByRole == Roles.AGENT)
                         {
                             // Agents take IDs from the activity model and others from
                             // Configuration. PartitionKey is always the property ID.

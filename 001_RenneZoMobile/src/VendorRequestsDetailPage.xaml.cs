@@ -100,7 +100,7 @@ namespace RenneZo.Mobile
 
                 // The conversation partner depends on who is acting: a customer talks to the
                 // vendor, anyone else to the prospect.
-                if (Settings.ActivityByRoleModel.ActivityByRole == Models.Roles.SELLER)
+                if (Settings.ActivityByRoleModel?.ActivityByRole == Models.Roles.SELLER)
                 {
                     messageList.CommunicateWithId = _requestsList?.VendorId;
                 }

@@ -221,7 +221,7 @@ namespace RenneZo.Mobile
                 objHomeInspection.ActivityDate = DateTime.UtcNow;
                 // Agents take property and listing from ActivityByRoleModel, other roles from
                 // Configuration. PartitionKey always equals PropertyId.
-                if (Settings.ActivityByRoleModel.ActivityByRole == Roles.AGENT)
+                if (Settings.ActivityByRoleModel?.ActivityByRole == Roles.AGENT)
                 {
                     objHomeInspection.PropertyId = Settings.ActivityByRoleModel.PropertyId;
                     objHomeInspection.ListingId = Settings.ActivityByRoleModel.ListingId;
