@@ -249,6 +249,7 @@ namespace RenneZo.Mobile
                         // The local state flips only after the server replies. The cached row
                         // takes its values from the response rather than the local flip.
                         homeListItem.IsFavorite = !homeListItem.IsFavorite;
+                        homeListItem.FavoriteId = favouriteItemResponse.Id;
                     }
                     var azurePropertyItem = SQLClient<AzureListing>.Instance.GetAll().FirstOrDefault(x => x.PropertyId == favouriteItemResponse.PropertyId);
                     if (azurePropertyItem != null)

@@ -185,7 +185,10 @@ namespace RenneZo.Mobile
                 if (favouriteItemResponse != null)
                 {
                     if (forSaleViewModel != null)
+                    {
                         forSaleViewModel.IsFavorite = !(forSaleViewModel.IsFavorite);
+                        forSaleViewModel.FavoriteId = favouriteItemResponse.Id;
+                    }
                     // The cached listing copy is matched by PropertyId alone and updated from the
                     // response, not from the view model. Its IsFavorite is the inverse of the
                     // returned IsDeleted, which keeps the local list in step with the server.
