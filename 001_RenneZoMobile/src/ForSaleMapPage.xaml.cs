@@ -75,11 +75,11 @@ namespace RenneZo.Mobile
             // Each vertex is written as "lng lat" with longitude first, and vertices are
             // comma-separated. This matches the WKT polygon coordinate order, so swapping the two
             // values would move the search area.
-            var latlongStr = string.Join(",", (latlongs.ToList().Select(x => $"{x.lng} {x.lat}")));
+            var latlongStr = string.Join(",", (latlongs.ToList().Select(x => FormattableString.Invariant($"{x.lng} {x.lat}"))));
             // The first vertex is appended again at the end so the ring closes on itself. Three
             // points A,B,C become "A,B,C,A". Without the repeat, a polygon search would get an
             // open ring.
-            latlongStr = latlongStr + "," + string.Join(",", new[] { $"{latlongs.ToList()[0].lng} {latlongs.ToList()[0].lat}" });
+            latlongStr = latlongStr + "," + string.Join(",", new[] { FormattableString.Invariant($"{latlongs.ToList()[0].lng} {latlongs.ToList()[0].lat}") });
 
 
             _forSaleViewModel.AzurePropertySearchforDraw(latlongStr);

@@ -589,7 +589,7 @@ namespace RenneZo.Mobile
                 // Azure Search geo.distance takes a WKT point in longitude-then-latitude order and
                 // returns kilometres, so the mile radius is converted with Utility.mileRadiusKM
                 // before the comparison.
-                filter.Append(String.Format(" and geo.distance(location, geography'POINT({0} {1})') lt {2}",
+                filter.Append(String.Format(System.Globalization.CultureInfo.InvariantCulture, " and geo.distance(location, geography'POINT({0} {1})') lt {2}",
                     homeValueParams.Address.Longitude, homeValueParams.Address.Latitude, Utility.mileRadiusKM(homeValueParams.MileRadius)));
 
                 // Example: NoOfMonths = 3 keeps only listings whose listDate is on or after this
