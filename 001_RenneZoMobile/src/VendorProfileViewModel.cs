@@ -412,8 +412,8 @@ namespace RenneZo.Mobile
                         // profile so that saving here does not clear it.
                         vendor.BusinessProfile = userData?.VendorDetail?.BusinessProfile;
                         // A photo picked in this session is uploaded first, and the path it
-                        // returns is saved. Otherwise the current MainPhotoUrl is kept, and that
-                        // can be the placeholder set in the constructor or in BindData.
+                        // returns is saved. Otherwise the current MainPhotoUrl is kept, unless it
+                        // is the placeholder set in the constructor or in BindData.
                         if (resizedImage != null)
                         {
                             var path = await UserService.UploadVendorPhoto(userData.Id, resizedImage);
@@ -421,7 +421,7 @@ namespace RenneZo.Mobile
                         }
                         else
                         {
-                            if (MainPhotoUrl != null)
+                            if (MainPhotoUrl != null && MainPhotoUrl != "Home.png")
                             {
                                 vendor.PhotoUrl = MainPhotoUrl;
                             }
