@@ -59,7 +59,7 @@ namespace RenneZo.Mobile
             // Reads the locally cached profile. Every field stays empty when it has no
             // AgentDetail.
             UserProfileRequest profiledata = SQLClient<UserProfileRequest>.Instance.Get();
-            if (profiledata.AgentDetail != null)
+            if (profiledata?.AgentDetail != null)
             {
                 var details = profiledata.AgentDetail;
                 LicenseNumber = details.LicenseNumber;
@@ -140,6 +140,11 @@ namespace RenneZo.Mobile
             // Edits the cached profile object itself, so profile fields this screen does not show
             // are sent back as they were.
             var localData = SQLClient<UserProfileRequest>.Instance.Get();
+            if (localData == null)
+            {
+                DisplayAlertWithoutTitle(AppResources.LocalizationResources.FailureMessageDesc);
+                return;
+            }
             var agentData = localData.AgentDetail;
             // A profile without agent details gets a fresh AgentDetail. It is attached to the
             // profile just before saving.

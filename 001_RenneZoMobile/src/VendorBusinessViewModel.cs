@@ -33,7 +33,7 @@ namespace RenneZo.Mobile
         public void BindData()
         {
             var localData = SQLClient<UserProfileRequest>.Instance.Get();
-            if (localData.VendorDetail != null)
+            if (localData?.VendorDetail != null)
             {
                 var data = localData.VendorDetail;
                 BusinessProfile = data.BusinessProfile;

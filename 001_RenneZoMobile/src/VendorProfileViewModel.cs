@@ -106,7 +106,7 @@ namespace RenneZo.Mobile
                 // Formatted for display; the save sends this text as it stands, dashes included.
                 Phone = Utility.FormatPhoneNumber(userData?.Contact?.Phone, "###-###-####");
                 Email = userData?.Contact?.Email;
-                if (userData.VendorDetail != null)
+                if (userData?.VendorDetail != null)
                 {
                     var vendor = userData.VendorDetail;
                     BusinessName = vendor.BusinessName;
