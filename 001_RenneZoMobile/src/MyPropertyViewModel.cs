@@ -219,7 +219,7 @@ namespace RenneZo.Mobile
 
                         // A state longer than two characters is used as stored. Otherwise it is
                         // matched against the keys of Utility.StateList.
-                        if (data.Address?.StateProvince.Length > 2)
+                        if (data.Address?.StateProvince?.Length > 2)
                         {
                             SelectedState = data.Address?.StateProvince;
                         }
