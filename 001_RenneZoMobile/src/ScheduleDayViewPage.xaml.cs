@@ -287,9 +287,9 @@ namespace RenneZo.Mobile
 						return;
 					}
 
-					// EventList is only set once events have loaded; before that this throws and
-					// the exception is logged.
-					Application.Current.MainPage.Navigation.PushAsync(new AddEventPropertyPage(calendarAddEventViewModel, calendarViewModel.EventList.ToList()));
+					// EventList is only set once events have loaded; before that an empty list is
+					// passed.
+					Application.Current.MainPage.Navigation.PushAsync(new AddEventPropertyPage(calendarAddEventViewModel, (calendarViewModel.EventList ?? new ObservableCollection<Event_DTO>()).ToList()));
 				}
 			}
 			catch (Exception e)
