@@ -68,6 +68,8 @@ namespace RenneZo.Mobile
             // ClassId is bound to the agent Id in the item template, so this finds the tapped
             // row's item.
             var item = engageAgentViewModel.AgentList.FirstOrDefault(x => x.Id.Equals(btn.ClassId));
+            if (item == null)
+                return;
 
             if (!item.IsSelectedAssign)
             {
