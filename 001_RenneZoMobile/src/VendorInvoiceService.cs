@@ -145,7 +145,7 @@ namespace RenneZo.Mobile
             {
                 Acr.UserDialogs.UserDialogs.Instance.ShowLoading();
       
-                    var taxCommitResponseModel = await GetAsync<TaxCommitResponseModel>(Configuration.CommitTaxAmountUrl + "?InvoiceNumber=" + taxCommitInputParam?.InvoiceNumber+ "&PriorTransactionId=" + taxCommitInputParam?.PriorTransactionId);
+                    var taxCommitResponseModel = await GetAsync<TaxCommitResponseModel>(Configuration.CommitTaxAmountUrl + "?InvoiceNumber=" + EscapeQueryValue(taxCommitInputParam?.InvoiceNumber)+ "&PriorTransactionId=" + EscapeQueryValue(taxCommitInputParam?.PriorTransactionId));
                     Acr.UserDialogs.UserDialogs.Instance.HideLoading();
                     if (taxCommitResponseModel != null)
                     {
