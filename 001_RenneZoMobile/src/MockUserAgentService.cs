@@ -23,7 +23,7 @@ namespace RenneZo.Mobile
 
         public Task<List<UserAgentWithAgentProfile>> GetAgentsListToEngage(string userType, string userId, string propertyId, string listingId, double latitude, double longitude, int mileRadius)
         {
-            return null;
+            return Task.FromResult<List<UserAgentWithAgentProfile>>(null);
         }
     }
 }

@@ -16,12 +16,12 @@ namespace RenneZo.Mobile
 
         public Task<LoginResponse> UserLogin(Credentials credentials)
         {
-            return null;
+            return Task.FromResult<LoginResponse>(null);
         }
 
         public Task<RegisterResponse> UserRegister(AppUser_DTO appUser)
         {
-            return null;
+            return Task.FromResult<RegisterResponse>(null);
         }
     }
 }

@@ -92,7 +92,7 @@ namespace RenneZo.Mobile
         /// </summary>
         public Task<byte[]> DownloadPhoto(string fileName)
         {
-            return null;
+            return Task.FromResult<byte[]>(null);
         }
 
         public async Task<List<UserProfileRequest>> GetUsersByRoleName(string userRole)

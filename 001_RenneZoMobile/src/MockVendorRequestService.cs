@@ -28,14 +28,14 @@ namespace RenneZo.Mobile
         /// </summary>
         public Task<List<VendorQuote_DTO>> GetQuotesByVendor(string vendorId)
         {
-            return null;
+            return Task.FromResult<List<VendorQuote_DTO>>(null);
         }
         /// <summary>
         /// Also returns a null Task, so callers cannot await it.
         /// </summary>
         public Task<List<VendorInvoiceDetails_DTO>> GetVendorInvoicesByVendorId(string vendorId)
         {
-            return null;
+            return Task.FromResult<List<VendorInvoiceDetails_DTO>>(null);
         }
         public async Task<string> CreateVendorQuote(Quote quote)
         {
