@@ -10,6 +10,7 @@ namespace RenneZo.Mobile
     public partial class ActivitiesLogBySellerCheckListPage : CustomPage
     {
         ActivitiesLogViewModel activitiesLogViewModel;
+        EventHandler<OrientationChangedEventArgs> orientationChangedHandler;
         public ActivitiesLogBySellerCheckListPage(bool isSlideMenu, string listingId = "", string service = "")
         {
             try
@@ -28,7 +29,7 @@ namespace RenneZo.Mobile
                 activitiesLogViewModel.Service = service;
                 activitiesLogViewModel.GetActivityLogsData();
 
-                CrossDeviceOrientation.Current.OrientationChanged += (sender, e) => {
+                orientationChangedHandler = (sender, e) => {
                     string orientationStatus = e.Orientation.ToString();
                     // Both landscape variants hide the header and freeze four columns; any other
                     // orientation value restores the header and unfreezes the columns.
@@ -64,11 +65,14 @@ namespace RenneZo.Mobile
             // Rotation is allowed only while this page is visible; OnDisappearing locks back to
             // portrait.
             CrossDeviceOrientation.Current.UnlockOrientation();
+            CrossDeviceOrientation.Current.OrientationChanged -= orientationChangedHandler;
+            CrossDeviceOrientation.Current.OrientationChanged += orientationChangedHandler;
         }
 
         protected override void OnDisappearing()
         {
             base.OnDisappearing();
+            CrossDeviceOrientation.Current.OrientationChanged -= orientationChangedHandler;
             CrossDeviceOrientation.Current.LockOrientation(DeviceOrientations.Portrait);
         }
         void Handle_Tapped_Property(object sender, EventArgs e)

@@ -12,6 +12,7 @@ namespace RenneZo.Mobile
 	public partial class ActivitiesLogPage : CustomPage
 	{
 		ActivitiesLogViewModel activitiesLogViewModel;
+		EventHandler<Plugin.DeviceOrientation.Abstractions.OrientationChangedEventArgs> orientationChangedHandler;
 		public ActivitiesLogPage(bool isSlideMenu, string listingId="", string service="")
 		{
 			try
@@ -29,7 +30,7 @@ namespace RenneZo.Mobile
                 activitiesLogViewModel.ListingId = listingId;
                 activitiesLogViewModel.Service = service;
                 activitiesLogViewModel.GetActivityLogsData();
-                Plugin.DeviceOrientation.CrossDeviceOrientation.Current.OrientationChanged += (s, e) => 
+                orientationChangedHandler = (s, e) => 
 				{                    
                     String orientation = e.Orientation.ToString(); 
 
@@ -82,11 +83,14 @@ namespace RenneZo.Mobile
         {
             base.OnAppearing();
             Plugin.DeviceOrientation.CrossDeviceOrientation.Current.UnlockOrientation();
+            Plugin.DeviceOrientation.CrossDeviceOrientation.Current.OrientationChanged -= orientationChangedHandler;
+            Plugin.DeviceOrientation.CrossDeviceOrientation.Current.OrientationChanged += orientationChangedHandler;
         }
 
 		protected override void OnDisappearing()
 		{
 			base.OnDisappearing();
+			Plugin.DeviceOrientation.CrossDeviceOrientation.Current.OrientationChanged -= orientationChangedHandler;
 			// Locks back to portrait so that only this page can rotate.
 			Plugin.DeviceOrientation.CrossDeviceOrientation.Current.LockOrientation(Plugin.DeviceOrientation.Abstractions.DeviceOrientations.Portrait);
 		}

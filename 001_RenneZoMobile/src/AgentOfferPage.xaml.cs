@@ -12,6 +12,7 @@ namespace RenneZo.Mobile
     public partial class AgentOfferPage : CustomPage
     {
         AgentOfferViewModel agentOfferViewModel;
+        EventHandler<OrientationChangedEventArgs> orientationChangedHandler;
 
         public AgentOfferPage()
         {                
@@ -23,7 +24,7 @@ namespace RenneZo.Mobile
             // The view model calls back here when the filter text changes, so the grid can reapply
             // it.
             agentOfferViewModel.filterTextChanged = OnFilterChanged;
-            CrossDeviceOrientation.Current.OrientationChanged += delegate (object sender, OrientationChangedEventArgs e)
+            orientationChangedHandler = delegate (object sender, OrientationChangedEventArgs e)
             {
                 var result = e.Orientation.ToString();           
                 // Compares the orientation by its enum name so that both landscape variants switch
@@ -52,11 +53,14 @@ namespace RenneZo.Mobile
             base.OnAppearing();
             // Rotation is allowed only while this page is shown.
             Plugin.DeviceOrientation.CrossDeviceOrientation.Current.UnlockOrientation();
+            CrossDeviceOrientation.Current.OrientationChanged -= orientationChangedHandler;
+            CrossDeviceOrientation.Current.OrientationChanged += orientationChangedHandler;
         }
 
         protected override void OnDisappearing()
         {
             base.OnDisappearing();
+            CrossDeviceOrientation.Current.OrientationChanged -= orientationChangedHandler;
             // Pages shown after this one stay in portrait.
             Plugin.DeviceOrientation.CrossDeviceOrientation.Current.LockOrientation(DeviceOrientations.Portrait);
         }
