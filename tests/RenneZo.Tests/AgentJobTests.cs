@@ -45,7 +45,7 @@ namespace RenneZo.Tests
             Steps.Click(Steps.Find<Button>(AppFixture.CurrentPage, b => b.ClassId == sellerId && b.Text == LocalizationResources.seller));
         }
 
-        // J37: the business profile needs a licence number and is saved with the brokerage details.
+        // J37: the business profile needs a licence number and is saved with the brokerage details, without a placeholder picture.
         [Fact]
         public void TheAgentsBusinessProfileNeedsALicenceAndIsSaved()
         {
@@ -65,7 +65,10 @@ namespace RenneZo.Tests
             vm.BusinessWithYou = "Fast";
             Steps.Run(vm.SaveCommand);
             Assert.Contains(LocalizationResources.saveSuccessMsg, Steps.Alerts());
-            Assert.Equal("BRK-9", Steps.Stored(app, "profiles", p => p.S("Id") == id).S("AgentDetail.BrokerageLicenseNumber"));
+            var stored = Steps.Stored(app, "profiles", p => p.S("Id") == id);
+            Assert.Equal("BRK-9", stored.S("AgentDetail.BrokerageLicenseNumber"));
+            // Without a picked photo, the placeholder is not stored as the business picture.
+            Assert.NotEqual("Home.png", stored.S("AgentDetail.BusinessPicUrl"));
         }
 
         // J38: a seller who picked the agent is a prospect; the chat icon opens a chat with them.

@@ -159,7 +159,7 @@ namespace RenneZo.Tests
             }
         }
 
-        // Find a Home → filter page → Search lists only active listings that match.
+        // Find a Home → filter page → Search lists only active listings that match, a minimum year built alone included.
         [Fact]
         public void TheFilterSearchListsOnlyActiveListingsThatMatch()
         {
@@ -169,7 +169,7 @@ namespace RenneZo.Tests
                 var owner = AppFixture.SignUp(Email("lister"));
                 string Listing(long price, bool post)
                 {
-                    var saved = AppFixture.Run(Service<IPropertyService>().SaveProperty(new PropertyListingDetail { OwnerId = owner, Address = new Address { StreetAddress = price + " Main St", City = city, StateProvince = "CA", ZipCode5 = "95014" }, House = new SaveHouseRequest { Price = price, BedRooms = 3, Baths = 2 } }));
+                    var saved = AppFixture.Run(Service<IPropertyService>().SaveProperty(new PropertyListingDetail { OwnerId = owner, Address = new Address { StreetAddress = price + " Main St", City = city, StateProvince = "CA", ZipCode5 = "95014" }, House = new SaveHouseRequest { Price = price, BedRooms = 3, Baths = 2, YearBuilt = "2005" } }));
                     if (post)
                     {
                         Assert.Equal("Posted", AppFixture.Run(Service<IPropertyPosting>().PostProperty(new PropertyPostingRequest { PostingType = "RenneZo", PropertyId = saved.PropertyId, ListingId = saved.ListingId, OwnerId = owner, IsActive = true })));
@@ -192,6 +192,8 @@ namespace RenneZo.Tests
                 filter.ZipCode = "95014";
                 filter.SelectedState = "CA";
                 filter.MaxSelectedPrice = "$500k";
+                // A year built picked as a minimum only sets no maximum.
+                filter.MinSelectedYearBuilt = "2000";
                 filter.SearchCommand.Execute(null);
                 AppFixture.Pump();
                 Assert.Same(map, AppFixture.CurrentPage);

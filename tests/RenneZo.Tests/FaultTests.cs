@@ -31,7 +31,7 @@ namespace RenneZo.Tests
         private void History(string external) =>
             app.Put("propertyHistory", $"{{\"ExternalPropertyId\":\"{external}\",\"SoldPrice\":300000,\"SoldDate\":\"2019-05-01T00:00:00Z\"}}");
 
-        // J13: the listing page loads its property history and the active listings nearby.
+        // J13: the listing page loads its property history and the active listings nearby, which the map button shows.
         [Fact]
         public void ListingShowsItsHistoryAndTheActiveListingsNearby()
         {
@@ -50,7 +50,10 @@ namespace RenneZo.Tests
                 Assert.Contains("300,000", Steps.Wait(() => listing.PropertyHistoryItems.FirstOrDefault()).Money);
                 Steps.Wait(() => listing.ActiveListingNumber == "2" ? listing : null);
                 Steps.Run(listing.ActiveListingCommand);
-                Steps.Top<HomeValueActiveListingPage>();
+                var nearby = Steps.Top<HomeValueActiveListingPage>();
+                // The map button shows the nearby listings' pins.
+                Steps.Click(Steps.Find<Button>(nearby, b => (b.Image as FileImageSource)?.File == "ic_map.png"));
+                Assert.Equal(2, nearby.FindByName<CustomMap>("customMap").Pins.Count);
             }
             finally
             {

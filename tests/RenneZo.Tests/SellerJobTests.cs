@@ -168,6 +168,10 @@ namespace RenneZo.Tests
                 Steps.Click(Of("btnAssign", agents[0]));
                 Steps.Click(Of("btnAssign", agents[1]));
                 Assert.Contains(LocalizationResources.agentsalready, Steps.Alerts());
+                // A search that hides the second agent leaves it selected.
+                var first = vm.AgentList.First(x => x.Id == agents[0]).Name;
+                Steps.Do(() => Steps.Find<RenneZo.Mobile.SearchBar>(page, s => s.AutomationId == "searchBar").Text = first);
+                Assert.DoesNotContain(vm.AgentList, x => x.Id == agents[1]);
                 Steps.Do(() => vm.SubmitCommand.Execute(null));
                 Assert.Contains(LocalizationResources.agentAssignMsg, AppFixture.Screen());
                 Assert.Equal(agents[0], Settings.PropertyDetail.AgentId);
@@ -205,19 +209,20 @@ namespace RenneZo.Tests
             }
         }
 
-        // J27: the seller opens the offer received from the grid and counters it; the counter is stored in the thread.
+        // J27: the seller opens the offer received from the grid and counters it; the counter is stored in the thread, and Contact mails the buyer's agent.
         [Fact]
         public void SellerCountersAnOfferFromTheOffersGrid()
         {
             try
             {
                 var seller = Steps.Email("seller");
+                var agentEmail = Steps.Email("buyeragent");
                 var home = JobSteps.Listing(app, "Saltmarsh", "78727", seller);
                 JobSteps.FindHome("saltmarsh");
                 var offerId = AppFixture.Run(DependencyService.Get<IOffersService>().SaveOffer(new OfferDetailsRequest { ListingId = home.ListingId,
                     PropertyId = home.PropertyId, BuyerId = Settings.LoggedInUserId, SellerId = home.OwnerId, OfferBy = "Buyer", OfferType = "OriginalOffer",
                     OfferPrice = 431000, EscrowPeriodDays = 21, InitialDepositToEscrow = "$5000", DownPayment = 86000, FirstLoanAmount = 345000,
-                    BalanceDueAtClosing = 81000, Financing = "Cash", OtherTerms = "As is", OfferDateTime = DateTime.UtcNow }));
+                    BalanceDueAtClosing = 81000, Financing = "Cash", OtherTerms = "As is", OfferDateTime = DateTime.UtcNow, AgentEmail = agentEmail }));
                 Steps.Reset();
                 JobSteps.LogIn(seller);
                 JobSteps.SaveHome("Saltmarsh", "78727");
@@ -233,6 +238,11 @@ namespace RenneZo.Tests
                 Assert.IsType<OfferOverViewPage>(AppFixture.CurrentPage);
                 var thread = AppFixture.Run(DependencyService.Get<IOffersService>().GetOffers(home.ListingId, home.PropertyId, Settings.LoggedInUserId, "SELLER"));
                 Assert.Contains(thread, o => o.OfferType == "CounterOffer" && o.OfferPrice == 445000 && o.OriginalOfferId == offerId && o.OfferBy == "SELLER");
+                Steps.Run(overview.ContactCommand);
+                var mail = Steps.Vm<ContactUsViewModel>(Steps.Top<ContactUsPage>()).Pages[1].Email;
+                (mail.YourName, mail.Message) = ("Saltmarsh", "Is the buyer flexible on escrow?");
+                Steps.Run(mail.SendMailCommand);
+                Assert.Equal("Is the buyer flexible on escrow?", Steps.Stored(app, "outbox", m => m.S("To") == agentEmail).S("Body"));
             }
             finally
             {

@@ -63,7 +63,7 @@ namespace RenneZo.Tests
             Assert.IsType<PreRegistrationPage>(Assert.Single(AppFixture.Navigation.Navigation.NavigationStack));
         }
 
-        // J03 sign-up (NewUserViewModel): a wrong invite code or a short phone is refused; a sent invite's code opens the form filled from it.
+        // J03 sign-up (NewUserViewModel): a wrong invite code or a short phone is refused; a sent invite's code opens the form filled from it, also for an invite by name only.
         [Fact]
         public void NewUserLooksUpTheInviteBeforeTheRegistrationForm()
         {
@@ -71,6 +71,8 @@ namespace RenneZo.Tests
             AppFixture.SignUp(NewEmail());
             var invitee = new MeltaVanInvite { InvitedFirstName = "Ina", InvitedLastName = "Vited", InvitedContact = new Contact { Email = invited } };
             var code = AppFixture.Run(DependencyService.Get<IInviteOthers>().SendMeltaVanInvite(new MeltaVanInviteDTO { InvitorUserId = Settings.LoggedInUserId, Invitees = new List<MeltaVanInvite> { invitee } }));
+            var byName = new MeltaVanInvite { InvitedFirstName = "Nia", InvitedLastName = "Named" };
+            var nameCode = AppFixture.Run(DependencyService.Get<IInviteOthers>().SendMeltaVanInvite(new MeltaVanInviteDTO { InvitorUserId = Settings.LoggedInUserId, Invitees = new List<MeltaVanInvite> { byName } }));
             AppFixture.LogOut();
             var login = Steps.Push(new LoginPage());
             Steps.Tap(View<Label>(login, "lblSignUpNow"));
@@ -89,6 +91,10 @@ namespace RenneZo.Tests
             var form = (RegistrationNewViewModel)Assert.IsType<RegistrationNewPage>(AppFixture.CurrentPage).BindingContext;
             Assert.Equal(invited, form.Email);
             Assert.Equal("Ina", form.FirstName);
+            Steps.Do(app.Activity.OnBackPressed);
+            page.FindByName<Entry>("authCode").Text = nameCode;
+            Steps.Click(View<Button>(page, "btnNext"));
+            Assert.Equal("Nia", ((RegistrationNewViewModel)Assert.IsType<RegistrationNewPage>(AppFixture.CurrentPage).BindingContext).FirstName);
         }
 
         // J07 choose a role (PreRegistrationViewModel): a tile sets the role and opens its start page; Professional needs the VENDOR role.
