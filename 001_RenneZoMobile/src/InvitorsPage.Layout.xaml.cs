@@ -144,7 +144,7 @@ namespace RenneZo.Mobile
             Resources.Add("invitorsViewModel", viewModel);
             Resources.Add("buttonStyle", buttonStyle);
 
-            // Carried over from InvitorsPage.xaml and InvitorsPage.2.xaml.
+            // Carried over from InvitorsPage.xaml and InvitorsPage.DateTemplates.xaml.
             Title = LocalizationResources.invitors;
             Padding = new OnPlatform<Thickness> { iOS = new Thickness(0, 20, 0, 0) };
 
@@ -357,7 +357,7 @@ namespace RenneZo.Mobile
         }
 
         // The Name, Role and Date headers and the Name and Date cells, carried over from
-        // InvitorsPage.xaml and InvitorsPage.2.xaml.
+        // InvitorsPage.xaml and InvitorsPage.DateTemplates.xaml.
         private DataTemplate CreateSortHeaderTemplate(string buttonName, string buttonId, string classId, string text, EventHandler clicked, double phoneWidth, double tabletWidth, string lineName, string lineId, string opacityPath)
         {
             return new DataTemplate(() =>
