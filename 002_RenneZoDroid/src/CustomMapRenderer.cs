@@ -259,13 +259,13 @@ Android.Text.Layout.Alignment.AlignCenter,
             point.X = (int)firstPoint.X;
             point.Y = (int)firstPoint.Y;
 
-            var locationFirswt = mGoogleMap.Projection.FromScreenLocation(point);
-            mLatlngs.Add(locationFirswt);
+            var touchedLocation = mGoogleMap.Projection.FromScreenLocation(point);
+            mLatlngs.Add(touchedLocation);
 
             this.formsMap.DrawlatLongs.Add(new RenneZo.Mobile.GeoLocation()
             {
-                lng = locationFirswt.Longitude,
-                lat = locationFirswt.Latitude
+                lng = touchedLocation.Longitude,
+                lat = touchedLocation.Latitude
             });
 
             mPolylineOptions = new PolylineOptions();
@@ -293,13 +293,13 @@ Android.Text.Layout.Alignment.AlignCenter,
                 point.X = (int)firstPoint.X;
                 point.Y = (int)firstPoint.Y;
 
-                var locationFirswt = mGoogleMap.Projection.FromScreenLocation(point);
-                mLatlngs.Add(locationFirswt);
+                var touchedLocation = mGoogleMap.Projection.FromScreenLocation(point);
+                mLatlngs.Add(touchedLocation);
 
                 this.formsMap.DrawlatLongs.Add(new RenneZo.Mobile.GeoLocation()
                 {
-                    lng = locationFirswt.Longitude,
-                    lat = locationFirswt.Latitude
+                    lng = touchedLocation.Longitude,
+                    lat = touchedLocation.Latitude
                 });
 
 
@@ -328,14 +328,14 @@ Android.Text.Layout.Alignment.AlignCenter,
             point.X = (int)firstPoint.X;
             point.Y = (int)firstPoint.Y;
 
-            var locationFirswt = mGoogleMap.Projection.FromScreenLocation(point);
-            mLatlngs.Add(locationFirswt);
+            var touchedLocation = mGoogleMap.Projection.FromScreenLocation(point);
+            mLatlngs.Add(touchedLocation);
 
 
             this.formsMap.DrawlatLongs.Add(new RenneZo.Mobile.GeoLocation()
             {
-                lng = locationFirswt.Longitude,
-                lat = locationFirswt.Latitude
+                lng = touchedLocation.Longitude,
+                lat = touchedLocation.Latitude
             });
 
             // Clear also removes every marker, so pins are not visible over the finished mask.

@@ -21,13 +21,13 @@ namespace RenneZo.Droid
             // Load the bitmap
             Bitmap originalImage = BitmapFactory.DecodeByteArray(imageData, 0, imageData.Length);
 
-            var heigt = originalImage.Height;
-            var widtg = originalImage.Width;
-            float aspectRatio = (float)widtg / (float)heigt;
+            var originalHeight = originalImage.Height;
+            var originalWidth = originalImage.Width;
+            float aspectRatio = (float)originalWidth / (float)originalHeight;
 
-            float new_width = widtg;
+            float new_width = originalWidth;
             // Images only ever shrink; one narrower than width keeps its original pixel size.
-            if (widtg > width)
+            if (originalWidth > width)
             {
                 new_width = width;
             }

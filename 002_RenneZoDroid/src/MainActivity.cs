@@ -233,14 +233,14 @@ namespace RenneZo.Droid
                             }
                             else
                             {
-                                var vid = Utils.GetPath(this, uri);
-                                var thub = Utils.ExportBitmapAsPNG(vid);
+                                var videoPath = Utils.GetPath(this, uri);
+                                var thumbnailPath = Utils.ExportBitmapAsPNG(videoPath);
                                 double duration = Utils.GetDuration(this, uri);
                                 mediaFiles.Add(new PhotoVideoModel()
                                 {
                                     FileType = FileType.Video,
-                                    VideoUrl = vid,
-                                    ThumbnailUrl = thub,
+                                    VideoUrl = videoPath,
+                                    ThumbnailUrl = thumbnailPath,
                                     Duration = duration
                                 });
                             }

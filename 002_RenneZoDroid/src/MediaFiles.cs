@@ -161,11 +161,11 @@ namespace RenneZo.Droid
                             {
                                 
                                 System.Console.Error.WriteLine(myVideoUri.ToString());
-                                var t5 = getThumbnailPathForLocalFile(myVideoUri);
+                                var thumbnailPath = getThumbnailPathForLocalFile(myVideoUri);
                                 lstVideosUri.Add(new VideoSource()
                                 {
                                     VideoUrl = videoPath,
-                                    VideoThumbnail = t5
+                                    VideoThumbnail = thumbnailPath
 
                                 });
 
