@@ -220,7 +220,7 @@ namespace RenneZo.Mobile
             // segment. Convert.ToInt32 throws OverflowException for NaN or for values beyond the
             // int range.
             SliderValue = Convert.ToInt32(Math.Ceiling(ProgressValue));
-            double labelxaxix = 0;
+            double valueLabelX = 0;
 
             // This is one column's share of the screen width less 45. A ScreenWidth of 345 gives
             // 50.
@@ -249,10 +249,10 @@ namespace RenneZo.Mobile
                 Box1Width = Convert.ToInt32(Math.Ceiling(boxWidth - deduction));
                 // In the first tier the label's left edge sits at the end of the fill, so a
                 // Box1Width of 20 moves it to 20.
-                labelxaxix = (Box1Width - 25) + 25;
+                valueLabelX = (Box1Width - 25) + 25;
                 // TranslateTo animates the move and is not awaited, so the method carries on while
                 // the label slides.
-                valueLabel.TranslateTo(labelxaxix, 0);
+                valueLabel.TranslateTo(valueLabelX, 0);
             }
             else if (SliderValue <= 250)
             {
@@ -262,8 +262,8 @@ namespace RenneZo.Mobile
                 Box2Width = Convert.ToInt32(Math.Ceiling(boxWidth - deduction));
                 // From the second tier on, the label starts 25 units before the end of the partial
                 // fill, offset by the full columns before it.
-                labelxaxix = ((boxWidth * 1)) + (Box2Width - 25);
-                valueLabel.TranslateTo(labelxaxix, 0);
+                valueLabelX = ((boxWidth * 1)) + (Box2Width - 25);
+                valueLabel.TranslateTo(valueLabelX, 0);
             }
             else if (SliderValue <= 500)
             {
@@ -274,8 +274,8 @@ namespace RenneZo.Mobile
                 Box3Width = Convert.ToInt32(Math.Ceiling(boxWidth - deduction));
                 // With boxWidth 50 and SliderValue 375, the deduction is 125 * 50 / 250 = 25, so
                 // Box3Width is 25 and the label moves to 100 + 0 = 100.
-                labelxaxix = ((boxWidth * 2)) + (Box3Width - 25);
-                valueLabel.TranslateTo(labelxaxix, 0);
+                valueLabelX = ((boxWidth * 2)) + (Box3Width - 25);
+                valueLabel.TranslateTo(valueLabelX, 0);
             }
             else if (SliderValue <= 750)
             {
@@ -285,8 +285,8 @@ namespace RenneZo.Mobile
                 IsVisibleBox4 = true;
                 double deduction = ((750 - SliderValue) * boxWidth) / 250;
                 Box4Width = Convert.ToInt32(boxWidth - deduction);
-                labelxaxix = (boxWidth * 3) + (Box4Width - 25);
-                valueLabel.TranslateTo(labelxaxix, 0);
+                valueLabelX = (boxWidth * 3) + (Box4Width - 25);
+                valueLabel.TranslateTo(valueLabelX, 0);
             }
             else if (SliderValue <= 1000)
             {
@@ -297,8 +297,8 @@ namespace RenneZo.Mobile
                 IsVisibleBox5 = true;
                 double deduction = ((1000 - SliderValue) * boxWidth) / 250;
                 Box5Width = Convert.ToInt32(Math.Ceiling(boxWidth - deduction));
-                labelxaxix = (boxWidth * 4) + (Box5Width - 25);
-                valueLabel.TranslateTo(labelxaxix, 0);
+                valueLabelX = (boxWidth * 4) + (Box5Width - 25);
+                valueLabel.TranslateTo(valueLabelX, 0);
             }
             else if (SliderValue <= 1500)
             {
@@ -313,8 +313,8 @@ namespace RenneZo.Mobile
                 // were.
                 double deduction = ((1500 - SliderValue) * boxWidth) / 500;
                 Box6Width = Convert.ToInt32(Math.Ceiling(boxWidth - deduction));
-                labelxaxix = (boxWidth * 5) + (Box6Width - 25);
-                valueLabel.TranslateTo(labelxaxix, 0);
+                valueLabelX = (boxWidth * 5) + (Box6Width - 25);
+                valueLabel.TranslateTo(valueLabelX, 0);
             }
             #endregion Slider
 

@@ -838,13 +838,13 @@ namespace RenneZo.Mobile
                 SQLClient<PropertyListingDetail>.Instance.Insert(propgetails);
             }
 
-            var propgetails1 = SQLClient<PropertyListingDetail_Agent>.Instance.Get();
-            if (propgetails1 != null)
+            var agentPropertyDetail = SQLClient<PropertyListingDetail_Agent>.Instance.Get();
+            if (agentPropertyDetail != null)
             {
-                propgetails1.AgentId = agentId;
-                Settings.PropertyDetail_Agent = propgetails1;
+                agentPropertyDetail.AgentId = agentId;
+                Settings.PropertyDetail_Agent = agentPropertyDetail;
                 SQLClient<PropertyListingDetail_Agent>.Instance.DeleteAll();
-                SQLClient<PropertyListingDetail_Agent>.Instance.Insert(propgetails1);
+                SQLClient<PropertyListingDetail_Agent>.Instance.Insert(agentPropertyDetail);
             }
         }
 

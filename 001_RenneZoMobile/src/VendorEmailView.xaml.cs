@@ -15,12 +15,12 @@ namespace RenneZo.Mobile
         {
             if (Device.RuntimePlatform == "iOS")
             {
-                // editorMsg must stay directly inside a StackLayout, or kk is null and the next
-                // line throws.
-                var kk = editorMsg.Parent as StackLayout;
-                double xy = kk.Y + editorMsg.Height;
+                // editorMsg must stay directly inside a StackLayout, or editorParent is null and the
+                // next line throws.
+                var editorParent = editorMsg.Parent as StackLayout;
+                double editorBottom = editorParent.Y + editorMsg.Height;
                 // Scrolls to half the editor's bottom edge.
-                this.scrollView.ScrollToAsync(0, xy / 2, true);
+                this.scrollView.ScrollToAsync(0, editorBottom / 2, true);
             }
         }
     }

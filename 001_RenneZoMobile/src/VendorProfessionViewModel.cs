@@ -53,15 +53,15 @@ namespace RenneZo.Mobile
                 // Time is only replaced when hours exist; otherwise it keeps its prior value.
                 if (profess.HoursOfOperation != null && profess.HoursOfOperation.Count > 0)
                 {
-                    string HOP = string.Empty;
-                    for (var hoP = 0; hoP < profess.HoursOfOperation.Count; hoP++)
+                    string hoursText = string.Empty;
+                    for (var i = 0; i < profess.HoursOfOperation.Count; i++)
                     {
-                        var hop = profess.HoursOfOperation[hoP];
+                        var hours = profess.HoursOfOperation[i];
                         // Each day gets one line. A newline follows every entry except the last,
                         // and each line ends with a space, e.g. "Monday Open 9:00 Closes 17:00 ".
-                        HOP += String.Format("{0} Open {1} Closes {2} {3}", hop.DayOfWeek, hop.StartTime, hop.EndTime, hoP != profess.HoursOfOperation.Count - 1 ? Environment.NewLine : string.Empty);
+                        hoursText += String.Format("{0} Open {1} Closes {2} {3}", hours.DayOfWeek, hours.StartTime, hours.EndTime, i != profess.HoursOfOperation.Count - 1 ? Environment.NewLine : string.Empty);
                     }
-                    Time = HOP;
+                    Time = hoursText;
                 }
                 // Formats the phone with the ###-###-#### mask.
                 Contact = Utility.FormatPhoneNumber(user.Contact?.Phone, "###-###-####");
