@@ -7,6 +7,6 @@ namespace RenneZo.Mobile
     {
         Task<List<GenealogyUser>> GetGenealogyUsers(string userId);
         Task<Payouts_DTO> GetPayoutsToCyviRaByUserId(string userId, string month, string year);
-        Task<UserAggregateCommissionResponse> GetUserAggregateCommission(UserAggregateCommissionRequest userAggression);
+        Task<UserAggregateCommissionResponse> GetUserAggregateCommission(UserAggregateCommissionRequest request);
     }
 }

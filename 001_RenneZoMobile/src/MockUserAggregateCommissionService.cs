@@ -16,7 +16,7 @@ namespace RenneZo.Mobile
             return null;
         }
 
-        public async Task<UserAggregateCommissionResponse> GetUserAggregateCommission(UserAggregateCommissionRequest userAggressionCommisionreq)
+        public async Task<UserAggregateCommissionResponse> GetUserAggregateCommission(UserAggregateCommissionRequest request)
         {
             return null;
         }

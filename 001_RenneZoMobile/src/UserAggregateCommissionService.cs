@@ -60,13 +60,13 @@ namespace RenneZo.Mobile
         /// Posts the request as JSON. Returns null both when the response is null and when the call
         /// throws, so the caller sees the same value for both outcomes.
         /// </summary>
-        public async Task<UserAggregateCommissionResponse> GetUserAggregateCommission(UserAggregateCommissionRequest userAggression)
+        public async Task<UserAggregateCommissionResponse> GetUserAggregateCommission(UserAggregateCommissionRequest request)
         {
             UserAggregateCommissionResponse lstuserCommission = null;
             try
             {
                 // Serialize our concrete class into a JSON String
-                var json = JsonConvert.SerializeObject(userAggression);
+                var json = JsonConvert.SerializeObject(request);
                 Acr.UserDialogs.UserDialogs.Instance.ShowLoading();
                 // Send it to Your API
                 lstuserCommission = await PostAsync<UserAggregateCommissionResponse>(Configuration.GetUserAggregateCommissionUrl, json);
