@@ -132,7 +132,7 @@ namespace RenneZo.Mobile
             dataGrid.Columns.Add(column4);
 
             var column5 = new GridTemplateColumn { HeaderText = "", MappingName = "" };
-            column5.HeaderTemplate = CreateClosingTemplate();
+            column5.HeaderTemplate = CreateClosingHeaderTemplate();
             column5.CellTemplate = CreateEscrowPeriodTemplate();
             dataGrid.Columns.Add(column5);
 

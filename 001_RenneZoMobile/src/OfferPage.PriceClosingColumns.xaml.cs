@@ -33,7 +33,7 @@ namespace RenneZo.Mobile
             });
         }
 
-        DataTemplate CreateClosingTemplate()
+        DataTemplate CreateClosingHeaderTemplate()
         {
             return new DataTemplate(() =>
             {

@@ -96,54 +96,54 @@ namespace RenneZo.Mobile
 
         void Handle_Tapped_Agent(object sender, EventArgs e)
         {
-            Button Send = sender as Button;
-            ChangeItemSelection(Send.ClassId, offerViewModel.AgentOpacity);
+            Button button = sender as Button;
+            ChangeItemSelection(button.ClassId, offerViewModel.AgentOpacity);
             offerViewModel.AgentOpacity = 1;
 
         }
         void Handle_Tapped_Date(object sender, EventArgs e)
         {
-            Button Send = sender as Button;
-            ChangeItemSelection(Send.ClassId, offerViewModel.DateOpacity);
+            Button button = sender as Button;
+            ChangeItemSelection(button.ClassId, offerViewModel.DateOpacity);
             offerViewModel.DateOpacity = 1;
         }
 
         void Handle_Tapped_PurchasePrice(object sender, EventArgs e)
         {
-            Button Send = sender as Button;
-            ChangeItemSelection(Send.ClassId, offerViewModel.PurchasePriceOpacity);
+            Button button = sender as Button;
+            ChangeItemSelection(button.ClassId, offerViewModel.PurchasePriceOpacity);
             offerViewModel.PurchasePriceOpacity = 1;
         }
 
         void Handle_Tapped_Closing(object sender, EventArgs e)
         {
-            Button Send = sender as Button;
-            ChangeItemSelection(Send.ClassId, offerViewModel.ClosingOpacity);
+            Button button = sender as Button;
+            ChangeItemSelection(button.ClassId, offerViewModel.ClosingOpacity);
             offerViewModel.ClosingOpacity = 1;
         }
         void Handle_Tapped_Down(object sender, EventArgs e)
         {
-            Button Send = sender as Button;
-            ChangeItemSelection(Send.ClassId, offerViewModel.DownOpacity);
+            Button button = sender as Button;
+            ChangeItemSelection(button.ClassId, offerViewModel.DownOpacity);
             offerViewModel.DownOpacity = 1;
         }
 
         void Handle_Tapped_PreApprovedLetter(object sender, EventArgs e)
         {
-            Button Send = sender as Button;
-            ChangeItemSelection(Send.ClassId, offerViewModel.PreApprovedOpacity);
+            Button button = sender as Button;
+            ChangeItemSelection(button.ClassId, offerViewModel.PreApprovedOpacity);
             offerViewModel.PreApprovedOpacity = 1;
         }
         void Handle_Tapped_BuyersLetter(object sender, EventArgs e)
         {
-            Button Send = sender as Button;
-            ChangeItemSelection(Send.ClassId, offerViewModel.BuyerOpacity);
+            Button button = sender as Button;
+            ChangeItemSelection(button.ClassId, offerViewModel.BuyerOpacity);
             offerViewModel.BuyerOpacity = 1;
         }
         void Handle_Tapped_InitialDeposite(object sender, EventArgs e)
         {
-            Button Send = sender as Button;
-            ChangeItemSelection(Send.ClassId, offerViewModel.InitialDepositeOpacity);
+            Button button = sender as Button;
+            ChangeItemSelection(button.ClassId, offerViewModel.InitialDepositeOpacity);
             offerViewModel.InitialDepositeOpacity = 1;
         }
 
@@ -161,7 +161,7 @@ namespace RenneZo.Mobile
 
             // Starts at Descending so a column with no existing sort description gets Descending
             // on its first tap; a column already sorted flips direction.
-            ListSortDirection Ascending = ListSortDirection.Descending;
+            ListSortDirection direction = ListSortDirection.Descending;
             // Only the first description matching the tapped column decides the direction, because
             // both branches break out of the loop.
             foreach (var item in dataGrid.SortColumnDescriptions)
@@ -170,12 +170,12 @@ namespace RenneZo.Mobile
                 {
                     if (item.SortDirection == ListSortDirection.Ascending)
                     {
-                        Ascending = ListSortDirection.Descending;
+                        direction = ListSortDirection.Descending;
                         break;
                     }
                     else
                     {
-                        Ascending = ListSortDirection.Ascending;
+                        direction = ListSortDirection.Ascending;
                         break;
                     }
                 }
@@ -185,7 +185,7 @@ namespace RenneZo.Mobile
             // SortColumnDescriptions.
             dataGrid.SortColumnDescriptions.Clear();
             dataGrid.SortColumnDescriptions.Add(new SortColumnDescription(
-                                   ) { ColumnName = text, SortDirection = Ascending });
+                                   ) { ColumnName = text, SortDirection = direction });
 
         }
 
