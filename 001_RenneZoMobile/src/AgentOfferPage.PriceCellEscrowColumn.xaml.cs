@@ -65,16 +65,16 @@ namespace RenneZo.Mobile
 				// underline's EscrowPeriodOpacity comes from the page's view model.
 				layout.BindingContext = FindResource(root, "agentofferViewModel");
 
-				var offerBtn = new Button { StyleId = "offerBtn" };
-				offerBtn.Style = (Style)FindResource(root, "buttonStyle");
-				offerBtn.ClassId = "EscrowPeriod";
-				offerBtn.SetBinding(Button.TextProperty, new Binding(".", source: LocalizationResources.escrowPeriod));
+				var escrowPeriodBtn = new Button { StyleId = "offerBtn" };
+				escrowPeriodBtn.Style = (Style)FindResource(root, "buttonStyle");
+				escrowPeriodBtn.ClassId = "EscrowPeriod";
+				escrowPeriodBtn.SetBinding(Button.TextProperty, new Binding(".", source: LocalizationResources.escrowPeriod));
 				// root must be set before this runs. When it is null, the lookups above fall back
 				// to application resources, but this line throws.
-				offerBtn.Clicked += root.Handle_Tapped_EscrowPeriod;
-				offerBtn.SetValue(Button.IsAllCapsProperty, false);
-				offerBtn.WidthRequest = (double)new OnIdiom<double> { Phone = 100d, Tablet = 120d };
-				layout.Children.Add(offerBtn);
+				escrowPeriodBtn.Clicked += root.Handle_Tapped_EscrowPeriod;
+				escrowPeriodBtn.SetValue(Button.IsAllCapsProperty, false);
+				escrowPeriodBtn.WidthRequest = (double)new OnIdiom<double> { Phone = 100d, Tablet = 120d };
+				layout.Children.Add(escrowPeriodBtn);
 
 				var escrowPeriodLine = new BoxView
 				{

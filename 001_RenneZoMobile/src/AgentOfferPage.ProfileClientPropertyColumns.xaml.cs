@@ -14,7 +14,7 @@ namespace RenneZo.Mobile
                 BindingContext = FindResource("agentofferViewModel")
             };
 
-            var propertyBtn = new Button()
+            var clientBtn = new Button()
             {
                 StyleId = "propertyBtn",
                 Style = FindResource("buttonStyle") as Style,
@@ -26,12 +26,12 @@ namespace RenneZo.Mobile
                 }
             };
             // The "." path with an explicit source binds the text to the localized string itself.
-            propertyBtn.SetBinding(Button.TextProperty, new Binding(".", source: AppResources.LocalizationResources.client));
+            clientBtn.SetBinding(Button.TextProperty, new Binding(".", source: AppResources.LocalizationResources.client));
             // The button and the bar under it have different tap handlers.
-            propertyBtn.Clicked += Handle_Tapped_Client;
+            clientBtn.Clicked += Handle_Tapped_Client;
             // Keeps the localized text in the case it is written in.
-            propertyBtn.SetValue(Button.IsAllCapsProperty, false);
-            stackLayout.Children.Add(propertyBtn);
+            clientBtn.SetValue(Button.IsAllCapsProperty, false);
+            stackLayout.Children.Add(clientBtn);
 
             var boxView = new BoxView()
             {
