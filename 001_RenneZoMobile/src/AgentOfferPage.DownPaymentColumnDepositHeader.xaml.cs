@@ -27,52 +27,52 @@ namespace RenneZo.Mobile
 			internal AgentOfferPage root;
 			internal object LoadDataTemplate ()
 			{
-				StackLayout __frame;
-				Button __child;
-				BoxView __child2;
-				TapGestureRecognizer __child2_tapGestureRecognizer;
-				__frame = new StackLayout ();
-				INameScope __nameScope = new NameScope ();
-				NameScope.SetNameScope (__frame, __nameScope);
-				var __styleTarget0 = __child = new Button ();
-				NameScope.SetNameScope (__styleTarget0, __nameScope);
-				__nameScope.RegisterName ("offerBtn", __child);
-				if (__child.StyleId == null)
-					__child.StyleId = "offerBtn";
-				var __styleTarget2 = __child2 = new BoxView ();
-				NameScope.SetNameScope (__styleTarget2, __nameScope);
-				__nameScope.RegisterName ("downPaymentLine", __child2);
-				if (__child2.StyleId == null)
-					__child2.StyleId = "downPaymentLine";
-				var __styleTarget3 = __child2_tapGestureRecognizer = new TapGestureRecognizer ();
-				NameScope.SetNameScope (__styleTarget3, __nameScope);
-				__frame.SetValue (StackLayout.SpacingProperty, 0.0);
-				__frame.SetValue (BindableObject.BindingContextProperty, FindStaticResource (new object[] {
-					__frame
+				StackLayout layout;
+				Button button;
+				BoxView line;
+				TapGestureRecognizer lineTap;
+				layout = new StackLayout ();
+				INameScope nameScope = new NameScope ();
+				NameScope.SetNameScope (layout, nameScope);
+				button = new Button ();
+				NameScope.SetNameScope (button, nameScope);
+				nameScope.RegisterName ("offerBtn", button);
+				if (button.StyleId == null)
+					button.StyleId = "offerBtn";
+				line = new BoxView ();
+				NameScope.SetNameScope (line, nameScope);
+				nameScope.RegisterName ("downPaymentLine", line);
+				if (line.StyleId == null)
+					line.StyleId = "downPaymentLine";
+				lineTap = new TapGestureRecognizer ();
+				NameScope.SetNameScope (lineTap, nameScope);
+				layout.SetValue (StackLayout.SpacingProperty, 0.0);
+				layout.SetValue (BindableObject.BindingContextProperty, FindStaticResource (new object[] {
+					layout
 				}.Concat (parentValues), "agentofferViewModel"));
-				__child.SetValue (VisualElement.StyleProperty, FindStaticResource (new object[] {
-					__child,
-					__frame
+				button.SetValue (VisualElement.StyleProperty, FindStaticResource (new object[] {
+					button,
+					layout
 				}.Concat (parentValues), "buttonStyle"));
-				__child.SetValue (Element.ClassIdProperty, "Down");
-				__child.SetBinding (Button.TextProperty, new Binding (".", source: AppResources.LocalizationResources.downPayment));
-				__child.Clicked += new EventHandler (root.Handle_Tapped_DownPayment);
-				__child.SetValue (Button.IsAllCapsProperty, false);
-				__child.SetValue (Button.FillTextProperty, true);
-				__child.SetValue (VisualElement.WidthRequestProperty, (double)new OnIdiom<double> {
+				button.SetValue (Element.ClassIdProperty, "Down");
+				button.SetBinding (Button.TextProperty, new Binding (".", source: AppResources.LocalizationResources.downPayment));
+				button.Clicked += new EventHandler (root.Handle_Tapped_DownPayment);
+				button.SetValue (Button.IsAllCapsProperty, false);
+				button.SetValue (Button.FillTextProperty, true);
+				button.SetValue (VisualElement.WidthRequestProperty, (double)new OnIdiom<double> {
 					Phone = 120,
 					Tablet = 140,
 				});
-				__frame.Children.Add (__child);
-				__child2.SetValue (View.VerticalOptionsProperty, LayoutOptions.EndAndExpand);
-				__child2.SetValue (VisualElement.HeightRequestProperty, 4.0);
-				__child2.SetValue (View.MarginProperty, new Thickness (0.0, -5, 0, 0));
-				__child2.SetBinding (VisualElement.OpacityProperty, new Binding ("DownPaymentOpacity"));
-				__child2.SetBinding (VisualElement.BackgroundColorProperty, new Binding (".", source: AppResources.ColorResources.btnYellowBg));
-				__child2_tapGestureRecognizer.Tapped += new EventHandler (root.Handle_Tapped);
-				__child2.GestureRecognizers.Add (__child2_tapGestureRecognizer);
-				__frame.Children.Add (__child2);
-				return __frame;
+				layout.Children.Add (button);
+				line.SetValue (View.VerticalOptionsProperty, LayoutOptions.EndAndExpand);
+				line.SetValue (VisualElement.HeightRequestProperty, 4.0);
+				line.SetValue (View.MarginProperty, new Thickness (0.0, -5, 0, 0));
+				line.SetBinding (VisualElement.OpacityProperty, new Binding ("DownPaymentOpacity"));
+				line.SetBinding (VisualElement.BackgroundColorProperty, new Binding (".", source: AppResources.ColorResources.btnYellowBg));
+				lineTap.Tapped += new EventHandler (root.Handle_Tapped);
+				line.GestureRecognizers.Add (lineTap);
+				layout.Children.Add (line);
+				return layout;
 			}
 		}
 		private sealed class DownPaymentCellTemplate
@@ -82,27 +82,27 @@ namespace RenneZo.Mobile
 			public DownPaymentCellTemplate () { }
 			internal object LoadDataTemplate ()
 			{
-				StackLayout __frame;
-				Label __child;
-				__frame = new StackLayout ();
-				INameScope __nameScope = new NameScope ();
-				NameScope.SetNameScope (__frame, __nameScope);
-				var __styleTarget0 = __child = new Label ();
-				NameScope.SetNameScope (__styleTarget0, __nameScope);
-				__child.SetBinding (Label.TextProperty, new Binding ("Down"));
-				__child.SetValue (Label.FontSizeProperty, 15.0);
-				__child.SetValue (Label.FontAttributesProperty, FontAttributes.Bold);
-				__child.SetValue (View.HorizontalOptionsProperty, LayoutOptions.CenterAndExpand);
-				__child.SetValue (Label.HorizontalTextAlignmentProperty, TextAlignment.Center);
-				__child.SetValue (View.VerticalOptionsProperty, LayoutOptions.CenterAndExpand);
-				__child.SetValue (Label.VerticalTextAlignmentProperty, TextAlignment.Center);
-				__child.SetBinding (Label.TextColorProperty, new Binding (".", source: AppResources.ColorResources.darkGrayText));
-				__child.SetValue (VisualElement.WidthRequestProperty, (double)new OnIdiom<double> {
+				StackLayout layout;
+				Label label;
+				layout = new StackLayout ();
+				INameScope nameScope = new NameScope ();
+				NameScope.SetNameScope (layout, nameScope);
+				label = new Label ();
+				NameScope.SetNameScope (label, nameScope);
+				label.SetBinding (Label.TextProperty, new Binding ("Down"));
+				label.SetValue (Label.FontSizeProperty, 15.0);
+				label.SetValue (Label.FontAttributesProperty, FontAttributes.Bold);
+				label.SetValue (View.HorizontalOptionsProperty, LayoutOptions.CenterAndExpand);
+				label.SetValue (Label.HorizontalTextAlignmentProperty, TextAlignment.Center);
+				label.SetValue (View.VerticalOptionsProperty, LayoutOptions.CenterAndExpand);
+				label.SetValue (Label.VerticalTextAlignmentProperty, TextAlignment.Center);
+				label.SetBinding (Label.TextColorProperty, new Binding (".", source: AppResources.ColorResources.darkGrayText));
+				label.SetValue (VisualElement.WidthRequestProperty, (double)new OnIdiom<double> {
 					Phone = 100,
 					Tablet = 120,
 				});
-				__frame.Children.Add (__child);
-				return __frame;
+				layout.Children.Add (label);
+				return layout;
 			}
 		}
 		private sealed class InitialDepositToEscrowHeaderTemplate
@@ -112,51 +112,51 @@ namespace RenneZo.Mobile
 			public InitialDepositToEscrowHeaderTemplate () { }
 			internal object LoadDataTemplate ()
 			{
-				StackLayout __frame;
-				Button __child;
-				BoxView __child2;
-				TapGestureRecognizer __child2_tapGestureRecognizer;
-				__frame = new StackLayout ();
-				INameScope __nameScope = new NameScope ();
-				NameScope.SetNameScope (__frame, __nameScope);
-				var __styleTarget0 = __child = new Button ();
-				NameScope.SetNameScope (__styleTarget0, __nameScope);
-				__nameScope.RegisterName ("offerBtn", __child);
-				if (__child.StyleId == null)
-					__child.StyleId = "offerBtn";
-				var __styleTarget2 = __child2 = new BoxView ();
-				NameScope.SetNameScope (__styleTarget2, __nameScope);
-				__nameScope.RegisterName ("initialDepositToEscrowLine", __child2);
-				if (__child2.StyleId == null)
-					__child2.StyleId = "initialDepositToEscrowLine";
-				var __styleTarget3 = __child2_tapGestureRecognizer = new TapGestureRecognizer ();
-				NameScope.SetNameScope (__styleTarget3, __nameScope);
-				__frame.SetValue (StackLayout.SpacingProperty, 0.0);
-				__frame.SetValue (BindableObject.BindingContextProperty, FindStaticResource (new object[] {
-					__frame
+				StackLayout layout;
+				Button button;
+				BoxView line;
+				TapGestureRecognizer lineTap;
+				layout = new StackLayout ();
+				INameScope nameScope = new NameScope ();
+				NameScope.SetNameScope (layout, nameScope);
+				button = new Button ();
+				NameScope.SetNameScope (button, nameScope);
+				nameScope.RegisterName ("offerBtn", button);
+				if (button.StyleId == null)
+					button.StyleId = "offerBtn";
+				line = new BoxView ();
+				NameScope.SetNameScope (line, nameScope);
+				nameScope.RegisterName ("initialDepositToEscrowLine", line);
+				if (line.StyleId == null)
+					line.StyleId = "initialDepositToEscrowLine";
+				lineTap = new TapGestureRecognizer ();
+				NameScope.SetNameScope (lineTap, nameScope);
+				layout.SetValue (StackLayout.SpacingProperty, 0.0);
+				layout.SetValue (BindableObject.BindingContextProperty, FindStaticResource (new object[] {
+					layout
 				}.Concat (parentValues), "agentofferViewModel"));
-				__child.SetValue (VisualElement.StyleProperty, FindStaticResource (new object[] {
-					__child,
-					__frame
+				button.SetValue (VisualElement.StyleProperty, FindStaticResource (new object[] {
+					button,
+					layout
 				}.Concat (parentValues), "buttonStyle"));
-				__child.SetValue (Element.ClassIdProperty, "InitialDepositToEscrow");
-				__child.SetBinding (Button.TextProperty, new Binding (".", source: AppResources.LocalizationResources.agentInitialDeposit));
-				__child.Clicked += new EventHandler (root.Handle_Tapped_InitialDepositToEscrow);
-				__child.SetValue (Button.IsAllCapsProperty, false);
-				__child.SetValue (VisualElement.WidthRequestProperty, (double)new OnIdiom<double> {
+				button.SetValue (Element.ClassIdProperty, "InitialDepositToEscrow");
+				button.SetBinding (Button.TextProperty, new Binding (".", source: AppResources.LocalizationResources.agentInitialDeposit));
+				button.Clicked += new EventHandler (root.Handle_Tapped_InitialDepositToEscrow);
+				button.SetValue (Button.IsAllCapsProperty, false);
+				button.SetValue (VisualElement.WidthRequestProperty, (double)new OnIdiom<double> {
 					Phone = 100,
 					Tablet = 120,
 				});
-				__frame.Children.Add (__child);
-				__child2.SetValue (View.VerticalOptionsProperty, LayoutOptions.EndAndExpand);
-				__child2.SetValue (VisualElement.HeightRequestProperty, 4.0);
-				__child2.SetValue (View.MarginProperty, new Thickness (0.0, -5, 0, 0));
-				__child2.SetBinding (VisualElement.OpacityProperty, new Binding ("InitialDepositToEscrowOpacity"));
-				__child2.SetBinding (VisualElement.BackgroundColorProperty, new Binding (".", source: AppResources.ColorResources.btnYellowBg));
-				__child2_tapGestureRecognizer.Tapped += new EventHandler (root.Handle_Tapped);
-				__child2.GestureRecognizers.Add (__child2_tapGestureRecognizer);
-				__frame.Children.Add (__child2);
-				return __frame;
+				layout.Children.Add (button);
+				line.SetValue (View.VerticalOptionsProperty, LayoutOptions.EndAndExpand);
+				line.SetValue (VisualElement.HeightRequestProperty, 4.0);
+				line.SetValue (View.MarginProperty, new Thickness (0.0, -5, 0, 0));
+				line.SetBinding (VisualElement.OpacityProperty, new Binding ("InitialDepositToEscrowOpacity"));
+				line.SetBinding (VisualElement.BackgroundColorProperty, new Binding (".", source: AppResources.ColorResources.btnYellowBg));
+				lineTap.Tapped += new EventHandler (root.Handle_Tapped);
+				line.GestureRecognizers.Add (lineTap);
+				layout.Children.Add (line);
+				return layout;
 			}
 		}
 		private sealed partial class InitialDepositToEscrowCellTemplate
