@@ -11,7 +11,7 @@ namespace RenneZo.Mobile
         private GradientContentView headerView;
         private SfDataGrid dataGrid;
 
-        private partial class __Xamarin_Forms_Xaml_DataTemplate_Provider
+        private partial class RoleCellTemplate
         {
             /// <summary>
             /// Builds one list row per invited person: a vertical stack of five role labels, each
@@ -271,7 +271,7 @@ namespace RenneZo.Mobile
                 HeaderText = "Role",
                 MappingName = "Role",
                 HeaderTemplate = CreateSortHeaderTemplate("roleBtn", "btnRole", "Roles", LocalizationResources.infoRole, Handle_Tapped_Role, 120, 140, "roleLine", "bvRole", "RoleOpacity"),
-                CellTemplate = new DataTemplate(new __Xamarin_Forms_Xaml_DataTemplate_Provider().LoadDataTemplate)
+                CellTemplate = new DataTemplate(new RoleCellTemplate().LoadDataTemplate)
             });
             dataGrid.Columns.Add(new GridTemplateColumn
             {
