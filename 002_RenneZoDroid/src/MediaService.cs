@@ -52,7 +52,7 @@ namespace RenneZo.Droid
                     // offers content providers while the image type and multi-select extra are
                     // kept.
                     imageIntent.SetAction(Android.Content.Intent.ActionGetContent);
-                    ((Android.App.Activity)Xamarin.Forms.Forms.Context).StartActivityForResult(Android.Content.Intent.CreateChooser(imageIntent, "Select photo"), 100);
+                    ((Android.App.Activity)Xamarin.Forms.Forms.Context).StartActivityForResult(Android.Content.Intent.CreateChooser(imageIntent, "Select photo"), MainActivity.OPENGALLERYCODE);
                 }
                 else if (status != PermissionStatus.Unknown)
                 {
@@ -90,7 +90,7 @@ namespace RenneZo.Droid
                     imageIntent.PutExtra(Android.Content.Intent.ExtraAllowMultiple, true);
                     imageIntent.SetAction(Android.Content.Intent.ActionGetContent);
                     
-                    ((Android.App.Activity)Xamarin.Forms.Forms.Context).StartActivityForResult(Android.Content.Intent.CreateChooser(imageIntent, "Select Video"), 101);
+                    ((Android.App.Activity)Xamarin.Forms.Forms.Context).StartActivityForResult(Android.Content.Intent.CreateChooser(imageIntent, "Select Video"), MainActivity.OpenVideoGallery);
                 }
                 else if (status != PermissionStatus.Unknown)
                 {
