@@ -209,7 +209,7 @@ namespace RenneZo.Mobile
             {
                 // Role value 0 or HOMEOWNER goes to My Property. Any other role goes to the For
                 // Sale map.
-                if ((int)Settings.SelectedRole == 0 || Settings.SelectedRole == Models.Roles.HOMEOWNER)
+                if (Settings.SelectedRole == Models.Roles.SELLER || Settings.SelectedRole == Models.Roles.HOMEOWNER)
                 {
                     //My Property page
                     await Utility.GoToPage(typeof(MyPropertyPage));
@@ -230,7 +230,7 @@ namespace RenneZo.Mobile
             }
             else if (_classType is ProfLocationViewModel)
             {
-                if ((int)Settings.SelectedRole == 0 || Settings.SelectedRole == Models.Roles.HOMEOWNER)
+                if (Settings.SelectedRole == Models.Roles.SELLER || Settings.SelectedRole == Models.Roles.HOMEOWNER)
                     await Utility.GoToPage(typeof(MyPropertyPage));
                 else
                     await Utility.GoToPage(typeof(ForSaleMapPage));
@@ -238,7 +238,7 @@ namespace RenneZo.Mobile
             else if (_isInvoiceConf)
             {
                 // Only role 0 and VENDOR navigate. Any other role stays on this page.
-                if ((int)Settings.SelectedRole == 0)
+                if (Settings.SelectedRole == Models.Roles.SELLER)
                 {
                     await Utility.GoToPage(typeof(InvoicesPage));
                 }
