@@ -38,7 +38,7 @@ namespace RenneZo.Mobile
 					HorizontalTextAlignment = TextAlignment.Center,
 					VerticalOptions = LayoutOptions.CenterAndExpand,
 					VerticalTextAlignment = TextAlignment.Center,
-					WidthRequest = (double)new OnIdiom<double> { Phone = 100d, Tablet = 120d }
+					WidthRequest = new OnIdiom<double> { Phone = 100d, Tablet = 120d }
 				};
 				label.SetBinding(Label.TextProperty, new Binding("PurchasePrice"));
 				// The "." path with an explicit source binds the colour resource itself, not a
@@ -73,7 +73,7 @@ namespace RenneZo.Mobile
 				// to application resources, but this line throws.
 				escrowPeriodBtn.Clicked += root.Handle_Tapped_EscrowPeriod;
 				escrowPeriodBtn.SetValue(Button.IsAllCapsProperty, false);
-				escrowPeriodBtn.WidthRequest = (double)new OnIdiom<double> { Phone = 100d, Tablet = 120d };
+				escrowPeriodBtn.WidthRequest = new OnIdiom<double> { Phone = 100d, Tablet = 120d };
 				layout.Children.Add(escrowPeriodBtn);
 
 				var escrowPeriodLine = new BoxView
@@ -114,7 +114,7 @@ namespace RenneZo.Mobile
 					HorizontalTextAlignment = TextAlignment.Center,
 					VerticalOptions = LayoutOptions.CenterAndExpand,
 					VerticalTextAlignment = TextAlignment.Center,
-					WidthRequest = (double)new OnIdiom<double> { Phone = 100d, Tablet = 120d }
+					WidthRequest = new OnIdiom<double> { Phone = 100d, Tablet = 120d }
 				};
 				label.SetBinding(Label.TextProperty, new Binding("EscrowPeriod"));
 				label.SetBinding(Label.TextColorProperty, new Binding(".", source: ColorResources.darkGrayText));

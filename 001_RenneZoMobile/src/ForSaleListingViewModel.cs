@@ -44,7 +44,7 @@ namespace RenneZo.Mobile
 				if (Device.Idiom == TargetIdiom.Desktop)
 					return 160;
 				else
-					return (double)ScreenSize.ScreenWidth / 3 - 40;
+					return ScreenSize.ScreenWidth / 3 - 40;
 			}
 		} 
 

@@ -33,7 +33,7 @@ namespace RenneZo.Mobile
 			statusBtn.SetBinding(Button.TextProperty, new Binding(".", source: AppResources.LocalizationResources.status));
 			statusBtn.Clicked += Handle_Tapped_Status;
 			statusBtn.SetValue(Button.IsAllCapsProperty, false);
-			statusBtn.WidthRequest = (double)new OnIdiom<double> { Phone = 100d, Tablet = 120d };
+			statusBtn.WidthRequest = new OnIdiom<double> { Phone = 100d, Tablet = 120d };
 			statusLayout.Children.Add(statusBtn);
 
 			var statusLine = new BoxView();

@@ -77,7 +77,7 @@ namespace RenneZo.Mobile
                 // OnIdiom has an implicit conversion to double that picks the value for the
                 // current device idiom, so phones get 120 and tablets 140; any other idiom gets
                 // the default 0.
-                buyersBtn.WidthRequest = (double)new OnIdiom<double> { Phone = 120d, Tablet = 140d };
+                buyersBtn.WidthRequest = new OnIdiom<double> { Phone = 120d, Tablet = 140d };
                 layout.Children.Add(buyersBtn);
 
                 var buyersLine = new BoxView

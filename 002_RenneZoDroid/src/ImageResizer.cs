@@ -23,7 +23,7 @@ namespace RenneZo.Droid
 
             var originalHeight = originalImage.Height;
             var originalWidth = originalImage.Width;
-            float aspectRatio = (float)originalWidth / (float)originalHeight;
+            float aspectRatio = (float)originalWidth / originalHeight;
 
             float new_width = originalWidth;
             // Images only ever shrink; one narrower than width keeps its original pixel size.
