@@ -57,7 +57,6 @@ namespace RenneZo.Mobile
                         Configuration.StorageAccount = devConfig.StorageAccount;
                         Configuration.StorageKey = devConfig.StorageKey;
                         Configuration.SyncfusionLicenseKey = devConfig.SyncfusionLicenseKey;
-                        Configuration.QueryApiKey = devConfig.QueryApiKey;
                         Configuration.UserProfileIndex = devConfig.UserProfileIndex;
                         Configuration.zipLogixFormSSOUrl = devConfig.zipLogixFormSSOUrl;
                         Configuration.WebAppUrl = devConfig.WebAppUrl;
