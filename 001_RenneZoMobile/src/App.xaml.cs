@@ -458,8 +458,7 @@ namespace RenneZo.Mobile
         public async Task<bool> ShowAppExitPopup()
         {
             // Returns true when the user taps yes.
-            var decide = await Application.Current.MainPage.DisplayAlert(AppResources.LocalizationResources.exitApp, AppResources.LocalizationResources.logoutMsg, AppResources.LocalizationResources.yes, AppResources.LocalizationResources.no);
-            return decide;
+            return await Application.Current.MainPage.DisplayAlert(AppResources.LocalizationResources.exitApp, AppResources.LocalizationResources.logoutMsg, AppResources.LocalizationResources.yes, AppResources.LocalizationResources.no);
         }
 
         /// <summary>

@@ -32,8 +32,7 @@ namespace RenneZo.Mobile
                 // Only the deep link is URL-encoded. The timestamp is inserted using the device
                 // culture's default format and may contain spaces or slashes.
                 string url = Configuration.ListHubTrackingUrl + "?mp=LISTHUB_PROVIDER_ID&ev=" + searchPath + "&et=" + DateTime.UtcNow + "&v=3&ep=" + WebUtility.UrlEncode(deepLinkUrl) + "&lkey=" + externalListingId + "&ua=MeltaVan" + Configuration.AppVersion + "&clid=" + Settings.DeviceId;
-                var data = await GetAsyncNoAuth<string>(url);
-                return data;
+                return await GetAsyncNoAuth<string>(url);
             }
             catch (Exception ex)
             {

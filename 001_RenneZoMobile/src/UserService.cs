@@ -227,8 +227,7 @@ namespace RenneZo.Mobile
         public async Task<byte[]> DownloadPhoto(string fileName)
         {
             string imageUrl = string.Format(Configuration.DownloadProfileURL, fileName) + "&" + DateTime.UtcNow.Ticks;
-            var content = await GetImageDownloadAsync(imageUrl);
-            return content;
+            return await GetImageDownloadAsync(imageUrl);
         }
 
         public async Task<List<UserProfileRequest>> GetUsersByRoleName(string userRole)

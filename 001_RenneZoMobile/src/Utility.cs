@@ -819,8 +819,7 @@ namespace RenneZo.Mobile
 
         public static string CultureCustomFormat(string format, double priceValue)
         {
-            var value = DependencyService.Get<ICommonUtils>().CultureBaseFormat(format, priceValue);
-            return value;
+            return DependencyService.Get<ICommonUtils>().CultureBaseFormat(format, priceValue);
         }
 
         /// <summary>
@@ -1629,8 +1628,7 @@ namespace RenneZo.Mobile
         /// </summary>
         public static DateTime CreateDateFromTime(DateTime date, DateTime time)
         {
-            DateTime returnDate = new DateTime(date.Year, date.Month, date.Day, time.Hour, time.Minute, 0);
-            return returnDate;
+            return new DateTime(date.Year, date.Month, date.Day, time.Hour, time.Minute, 0);
         }
 
         public static bool IsDoubleClick()

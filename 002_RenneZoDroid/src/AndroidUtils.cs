@@ -81,9 +81,7 @@ namespace RenneZo.Droid
                 // PNG is lossless, so the quality value 0 is ignored and has no effect on the
                 // output.
                 returnedBitmap.Compress(Bitmap.CompressFormat.Png, 0, stream);
-                byte[] bitmapData = stream.ToArray();
-
-                return bitmapData;
+                return stream.ToArray();
             }
 
 
@@ -219,9 +217,7 @@ namespace RenneZo.Droid
         public async Task<byte[]> UrlToByteArray(string url)
         {
             WebClient client = new WebClient();
-            byte[] imageBytes = await client.DownloadDataTaskAsync(url);
-
-            return imageBytes;
+            return await client.DownloadDataTaskAsync(url);
         }
         /// <summary>
         /// The whole response is buffered in memory before the stream is returned, so the WebClient

@@ -207,8 +207,7 @@ namespace RenneZo.Droid
                 cur = activity.ContentResolver.Query(MediaStore.Video.Thumbnails.ExternalContentUri, projection, MediaStore.Video.Thumbnails.VideoId + " = " + fileId, null, null);
                 if (cur != null && cur.MoveToNext())
                 {
-                    var thumbnailPath = cur.GetString(cur.GetColumnIndex(MediaStore.Video.Thumbnails.Data));
-                    return thumbnailPath;
+                    return cur.GetString(cur.GetColumnIndex(MediaStore.Video.Thumbnails.Data));
                 }
             }
             catch (Exception e)
@@ -236,8 +235,7 @@ namespace RenneZo.Droid
                 if (cursor != null && cursor.MoveToNext())
                 {
                     var idIndex = cursor.GetColumnIndexOrThrow(MediaStore.MediaColumns.Id);
-                    var fileId = cursor.GetInt(idIndex);
-                    return fileId;
+                    return cursor.GetInt(idIndex);
                 }
             }
             catch (Exception e)

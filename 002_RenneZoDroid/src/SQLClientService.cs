@@ -23,10 +23,7 @@ namespace RenneZo.Droid
             }
 
             // True stores DateTime values as ticks.
-            var conn = new SQLiteConnection(path, true);
-
-            // Return the database connection
-            return conn;
+            return new SQLiteConnection(path, true);
         }
     }
 }
