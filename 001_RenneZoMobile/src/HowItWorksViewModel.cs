@@ -51,15 +51,12 @@ namespace RenneZo.Mobile
             var categories = StaticData.StaticContent?.HowItWorks?.Categories;
             if (categories == null)
                 return;
-            string baseurl = Configuration.CdnBaseUrl;
             foreach (var category in categories.Where(x => _role == Roles.None || x.RoleType == _role).OrderBy(x => x.ShowSortOrder))
             {
                 // The paths are stored relative to the CDN; a path prefixed on an earlier visit
                 // keeps its prefix.
-                if (!(category.VideoUrl ?? string.Empty).StartsWith(baseurl ?? string.Empty, StringComparison.Ordinal))
-                    category.VideoUrl = baseurl + category.VideoUrl;
-                if (!(category.VideoImage ?? string.Empty).StartsWith(baseurl ?? string.Empty, StringComparison.Ordinal))
-                    category.VideoImage = baseurl + category.VideoImage;
+                category.VideoUrl = Utility.CdnUrl(category.VideoUrl);
+                category.VideoImage = Utility.CdnUrl(category.VideoImage);
                 ImageData.Add(new CategoryModel
                 {
                     ButtonImage = category.IconImageUrl,

@@ -676,6 +676,17 @@ namespace RenneZo.Mobile
         }
 
         /// <summary>
+        /// A path stored relative to the CDN, with Configuration.CdnBaseUrl put in front; a path
+        /// that already starts with it comes back unchanged.
+        /// </summary>
+        public static string CdnUrl(string path)
+        {
+            if ((path ?? string.Empty).StartsWith(Configuration.CdnBaseUrl ?? string.Empty, StringComparison.Ordinal))
+                return path;
+            return Configuration.CdnBaseUrl + path;
+        }
+
+        /// <summary>
         /// StateArray is a comma-separated list of "Value-Key" pairs. An entry without '-' throws.
         /// </summary>
         public static ObservableCollection<StateModel> StateList()

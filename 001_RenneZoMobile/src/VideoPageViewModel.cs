@@ -90,10 +90,8 @@ namespace RenneZo.Mobile
                                 // The CDN-prefixed paths are written back into the StaticData
                                 // item, so VideoItemClick and any later reader receive the full
                                 // URLs.
-                                if (!(item.VideoUrl ?? string.Empty).StartsWith(Configuration.CdnBaseUrl ?? string.Empty, StringComparison.Ordinal))
-                                    item.VideoUrl = Configuration.CdnBaseUrl + item.VideoUrl;
-                                if (!(item.VideoImage ?? string.Empty).StartsWith(Configuration.CdnBaseUrl ?? string.Empty, StringComparison.Ordinal))
-                                    item.VideoImage = Configuration.CdnBaseUrl + item.VideoImage;
+                                item.VideoUrl = Utility.CdnUrl(item.VideoUrl);
+                                item.VideoImage = Utility.CdnUrl(item.VideoImage);
                                 CategoryData.Add(new CategoryModel
                                 {
                                     ButtonImage = !string.IsNullOrEmpty(item.Icon) ? item.Icon : "ic_rennezo.png",
