@@ -216,14 +216,14 @@ namespace RenneZo.Mobile
                     // original event start (fromTime field), so a start equal to or after the chosen
                     // end, or before the event's own start, is refused; the date part plays no
                     // role.
-                    if (Utility.CreateDateFromTime(viewmodel.SelectedDate, Convert.ToDateTime(selectedDateTime)).TimeOfDay >= viewmodel.ToTime.TimeOfDay
-                        || Utility.CreateDateFromTime(viewmodel.SelectedDate, Convert.ToDateTime(selectedDateTime)).TimeOfDay < fromTime.TimeOfDay)
+                    var pickedFrom = Utility.CreateDateFromTime(viewmodel.SelectedDate, Convert.ToDateTime(selectedDateTime));
+                    if (pickedFrom.TimeOfDay >= viewmodel.ToTime.TimeOfDay || pickedFrom.TimeOfDay < fromTime.TimeOfDay)
                     {
                         viewmodel.DisplayAlertWithoutTitle("Please select Available Time");
                     }
                     else
                     {
-                        viewmodel.FromTime = Utility.CreateDateFromTime(viewmodel.SelectedDate, Convert.ToDateTime(selectedDateTime));
+                        viewmodel.FromTime = pickedFrom;
                         viewmodel.FromTimeX = viewmodel.FromTime;
                     }
                 }
