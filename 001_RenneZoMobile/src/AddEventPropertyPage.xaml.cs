@@ -139,11 +139,13 @@ namespace RenneZo.Mobile
         {
             if (Settings.LstEvents.Count > 0)
             {
-                // These strings describe the times already held in calendarAddEventViewModel, not
-                // the value just picked in the dialog, so the check runs against the slot as it
-                // was before this selection.
-                var startTime = calendarAddEventViewModel.SelectedDate.ToString("MM/dd/yyyy") + " " + calendarAddEventViewModel?.FromTime.ToString("hh:mm tt");
-                var endTime = calendarAddEventViewModel.SelectedDate.ToString("MM/dd/yyyy") + " " + calendarAddEventViewModel?.ToTime.ToString("hh:mm tt");
+                // These use the value just picked for its field and the view model's time for the
+                // other, so the check runs against the slot as it would be after this selection.
+                var picked = e.NewValue as ObservableCollection<object>;
+                var pickedTime = Convert.ToDateTime(picked[0] + ":" + picked[1] + " " + picked[2]);
+                var pickedId = (sender as CustomTimePicker).ClassId;
+                var startTime = calendarAddEventViewModel.SelectedDate.ToString("MM/dd/yyyy") + " " + (pickedId == "fromTime" ? pickedTime : calendarAddEventViewModel.FromTime).ToString("hh:mm tt");
+                var endTime = calendarAddEventViewModel.SelectedDate.ToString("MM/dd/yyyy") + " " + (pickedId == "toTime" ? pickedTime : calendarAddEventViewModel.ToTime).ToString("hh:mm tt");
                 // The duplicate match compares EventStartTime and EventEndTime as strings, so it
                 // only finds events saved in exactly "MM/dd/yyyy hh:mm tt" form, e.g. "03/07/2024
                 // 02:30 PM"; a different stored format never matches.
@@ -165,25 +167,23 @@ namespace RenneZo.Mobile
             // decides which end of the slot the pick sets.
             if (pickerSender.ClassId == "fromTime")
             {
-                calendarAddEventViewModel.FromTime = Convert.ToDateTime(timeValue);
-                addEventPropertyViewModel.FromTimeX = Convert.ToDateTime(timeValue);
                 DateTime time = Convert.ToDateTime(timeValue);
-                // The order check skips any time whose "hh:mm tt" text contains "12", so 12:30 PM
-                // or 01:12 AM passes even when it falls before the other end; the view models have
-                // already been updated with the new start before this check runs.
-                if (calendarAddEventViewModel.ToTime.TimeOfDay < calendarAddEventViewModel.FromTime.TimeOfDay && !time.ToString("hh:mm tt").Contains("12"))
+                // A rejected start returns before anything is stored, so the previous start
+                // stays.
+                if (calendarAddEventViewModel.ToTime.TimeOfDay < time.TimeOfDay)
                 {
                     calendarAddEventViewModel.DisplayAlert(AppResources.LocalizationResources.invalidTime30Interval);
                     return;
                 }
+                calendarAddEventViewModel.FromTime = time;
+                addEventPropertyViewModel.FromTimeX = time;
             }
             else if (pickerSender.ClassId == "toTime")
             {
                 DateTime time = Convert.ToDateTime(timeValue);
                 // A rejected end time returns before anything is stored, so the previous end
-                // stays; as with the start, any time with "12" in its text bypasses the order
-                // check.
-                if (time.TimeOfDay < calendarAddEventViewModel.FromTime.TimeOfDay && !time.ToString("hh:mm tt").Contains("12"))
+                // stays.
+                if (time.TimeOfDay < calendarAddEventViewModel.FromTime.TimeOfDay)
                 {
                     calendarAddEventViewModel.DisplayAlert(AppResources.LocalizationResources.invalidTime30Interval);
                     return;

@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using Android.OS;
 using RenneZo.Mobile;
+using RenneZo.Mobile.AppResources;
 using RenneZo.Models;
 using Xamarin.Forms;
 using Xunit;
@@ -126,6 +127,39 @@ namespace RenneZo.Tests
             (columns[0].SelectedItem, columns[1].SelectedItem, columns[2].SelectedItem) = ("11", "45", "PM");
             Steps.Click(Steps.Find<Xamarin.Forms.Button>(page, b => b.Text == "OK"));
             Assert.Equal("11:45 PM", to.Text);
+        }
+
+        // J53: on the add-event form a start after the end, or an end before the start, is refused before it is kept (a "12" in the time too), and so is a pick that makes a saved event's slot.
+        [Fact]
+        public void AnAddedEventsPickedTimesAreCheckedBeforeTheyAreKept()
+        {
+            var day = DateTime.Today.AddDays(1);
+            var page = Steps.Push(new AddEventPropertyPage(new CalendarAddEventViewModel { SelectedDate = day, FromTime = day.AddHours(9), ToTime = day.AddHours(10) }, new System.Collections.Generic.List<Event_DTO>()));
+            var form = Steps.Vm<AddEventPropertyViewModel>(page);
+            var shown = (form.FromTimeX, form.ToTimeX);
+            string Pick(string entry, string hour, string minute, string half)
+            {
+                TapAt(page.FindByName<Xamarin.Forms.Entry>(entry), 5, 5);
+                var columns = Steps.All(page.FindByName<CustomTimePicker>("timeDialog")).OfType<Picker>().ToList();
+                (columns[0].SelectedItem, columns[1].SelectedItem, columns[2].SelectedItem) = (hour, minute, half);
+                Steps.Click(Steps.Find<Xamarin.Forms.Button>(page, b => b.Text == "OK"));
+                return Steps.Alerts();
+            }
+            try
+            {
+                Assert.Contains(LocalizationResources.invalidTime30Interval, Pick("fromTimeEntry", "11", "00", "AM"));
+                Assert.Contains(LocalizationResources.invalidTime30Interval, Pick("fromTimeEntry", "12", "30", "PM"));
+                Assert.Contains(LocalizationResources.invalidTime30Interval, Pick("toTimeEntry", "8", "12", "AM"));
+                Assert.Equal(shown, (form.FromTimeX, form.ToTimeX));
+                Settings.LstEvents = new System.Collections.Generic.List<Event_DTO> { new Event_DTO { Event = new Events { EventDate = day, EventStartTime = day.ToString("MM/dd/yyyy") + " 09:00 AM", EventEndTime = day.ToString("MM/dd/yyyy") + " 11:00 AM" } } };
+                Assert.Contains(LocalizationResources.invalidTimeFormat, Pick("toTimeEntry", "11", "00", "AM"));
+                Assert.Equal("", Pick("toTimeEntry", "10", "30", "AM"));
+                Assert.Equal(new TimeSpan(10, 30, 0), form.ToTimeX.TimeOfDay);
+            }
+            finally
+            {
+                Settings.LstEvents = null;
+            }
         }
 
         // J11: a finger on a home's marker shows that home's card, and after a second search the map's markers are the new homes'.
