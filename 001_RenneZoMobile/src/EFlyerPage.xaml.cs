@@ -102,6 +102,17 @@ namespace RenneZo.Mobile
                             }
                             _eFlyerViewModel.SubImage2 = selectedPhotos[0];
                         }
+                        else if (SelectedImage.Equals("SubImage3"))
+                        {
+                            stkImageArea.IsVisible = true;
+                            subImage3.Source = selectedPhotos[0];
+                            subImageCount = 3;
+                            if (selectedPhotos.Count > 0)
+                            {
+                                _eFlyerViewModel.SubImageList[2] = selectedPhotos[0];
+                            }
+                            _eFlyerViewModel.SubImage3 = selectedPhotos[0];
+                        }
                         else if (SelectedImage.Equals("SubImageList"))
                         {
                             stkImageArea.IsVisible = true;
@@ -323,7 +334,7 @@ namespace RenneZo.Mobile
                         else if (classId.Equals("SubImage1"))
                         {
                             _eFlyerViewModel.SubImage1 = image;
-                            if (_eFlyerViewModel.SubImageList.Count > 1)
+                            if (_eFlyerViewModel.SubImageList.Count > 0)
                             {
                                 _eFlyerViewModel.SubImageList[0] = image;
                             }
@@ -332,7 +343,7 @@ namespace RenneZo.Mobile
                         else if (classId.Equals("SubImage2"))
                         {
                             _eFlyerViewModel.SubImage2 = image;
-                            if (_eFlyerViewModel.SubImageList.Count > 2)
+                            if (_eFlyerViewModel.SubImageList.Count > 1)
                             {
                                 _eFlyerViewModel.SubImageList[1] = image;
                             }
@@ -341,7 +352,7 @@ namespace RenneZo.Mobile
                         else if (classId.Equals("SubImage3"))
                         {
                             _eFlyerViewModel.SubImage3 = image;
-                            if (_eFlyerViewModel.SubImageList.Count > 3)
+                            if (_eFlyerViewModel.SubImageList.Count > 2)
                             {
                                 _eFlyerViewModel.SubImageList[2] = image;
                             }

@@ -17,7 +17,13 @@ namespace RenneZo.Tests
     [Collection("App")]
     public class HostJobTests : IDisposable
     {
-        public HostJobTests(AppFixture app) => Steps.Begin();
+        private readonly AppFixture app;
+
+        public HostJobTests(AppFixture app)
+        {
+            this.app = app;
+            Steps.Begin();
+        }
 
         public void Dispose()
         {
@@ -44,19 +50,31 @@ namespace RenneZo.Tests
             Assert.Contains(Android.Manifest.Permission.WriteExternalStorage, AndroidDevice.Permissions);
         }
 
-        // J42: "Choose from gallery" on a new e-flyer's main photo makes the picked picture the flyer's main image.
+        // J42: "Choose from gallery" on a new e-flyer's main photo makes the picked picture the flyer's main image; a picked third small photo is kept in its slot.
         [Fact]
         public void ANewEFlyerGetsThePickedPictureAsMainImage()
         {
             AndroidDevice.GalleryFolder = Directory.CreateTempSubdirectory().FullName;
             var picture = Path.Combine(AndroidDevice.GalleryFolder, "front.jpg");
             File.WriteAllBytes(picture, new byte[] { 1 });
-            Steps.SellerWithHome(Steps.Email("seller"), out _);
+            var seller = Steps.SellerWithHome(Steps.Email("seller"), out var propertyId);
             Steps.Run(Steps.Start().HomeOwnerCommand);
             var page = Steps.Push(new EFlyerPage(null, ParentTab.PreListing));
+            var flyer = (EFlyerViewModel)page.BindingContext;
             Steps.Tap(page.FindByName<StackLayout>("mainimageView"));
             Steps.Do(() => AndroidPlatform.PressDialogButton(LocalizationResources.choosefromGallery));
-            Steps.Wait(() => ((EFlyerViewModel)page.BindingContext).MainImage == picture ? "shown" : null);
+            Steps.Wait(() => flyer.MainImage == picture ? "shown" : null);
+            // The third small photo, from the device's gallery and then from the app's own, goes into its place in the flyer's photo list.
+            var third = Steps.Find<View>(page, v => v.ClassId == "SubImage3");
+            Steps.Tap(third);
+            Steps.Do(() => AndroidPlatform.PressDialogButton(LocalizationResources.choosefromGallery));
+            Assert.Equal(picture, Steps.Wait(() => flyer.SubImage3 == picture ? flyer.SubImageList[2] : null));
+            app.Put("photosVideos", $"{{\"OwnerId\":\"{seller}\",\"PropertyId\":\"{propertyId}\",\"ListingId\":\"{Configuration.ListingId}\",\"PhotoUrls\":[\"https://photos.example/porch.jpg\"]}}");
+            Steps.Tap(third);
+            Steps.Do(() => AndroidPlatform.PressDialogButton(LocalizationResources.meltavanGallery));
+            Steps.Tap(Steps.Find<Grid>(Steps.Top<MeltavanGalleryPage>(), g => g.ClassId == "0"));
+            Steps.Run(Steps.Vm<MeltavanGalleryViewModel>().DoneCommand);
+            Assert.Equal(("https://photos.example/porch.jpg", "https://photos.example/porch.jpg"), (flyer.SubImage3, flyer.SubImageList[2]));
         }
 
         // J40: a tap on the agent's offers' price header sorts the offers by price, a second tap reverses them.
