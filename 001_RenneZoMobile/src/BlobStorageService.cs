@@ -46,11 +46,11 @@ namespace RenneZo.Mobile
             var blobClient = storageAccount.CreateCloudBlobClient();
             var blobContainer = blobClient.GetContainerReference(containerName);
             await blobContainer.CreateIfNotExistsAsync();
-            this.SetPublicContainerPermissions(blobContainer);
+            await this.SetPublicContainerPermissions(blobContainer);
             return blobContainer;
         }
 
-        public async void SetPublicContainerPermissions(CloudBlobContainer container)
+        public async Task SetPublicContainerPermissions(CloudBlobContainer container)
         {
             var permissions = await container.GetPermissionsAsync();
             permissions.PublicAccess = BlobContainerPublicAccessType.Blob;
@@ -101,7 +101,7 @@ namespace RenneZo.Mobile
             int startBlockId = 0;
             int offset = 0;
             int currentBlockSize = blockSize;
-            while (currentBlockSize == blockSize)
+            while (currentBlockSize == blockSize && offset < fileContent.Length)
             {
                 if (offset + currentBlockSize > fileContent.Length)
                     currentBlockSize = fileContent.Length - offset; //last block
@@ -186,7 +186,7 @@ namespace RenneZo.Mobile
             }
             catch (Exception ex)
             {
-
+                throw;
             }
             return Configuration.FileStorageUrl + containerName + '/' + blobName;
         }

@@ -205,7 +205,7 @@ namespace RenneZo.Tests
             }
         }
 
-        // A photo uploaded through the app goes to Azurite (FileStorageUrl from the config) and is served back.
+        // A photo uploaded through the app goes to Azurite (FileStorageUrl from the config) and is served back; a failed upload gives no address.
         [Fact]
         public void APhotoUploadedToAzuriteIsServed()
         {
@@ -224,6 +224,20 @@ namespace RenneZo.Tests
                 profile.ProfilePicUrl = url;
                 Assert.NotNull(AppFixture.Run(users.SaveUserProfile(profile)));
                 Assert.Equal(bytes, AppFixture.Run(users.DownloadPhoto(id + ".jpg")));
+                // A failed upload gives no address.
+                var storage = Configuration.FileStorageUrl;
+                var closed = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+                closed.Start();
+                Configuration.FileStorageUrl = "http://127.0.0.1:" + ((System.Net.IPEndPoint)closed.LocalEndpoint).Port + "/devstoreaccount1";
+                closed.Stop();
+                try
+                {
+                    Assert.Null(AppFixture.Run(users.UploadPhoto(id, bytes)));
+                }
+                finally
+                {
+                    Configuration.FileStorageUrl = storage;
+                }
             }
             finally
             {
