@@ -15,13 +15,13 @@ namespace RenneZo.Mobile
             {
                 string paymentDetailsRequestJSON = JsonConvert.SerializeObject(paymentDetailsRequest);
                 UserDialogs.Instance.ShowLoading();
-                var result = await PostAsync<UserProfileRequest>(Configuration.SavePaymentDetailsUrl + userId, paymentDetailsRequestJSON);
+                var result = await PostAsync<UserSettingsRequest>(Configuration.SavePaymentDetailsUrl + userId, paymentDetailsRequestJSON);
 
                 UserDialogs.Instance.HideLoading();
 
                 if (result != null)
                 {
-                    return objUserSettingsRequest;
+                    return result;
                 }
 
             }

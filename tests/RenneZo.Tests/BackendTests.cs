@@ -432,7 +432,7 @@ namespace RenneZo.Tests
             }
         }
 
-        // Item 7 (J51): saving a bank account keeps the stored card.
+        // Item 7 (J51): saving a bank account keeps the stored card; saved payment details are answered back.
         [Fact]
         public void SavingABankAccountKeepsTheCard()
         {
@@ -445,6 +445,8 @@ namespace RenneZo.Tests
                 AppFixture.Run(sales.SaveACHDetails(new Payment_DTO { UserId = id, BankAccountDetails_DTO = new BankAccountDetails_DTO { BankAccountNumber = "12345678" } }));
                 var stored = AppFixture.Run(sales.GetCreditCardDetails(id, "MLM"));
                 Assert.Equal(("0331", "5678"), (stored.CardDetails_DTO?.ExpDate, stored.BankAccountDetails_DTO?.BankAccountNumber));
+                // Saved payment details answer with the server's record.
+                Assert.NotNull(AppFixture.Run(Service<IUserSettingsService>().SavePaymentDetails(id, new PaymentDetailsRequest { FirstName = "Ann" })));
             }
             finally
             {
