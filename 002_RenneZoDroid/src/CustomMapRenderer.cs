@@ -431,6 +431,11 @@ Android.Text.Layout.Alignment.AlignCenter,
 
                     mPolygonOptions.AddHole(innerBound);
                     mGoogleMap.AddPolygon(mPolygonOptions);
+                    // Clear also took off the pins' markers, so they are put back.
+                    foreach (var pin in formsMap.Pins)
+                    {
+                        mGoogleMap.AddMarker(CreateMarker(pin));
+                    }
 
                     mDrawFinished = false;
                 }

@@ -73,7 +73,7 @@ namespace RenneZo.Tests
             Assert.Contains("QUILLFERN", Steps.Wait(() => vm.HomeListItems.Count == 1 ? vm.HomeListItems[0].Address : null));
         }
 
-        // J11: Draw, then a finger's shape around the middle of the map, searches inside the shape only.
+        // J11: Draw, then a finger's shape around the middle of the map, searches inside the shape only; the map shown again keeps the found home's marker.
         [Fact]
         public void ADrawnShapeSearchesInsideIt()
         {
@@ -85,6 +85,12 @@ namespace RenneZo.Tests
             Steps.Settle();
             var vm = Steps.Vm<ForSaleViewModel>();
             Assert.Contains("BRACKENROW", Steps.Wait(() => vm.HomeListItems.Count == 1 ? vm.HomeListItems[0].Address : null));
+            // Back from the list, the map shows the shape and the home's marker, which a finger opens.
+            Steps.Run(vm.ListCommand);
+            Steps.Run(vm.MapCommand);
+            var custom = Steps.Top<ForSaleMapPage>().FindByName<CustomMap>("customMap");
+            TapAt(custom, custom.Width / 2, custom.Height / 2);
+            Assert.Contains("BRACKENROW", vm.CurrentHomeListItem?.Address);
         }
 
         // J18: a fix that comes when no page listens any more is dropped, not thrown on the main thread (MyLocation.cs:58).
