@@ -31,9 +31,12 @@ namespace RenneZo.Mobile
         }
         void Handle_Tapped(object sender, System.EventArgs e)
         {
-            // The tapped layout's parent carries the row's LocalBuyer, and removal is keyed by
-            // BuyerId, so every offer from that buyer is removed.
-            var item = (sender as EffectsStackLayout).Parent.BindingContext as LocalBuyer;
+            // The tapped view's parent carries the row's LocalBuyer, and removal is keyed by
+            // BuyerId, so every offer from that buyer is removed. The selector's underline bar
+            // also raises this handler, and its parent carries no buyer.
+            var item = (sender as View).Parent.BindingContext as LocalBuyer;
+            if (item == null)
+                return;
             App.agentofferViewModel.RemoveOffersBuyerCommand.Execute(item.BuyerId);
         }
         private void Handle_Tapped_Property(object sender, EventArgs e)
