@@ -91,11 +91,11 @@ namespace RenneZo.Mobile
                     if (status != Plugin.Permissions.Abstractions.PermissionStatus.Granted)
                         return;
                     else
-                        OpenCameraToTakeVideo();
+                        await OpenCameraToTakeVideo();
                 }
                 else
                 {
-                    OpenCameraToTakeVideo();
+                    await OpenCameraToTakeVideo();
                 }
             }
             catch (Exception ex)
@@ -104,7 +104,7 @@ namespace RenneZo.Mobile
             }
         }
 
-        private static async void OpenCameraToTakeVideo()
+        private static async Task OpenCameraToTakeVideo()
         {
             await Plugin.Media.CrossMedia.Current.Initialize();
             if (!Plugin.Media.CrossMedia.Current.IsCameraAvailable || !Plugin.Media.CrossMedia.Current.IsTakeVideoSupported)
