@@ -389,10 +389,13 @@ namespace RenneZo.Mobile
             {
                 var fileUrl = blobStorage.UploadBlockBlobInternal(
                     file.Content, Configuration.CONTAINER_PHOTOSVIDEOS, file.FileName).Result;
-                if (photosAndVideos.PhotoUrls == null)
-                    photosAndVideos.PhotoUrls = new List<string> { fileUrl };
-                else if (!photosAndVideos.PhotoUrls.Any(i => i.ToLower().Equals(fileUrl.ToLower())))
-                    photosAndVideos.PhotoUrls.Add(fileUrl);
+                lock (photosAndVideos)
+                {
+                    if (photosAndVideos.PhotoUrls == null)
+                        photosAndVideos.PhotoUrls = new List<string> { fileUrl };
+                    else if (!photosAndVideos.PhotoUrls.Any(i => i.ToLower().Equals(fileUrl.ToLower())))
+                        photosAndVideos.PhotoUrls.Add(fileUrl);
+                }
             });
         }
 
