@@ -606,7 +606,7 @@ namespace RenneZo.Mobile
             {
                 var pages = Application.Current.MainPage.Navigation.NavigationStack.AsEnumerable().ToList();
                 Type indexOfToPage = pages[0].GetType();
-                if (pages.Count > 0)
+                if (pages.Count > 1)
                     indexOfToPage = pages[1].GetType();
                 await GoToPage(indexOfToPage);
             }
