@@ -137,15 +137,18 @@ namespace RenneZo.Mobile
         }
         void Handle_OkButtonClicked(object sender, Syncfusion.SfPicker.XForms.SelectionChangedEventArgs e)
         {
+            CustomTimePicker pickerSender = sender as CustomTimePicker;
+            ObservableCollection<object> selections = e.NewValue as ObservableCollection<object>;
+            // Assumes the dialog hands back three columns in hour, minute, AM/PM order, e.g. "2",
+            // "30", "PM" giving "2:30 PM"; fewer columns throw here.
+            string timeValue = selections[0] + ":" + selections[1] + " " + selections[2];
             if (Settings.LstEvents.Count > 0)
             {
                 // These use the value just picked for its field and the view model's time for the
                 // other, so the check runs against the slot as it would be after this selection.
-                var picked = e.NewValue as ObservableCollection<object>;
-                var pickedTime = Convert.ToDateTime(picked[0] + ":" + picked[1] + " " + picked[2]);
-                var pickedId = (sender as CustomTimePicker).ClassId;
-                var startTime = calendarAddEventViewModel.SelectedDate.ToString("MM/dd/yyyy") + " " + (pickedId == "fromTime" ? pickedTime : calendarAddEventViewModel.FromTime).ToString("hh:mm tt");
-                var endTime = calendarAddEventViewModel.SelectedDate.ToString("MM/dd/yyyy") + " " + (pickedId == "toTime" ? pickedTime : calendarAddEventViewModel.ToTime).ToString("hh:mm tt");
+                var pickedTime = Convert.ToDateTime(timeValue);
+                var startTime = calendarAddEventViewModel.SelectedDate.ToString("MM/dd/yyyy") + " " + (pickerSender.ClassId == "fromTime" ? pickedTime : calendarAddEventViewModel.FromTime).ToString("hh:mm tt");
+                var endTime = calendarAddEventViewModel.SelectedDate.ToString("MM/dd/yyyy") + " " + (pickerSender.ClassId == "toTime" ? pickedTime : calendarAddEventViewModel.ToTime).ToString("hh:mm tt");
                 // The duplicate match compares EventStartTime and EventEndTime as strings, so it
                 // only finds events saved in exactly "MM/dd/yyyy hh:mm tt" form, e.g. "03/07/2024
                 // 02:30 PM"; a different stored format never matches.
@@ -157,11 +160,6 @@ namespace RenneZo.Mobile
                 }
 
             }
-            CustomTimePicker pickerSender = sender as CustomTimePicker;
-            ObservableCollection<object> selections = e.NewValue as ObservableCollection<object>;
-            // Assumes the dialog hands back three columns in hour, minute, AM/PM order, e.g. "2",
-            // "30", "PM" giving "2:30 PM"; fewer columns throw here.
-            string timeValue = selections[0] + ":" + selections[1] + " " + selections[2];
             
             // The dialog is shared by both entries; the ClassId copied from the tapped entry
             // decides which end of the slot the pick sets.

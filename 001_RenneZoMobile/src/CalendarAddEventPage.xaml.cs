@@ -197,16 +197,20 @@ namespace RenneZo.Mobile
 
         private void Handle_OkButtonClicked(object sender, Syncfusion.SfPicker.XForms.SelectionChangedEventArgs e)
         {
+            CustomTimePicker picker = sender as CustomTimePicker;
+            ObservableCollection<object> selectedItems = e.NewValue as ObservableCollection<object>;
+            // This joins the hour, minute and AM/PM columns, for example "9", "05", "PM" into
+            // "9:05 PM". Convert.ToDateTime then gives today's date at 21:05.
+            string timeString = selectedItems[0] + ":" + selectedItems[1] + " " + selectedItems[2];
+
             //Validation: Time Duration Overlapping - Started
             if (Settings.LstEvents.Count > 0)
             {
                 // These use the value just picked for its field and the view model's time for the
                 // other, so the check runs against the pair as it would be after this pick.
-                ObservableCollection<object> pickedItems = e.NewValue as ObservableCollection<object>;
-                DateTime pickedTime = Convert.ToDateTime(pickedItems[0] + ":" + pickedItems[1] + " " + pickedItems[2]);
-                string pickedId = (sender as CustomTimePicker).ClassId;
-                string startTime = calendarAddEventViewModel.SelectedDate.ToString("MM/dd/yyyy") + " " + (pickedId == "fromTime" ? pickedTime : calendarAddEventViewModel.FromTime).ToString("hh:mm tt");
-                string endTime = calendarAddEventViewModel.SelectedDate.ToString("MM/dd/yyyy") + " " + (pickedId == "toTime" ? pickedTime : calendarAddEventViewModel.ToTime).ToString("hh:mm tt");
+                DateTime pickedTime = Convert.ToDateTime(timeString);
+                string startTime = calendarAddEventViewModel.SelectedDate.ToString("MM/dd/yyyy") + " " + (picker.ClassId == "fromTime" ? pickedTime : calendarAddEventViewModel.FromTime).ToString("hh:mm tt");
+                string endTime = calendarAddEventViewModel.SelectedDate.ToString("MM/dd/yyyy") + " " + (picker.ClassId == "toTime" ? pickedTime : calendarAddEventViewModel.ToTime).ToString("hh:mm tt");
 
                 // This is an exact string match on "MM/dd/yyyy hh:mm tt" text for both ends, so
                 // only a slot identical in date, start and end is rejected. Partly overlapping
@@ -222,12 +226,6 @@ namespace RenneZo.Mobile
                 }
             }
             //Validation: Time Duration Overlapping - Ended
-
-            CustomTimePicker picker = sender as CustomTimePicker;
-            ObservableCollection<object> selectedItems = e.NewValue as ObservableCollection<object>;
-            // This joins the hour, minute and AM/PM columns, for example "9", "05", "PM" into
-            // "9:05 PM". Convert.ToDateTime then gives today's date at 21:05.
-            string timeString = selectedItems[0] + ":" + selectedItems[1] + " " + selectedItems[2];
 
             // ClassId was copied from the focused entry, which tells the handler which field this
             // pick belongs to.
