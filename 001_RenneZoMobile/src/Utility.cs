@@ -1159,7 +1159,7 @@ namespace RenneZo.Mobile
             {
                 var key = Configuration.AzureSubscriptionKey;
                 var baseUrl = Configuration.AzureApiUrl;
-                var url =  baseUrl + "&address=" + address + "&key=" + key;
+                var url =  baseUrl + "&address=" + Uri.EscapeDataString(address) + "&key=" + key;
                 var client = new HttpClient();
                 var content = JsonConvert.DeserializeObject<RootObject>(await (await client.GetAsync(url)).Content.ReadAsStringAsync());
                 double latitude = 0, longitude = 0;

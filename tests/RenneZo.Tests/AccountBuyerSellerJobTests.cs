@@ -98,7 +98,7 @@ namespace RenneZo.Tests
             this.app = app;
         }
 
-        // J04: the licence is required; a complete form geocodes the office and adds the AGENT role.
+        // J04: the licence is required; a complete form geocodes the office (a suite number in its street too) and adds the AGENT role.
         [Fact]
         public void AgentRegistrationRequiresTheLicenceAndSavesTheAgentProfile()
         {
@@ -111,7 +111,7 @@ namespace RenneZo.Tests
                 Steps.Do(() => vm.SaveCommand.Execute(null));
                 Assert.Contains(LocalizationResources.license, Steps.Alerts());
                 (vm.LicenseNumber, vm.BrokerageFirm, vm.BrokerageLicenseNumber) = ("LIC-77", "Row Realty", "BR-1");
-                (vm.CompanyAddress, vm.City, vm.ZipCode, vm.UniqueSellingProposition, vm.BusinessWithYou) = ("9 Broker Row", "Austin", "78701", "Local", "Fast");
+                (vm.CompanyAddress, vm.City, vm.ZipCode, vm.UniqueSellingProposition, vm.BusinessWithYou) = ("9 Broker Row #2", "Austin", "78701", "Local", "Fast");
                 page.FindByName<Picker>("licencePciker").SelectedIndex = Utility.StateList().ToList().FindIndex(s => s.Key == "TX");
                 page.FindByName<Picker>("yearInBusinessPicker").SelectedIndex = 1;
                 page.FindByName<Picker>("marketingArealist").SelectedIndex = 0;
