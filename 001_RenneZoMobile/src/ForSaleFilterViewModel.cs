@@ -269,6 +269,7 @@ namespace RenneZo.Mobile
                 }
 
                 SelectedPropertyType = selectedItem.PropertyType;
+                SelectedMaxHoaFee = selectedItem.MaxHoaFee.ToString();
                 SelectedListingStatus = selectedItem.ListingStatus;
                 SelectedSortBy = selectedItem.SortBy;
                 if (selectedItem.TimeOnMarket != null)
@@ -433,6 +434,7 @@ namespace RenneZo.Mobile
                     Max = Convert.ToInt32(MaxSelectedYearBuilt)
                 };
                 filterRequest.PropertyType = SelectedPropertyType;
+                filterRequest.MaxHoaFee = Convert.ToInt32(SelectedMaxHoaFee);
                 filterRequest.ForeClosures = IsForeclosureSelected;
                 filterRequest.ListingStatus = SelectedListingStatus;
                 filterRequest.SortBy = SelectedSortBy;
@@ -523,7 +525,7 @@ namespace RenneZo.Mobile
                     }
                     if (propertyFilter?.MaxHoaFee != null && propertyFilter.MaxHoaFee != 0)
                     {
-                        filter.Append($"monthlyHoaDues le {propertyFilter.MaxHoaFee} ");
+                        filter.Append($" and monthlyHoaDues le {propertyFilter.MaxHoaFee} ");
                     }
                     if (!string.IsNullOrEmpty(propertyFilter.ListingStatus))
                     {

@@ -159,7 +159,7 @@ namespace RenneZo.Tests
             }
         }
 
-        // Find a Home → filter page → Search lists only active listings that match, a minimum year built alone included.
+        // Find a Home → filter page → Search lists only active listings that match, a minimum year built alone and a maximum HOA fee included.
         [Fact]
         public void TheFilterSearchListsOnlyActiveListingsThatMatch()
         {
@@ -167,9 +167,9 @@ namespace RenneZo.Tests
             try
             {
                 var owner = AppFixture.SignUp(Email("lister"));
-                string Listing(long price, bool post)
+                string Listing(long price, bool post, int hoa = 100)
                 {
-                    var saved = AppFixture.Run(Service<IPropertyService>().SaveProperty(new PropertyListingDetail { OwnerId = owner, Address = new Address { StreetAddress = price + " Main St", City = city, StateProvince = "CA", ZipCode5 = "95014" }, House = new SaveHouseRequest { Price = price, BedRooms = 3, Baths = 2, YearBuilt = "2005" } }));
+                    var saved = AppFixture.Run(Service<IPropertyService>().SaveProperty(new PropertyListingDetail { OwnerId = owner, Address = new Address { StreetAddress = price + " Main St", City = city, StateProvince = "CA", ZipCode5 = "95014" }, House = new SaveHouseRequest { HomeType = "Condo", Price = price, BedRooms = 3, Baths = 2, YearBuilt = "2005", MonthlyHoaDues = hoa } }));
                     if (post)
                     {
                         Assert.Equal("Posted", AppFixture.Run(Service<IPropertyPosting>().PostProperty(new PropertyPostingRequest { PostingType = "RenneZo", PropertyId = saved.PropertyId, ListingId = saved.ListingId, OwnerId = owner, IsActive = true })));
@@ -179,6 +179,7 @@ namespace RenneZo.Tests
                 var match = Listing(300000, true);
                 Listing(900000, true);
                 Listing(400000, false);
+                Listing(350000, true, 500);
 
                 ((PreRegistrationViewModel)AppFixture.Navigation.RootPage.BindingContext).BuyerCommand.Execute(null);
                 AppFixture.Pump();
@@ -194,9 +195,23 @@ namespace RenneZo.Tests
                 filter.MaxSelectedPrice = "$500k";
                 // A year built picked as a minimum only sets no maximum.
                 filter.MinSelectedYearBuilt = "2000";
+                // A maximum HOA fee beside a home type leaves out the home with higher dues.
+                filter.SelectedPropertyType = "Condo";
+                filter.SelectedMaxHoaFee = "300";
                 filter.SearchCommand.Execute(null);
                 AppFixture.Pump();
                 Assert.Same(map, AppFixture.CurrentPage);
+                Assert.Equal(match, Assert.Single(search.HomeListItems).PropertyId);
+                // Saved, then reopened from the list of saved searches, it searches with its HOA limit again.
+                search.SaveCommand.Execute(null);
+                AppFixture.Pump();
+                search.FilterCommand.Execute(null);
+                AppFixture.Pump();
+                var list = (ForSaleFilterViewModel)Assert.IsType<FilterListPage>(AppFixture.CurrentPage).BindingContext;
+                Steps.TapRow(Steps.Wait(() => list.PropertyFilters?.SingleOrDefault()));
+                AppFixture.Pump();
+                ((ForSaleFilterViewModel)Assert.IsType<ForSaleFilterPage>(AppFixture.CurrentPage).BindingContext).SearchCommand.Execute(null);
+                AppFixture.Pump();
                 Assert.Equal(match, Assert.Single(search.HomeListItems).PropertyId);
             }
             finally
